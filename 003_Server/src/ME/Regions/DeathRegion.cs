@@ -1,0 +1,15 @@
+using Server;
+using Server.Spells;
+
+namespace Server.ME.Regions
+{
+    /// <summary>
+    /// Has no members; it holds no region logic.
+    /// </summary>
+    public class DeathRegion
+    {
+        public DeathRegion()
+        {
+        }
+    }
+}
