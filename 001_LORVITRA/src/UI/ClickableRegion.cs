@@ -24,6 +24,14 @@ namespace LORVITRA.UI
 		}
 
 		/// <summary>
+		/// Initializes a new instance of the <see cref="ClickableRegion"/> class.
+		/// </summary>
+		public ClickableRegion(int x, int y, int width, int height)
+			: this(new Rectangle(x, y, width, height))
+		{
+		}
+
+		/// <summary>
 		/// Raises the MouseMove event
 		/// </summary>
 		/// <param name="e">Event args.</param>

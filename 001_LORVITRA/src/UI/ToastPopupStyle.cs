@@ -1,0 +1,8 @@
+namespace LORVITRA.UI {
+    /// <summary>
+    /// The look of a ToastPopup.
+    /// </summary>
+    public enum ToastPopupStyle {
+        MSNMessenger
+    }
+}
