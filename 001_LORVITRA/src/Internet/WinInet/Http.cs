@@ -500,7 +500,7 @@ namespace LORVITRA.Internet.WinInet
 			// version.
 			IntPtr hRequest = LORVITRA.Interop.WinInet.HttpOpenRequest(Request.Http.Handle, Request.RequestType.ToString().ToUpper(), objectRequest, "1.0", referrer, acceptableTypes, flags, (uint)0);
 
-			if (hRequest.ToInt32() == 0)
+			if (hRequest == IntPtr.Zero)
 				LORVITRA.Interop.WinInet.ThrowWinInetException();
 
 			uint dataLen = 0;

@@ -20,16 +20,16 @@ namespace LORVITRA.IO.Compression.Zlib
 		{
 			if (readHeader)
 			{
-				// With a header, plain inflateInit_ is used; the version string and 56 are passed
+				// With a header, plain inflateInit_ is used; the version string and the z_stream size are passed
 				// through to the native library unchanged.
-				int result = LORVITRA.Interop.Zlib.inflateInit_(ref _ZlibStream, "1.2.1", 56);
+				int result = LORVITRA.Interop.Zlib.inflateInit_(ref _ZlibStream, "1.2.1", System.Runtime.InteropServices.Marshal.SizeOf(typeof(LORVITRA.Interop.ZlibStructs.z_stream)));
 				ZlibReturnCodeHelper.HandleReturnCode("inflateInit_", result);
 			}
 			else
 			{
 				// A negative window size tells zlib to expect raw deflate data with no zlib header
 				// or checksum.
-				int result = LORVITRA.Interop.Zlib.inflateInit2_(ref _ZlibStream, -15, "1.2.1", 56);
+				int result = LORVITRA.Interop.Zlib.inflateInit2_(ref _ZlibStream, -15, "1.2.1", System.Runtime.InteropServices.Marshal.SizeOf(typeof(LORVITRA.Interop.ZlibStructs.z_stream)));
 				ZlibReturnCodeHelper.HandleReturnCode("inflateInit2_", result);
 			}
 

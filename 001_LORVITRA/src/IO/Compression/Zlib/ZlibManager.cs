@@ -32,9 +32,12 @@ namespace LORVITRA.IO.Compression.Zlib
 		private int									_InputBufferSize;
 		private int									_OutputBufferSize;
 		/// <summary>
-		///		z_stream based on data handled by this instance
+		///		z_stream based on data handled by this instance; zlib refuses a z_stream that has
+		///		moved, so it lives in a pinned one-element array
 		/// </summary>
-		protected ZlibStructs.z_stream				_ZlibStream;
+		private ZlibStructs.z_stream[]				_ZlibStreamBox = new ZlibStructs.z_stream[1];
+		private GCHandle							_ZlibStreamPin;
+		protected ref ZlibStructs.z_stream			_ZlibStream { get { return ref _ZlibStreamBox[0]; } }
 
 		private bool								_Disposed = false;
 
@@ -61,6 +64,7 @@ namespace LORVITRA.IO.Compression.Zlib
 			// work sufficiently for most hopefully (4Gb memheap + 100% virtual mem used)
 			_InputBufferPin = GCHandle.Alloc(_InputBuffer, GCHandleType.Pinned);
 			_OutputBufferPin = GCHandle.Alloc(_OutputBuffer, GCHandleType.Pinned);
+			_ZlibStreamPin = GCHandle.Alloc(_ZlibStreamBox, GCHandleType.Pinned);
 			_ZlibStream = new ZlibStructs.z_stream();
 			// next_in and next_out start at the beginnings of the pinned buffers. avail_in stays 0
 			// until AddInput is called, and avail_out covers the whole output buffer.
@@ -111,6 +115,8 @@ namespace LORVITRA.IO.Compression.Zlib
 					_InputBufferPin.Free();
 				if (_OutputBufferPin.Target != null)
 					_OutputBufferPin.Free();
+				if (_ZlibStreamPin.IsAllocated)
+					_ZlibStreamPin.Free();
 				// Freed handles are replaced by empty ones after release.
 				_InputBufferPin = new GCHandle();
 				_OutputBufferPin = new GCHandle();
@@ -156,7 +162,7 @@ namespace LORVITRA.IO.Compression.Zlib
 				// bytes from offset 40.
 				if (bufferStart != dataStart)		// There's data in the end...
 				{
-					dataOffset = (int)dataStart - (int)bufferStart;
+					dataOffset = (int)(dataStart.ToInt64() - bufferStart.ToInt64());
 					Array.Copy(_InputBuffer, dataOffset, _InputBuffer, 0, (int)_ZlibStream.avail_in);	// Move data to the beginning
 					_ZlibStream.next_in = bufferStart;
 				}
@@ -213,7 +219,7 @@ namespace LORVITRA.IO.Compression.Zlib
 				// 70 move to the front, next_out becomes start + 70 and avail_out becomes 186.
 				avail -= count;										// Determine how much data should be moved back
 				Array.Copy(_OutputBuffer, count, _OutputBuffer, 0, avail);	// Move data to the beginning
-				_ZlibStream.next_out = unchecked((IntPtr)(_OutputBufferPin.AddrOfPinnedObject().ToInt32() + avail));
+				_ZlibStream.next_out = (IntPtr)(_OutputBufferPin.AddrOfPinnedObject().ToInt64() + avail);
 				_ZlibStream.avail_out = (uint) (_OutputBufferSize - avail);
 			}
 			return data;
@@ -311,14 +317,14 @@ namespace LORVITRA.IO.Compression.Zlib
 			{
 				// zlib checks the version string and the last argument against its own build. On a
 				// mismatch, init fails and the code goes to HandleReturnCode.
-				result = Zlib.deflateInit_(ref this._ZlibStream, (int) compressionLevel, "1.2.1", 56);
+				result = Zlib.deflateInit_(ref this._ZlibStream, (int) compressionLevel, "1.2.1", Marshal.SizeOf(typeof(ZlibStructs.z_stream)));
 				ZlibReturnCodeHelper.HandleReturnCode("deflateInit_", result);
 			}
 			else
 			{
 				// A negative window size makes deflate write raw deflate data with no zlib header
 				// or checksum. 8 is the memory level.
-				result = Zlib.deflateInit2_(ref this._ZlibStream, (int) compressionLevel, Zlib.Z_DEFLATED, -(Zlib.MAX_WBITS), 8, (int) ZlibCompressionStrategy.Default, "1.2.1", 56);
+				result = Zlib.deflateInit2_(ref this._ZlibStream, (int) compressionLevel, Zlib.Z_DEFLATED, -(Zlib.MAX_WBITS), 8, (int) ZlibCompressionStrategy.Default, "1.2.1", Marshal.SizeOf(typeof(ZlibStructs.z_stream)));
 				ZlibReturnCodeHelper.HandleReturnCode("deflateInit2_", result);
 			}
 			// Set only after init has returned, so Dispose calls deflateEnd only for a stream that
