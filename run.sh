@@ -10,7 +10,8 @@ export MONO_IOMAP=all DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 
 install() {
 	local need=""
-	for p in mono-complete xvfb xauth mariadb-server; do
+	for p in mono-complete xvfb xauth mariadb-server \
+		gcc libcurl4-openssl-dev libx11-dev vsftpd lighttpd xdotool fonts-liberation; do
 		dpkg -s $p >/dev/null 2>&1 || need="$need $p"
 	done
 	if [ -n "$need" ]; then
@@ -30,7 +31,14 @@ database() {
 }
 
 build() {
+	# The native stand-ins of stubs/native go next to every LORVITRA.dll, where the dllmaps of
+	# LORVITRA.dll.config find them.
+	mkdir -p stubs/bin
+	gcc -shared -fPIC -O2 -o stubs/bin/libwininet.so stubs/native/wininet.c -lcurl -lpthread
+	gcc -shared -fPIC -O2 -o stubs/bin/libuser32.so stubs/native/user32.c -lX11 -lpthread
+	for n in kernel32 winmm shell32; do gcc -shared -fPIC -O2 -o stubs/bin/lib$n.so stubs/native/$n.c; done
 	dotnet build ME.slnx -c Release -v q -nologo
+	for d in $(find . -path '*/bin/*' -name LORVITRA.dll -printf '%h\n'); do cp stubs/bin/*.so "$d"; done
 }
 
 case "$1" in

@@ -62,11 +62,22 @@ namespace LORVITRA.Stubs
 
 		/// <summary>
 		/// A connection carries one registration (two lines, then the client closes) or one
-		/// message, which is answered with one line.
+		/// message, which is answered with one line. A connection cut short is dropped.
 		/// </summary>
 		private static void Serve(object peer)
 		{
-			using (TcpClient client = (TcpClient)peer)
+			try
+			{
+				Receive((TcpClient)peer);
+			}
+			catch (IOException)
+			{
+			}
+		}
+
+		private static void Receive(TcpClient peer)
+		{
+			using (TcpClient client = peer)
 			using (Stream stream = client.GetStream())
 			{
 				int type = ReadBigEndian(stream);
