@@ -186,6 +186,9 @@ namespace LORVITRA.Debugging
 					break;
                     if (!_Connected)
                         Connect();
+                    // Without a dispatcher the registration failed, and the message is dropped.
+                    if (!_Connected)
+                        continue;
                     message = (byte[]) messageData;
                     using (TcpClient peer = new TcpClient(_HostName, _Port)) {
                         using (System.IO.Stream stream = peer.GetStream()) {
