@@ -34,7 +34,8 @@ namespace LORVITRA.Stubs
 			while (true)
 			{
 				HttpListenerContext context = listener.GetContext();
-				NameValueCollection query = HttpUtility.ParseQueryString(context.Request.Url.Query, Encoding.UTF8);
+				string url = context.Request.RawUrl;
+				NameValueCollection query = HttpUtility.ParseQueryString(url.Substring(url.IndexOf('?') + 1), Encoding.UTF8);
 				string answer = Submit(query, cases, folder);
 				Console.WriteLine(answer);
 				byte[] body = Encoding.UTF8.GetBytes(answer + "\n");

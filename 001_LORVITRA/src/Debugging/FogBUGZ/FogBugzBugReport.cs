@@ -186,7 +186,8 @@ namespace LORVITRA.Debugging.FogBUGZ
 		{
 			get { return this._Email; }
 			set {
-				if (value == null || value.Length == 0)
+				// Empty is accepted: the static Submit methods pass it for "no email".
+				if (value == null)
 					throw new ArgumentNullException("Email");
 
 				this._Email = value;
