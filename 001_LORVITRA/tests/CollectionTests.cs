@@ -31,7 +31,7 @@ namespace LORVITRA.Tests
 			Assert.Equal(new object[] { 30, 50, 70 }, List(tree.Filter(new RangeFilter(30, 70))).ToArray());
 
 			tree.Clear();
-			Assert.Equal(0, tree.Count);
+			Assert.Empty(tree);
 		}
 
 		[Fact]
@@ -61,7 +61,8 @@ namespace LORVITRA.Tests
 			tree.Add(1, "a");
 			tree.Add(1, "b");
 
-			Assert.Equal(1, tree.Count);
+			int count = tree.Count;
+			Assert.Equal(1, count);
 			Assert.Equal("b", tree[1]);
 		}
 
