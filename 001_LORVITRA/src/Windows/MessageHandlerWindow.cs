@@ -12,14 +12,25 @@ namespace LORVITRA.Windows
 
 		public MessageHandlerWindow()
 		{
-			CreateHandle(new CreateParams());
+			// Mono's X11 driver sets the caption as the window name, so it may not be null.
+			CreateParams cp = new CreateParams();
+			cp.Caption = String.Empty;
+			CreateHandle(cp);
 		}
 
 		public void Dispose()
 		{
 			if (Handle != IntPtr.Zero)
 			{
-				DestroyHandle();
+				try
+				{
+					DestroyHandle();
+				}
+				catch (InvalidCastException)
+				{
+					// Mono's X11 driver destroys only windows of controls; the window is let go.
+					ReleaseHandle();
+				}
 			}
 		}
 
