@@ -29,6 +29,8 @@ namespace LORVITRA.UI {
         /// <hidden />
         private DateTime _WaitStart;
         /// <hidden />
+        private int _Bottom;
+        /// <hidden />
         private Timer _Timer = new Timer();
         #endregion
 
@@ -76,6 +78,9 @@ namespace LORVITRA.UI {
         /// <hidden />
         protected override void OnShown(EventArgs e) {
             base.OnShown(e);
+            // ToastPopup places the form with no height at the bottom of its slot. Mono gives it
+            // a minimum height, so the bottom is taken from the top.
+            _Bottom = this.Top;
             _Timer.Start();
         }
         /// <hidden />
@@ -97,7 +102,7 @@ namespace LORVITRA.UI {
                 case PopupState.Appearing:
                     // The bottom edge stays put while the top moves up.
                     int height = Math.Min(this.Height + SlideStep, _ToastPopup.Control.Height);
-                    this.SetBounds(this.Left, this.Bottom - height, this.Width, height);
+                    this.SetBounds(this.Left, _Bottom - height, this.Width, height);
                     if (height == _ToastPopup.Control.Height) {
                         _State = PopupState.Waiting;
                         _WaitStart = DateTime.Now;
