@@ -12,20 +12,25 @@ namespace LORVITRA.Tests
 	/// </summary>
 	public class FogBugzServer : LocalServer
 	{
-		private static string _Folder;
-
-		public FogBugzServer() : this(new Uri(ConfigurationManager.AppSettings["fogbugzurl"]))
+		public FogBugzServer() : this(new Uri(Url), NewFolder("lorvitra-fogbugz"))
 		{
 		}
 
-		private FogBugzServer(Uri url) : base("mono", Arguments(url), url.Port)
+		/// <summary>
+		/// The fogbugzurl of the test assembly's App.config.
+		/// </summary>
+		public static string Url
 		{
+			get
+			{
+				ExeConfigurationFileMap map = new ExeConfigurationFileMap();
+				map.ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+				return ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings["fogbugzurl"].Value;
+			}
 		}
 
-		private static string Arguments(Uri url)
+		private FogBugzServer(Uri url, string folder) : base("mono", String.Format("{0} http://{1}:{2}/ {3}", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FogBugzEndpoint.exe"), url.Host, url.Port, folder), url.Port, folder)
 		{
-			_Folder = NewFolder("lorvitra-fogbugz");
-			return String.Format("{0} http://{1}:{2}/ {3}", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FogBugzEndpoint.exe"), url.Host, url.Port, _Folder);
 		}
 
 		/// <summary>
@@ -33,13 +38,7 @@ namespace LORVITRA.Tests
 		/// </summary>
 		public string Reports
 		{
-			get { return String.Concat(Array.ConvertAll(Directory.GetFiles(_Folder), File.ReadAllText)); }
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			Directory.Delete(_Folder, true);
+			get { return String.Concat(Array.ConvertAll(Directory.GetFiles(Folder), File.ReadAllText)); }
 		}
 	}
 
@@ -52,24 +51,51 @@ namespace LORVITRA.Tests
 			_Server = server;
 		}
 
+		/// <summary>
+		/// An application domain with its own configuration file, as a program of its own has. In
+		/// the test runner's domain Mono stops reading the app settings once System.Web has been
+		/// used (by HttpTests).
+		/// </summary>
+		private static AppDomain NewProgramDomain(string configurationFile)
+		{
+			AppDomainSetup setup = new AppDomainSetup();
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+			setup.ConfigurationFile = configurationFile;
+			return AppDomain.CreateDomain("FogBugzTests", null, setup);
+		}
+
 		[Fact]
 		public void SubmitDescriptionWithTheAppSettings()
+		{
+			AppDomain program = NewProgramDomain(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+			try
+			{
+				program.DoCallBack(SubmitDescription);
+				Assert.StartsWith("New case ", (string)program.GetData("first"));
+				// Without ForceNewBug the tracker adds a known bug to its case.
+				Assert.StartsWith("Report added to case ", (string)program.GetData("second"));
+			}
+			finally
+			{
+				AppDomain.Unload(program);
+			}
+			Assert.Contains("Description: Speichern schlägt fehl\nUser: LORVITRA Tests, Project: LORVITRA, Area: Tests, Email: tester@localhost\nNach dem Öffnen", _Server.Reports.Replace("\r", ""));
+		}
+
+		private static void SubmitDescription()
 		{
 			BugReport report = new BugReport();
 			report.Description = "Speichern schlägt fehl";
 			report.ExtraInformation = "Nach dem Öffnen";
 			report.Email = "tester@localhost";
-			Assert.StartsWith("New case ", report.Submit());
-			Assert.Contains("Description: Speichern schlägt fehl\nUser: LORVITRA Tests, Project: LORVITRA, Area: Tests, Email: tester@localhost\nNach dem Öffnen", _Server.Reports.Replace("\r", ""));
-
-			// Without ForceNewBug the tracker adds a known bug to its case.
-			Assert.StartsWith("Report added to case ", BugReport.Submit("LORVITRA", "Tests", "Speichern schlägt fehl", null, null, false));
+			AppDomain.CurrentDomain.SetData("first", report.Submit());
+			AppDomain.CurrentDomain.SetData("second", BugReport.Submit("LORVITRA", "Tests", "Speichern schlägt fehl", null, null, false));
 		}
 
 		[Fact]
 		public void SubmitException()
 		{
-			string url = ConfigurationManager.AppSettings["fogbugzurl"];
+			string url = FogBugzServer.Url;
 			for (int i = 0; i < 2; i++)
 			{
 				try
@@ -94,18 +120,15 @@ namespace LORVITRA.Tests
 		{
 			string config = Path.GetTempFileName();
 			File.WriteAllText(config, "<configuration><appSettings><add key=\"fogbugzusername\" value=\"Tester\" /></appSettings></configuration>");
-			AppDomainSetup setup = new AppDomainSetup();
-			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-			setup.ConfigurationFile = config;
-			AppDomain domain = AppDomain.CreateDomain("without fogbugzurl", null, setup);
+			AppDomain program = NewProgramDomain(config);
 			try
 			{
-				ConfigurationException e = Assert.Throws<ConfigurationException>(delegate { domain.DoCallBack(NewBugReport); });
+				ConfigurationException e = Assert.Throws<ConfigurationException>(delegate { program.DoCallBack(NewBugReport); });
 				Assert.Equal("The application setting \"fogbugzurl\" is missing or empty.", e.Message);
 			}
 			finally
 			{
-				AppDomain.Unload(domain);
+				AppDomain.Unload(program);
 				File.Delete(config);
 			}
 		}

@@ -12,24 +12,21 @@ namespace LORVITRA.Tests
 	/// </summary>
 	public class FtpServer : LocalServer
 	{
-		private static string _Folder;
-
-		public FtpServer() : this(FreePort())
+		public FtpServer() : this(FreePort(), NewFolder("lorvitra-ftp"))
 		{
 		}
 
-		private FtpServer(int port) : base("/usr/sbin/vsftpd", Configure(port), port)
+		private FtpServer(int port, string folder) : base("/usr/sbin/vsftpd", Configure(port, folder), port, folder)
 		{
 		}
 
-		private static string Configure(int port)
+		private static string Configure(int port, string folder)
 		{
-			_Folder = NewFolder("lorvitra-ftp");
-			string root = Path.Combine(_Folder, "root"), empty = Path.Combine(_Folder, "empty");
+			string root = Path.Combine(folder, "root"), empty = Path.Combine(folder, "empty");
 			Directory.CreateDirectory(Path.Combine(root, "pub"));
 			Directory.CreateDirectory(empty);
 			Process.Start("chmod", "777 " + Path.Combine(root, "pub")).WaitForExit();
-			string config = Path.Combine(_Folder, "vsftpd.conf");
+			string config = Path.Combine(folder, "vsftpd.conf");
 			File.WriteAllText(config, String.Join("\n", new string[] {
 				"listen=YES", "listen_address=127.0.0.1", "listen_port=" + port, "background=NO",
 				"anonymous_enable=YES", "no_anon_password=YES", "anon_root=" + root, "local_enable=NO",
@@ -37,12 +34,6 @@ namespace LORVITRA.Tests
 				"anon_other_write_enable=YES", "anon_umask=022", "secure_chroot_dir=" + empty,
 				"seccomp_sandbox=NO", "isolate=NO", "isolate_network=NO", "" }));
 			return config;
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			Directory.Delete(_Folder, true);
 		}
 	}
 

@@ -11,39 +11,30 @@ namespace LORVITRA.Tests
 	/// </summary>
 	public class HttpServer : LocalServer
 	{
-		private static string _Folder;
-
-		public HttpServer() : this(FreePort())
+		public HttpServer() : this(FreePort(), NewFolder("lorvitra-http"))
 		{
 		}
 
-		private HttpServer(int port) : base("/usr/sbin/lighttpd", "-D -f " + Configure(port), port)
+		private HttpServer(int port, string folder) : base("/usr/sbin/lighttpd", "-D -f " + Configure(port, folder), port, folder)
 		{
 		}
 
-		private static string Configure(int port)
+		private static string Configure(int port, string folder)
 		{
-			_Folder = NewFolder("lorvitra-http");
-			File.WriteAllText(Path.Combine(_Folder, "hallo.txt"), "Hallo Welt\n");
-			File.WriteAllText(Path.Combine(_Folder, "echo.sh"), String.Join("\n", new string[] {
+			File.WriteAllText(Path.Combine(folder, "hallo.txt"), "Hallo Welt\n");
+			File.WriteAllText(Path.Combine(folder, "echo.sh"), String.Join("\n", new string[] {
 				"printf 'Content-Type: text/plain\\r\\n\\r\\n'",
 				"echo \"$REQUEST_METHOD $QUERY_STRING\"",
 				"echo \"X-Test: $HTTP_X_TEST\"",
 				"echo \"Content-Type: $CONTENT_TYPE\"",
 				"echo \"Referer: $HTTP_REFERER\"",
 				"head -c \"${CONTENT_LENGTH:-0}\"", "" }));
-			string config = Path.Combine(_Folder, "lighttpd.conf");
+			string config = Path.Combine(folder, "lighttpd.conf");
 			File.WriteAllText(config, String.Join("\n", new string[] {
 				"server.bind = \"127.0.0.1\"", "server.port = " + port,
-				"server.document-root = \"" + _Folder + "\"", "server.modules = ( \"mod_cgi\" )",
+				"server.document-root = \"" + folder + "\"", "server.modules = ( \"mod_cgi\" )",
 				"cgi.assign = ( \".sh\" => \"/bin/sh\" )", "" }));
 			return config;
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			Directory.Delete(_Folder, true);
 		}
 	}
 

@@ -10,17 +10,23 @@ namespace LORVITRA.Tests
 {
 	/// <summary>
 	/// A server on 127.0.0.1 that a test class starts for itself (vsftpd, lighttpd or a stand-in
-	/// of stubs/) and ends when it is done. What the server prints is kept.
+	/// of stubs/) and ends when it is done, removing its folder. What the server prints is kept.
 	/// </summary>
 	public class LocalServer : IDisposable
 	{
 		private Process _Process;
 		private StringBuilder _Output = new StringBuilder();
 		private int _Port;
+		private string _Folder;
 
-		public LocalServer(string fileName, string arguments, int port)
+		public LocalServer(string fileName, string arguments, int port) : this(fileName, arguments, port, null)
+		{
+		}
+
+		public LocalServer(string fileName, string arguments, int port, string folder)
 		{
 			_Port = port;
+			_Folder = folder;
 			ProcessStartInfo info = new ProcessStartInfo(fileName, arguments);
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
@@ -65,6 +71,11 @@ namespace LORVITRA.Tests
 			get { return _Port; }
 		}
 
+		public string Folder
+		{
+			get { return _Folder; }
+		}
+
 		public string Output
 		{
 			get
@@ -88,12 +99,14 @@ namespace LORVITRA.Tests
 			return false;
 		}
 
-		public virtual void Dispose()
+		public void Dispose()
 		{
 			if (!_Process.HasExited)
 				_Process.Kill();
 			_Process.WaitForExit();
 			_Process.Dispose();
+			if (_Folder != null)
+				Directory.Delete(_Folder, true);
 		}
 
 		private static bool Accepts(int port)
