@@ -61,12 +61,12 @@ namespace ProjectTool.Projects
 				// For ".\Scripts\" and Foo.cs this is ".\Scripts\\Foo.cs", written as name
 				// ".\Scripts\Foo.cs".
 				string filePath = (d+@"\"+file.Name);
-				sw.WriteLine( "    <File name=\".\\" + filePath.Replace(@".\","").Replace(@"\\",@"\") + "\" subtype=\"Code\" buildaction=\"Compile\" dependson=\"\" data=\"\" />" );
+				sw.WriteLine( "    <File name=\".\\" + filePath.Replace(@"\\",@"\").Replace(@".\","") + "\" subtype=\"Code\" buildaction=\"Compile\" dependson=\"\" data=\"\" />" );
 				sw.Flush();
 			}
 			foreach(DirectoryInfo dir in directories)
 			{
-				AddFiles( sw, directory + dir + "\\" );
+				AddFiles( sw, directory + dir.Name + "\\" );
 			}
 		}
 	}

@@ -66,13 +66,13 @@ namespace ProjectTool.Projects
 				// For example, ".\Scripts\" and Foo.cs give ".\Scripts\\Foo.cs", written as
 				// RelPath "Scripts\Foo.cs".
 				string filePath = (d+@"\"+file.Name);
-				sw.WriteLine( "        <File RelPath=\"" + filePath.Replace(@".\","").Replace(@"\\",@"\") + "\" SubType=\"Code\" BuildAction=\"Compile\" />" );
+				sw.WriteLine( "        <File RelPath=\"" + filePath.Replace(@"\\",@"\").Replace(@".\","") + "\" SubType=\"Code\" BuildAction=\"Compile\" />" );
 				sw.Flush();
 			}
 
 			foreach(DirectoryInfo dir in directories)
 			{
-				AddFiles( sw, directory + dir + "\\" );
+				AddFiles( sw, directory + dir.Name + "\\" );
 			}
 		}
 	}

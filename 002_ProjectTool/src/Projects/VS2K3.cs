@@ -67,13 +67,13 @@ namespace ProjectTool.Projects
 			foreach(FileInfo file in files)
 			{
 				string filePath = (d+@"\"+file.Name);
-				sw.WriteLine( "    <File RelPath=\"" + filePath.Replace(@".\","").Replace(@"\\",@"\") + "\" SubType=\"Code\" BuildAction=\"Compile\" />" );
+				sw.WriteLine( "    <File RelPath=\"" + filePath.Replace(@"\\",@"\").Replace(@".\","") + "\" SubType=\"Code\" BuildAction=\"Compile\" />" );
 				sw.Flush();
 			}
 
 			foreach(DirectoryInfo dir in directories)
 			{
-				AddFiles( sw, directory + dir + "\\" );
+				AddFiles( sw, directory + dir.Name + "\\" );
 			}
 		}
 	}

@@ -64,13 +64,13 @@ namespace ProjectTool.Projects
 				// ".\Scripts\" plus Foo.cs gives ".\Scripts\\Foo.cs", written as Include
 				// "Scripts\Foo.cs".
 				string filePath = (d+@"\"+file.Name);
-				sw.WriteLine( "    <Compile Include=\"" + filePath.Replace(@".\","").Replace(@"\\",@"\") + "\" />" );
+				sw.WriteLine( "    <Compile Include=\"" + filePath.Replace(@"\\",@"\").Replace(@".\","") + "\" />" );
 				sw.Flush();
 			}
 
 			foreach(DirectoryInfo dir in directories)
 			{
-				AddFiles( sw, directory + dir + "\\" );
+				AddFiles( sw, directory + dir.Name + "\\" );
 			}
 		}
 	}
