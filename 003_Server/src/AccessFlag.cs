@@ -55,7 +55,17 @@ namespace Server
 		AccessibleForCounsi = 33,
 		AccessibleForCounsiII = 66,
 		AccessibleForGMCounsi = 132,
-		AccessibleForGM = 12552
+		AccessibleForGM = 12552,
+		Internal = AccessibleForDeactivated,
+		AccessibleForGod = AccessibleForTechAdmin,
+		Editable = AccessibleForAll,
+		Administrator = AccessibleForAdmin,
+		GameMaster = AccessibleForGM,
+		Gast = Spieler,
+		QuestCounsi = AccessibleForQuestCounsiI,
+		TechAdminSub = AccessibleForTechAdmin,
+		Candidates = AccessibleForCounsi,
+		DevCandidate = AccessibleForDEV
 	}
 
 	public enum AccessLevel

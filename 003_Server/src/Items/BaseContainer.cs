@@ -1,7 +1,5 @@
 using Server; 
-using Server.ME.Enums;
 using Server.ME.Misc;
-using Server.ME.Factions;
 
 namespace Server.Items
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using Server;
 using Server.Accounting;
 using Server.Engines.PartySystem;
-using Server.Engines.Help;
-using Server.Engines.Guilds;
 using Server.Items;
 using Server.Misc;
 using Server.Network;
@@ -16,13 +14,10 @@ using Server.ContextMenus;
 using Server.Mobiles;
 using Server.ME.Misc;
 using Server.ME.Logging;
-using Server.ME.Influence;
 using Server.ME.Mobiles;
 using Server.ME.Items;
 using Server.ME.Items.Misc;
 using Server.ME.Database;
-using Server.ME.Bodies;
-using Server.ME.Mobiles.Confidences;
 using Server.ME.Engines;
 using Server.ME.Engines.XP;
 using Server.ME.Engines.Fighting;
@@ -31,7 +26,6 @@ using Server.ME.Engines.Education;
 using Server.ME.Engines.Weather;
 using Server.ME.Engines.Death;
 using Server.ME.Engines.Help;
-using Server.ME.Attributes;
 using Server.ME.ContextMenus;
 using Server.ME.Commands;
 using LORVITRA.Collections;
@@ -908,11 +902,11 @@ namespace Server.Mobiles
 				SendEverything();
             }
         }
-		public bool CheckPlayerMobileFlags(Server.ME.PlayerMobileFlags flags)
+		public bool CheckPlayerMobileFlags(Server.PlayerMobileFlags flags)
 		{
 			return CheckPlayerMobileFlags(flags, m_PlayerMobileFlags);
 		}
-		public static bool CheckPlayerMobileFlags(Server.ME.PlayerMobileFlags flags, int value)
+		public static bool CheckPlayerMobileFlags(Server.PlayerMobileFlags flags, int value)
 		{
 			return ((value & (int)flags) != 0);
 		}

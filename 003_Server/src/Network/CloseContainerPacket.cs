@@ -1,6 +1,5 @@
 using Server;
 using Server.Items;
-using Server.ME.Engines.Buyingsystem;
 
 namespace Server.Network
 {

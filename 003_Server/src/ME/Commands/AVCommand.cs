@@ -1,6 +1,5 @@
 using MySql.Data.MySqlClient;
 using Server;
-using Server.Commands;
 using Server.Mobiles;
 using Server.Targeting;
 using Server.Network;

@@ -4,7 +4,6 @@ using Server.Network;
 using Server.Misc;
 using Server.Targeting;
 
-using CPA = Server.CommandPropertyAttribute;
 
 namespace Server.ME.Commands
 {

@@ -1,13 +1,9 @@
 using System;
-using Server.SkillHandlers;
 using Server.Items;
 using Server.Network;
 using Server.Targeting;
 using Server.ME.Mobiles;
-using UI = Server.Engines.MyEventSystem.UI;
-using Server.Commands;
 using Server.ME;
-using Server.Factions;
 
 namespace Server.ME.Commands
 {

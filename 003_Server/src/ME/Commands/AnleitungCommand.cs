@@ -1,8 +1,6 @@
 using System;
 using MySql.Data.MySqlClient;
 using Server;
-using Server.Commands;
-using Server.Engines.Help;
 using Server.Gumps;
 using Server.Network;
 using Server.ME.Items.Manufacture;

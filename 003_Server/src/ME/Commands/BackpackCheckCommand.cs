@@ -1,5 +1,4 @@
 using Server;
-using Server.Commands;
 using Server.Items;
 using Server.Targeting;
 using Server.Mobiles;

@@ -1,8 +1,6 @@
 using System;
 using Server;
 using Server.Accounting;
-using Server.Commands;
-using Server.Commands.Generic;
 using Server.Mobiles;
 using Server.Network;
 using Server.Targeting;

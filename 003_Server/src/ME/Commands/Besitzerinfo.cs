@@ -1,7 +1,5 @@
 using Server;
 using Server.Accounting;
-using Server.Commands;
-using Server.Commands.Generic;
 using Server.Mobiles;
 using Server.Network;
 using Server.Targeting;

@@ -1,5 +1,4 @@
 using Server;
-using Server.Commands;
 using Server.Mobiles;
 
 namespace Server.ME.Commands

@@ -1,6 +1,5 @@
 using System;
 using Server;
-using Server.Commands;
 using Server.Mobiles;
 using Server.Targeting;
 

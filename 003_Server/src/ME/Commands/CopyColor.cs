@@ -1,10 +1,6 @@
 using Server;
-using Server.Commands;
-using Server.Commands.Generic;
-using Server.Engines.Magic;
 using Server.Items;
 using Server.ME.Items;
-using Server.Spells;
 using Server.Targeting;
 
 namespace Server.ME.Commands

@@ -1,5 +1,4 @@
 using Server;
-using Server.Commands;
 using Server.Mobiles;
 using Server.Targeting;
 using Server.ME.Database;

@@ -1,6 +1,4 @@
 using Server;
-using Server.Commands;
-using Server.Commands.Generic;
 using Server.Mobiles;
 using Server.Network;
 

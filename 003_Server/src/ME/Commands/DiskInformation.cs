@@ -1,5 +1,4 @@
 using Server;
-using Server.Commands;
 using Server.ME.Misc;
 
 namespace Server.ME.Commands

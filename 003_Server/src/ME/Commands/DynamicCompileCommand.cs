@@ -1,21 +1,12 @@
 using System;
 using Server;
-using Server.SpawnerSystem;
-using Server.AConomy;
 using Server.Mobiles;
 using Server.Items;
 using Server.Accounting;
-using Server.Scripts;
 using Server.Gumps;
 using Server.Network;
-using Server.StatsModSystem;
 using Server.Scripts.Commands;
-using Server.Scripts.Systems;
-using Server.Categorization;
 using Server.ME.Logging;
-using Server.Engines.BulkOrders;
-using Server.Quests;
-using Server.Buddies;
 
 namespace Server.ME.Commands
 {

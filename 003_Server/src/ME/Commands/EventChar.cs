@@ -3,15 +3,10 @@ using Server.ME.Items;
 using Server.Misc;
 using Server.Network;
 using Server.Gumps;
-using Server.Commands;
 using Server.ME;
 using Server.Mobiles;
 using Server.ME.Logging;
-using Server.ME.Rules;
-using Server.ME.Guilds;
 using Server.ME.Database;
-using Server.Factions;
-using Server.ME.Guilds.RPGuild;
 using Server.ME.Commands;
 
 namespace Server.ME.Commands

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using Server.Network;
 using Server.Targeting;
-using Server.Commands;
-using Server.Factions;
-using Server.Guilds;
 using Server.Gumps;
 using Server.Multis;
 

@@ -1,8 +1,6 @@
 using System;
 using Server.Network;
 using Server.Gumps;
-using Server.Commands;
-using Factions = Server.Factions;
 using Server.ME;
 
 namespace Server.ME.Commands

@@ -1,6 +1,5 @@
 using Server;
 
-using Server.Maps;
 using Server.Scripts.Commands;
 using Server.Targeting;
 using Server.Network;

@@ -9,9 +9,6 @@ using Server.Mobiles;
 using Server.ME.Misc;
 using Server.ME.Items;
 using Server.ME.Gumps;
-using Server.ME.ToD;
-using Server.ME.Manufacture;
-using Server.ME.ArmorCustomize;
 using Server.ME.Engines.Help;
 using Server.ME.Engines.Education;
 

@@ -4,7 +4,6 @@ using System;
 using Server;
 using Server.Gumps;
 using Server.Prompts;
-using Server.Commands;
 using Server.Targeting;
 using Server.Accounting;
 using Server.Mobiles;

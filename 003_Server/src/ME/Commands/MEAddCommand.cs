@@ -1,7 +1,6 @@
 using System;
 using Server;
 using System.Globalization;
-using Server.Commands;
 using Server.Network;
 using Server.Scripts.Commands;
 using Server.Gumps;
@@ -9,12 +8,10 @@ using Server.Menus;
 using Server.Items;
 using Server.Mobiles;
 using Server.Accounting;
-using Server.Engines.Help;
 using Server.ME.Logging;
 using Server.ME.Engines.Manufacture;
 using Server.ME.Database;
 using Server.ME.Items;
-using Server.ME.Factories;
 
 namespace Server.ME.Commands
 {

@@ -6,7 +6,6 @@ using Server.Targeting;
 using Server.Gumps;
 using Server.Multis;
 using Server.Network;
-using Server.Regions;
 using Server.ContextMenus;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using Server.Gumps;
-using Server.Commands;
 using Server.Targeting;
 using Server.Prompts;
 using Server.ME.Logging;

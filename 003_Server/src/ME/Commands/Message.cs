@@ -1,6 +1,5 @@
 using System;
 using Server;
-using Server.Commands;
 
 namespace Server.ME.Commands
 {

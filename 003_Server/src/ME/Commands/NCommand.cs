@@ -1,6 +1,5 @@
 using System;
 using Server.Network;
-using Server.Commands;
 using Server.Mobiles;
 
 namespace Server.ME.Commands

@@ -4,9 +4,6 @@ using Server.Network;
 using Server.Items;
 using System.Reflection;
 using System.Collections;
-using Server.Commands;
-using Server.Commands.Generic;
-using GSTargeting = Server.Scripts.Commands.Targeting;
 using Server.Scripts.Commands;
 
 namespace Server.ME.Commands

@@ -1,6 +1,4 @@
 using Server;
-using Server.Commands.Generic;
-using Server.Commands; 
 
 namespace Server.ME.Commands
 {

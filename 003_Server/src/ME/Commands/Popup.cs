@@ -1,6 +1,4 @@
 using Server;
-using Server.Commands.Generic;
-using Server.Commands;
 using Server.Targeting;
 using Server.Mobiles;
 using Server.Gumps;

@@ -1,12 +1,8 @@
 using System;
 using Server;
-using Server.Commands.Generic;
-using Server.Commands; 
 using Server.Mobiles;
 using Server.Targeting;
 using Server.ME.Logging; 
-using STG = Server.Scripts.Commands.Targeting;
-using GSP = Server.Scripts.Commands.Properties;
 using Server.Network;
 
 namespace Server.ME.Commands

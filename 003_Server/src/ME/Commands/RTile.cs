@@ -3,8 +3,6 @@ using Server;
 using Server.Network;
 using Server.Items;
 using System.Reflection;
-using Server.Commands;
-using Server.Commands.Generic;
 
 namespace Server.ME.Commands
 {

@@ -2,7 +2,6 @@
 
 using Server;
 using Server.Targeting;
-using Server.Commands;
 using Server.Items;
 using Server.Mobiles;
 using Server.Network;

@@ -2,8 +2,6 @@ using System;
 using Server;
 using Server.ME.Database;
 using Server.ME.Logging;
-using Server.Commands.Generic;
-using Server.Commands; 
 using Server.Accounting;
 using System.IO;
 using Server.Mobiles; 

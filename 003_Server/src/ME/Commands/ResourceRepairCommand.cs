@@ -1,7 +1,5 @@
 using System;
 using Server;
-using Server.Commands.Generic;
-using Server.Commands; 
 using Server.Mobiles;
 using Server.Targeting;
 using Server.ME.Engines.Manufacture;

@@ -2,8 +2,6 @@ using Server.Items;
 using Server.ME.Logging;
 using Server.Targeting;
 using Server.Mobiles;
-using Server.Commands.Generic;
-using Server.Commands; 
 
 namespace Server.ME.Commands
 {

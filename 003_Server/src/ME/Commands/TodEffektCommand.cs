@@ -1,6 +1,5 @@
 using Server;
 using Server.ME.Misc;
-using Server.Commands;
 using Server.Targeting;
 
 namespace Server.ME.Commands

@@ -1,4 +1,3 @@
-using Server.Commands;
 using Server.ME.Gumps;
 using Server.ME.Misc;
 using Server.Targeting;

@@ -1,5 +1,4 @@
 using System;
-using Server.Commands;
 
 namespace Server.ME.Commands
 {

@@ -1,9 +1,7 @@
 using System;
 using Server.Misc;
 using Server.Network;
-using Server.ME.Spells;
 using Server.Targeting;
-using Server.Spells;
 using Server.Accounting;
 using Server.Mobiles;
 using Server.ME.Misc.Zeitrechnung;

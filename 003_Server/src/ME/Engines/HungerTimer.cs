@@ -3,7 +3,6 @@ using System.Collections;
 
 using Server.Network;
 
-using Server.ME.Interfaces;
 using Server.Mobiles;
 
 namespace Server.ME.Engines

@@ -2,7 +2,6 @@ using Server;
 using Server.Mobiles;
 using Server.ME;
 using Server.Targeting;
-using Server.Engines.Harvest;
 using Server.Gumps;
 using Server.ME.Commands;
 using Server.ME.Logging;

@@ -2,7 +2,6 @@ using System;
 using Server;
 using Server.Mobiles;
 using Server.Items;
-using Server.Items.Misc;
 using Server.Network;
 using Server.Multis;
 

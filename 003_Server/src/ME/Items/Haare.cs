@@ -3,7 +3,6 @@ using Server;
 using Server.Mobiles;
 using Server.ME;
 using Server.Targeting;
-using Server.Engines.Harvest;
 using Server.Gumps;
 using Server.Network;
 using Server.Items;

@@ -9,9 +9,7 @@ using Server.ME.Engines.Fighting;
 using Server.ME.Database;
 using Server.ME.Misc;
 using Server.ME.Logging;
-using Server.Commands;
 using Server.ME.Commands;
-using Server.ME.Engines.SPE;
 
 namespace Server.ME.Items
 {

@@ -2,7 +2,6 @@ using System;
 using Server;
 using Server.Network;
 using Server.Items;
-using Server.ME.Network.Packets;
 using Server.ME.Gumps;
 using Server.Gumps;
 using Server.ME.Logging;

@@ -1,6 +1,5 @@
 using System;
 using Server;
-using Server.Commands;
 using Server.Items;
 using Server.ME;
 using Server.ME.Database;

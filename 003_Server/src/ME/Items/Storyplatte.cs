@@ -2,7 +2,6 @@ using System;
 using Server;
 using Server.Items;
 using Server.Network;
-using Server.Commands;
 using Server.ME;
 using Microsoft.Win32;
 using Server.Targeting;

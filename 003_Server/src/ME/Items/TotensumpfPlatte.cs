@@ -7,7 +7,6 @@ using Server.Targeting;
 using Server.Multis;
 using Server.Misc;
 using System.Collections;
-using Server.Items.Misc;
 using Server.Mobiles;
 
 namespace Server.ME.Items

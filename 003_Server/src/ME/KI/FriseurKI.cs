@@ -1,5 +1,5 @@
 using System;
-using Server.ME.Commands.HairChangeCommand;
+using static Server.ME.Commands.HairChangeCommand;
 using Server.ME.Gumps;
 using Server.ME.Mobiles;
 using Server.Network;

@@ -2,7 +2,6 @@ using System;
 using Server;
 using Server.Network;
 using System.Collections;
-using Server.Commands;
 using MySql.Data.MySqlClient;
 using Server.ME.Database;
 

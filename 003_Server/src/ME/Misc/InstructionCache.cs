@@ -1,7 +1,6 @@
 using System;
 using Server;
 using Server.ME.Items.Manufacture;
-using Server.ME.Interfaces;
 using System.Collections;
 using MySql.Data.MySqlClient;
 

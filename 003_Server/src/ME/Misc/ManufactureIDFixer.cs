@@ -1,19 +1,12 @@
 using System;
 using Server;
-using Server.Engines.Enhanced;
 using Server.ME.Database;
-using Server.ME.Data;
-using Server.ME.Enums;
-using Server.ME.TwoWayCrafting;
 using Server.ME.Commands;
 using Server.Mobiles;
-using Server.ME.Aos;
-using Server.ME.Data.Accounting;
 using Server.ME.Logging;
 using MySql.Data.MySqlClient;
 using Server.Misc;
 using Server.ME.Misc;
-using Server.ME.Systems;
 
 namespace Server.ME.Misc
 {

@@ -1,7 +1,6 @@
 using Server.Mobiles;
 using Server.ME.Mobiles;
 using Server.ME.Misc;
-using Server.ME.Engines.Magic;
 
 namespace Server.ME.Misc
 {

@@ -6,7 +6,6 @@ using Server.Network;
 using Server.Accounting;
 using Server.Gumps;
 using Server.Targeting;
-using Server.Regions;
 using Server.ME.KI;
 using Server.ME.Items;
 using Server.ME.Misc;

@@ -1,5 +1,4 @@
 using Server;
-using Server.Spells;
 
 namespace Server.ME.Regions
 {

@@ -6,8 +6,6 @@ using Server.Gumps;
 using Server.Menus;
 using Server.Mobiles;
 using Server.Network;
-using Server.Items.Death;
-using Server.ME.Helper;
 using Server.ME.Database;
 using Server.ME.Engines.Help;
 using Server.ME.Logging;

@@ -1,4 +1,3 @@
-using Server.Engines.Harvest;
 
 namespace Server.ME.Engines.Death
 {

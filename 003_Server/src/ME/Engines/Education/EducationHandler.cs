@@ -4,13 +4,8 @@ using Server;
 using Server.Mobiles;
 using Server.Gumps;
 using Server.Network;
-using Server.Menus.Questions;
 using Server.ME;
-using Server.ME.CPA;
-using Server.ME.Dreams;
-using Server.ME.Dreams.Skills;
 using Server.ME.Logging;
-using Server.ME.Bests;
 using Server.ME.Engines.XP;
 using Server.Items;
 

@@ -1,6 +1,4 @@
-using Server.ME.Dreams;
 using Server.ME.Logging;
-using Server.ME.Engines.Preferences;
 
 namespace Server.ME.Engines.Fighting
 {

@@ -6,8 +6,6 @@ using Server.Network;
 using Server.Mobiles;
 using Server.ME.Mobiles;
 using Server.ME.Items.Manufacture;
-using Server.ME.Diagnostics;
-using Server.ME.Engines.Services;
 using Server.ME.Engines.XP;
 using Server.Items;
 

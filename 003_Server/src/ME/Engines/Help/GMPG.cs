@@ -2,7 +2,6 @@
 using System.Collections;
 
 using Server;
-using Server.Commands;
 using Server.Gumps;
 using Server.Items;
 using Server.Network;

@@ -6,7 +6,6 @@ using Server.Mobiles;
 using Server.ME;
 using Server.ME.Logging;
 using Server.ME.Database;
-using Server.ME.Accounts;
 using Server.ME.Gumps;
 
 namespace Server.ME.Engines.Help

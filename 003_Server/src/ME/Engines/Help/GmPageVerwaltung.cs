@@ -4,7 +4,6 @@ using System.Collections;
 
 using Server;
 using Server.Accounting;
-using Server.Commands;
 using Server.Network;
 using Server.Gumps;
 using Server.Mobiles;

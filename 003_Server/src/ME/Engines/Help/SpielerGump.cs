@@ -21,14 +21,14 @@ namespace Server.ME.Engines.Help
         /// </summary>
         public class SpielerGump : Gump
         {
-                private Mobiles.PlayerMobile m_Owner;
+                private Server.Mobiles.PlayerMobile m_Owner;
                 public int callType;
 		
 		object[][] result;
 		/// <summary>
 		/// Three empty strings so msgs[0] exists for the text entry's initial value.
 		/// </summary>
-		public SpielerGump( Mobiles.PlayerMobile owner ) : this( owner, new string[]
+		public SpielerGump( Server.Mobiles.PlayerMobile owner ) : this( owner, new string[]
 			{
 				string.Empty,
 				string.Empty,

@@ -26,7 +26,7 @@ namespace Server.ME.Engines.Help
 			Zurueck = 9
 		}
 		
-		Mobiles.PlayerMobile m_Owner;
+		Server.Mobiles.PlayerMobile m_Owner;
 	
 		long m_pagecount;
 		object[][] m_resultpagesid;
@@ -35,7 +35,7 @@ namespace Server.ME.Engines.Help
 		public string id1;
 		public string id2;
 		
-		private void ReadPages( Mobiles.PlayerMobile owner ) 
+		private void ReadPages( Server.Mobiles.PlayerMobile owner ) 
 		{
 			long count = 0;
 			// The query repeats charid in every OR branch because AND binds tighter than OR, so

@@ -11,8 +11,6 @@ using Server.ME;
 using Server.ME.Logging;
 using Server.ME.Database;
 using Server.ME.Engines.XP;
-using Server.ME.Engines.Special;
-using Server.ME.Smelting;
 
 namespace Server.ME.Engines.Manufacture
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Server.ME;
 using Server.ME.Database;
-using Server.ME.Netz;
 using Server.ME.Items.Manufacture;
 using Server.ME.Logging;
 using Server.Network;

@@ -1,13 +1,9 @@
 using Server.Items;
 using Server.ME.Logging;
-using Server.ME.Items.Quest;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Server.ME.Database;
-using Server.ME.Items.WorldItems.Jukebox;
-using Server.Regions;
-using Server.ME.Quests;
 using Server.Mobiles;
 using Server.Network;
 

@@ -4,15 +4,11 @@ using Server.Items;
 using Server.Gumps;
 using Server.Mobiles;
 using Server.Network;
-using Server.Commands;
 using Server.ME.Logging;
-using Server.ME.IO;
 using Server.ME.Commands;
 using Server.ME.Database;
 using Server.ME.Items;
 using Server.ME.Mobiles;
-using Server.ME.Accounting;
-using Server.ME.Commands.Misc;
 
 namespace Server.ME.Engines.Quests
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using Server;
 using Server.Items;
-using Server.Factions;																						// -----------\
 using Server.ME.Database;																					//			   \
 using Server.ME.Engines.Manufacture;																		// ------------ >>> Benötigter Namespace für diesen Code
-using Server.ME.Items.Rohstoffe;																			//			   /
-using Server.ME.Maps;																						// -----------/
 using Server.ME.Logging;
 
 namespace Server.ME.Engines.Resources

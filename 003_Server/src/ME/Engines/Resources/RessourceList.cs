@@ -4,14 +4,10 @@ using Server.Network;
 using Server.Items;
 using Server.Gumps;
 using Server.Mobiles;
-using Server.Commands;
-using Server.Targets;
 using Server.ContextMenus;
-using Server.HuePickers;
 using Server.ME;
 using Server.ME.Gumps;
 using Server.ME.Database;
-using Server.ME.IO;
 
 
 namespace Server.ME.Engines.Resources

@@ -1,9 +1,6 @@
 using System.Collections;
 using Server.Gumps;
-using Server.Misc.Util;
-using Server.ME.Config;
 using Server.ME.Logging;
-using Server.ME.Misc.Util;
 
 namespace Server.ME.Gumps.CategorizedItemGump
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
-using Server.Commands;
 using Server.Mobiles;
 using Server.ME.Database;
-using Server.ME.Misc.Util;
 
 namespace Server.ME.Gumps.CategorizedItemGump
 {

@@ -24,9 +24,9 @@ namespace Server.ME.Items.Manufacture
         {
             foreach ( Mobile mob in World.Mobiles.Values )
             {
-                if ( mob is Mobiles.PlayerMobile ) 
+                if ( mob is Server.Mobiles.PlayerMobile ) 
                 {
-                    Mobiles.PlayerMobile pm = (Mobiles.PlayerMobile)mob;
+                    Server.Mobiles.PlayerMobile pm = (Server.Mobiles.PlayerMobile)mob;
                     if ( pm.Backpack != null ) 
                     {
                         Item book = pm.Backpack.FindItemByType( typeof(InstructionBook) );

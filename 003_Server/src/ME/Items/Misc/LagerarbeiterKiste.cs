@@ -5,8 +5,6 @@ using Server.ContextMenus;
 using Server.Items;
 using Server.Mobiles;
 using Server.Multis;
-using Server.Achievements;
-using Server.Regions;
 
 namespace Server.ME.Items.Misc
 {

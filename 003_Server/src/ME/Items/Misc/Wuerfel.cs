@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Server.ContextMenus;
 using Server.Gumps;
-using Server.Regions;
-using Server.Achievements;
 using Server.Items;
 using Server.Mobiles;
 using Server.Multis;

@@ -1,0 +1,9 @@
+namespace Server.ME.Commands
+{
+	public enum TotCmdFlags
+	{
+		Traumwelt,
+		Leb,
+		Bewusstlos
+	}
+}

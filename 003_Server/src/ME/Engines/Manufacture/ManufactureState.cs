@@ -1,0 +1,13 @@
+namespace Server.ME.Engines.Manufacture
+{
+	public enum ManufactureState
+	{
+		None,
+		BuildingItemList,
+		ItemList,
+		OOCInfoGump,
+		Prepare,
+		Working,
+		NoManufacture
+	}
+}

@@ -1,0 +1,11 @@
+namespace Server.ME.Engines.Quests
+{
+	public enum QuestbausteinType
+	{
+		GibItems,
+		NimmItems,
+		GibUndNimmItems,
+		NurSprache,
+		Sentence
+	}
+}

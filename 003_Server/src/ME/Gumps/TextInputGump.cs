@@ -1,0 +1,11 @@
+using System;
+using Server.Gumps;
+
+namespace Server.ME.Gumps
+{
+	public delegate void TextInputGumpCallback( string text, object[] args );
+
+	public class TextInputGump : Gump
+	{
+	}
+}

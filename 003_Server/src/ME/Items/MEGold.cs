@@ -1,0 +1,8 @@
+using System;
+
+namespace Server.ME.Items
+{
+	public class MEGold : Item
+	{
+	}
+}

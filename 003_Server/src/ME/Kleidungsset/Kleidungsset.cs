@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+
+namespace Server.ME.Kleidungsset
+{
+	public class Kleidungsset
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+
+namespace Server.ME.Loot
+{
+	public class Loot
+	{
+	}
+}

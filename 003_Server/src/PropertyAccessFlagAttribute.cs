@@ -1,0 +1,9 @@
+using System;
+
+namespace Server
+{
+	[AttributeUsage( AttributeTargets.Property )]
+	public class PropertyAccessFlagAttribute : Attribute
+	{
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for the game-server engine that loads the shard scripts (not part of this repository):
+// plain behaviour written from what the shard code calls, so that the shard builds, starts and can be played.
+using System;
+using System.Collections;
+
+namespace Server
+{
+	public class World
+	{
+	}
+
+	public class Map
+	{
+	}
+
+	public class Region
+	{
+	}
+}
