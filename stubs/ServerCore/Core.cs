@@ -40,9 +40,5 @@ namespace Server
 	{
 	}
 
-	public class BounceInfo
-	{
-	}
-
 	public delegate TimeSpan SkillUseCallback( Mobile m );
 }

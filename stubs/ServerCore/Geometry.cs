@@ -68,17 +68,4 @@ namespace Server
 	{
 	}
 
-	[Flags]
-	public enum TileFlag : long
-	{
-		None = 0
-	}
-
-	public class TileData
-	{
-	}
-
-	public class TileMatrix
-	{
-	}
 }

@@ -14,4 +14,8 @@ namespace Server
 		public int Y{ get{ return 0; } }
 		public int Z{ get{ return 0; } }
 	}
+
+	public class BounceInfo
+	{
+	}
 }

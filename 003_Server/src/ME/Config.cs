@@ -9,7 +9,17 @@ namespace Server.ME
 		Test = 2
 	}
 
+	/// <summary>
+	/// Static settings of the shard.
+	/// </summary>
 	public class Config
 	{
+		#region Server
+		#endregion
+
+
+
+		#region Engines and items
+		#endregion
 	}
 }

@@ -20,45 +20,6 @@ namespace Server.ME
 		Text = 0x40
 	}
 
-	public enum AnimationsEnum
-	{
-		Angriff,
-		AngriffNachUnten2H,
-		AngriffSeitlich2H,
-		AngriffStoßen2H,
-		Angriffshaltung,
-		Angriffshaltung2,
-		AngriffshaltungGehen,
-		AufDenBodenSchauen,
-		BewaffnetGehen,
-		BewaffnetRennen,
-		Drehen,
-		Essen,
-		GetroffenWerden,
-		Herstellen,
-		Herstellen2,
-		PferdAnspornen,
-		ReitenAngreifen,
-		ReitenHerstellen,
-		Salutieren,
-		SterbenBauch,
-		SterbenRücken,
-		Stoßen,
-		Umsehen,
-		UnbewaffneterAngriff,
-		UnbewaffneterAngriff2,
-		Verbeugen,
-		Zaubern
-	}
-
-	public enum NPCOrderType
-	{
-		None,
-		Stay,
-		Follow,
-		Transfert
-	}
-
 	public enum RegionType
 	{
 		WetterregionDungeon

@@ -23,17 +23,3 @@ namespace Server.Engines.PartySystem
 	{
 	}
 }
-
-namespace Server.Scripts.Commands
-{
-	public class CommandHandlers
-	{
-	}
-}
-
-namespace Server.Scripts.Export
-{
-	public class ExportCommand
-	{
-	}
-}

@@ -1,0 +1,33 @@
+namespace Server.ME
+{
+	public enum AnimationsEnum
+	{
+		Angriff,
+		AngriffNachUnten2H,
+		AngriffSeitlich2H,
+		AngriffStoßen2H,
+		Angriffshaltung,
+		Angriffshaltung2,
+		AngriffshaltungGehen,
+		AufDenBodenSchauen,
+		BewaffnetGehen,
+		BewaffnetRennen,
+		Drehen,
+		Essen,
+		GetroffenWerden,
+		Herstellen,
+		Herstellen2,
+		PferdAnspornen,
+		ReitenAngreifen,
+		ReitenHerstellen,
+		Salutieren,
+		SterbenBauch,
+		SterbenRücken,
+		Stoßen,
+		Umsehen,
+		UnbewaffneterAngriff,
+		UnbewaffneterAngriff2,
+		Verbeugen,
+		Zaubern
+	}
+}

@@ -1,0 +1,10 @@
+namespace Server.ME.Mobiles
+{
+	public enum NPCOrderType
+	{
+		None,
+		Stay,
+		Follow,
+		Transfert
+	}
+}
