@@ -54,7 +54,11 @@ namespace Server
 		Schmecken = 46,
 		SchreibenZeichnen = 47,
 		Waffenlos = 48,
-		Alchemie = 49
+		Alchemie = 49,
+		/// <summary>
+		/// Copying an instruction (Instruction.cs) is checked against writing.
+		/// </summary>
+		Lehren = SchreibenZeichnen
 	}
 
 	/// <summary>

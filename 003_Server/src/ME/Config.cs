@@ -15,6 +15,23 @@ namespace Server.ME
 	public class Config
 	{
 		#region Server
+		/// <summary>
+		/// What this process runs as: the first command-line argument that names a ServerType
+		/// (e.g. "Server.exe Bau"), else OT. Written as a number into the testserver columns.
+		/// </summary>
+		public static ServerType ServerType = ServerType.OT;
+
+		public static void Configure()
+		{
+			foreach ( string arg in Environment.GetCommandLineArgs() )
+			{
+				if ( Enum.IsDefined( typeof( ServerType ), arg ) )
+				{
+					ServerType = (ServerType)Enum.Parse( typeof( ServerType ), arg );
+					break;
+				}
+			}
+		}
 		#endregion
 
 

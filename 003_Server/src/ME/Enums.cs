@@ -22,6 +22,7 @@ namespace Server.ME
 
 	public enum RegionType
 	{
+		Keine,
 		WetterregionDungeon
 	}
 }
