@@ -1727,9 +1727,37 @@ namespace Server.Mobiles
             return ret;
         }
 
+        #region PlayerMobile(ushort charID, Account account) (Anfang)
+        /// <summary>
+        /// A character of the account that is not in the world yet; DBSync fills it from chars.
+        /// </summary>
+        public PlayerMobile(ushort charID, Account account)
+            : base()
+        {
+            InitMembers();
+
+            m_CharID = charID;
+            Account = account;
+
+            m_XPHandler = new XPHandler(this);
+            m_DeathHandler = new DeathHandler(this);
+            m_ManufactureHandler = new ManufactureHandler(this);
+
+            for (int i = 0; i < m_Trefferzonen.Length; i++)
+            {
+                m_Trefferzonen[i] = new TrefferzonenInfo(this, (Trefferzone)i);
+            }
+        }
+        #endregion (Ende)
+
         #region PlayerMobile(Serial s) (Anfang)
         public PlayerMobile(Serial s)
             : base(s)
+        {
+            InitMembers();
+        }
+
+        private void InitMembers()
         {
             m_VisList = new ArrayList();
             m_AntiMacroTable = new Hashtable();
