@@ -33,8 +33,9 @@ namespace Server
 		public static void Main( string[] args )
 		{
 			m_Arguments = args;
-			Console.SetOut( new StreamWriter( Console.OpenStandardOutput(), new UTF8Encoding( false ) ) );
-			((StreamWriter)Console.Out).AutoFlush = true;
+			StreamWriter output = new StreamWriter( Console.OpenStandardOutput(), new UTF8Encoding( false ) );
+			output.AutoFlush = true;
+			Console.SetOut( TextWriter.Synchronized( output ) );
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler( CurrentDomain_UnhandledException );
 
 			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Configure" );

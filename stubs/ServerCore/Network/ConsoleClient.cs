@@ -96,6 +96,9 @@ namespace Server.Network
 		{
 			line = line.Trim();
 
+			if ( !m_State.Running )
+				m_State = new NetState( m_Output );
+
 			if ( line.Length == 0 )
 				return true;
 
@@ -151,9 +154,6 @@ namespace Server.Network
 				m_State.Print( "error", e.GetType().Name + ": " + e.Message );
 				Console.Error.WriteLine( e );
 			}
-
-			if ( !m_State.Running )
-				m_State = new NetState( m_Output );
 
 			return true;
 		}

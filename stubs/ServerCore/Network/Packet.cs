@@ -152,7 +152,7 @@ namespace Server.Network
 			m_Serial = serial;
 			m_Type = type;
 			m_Name = name;
-			m_Text = text;
+			m_Text = text = (text == null ? "" : text);
 
 			EnsureCapacity( 50 + text.Length * 2 );
 			m_Stream.Write( (int)serial );
