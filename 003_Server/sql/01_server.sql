@@ -659,16 +659,22 @@ CREATE TABLE IF NOT EXISTS questbausteine_herstellung (
 	nimm TINYINT UNSIGNED NOT NULL
 );
 
--- Only renumbered by Misc/ManufactureIDFixer.cs (off by default)
+-- Loot/Loot.cs (the items of a loot list); renumbered by Misc/ManufactureIDFixer.cs
 CREATE TABLE IF NOT EXISTS lootitems (
-	herstellung_her_herstellungsid SMALLINT UNSIGNED NOT NULL
+	lootliste_id SMALLINT UNSIGNED NOT NULL,
+	herstellung_her_herstellungsid SMALLINT UNSIGNED NOT NULL,
+	anzahl SMALLINT UNSIGNED NOT NULL
 );
+-- Only renumbered by Misc/ManufactureIDFixer.cs (off by default)
 CREATE TABLE IF NOT EXISTS regionen_herstellung (
 	herstellungsid SMALLINT UNSIGNED NOT NULL
 );
+-- Kleidungsset/Kleidungsset.cs (the items of an NPC clothing set); renumbered by ManufactureIDFixer
 CREATE TABLE IF NOT EXISTS kleidungsset_herstellung (
+	kleidungsset_id SMALLINT UNSIGNED NOT NULL,
 	herstellung_her_herstellungsid SMALLINT UNSIGNED NOT NULL
 );
+-- Only renumbered by Misc/ManufactureIDFixer.cs (off by default)
 CREATE TABLE IF NOT EXISTS einkaufsliste (
 	herstellungsid SMALLINT UNSIGNED NOT NULL
 );
