@@ -55,6 +55,8 @@ namespace Server.ME
 		// EducationMinPause between lessons.
 		public static TimeSpan EducationIntervalCheckTime = TimeSpan.FromMinutes( 1.0 );
 		public static TimeSpan EducationMinPause = TimeSpan.FromHours( 24.0 );
+		// A character learns only one kind of smithing.
+		public static ConflictingProfession[] ConflictingProfessions = new ConflictingProfession[] { new ConflictingProfession( ProfessionID.Waffenschmied, ProfessionID.Feinschmied ) };
 
 		// Fighting: an opponent is dropped after FightExpireDuration without action. The zone tables
 		// are indexed by Trefferzone (Kopf, Torso, Beine, RechterArm, LinkerArm, LinkeHand,

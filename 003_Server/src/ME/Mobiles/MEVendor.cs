@@ -67,6 +67,33 @@ namespace Server.ME.Mobiles
 		{
 		}
 
+		public static void Initialize()
+		{
+			EventSink.WorldSave += new WorldSaveEventHandler( SaveKIs );
+		}
+
+		/// <summary>
+		/// With every world save each vendor's KI state goes to World.kiDirPath/{VendorID}.ki, where
+		/// DBSync reads it back.
+		/// </summary>
+		private static void SaveKIs( WorldSaveEventArgs e )
+		{
+			ArrayList vendors = new ArrayList();
+
+			foreach ( Mobile m in World.Mobiles.Values )
+				if ( m is MEVendor && !m.Deleted && ((MEVendor)m).KI != null )
+					vendors.Add( m );
+
+			Directory.CreateDirectory( World.kiDirPath );
+
+			foreach ( MEVendor vendor in vendors )
+			{
+				BinaryFileWriter writer = new BinaryFileWriter( new FileStream( Path.Combine( World.kiDirPath, string.Format( "{0}.ki", vendor.VendorID ) ), FileMode.Create, FileAccess.Write ), true );
+				vendor.KI.Serialize( writer );
+				writer.Close();
+			}
+		}
+
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
