@@ -65,7 +65,7 @@ namespace Server.ME.Items
 					pm.Emote("Ich habe einen Gegenstand verloren und dieser versinkt langsam im Morast");
 					Timer.DelayCall( TimeSpan.FromSeconds( 3 ), new TimerStateCallback( MovePartTwo ), _Item );
 				}
-				pm.Ausdauer = pm.Ausdauer - 1;
+				pm.Ausdauer -= 1;
 			}
 			return true;
 		}

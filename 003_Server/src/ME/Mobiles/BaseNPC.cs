@@ -1063,13 +1063,13 @@ namespace Server.ME.Mobiles
 		public void DebugSay(string text)
 		{
 			if (m_ShowDebugMesages)
-				PublicOverheadMessage(Network.MessageType.Regular, 41, text);
+				PublicOverheadMessage(Server.Network.MessageType.Regular, 41, text);
 		}
 
 		public void DebugSay(string text, params object[] args)
 		{
 			if (m_ShowDebugMesages)
-				PublicOverheadMessage(Network.MessageType.Regular, 41, String.Format(text, args));
+				PublicOverheadMessage(Server.Network.MessageType.Regular, 41, String.Format(text, args));
 		}
 
 		#endregion

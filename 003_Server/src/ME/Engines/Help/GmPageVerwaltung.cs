@@ -327,7 +327,7 @@ namespace Server.ME.Engines.Help
 				int red = 32; // Red
 				int green = 64; // Green
 
-				Network.NetState state = m_mob.NetState;
+				Server.Network.NetState state = m_mob.NetState;
 
 				if ( state == null )
 				{
