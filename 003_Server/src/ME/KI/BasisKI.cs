@@ -373,12 +373,22 @@ namespace Server.ME.KI
 		#region Events
 
 		/// <summary>
-		/// The master can order a controlled NPC by name: "folge" (pick whom to follow), "bleib"
-		/// (stay), "übertrag" (pick a new master).
+		/// A vendor answers the trigger words of its quest steps. The master can order a controlled
+		/// NPC by name: "folge" (pick whom to follow), "bleib" (stay), "übertrag" (pick a new
+		/// master).
 		/// </summary>
 		public virtual void OnSpeech( SpeechEventArgs e )
 		{
-			if ( e.Handled || !m_Mobile.Controled || e.Mobile != m_Mobile.ControlMaster || !m_Mobile.FindMyName( e.Speech, true ) )
+			if ( e.Handled )
+				return;
+
+			if ( m_Mobile is MEVendor && e.Mobile is PlayerMobile && e.Mobile.InRange( m_Mobile, 4 ) && CheckQuests( (MEVendor)m_Mobile, (PlayerMobile)e.Mobile, e.Speech.ToLower() ) )
+			{
+				e.Handled = true;
+				return;
+			}
+
+			if ( !m_Mobile.Controled || e.Mobile != m_Mobile.ControlMaster || !m_Mobile.FindMyName( e.Speech, true ) )
 				return;
 
 			string speech = e.Speech.ToLower();
@@ -399,6 +409,38 @@ namespace Server.ME.KI
 				e.Handled = true;
 				m_Mobile.BeginPickTarget( e.Mobile, NPCOrderType.Transfert );
 			}
+		}
+
+		/// <summary>
+		/// The first quest step whose trigger is spoken runs if the player may reach it; its
+		/// success moves the player on in that quest.
+		/// </summary>
+		private static bool CheckQuests( MEVendor vendor, PlayerMobile from, string speech )
+		{
+			if ( vendor.Quests == null )
+				return false;
+
+			foreach ( Quest quest in vendor.Quests )
+			{
+				Questbaustein step = quest.CheckForTrigger( speech );
+
+				if ( step == null )
+					continue;
+
+				if ( !quest.CanAccess( step, from ) )
+				{
+					if ( step.PreviousNotFulfilledSentece != null )
+						vendor.Say( step.PreviousNotFulfilledSentece );
+				}
+				else if ( step.Execute( vendor, from ) )
+				{
+					quest.Proceed( from );
+				}
+
+				return true;
+			}
+
+			return false;
 		}
 
 		public virtual bool HandlesOnSpeech( Mobile from )
@@ -443,8 +485,7 @@ namespace Server.ME.KI
 	}
 
 	/// <summary>
-	/// KI of a trading NPC: "kaufen"/"verkaufen" open the shop, and the quest steps of an MEVendor
-	/// answer their trigger words.
+	/// KI of a trading NPC: "kaufen"/"verkaufen" open the shop.
 	/// </summary>
 	public class VendorKI : BasisKI
 	{
@@ -455,26 +496,20 @@ namespace Server.ME.KI
 
 		public override void OnSpeech( SpeechEventArgs e )
 		{
-			if ( e.Handled || !e.Mobile.InRange( Mobile, 4 ) )
-			{
-				base.OnSpeech( e );
-				return;
-			}
-
 			string speech = e.Speech.ToLower();
 
-			if ( Mobile is MEVendor && e.Mobile is PlayerMobile && CheckQuests( (MEVendor)Mobile, (PlayerMobile)e.Mobile, speech ) )
+			if ( e.Handled || !( Mobile is BaseVendor ) || !e.Mobile.InRange( Mobile, 4 ) )
 			{
-				e.Handled = true;
+				base.OnSpeech( e );
 			}
-			else if ( Mobile is BaseVendor && speech.IndexOf( "verkaufen" ) >= 0 )
+			else if ( speech.IndexOf( "verkaufen" ) >= 0 )
 			{
 				e.Handled = true;
 				((BaseVendor)Mobile).VendorSell( e.Mobile );
 				Mobile.FocusMob = e.Mobile;
 				Action = ActionType.Interact;
 			}
-			else if ( Mobile is BaseVendor && speech.IndexOf( "kaufen" ) >= 0 )
+			else if ( speech.IndexOf( "kaufen" ) >= 0 )
 			{
 				e.Handled = true;
 				((BaseVendor)Mobile).VendorBuy( e.Mobile );
@@ -485,38 +520,6 @@ namespace Server.ME.KI
 			{
 				base.OnSpeech( e );
 			}
-		}
-
-		/// <summary>
-		/// The first quest step whose trigger is spoken runs if the player may reach it; its
-		/// success moves the player on in that quest.
-		/// </summary>
-		private static bool CheckQuests( MEVendor vendor, PlayerMobile from, string speech )
-		{
-			if ( vendor.Quests == null )
-				return false;
-
-			foreach ( Quest quest in vendor.Quests )
-			{
-				Questbaustein step = quest.CheckForTrigger( speech );
-
-				if ( step == null )
-					continue;
-
-				if ( !quest.CanAccess( step, from ) )
-				{
-					if ( step.PreviousNotFulfilledSentece != null )
-						vendor.Say( step.PreviousNotFulfilledSentece );
-				}
-				else if ( step.Execute( vendor, from ) )
-				{
-					quest.Proceed( from );
-				}
-
-				return true;
-			}
-
-			return false;
 		}
 	}
 }
