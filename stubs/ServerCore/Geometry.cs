@@ -173,6 +173,14 @@ namespace Server
 			return String.Format( "({0}, {1}, {2})", m_X, m_Y, m_Z );
 		}
 
+		/// <summary>
+		/// "x y z", as the shard writes places into its texts.
+		/// </summary>
+		public string NoCommaString()
+		{
+			return String.Format( "{0} {1} {2}", m_X, m_Y, m_Z );
+		}
+
 		public override bool Equals( object o )
 		{
 			return ( o is IPoint3D ) && ((IPoint3D)o).X == m_X && ((IPoint3D)o).Y == m_Y && ((IPoint3D)o).Z == m_Z;

@@ -239,29 +239,19 @@ namespace Server
 		}
 
 		/// <summary>
-		/// Setting null is the logout: the mobile leaves the world (its place is kept as logout location) and
-		/// EventSink.Logout is raised.
+		/// The client playing this mobile. The console client (NetState.Play and Logout) raises the login and logout
+		/// events and moves the mobile into and out of the world.
 		/// </summary>
 		public NetState NetState
 		{
 			get{ return m_NetState; }
 			set
 			{
-				if ( m_NetState == value )
-					return;
-
-				NetState old = m_NetState;
-				m_NetState = value;
-
-				if ( old != null && value == null )
+				if ( m_NetState != value )
 				{
-					m_Target = null;
-					m_Prompt = null;
-					Internalize();
-					EventSink.InvokeLogout( new LogoutEventArgs( this ) );
+					m_NetState = value;
+					OnNetStateChanged();
 				}
-
-				OnNetStateChanged();
 			}
 		}
 
@@ -269,7 +259,10 @@ namespace Server
 		{
 		}
 
-		public bool HasTrade{ get{ return m_NetState != null && m_NetState.Trades.Count > 0; } }
+		/// <summary>
+		/// The console client offers no secure trade, so no mobile is ever trading.
+		/// </summary>
+		public bool HasTrade{ get{ return false; } }
 		#endregion
 
 		#region Place in the world
@@ -283,10 +276,6 @@ namespace Server
 
 				Map oldMap = m_Map;
 				m_Map = value;
-
-				foreach ( Item item in m_Items )
-					item.Map = value;
-
 				UpdateRegion();
 				OnMapChange( oldMap );
 			}
@@ -787,6 +776,11 @@ namespace Server
 		public Item Holding{ get{ return m_Holding; } set{ m_Holding = value; } }
 		public Container Corpse{ get{ return m_Corpse; } set{ m_Corpse = value; } }
 
+		/// <summary>
+		/// Tells clients that the mobile is gone from their view.
+		/// </summary>
+		public Packet RemovePacket{ get{ return new RemoveEntity( this ); } }
+
 		public Item FindItemOnLayer( Layer layer )
 		{
 			foreach ( Item item in m_Items )
@@ -817,7 +811,8 @@ namespace Server
 		public bool Mounted{ get{ return Mount != null; } }
 
 		/// <summary>
-		/// Makes the item part of this mobile (equipped): it leaves its former parent or the world.
+		/// Makes the item part of this mobile (equipped): it leaves its former parent or the world. Items record
+		/// their parent themselves when they are saved and put themselves back on load.
 		/// </summary>
 		public void AddItem( Item item )
 		{
@@ -830,7 +825,6 @@ namespace Server
 				((Item)item.Parent).RemoveItem( item );
 
 			item.Parent = this;
-			item.Map = m_Map;
 			m_Items.Add( item );
 			OnItemAdded( item );
 			Delta( MobileDelta.Weight );
@@ -1196,7 +1190,7 @@ namespace Server
 
 		#region Targets and prompts
 		/// <summary>
-		/// A new target replaces (and cancels) the current one; the client is told the target's kind.
+		/// A new target replaces (and cancels) the current one; the client is sent the target.
 		/// </summary>
 		public Target Target
 		{
@@ -1216,32 +1210,23 @@ namespace Server
 				m_Target = value;
 
 				if ( value != null && m_NetState != null )
-					m_NetState.Print( "target", value.GetType().Name );
+					m_NetState.Send( value.GetPacket() );
 			}
+		}
+
+		/// <summary>
+		/// Takes the target away without cancelling it (it is being answered).
+		/// </summary>
+		public void ClearTarget()
+		{
+			m_Target = null;
 		}
 
 		public Target BeginTarget( int range, bool allowGround, TargetStateCallback callback, object state )
 		{
-			Target t = new StateTarget( range, allowGround, callback, state );
+			Target t = new SimpleStateTarget( range, allowGround, callback, state );
 			Target = t;
 			return t;
-		}
-
-		private class StateTarget : Target
-		{
-			private TargetStateCallback m_Callback;
-			private object m_State;
-
-			public StateTarget( int range, bool allowGround, TargetStateCallback callback, object state ) : base( range, allowGround )
-			{
-				m_Callback = callback;
-				m_State = state;
-			}
-
-			protected override void OnTarget( Mobile from, object targeted )
-			{
-				m_Callback( from, targeted, m_State );
-			}
 		}
 
 		public Prompt Prompt
@@ -1303,6 +1288,11 @@ namespace Server
 			SendMessage( text );
 		}
 
+		public void SendUnicodeMessage( string format, params object[] args )
+		{
+			SendMessage( String.Format( format, args ) );
+		}
+
 		public void SendLocalizedMessage( int number )
 		{
 			SendLocalizedMessage( number, "" );
@@ -1328,21 +1318,10 @@ namespace Server
 			return true;
 		}
 
-		public bool CloseGump( Type type )
+		public void CloseGump( Type type )
 		{
-			if ( m_NetState == null )
-				return false;
-
-			foreach ( Gump g in new ArrayList( m_NetState.Gumps ) )
-			{
-				if ( g.GetType() == type )
-				{
-					m_NetState.RemoveGump( g );
-					return true;
-				}
-			}
-
-			return false;
+			if ( m_NetState != null )
+				m_NetState.CloseGump( type );
 		}
 
 		public void LaunchBrowser( string url )
@@ -1715,7 +1694,6 @@ namespace Server
 			m_Skills.Serialize( writer );
 			m_FightingHandler.Serialize( writer );
 
-			writer.WriteItemList( m_Items );
 			writer.WriteMobileList( m_Stabled );
 			writer.Write( m_Corpse );
 		}
@@ -1774,7 +1752,6 @@ namespace Server
 			m_Skills = new Skills( this, reader );
 			m_FightingHandler = FightingHandler.Deserialize( this, reader );
 
-			m_Items = reader.ReadItemList();
 			m_Stabled = reader.ReadMobileList();
 			m_Corpse = reader.ReadItem() as Container;
 

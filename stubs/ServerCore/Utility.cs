@@ -204,4 +204,25 @@ namespace Server
 			SendNear( from, from.Map, "effect", String.Format( "0x{0:X} moving from {1} to {2}", itemID, from.Serial, to.Serial ) );
 		}
 	}
+
+	/// <summary>
+	/// Text comparisons that ignore upper and lower case.
+	/// </summary>
+	public class Insensitive
+	{
+		public static int Compare( string a, string b )
+		{
+			return String.Compare( a, b, StringComparison.OrdinalIgnoreCase );
+		}
+
+		public static bool Equals( string a, string b )
+		{
+			return String.Equals( a, b, StringComparison.OrdinalIgnoreCase );
+		}
+
+		public static bool StartsWith( string a, string b )
+		{
+			return a != null && b != null && a.StartsWith( b, StringComparison.OrdinalIgnoreCase );
+		}
+	}
 }

@@ -7,7 +7,6 @@ using System.Reflection;
 using Server.ME;
 using Server.ME.Engines.Resources;
 using Server.ME.Mobiles;
-using Server.Mobiles;
 using Server.Network;
 
 namespace Server
@@ -15,7 +14,7 @@ namespace Server
 	/// <summary>
 	/// Holds every item and mobile by serial and saves them to ./Saves/World.bin through their own Serialize:
 	/// first the type name and serial of each object, then each object's data, so that Load can create all objects
-	/// before any of them reads its references. The KI of every vendor goes to its own file under kiDirPath.
+	/// before any of them reads its references. The vendors' KI files (kiDirPath) are written on EventSink.WorldSave.
 	/// </summary>
 	public class World
 	{
@@ -110,8 +109,6 @@ namespace Server
 				if ( File.Exists( SavePath ) )
 					File.Delete( SavePath );
 				File.Move( SavePath + ".new", SavePath );
-
-				SaveKIs( mobiles );
 			}
 			finally
 			{
@@ -147,23 +144,6 @@ namespace Server
 			byte[] bytes = data.ToArray();
 			writer.Write( bytes.Length );
 			writer.Write( bytes );
-		}
-
-		private static void SaveKIs( ArrayList mobiles )
-		{
-			Directory.CreateDirectory( kiDirPath );
-
-			foreach ( Mobile m in mobiles )
-			{
-				MEVendor vendor = m as MEVendor;
-
-				if ( vendor == null || vendor.Deleted || vendor.KI == null )
-					continue;
-
-				BinaryFileWriter writer = new BinaryFileWriter( Path.Combine( kiDirPath, String.Format( "{0}.ki", vendor.VendorID ) ), true );
-				vendor.KI.Serialize( writer );
-				writer.Close();
-			}
 		}
 		#endregion
 
