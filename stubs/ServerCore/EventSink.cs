@@ -144,11 +144,14 @@ namespace Server
 		public CityInfo[] CityInfo{ get{ return m_CityInfo; } set{ m_CityInfo = value; } }
 	}
 
-	public class LoginEventArgs : EventArgs
+	/// <summary>
+	/// The events that only name the mobile concerned.
+	/// </summary>
+	public abstract class MobileEventArgs : EventArgs
 	{
 		private Mobile m_Mobile;
 
-		public LoginEventArgs( Mobile m )
+		protected MobileEventArgs( Mobile m )
 		{
 			m_Mobile = m;
 		}
@@ -156,64 +159,46 @@ namespace Server
 		public Mobile Mobile{ get{ return m_Mobile; } }
 	}
 
-	public class LogoutEventArgs : EventArgs
+	public class LoginEventArgs : MobileEventArgs
 	{
-		private Mobile m_Mobile;
-
-		public LogoutEventArgs( Mobile m )
+		public LoginEventArgs( Mobile m ) : base( m )
 		{
-			m_Mobile = m;
 		}
-
-		public Mobile Mobile{ get{ return m_Mobile; } }
 	}
 
-	public class ConnectedEventArgs : EventArgs
+	public class LogoutEventArgs : MobileEventArgs
 	{
-		private Mobile m_Mobile;
-
-		public ConnectedEventArgs( Mobile m )
+		public LogoutEventArgs( Mobile m ) : base( m )
 		{
-			m_Mobile = m;
 		}
-
-		public Mobile Mobile{ get{ return m_Mobile; } }
 	}
 
-	public class DisconnectedEventArgs : EventArgs
+	public class ConnectedEventArgs : MobileEventArgs
 	{
-		private Mobile m_Mobile;
-
-		public DisconnectedEventArgs( Mobile m )
+		public ConnectedEventArgs( Mobile m ) : base( m )
 		{
-			m_Mobile = m;
 		}
-
-		public Mobile Mobile{ get{ return m_Mobile; } }
 	}
 
-	public class PlayerDeathEventArgs : EventArgs
+	public class DisconnectedEventArgs : MobileEventArgs
 	{
-		private Mobile m_Mobile;
-
-		public PlayerDeathEventArgs( Mobile m )
+		public DisconnectedEventArgs( Mobile m ) : base( m )
 		{
-			m_Mobile = m;
 		}
-
-		public Mobile Mobile{ get{ return m_Mobile; } }
 	}
 
-	public class HelpRequestEventArgs : EventArgs
+	public class PlayerDeathEventArgs : MobileEventArgs
 	{
-		private Mobile m_Mobile;
-
-		public HelpRequestEventArgs( Mobile m )
+		public PlayerDeathEventArgs( Mobile m ) : base( m )
 		{
-			m_Mobile = m;
 		}
+	}
 
-		public Mobile Mobile{ get{ return m_Mobile; } }
+	public class HelpRequestEventArgs : MobileEventArgs
+	{
+		public HelpRequestEventArgs( Mobile m ) : base( m )
+		{
+		}
 	}
 
 	public class CrashedEventArgs : EventArgs

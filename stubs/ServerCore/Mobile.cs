@@ -353,21 +353,44 @@ namespace Server
 		}
 
 		/// <summary>
-		/// One step (or a turn, when the mobile faces elsewhere): the movement event and the mobiles and items on the
-		/// new tile may block it.
+		/// One step in direction d, facing it: the movement event and the mobiles and items on the new tile may
+		/// block it.
 		/// </summary>
 		public virtual bool Move( Direction d )
 		{
 			if ( m_Deleted || m_Frozen || m_CantWalk || m_Map == null || m_Map == Map.Internal )
 				return false;
 
-			if ( ( m_Direction & Direction.Mask ) != ( d & Direction.Mask ) )
+			Point3D newLocation = GetNextLocation( m_Location, d );
+
+			MovementEventArgs e = new MovementEventArgs( this, d );
+			EventSink.InvokeMovement( e );
+
+			if ( e.Blocked )
+				return false;
+
+			foreach ( object o in m_Map.GetObjectsInBounds( new Rectangle2D( newLocation.X, newLocation.Y, 1, 1 ) ) )
 			{
-				Direction = d;
-				return true;
+				if ( o is Mobile && o != this && !((Mobile)o).OnMoveOver( this ) )
+					return false;
+				if ( o is Item && !((Item)o).OnMoveOver( this ) )
+					return false;
 			}
 
-			int x = m_Location.X, y = m_Location.Y;
+			if ( !OnMove( d ) )
+				return false;
+
+			Direction = d;
+			SetLocation( newLocation, false );
+			return true;
+		}
+
+		/// <summary>
+		/// The place one step from p in direction d (the running bit does not count).
+		/// </summary>
+		public static Point3D GetNextLocation( Point3D p, Direction d )
+		{
+			int x = p.X, y = p.Y;
 
 			switch ( d & Direction.Mask )
 			{
@@ -381,28 +404,7 @@ namespace Server
 				case Direction.Up: --x; --y; break;
 			}
 
-			Point3D newLocation = new Point3D( x, y, m_Location.Z );
-
-			MovementEventArgs e = new MovementEventArgs( this, d );
-			EventSink.InvokeMovement( e );
-
-			if ( e.Blocked )
-				return false;
-
-			foreach ( object o in m_Map.GetObjectsInBounds( new Rectangle2D( x, y, 1, 1 ) ) )
-			{
-				if ( o is Mobile && o != this && !((Mobile)o).OnMoveOver( this ) )
-					return false;
-				if ( o is Item && !((Item)o).OnMoveOver( this ) )
-					return false;
-			}
-
-			if ( !OnMove( d ) )
-				return false;
-
-			m_Direction = d;
-			SetLocation( newLocation, false );
-			return true;
+			return new Point3D( x, y, p.Z );
 		}
 
 		protected virtual bool OnMove( Direction d )
