@@ -320,6 +320,9 @@ namespace Server
 			UpdateParentTotals();
 			item.OnAdded( this );
 			OnItemAdded( item );
+			Mobile root = RootParent as Mobile;
+			if ( root != null )
+				root.OnSubItemAdded( item );
 		}
 
 		public virtual void RemoveItem( Item item )
@@ -332,6 +335,9 @@ namespace Server
 			UpdateParentTotals();
 			item.OnRemoved( this );
 			OnItemRemoved( item );
+			Mobile root = RootParent as Mobile;
+			if ( root != null )
+				root.OnSubItemRemoved( item );
 		}
 
 		/// <summary>
@@ -565,58 +571,27 @@ namespace Server
 		}
 
 		/// <summary>
-		/// What the client does with a drag from the item onto target (item, container or mobile): the engine's lift and
-		/// drop checks; a refused drop sends the item back where it came from. Returns whether the drop took place.
+		/// The console client records where a lifted item came from and clears it after the drop.
 		/// </summary>
-		public bool DragDrop( Mobile from, object target )
+		public void RecordBounce()
 		{
-			Point3D world = GetWorldLocation();
-			if ( from.AccessLevel == AccessLevel.Player && ( !m_Movable || RootParent is Mobile && RootParent != from || !from.InRange( world, 2 ) ) )
-			{
-				from.SendMessage( "Das könnt Ihr nicht aufheben." );
-				return false;
-			}
-			if ( !OnDragLift( from ) || !CheckLift( from, this ) )
-				return false;
 			m_Bounce = new BounceInfo( this );
-			bool dropped;
-			if ( target is Container )
-				dropped = OnDroppedInto( from, (Container)target, Point3D.Zero ) && !m_Deleted && ( (Container)target ).OnDragDrop( from, this );
-			else if ( target is Item )
-				dropped = ( (Item)target ).OnDragDrop( from, this );
-			else if ( target is Mobile )
-				dropped = ( (Mobile)target ).OnDragDrop( from, this );
-			else
-				dropped = false;
-			if ( !dropped && !m_Deleted )
-				Bounce( from );
-			m_Bounce = null;
-			return dropped;
 		}
 
-		public void Bounce( Mobile from )
+		public void ClearBounce()
 		{
-			if ( m_Bounce == null )
-				return;
-			if ( m_Bounce.m_Parent is Item && !( (Item)m_Bounce.m_Parent ).Deleted )
-			{
-				( (Item)m_Bounce.m_Parent ).AddItem( this );
-				Location = m_Bounce.m_Location;
-			}
-			else if ( m_Bounce.m_Parent is Mobile && !( (Mobile)m_Bounce.m_Parent ).Deleted )
-				( (Mobile)m_Bounce.m_Parent ).AddItem( this );
-			else
-				MoveToWorld( m_Bounce.m_WorldLoc, m_Bounce.m_Map );
+			m_Bounce = null;
 		}
 		#endregion
 
 		#region What clients are shown
 		public string DisplayName{ get{ return m_Name != null ? m_Name : "#" + LabelNumber; } }
 
-		public virtual void LabelTo( Mobile to, string text )
+		public Packet RemovePacket{ get{ return new RemoveEntity( this ); } }
+
+		public void LabelTo( Mobile to, string text )
 		{
-			if ( to.NetState != null )
-				to.NetState.Print( "say " + DisplayName, text );
+			to.Send( new UnicodeMessage( m_Serial, m_ItemID, MessageType.Label, 0x3B2, 3, "DEU", "", text ) );
 		}
 
 		public void LabelTo( Mobile to, string format, params object[] args )
@@ -629,20 +604,19 @@ namespace Server
 			LabelTo( to, "#" + number );
 		}
 
+		/// <summary>
+		/// Text over the item for every client within 18 tiles.
+		/// </summary>
 		public void PublicOverheadMessage( MessageType type, int hue, string text )
 		{
 			Map map = Map;
 			if ( map == null )
 				return;
+			Packet p = new UnicodeMessage( m_Serial, m_ItemID, type, hue, 3, "DEU", DisplayName, text );
 			IPooledEnumerable clients = map.GetClientsInRange( GetWorldLocation(), 18 );
 			foreach ( NetState state in clients )
-				state.Print( ( type == MessageType.Emote ? "emote " : "say " ) + DisplayName, text );
+				state.Send( p );
 			clients.Free();
-		}
-
-		public void PublicOverheadMessage( MessageType type, int hue, int number )
-		{
-			PublicOverheadMessage( type, hue, "#" + number );
 		}
 
 		/// <summary>

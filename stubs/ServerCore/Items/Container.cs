@@ -183,7 +183,7 @@ namespace Server.Items
 
 		public override bool OnDragDrop( Mobile from, Item dropped )
 		{
-			if ( !TryDropItem( from, dropped, true ) )
+			if ( !dropped.OnDroppedInto( from, this, dropped.Location ) || dropped.Deleted || !TryDropItem( from, dropped, true ) )
 				return false;
 			if ( from != null )
 				from.PlaySound( GetDroppedSound( dropped ) );
@@ -195,7 +195,7 @@ namespace Server.Items
 		/// </summary>
 		public virtual bool OnDragDropInto( Mobile from, Item item, Point3D p )
 		{
-			if ( !CheckHold( from, item, true, true ) )
+			if ( !item.OnDroppedInto( from, this, p ) || item.Deleted || !CheckHold( from, item, true, true ) )
 				return false;
 			AddItem( item );
 			item.Location = p;
