@@ -487,8 +487,16 @@ namespace Server
 		#endregion
 
 		#region Handlers the shard overrides
+		/// <summary>
+		/// A tool (shard addition) is used by double-click: the target picks what to work on.
+		/// </summary>
 		public virtual void OnDoubleClick( Mobile from )
 		{
+			if ( m_IsTool && ( RootParent == from || from.InRange( GetWorldLocation(), 2 ) ) )
+			{
+				from.SendMessage( "Was wollt ihr damit bearbeiten?" );
+				from.Target = new Server.ME.Targeting.ToolTarget( this );
+			}
 		}
 
 		public virtual void OnSingleClick( Mobile from )
