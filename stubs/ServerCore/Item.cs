@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using Server.Items;
 using Server.ME.Items;
 using Server.Network;
@@ -466,11 +467,12 @@ namespace Server
 		}
 
 		/// <summary>
-		/// A copy of the same class with all saved values (taken through Serialize/Deserialize), placed beside this item.
+		/// A copy of the same class with all saved values (taken through Serialize/Deserialize), placed beside this item
+		/// (the copy of a worn item goes into the backpack).
 		/// </summary>
 		public virtual Item Dupe( int amount )
 		{
-			Item copy = (Item)Activator.CreateInstance( GetType(), new object[]{ Serial.NewItem } );
+			Item copy = (Item)Activator.CreateInstance( GetType(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[]{ Serial.NewItem }, null );
 			World.AddItem( copy );
 			return Dupe( copy, amount );
 		}
@@ -482,6 +484,13 @@ namespace Server
 			stream.Position = 0;
 			item.Deserialize( new BinaryFileReader( new BinaryReader( stream ) ) );
 			item.Amount = amount;
+			Mobile wearer = item.m_Parent as Mobile;
+			if ( wearer != null )
+			{
+				wearer.Items.Remove( item );
+				item.m_Parent = null;
+				wearer.AddToBackpack( item );
+			}
 			return item;
 		}
 		#endregion
