@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using Server.Items;
 using Server.ME.Items;
 using Server.Network;
@@ -320,6 +321,9 @@ namespace Server
 			UpdateParentTotals();
 			item.OnAdded( this );
 			OnItemAdded( item );
+			Mobile root = RootParent as Mobile;
+			if ( root != null )
+				root.OnSubItemAdded( item );
 		}
 
 		public virtual void RemoveItem( Item item )
@@ -332,6 +336,9 @@ namespace Server
 			UpdateParentTotals();
 			item.OnRemoved( this );
 			OnItemRemoved( item );
+			Mobile root = RootParent as Mobile;
+			if ( root != null )
+				root.OnSubItemRemoved( item );
 		}
 
 		/// <summary>
@@ -460,11 +467,12 @@ namespace Server
 		}
 
 		/// <summary>
-		/// A copy of the same class with all saved values (taken through Serialize/Deserialize), placed beside this item.
+		/// A copy of the same class with all saved values (taken through Serialize/Deserialize), placed beside this item
+		/// (the copy of a worn item goes into the backpack).
 		/// </summary>
 		public virtual Item Dupe( int amount )
 		{
-			Item copy = (Item)Activator.CreateInstance( GetType(), new object[]{ Serial.NewItem } );
+			Item copy = (Item)Activator.CreateInstance( GetType(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[]{ Serial.NewItem }, null );
 			World.AddItem( copy );
 			return Dupe( copy, amount );
 		}
@@ -476,13 +484,28 @@ namespace Server
 			stream.Position = 0;
 			item.Deserialize( new BinaryFileReader( new BinaryReader( stream ) ) );
 			item.Amount = amount;
+			Mobile wearer = item.m_Parent as Mobile;
+			if ( wearer != null )
+			{
+				wearer.Items.Remove( item );
+				item.m_Parent = null;
+				wearer.AddToBackpack( item );
+			}
 			return item;
 		}
 		#endregion
 
 		#region Handlers the shard overrides
+		/// <summary>
+		/// A tool (shard addition) is used by double-click: the target picks what to work on.
+		/// </summary>
 		public virtual void OnDoubleClick( Mobile from )
 		{
+			if ( m_IsTool && ( RootParent == from || from.InRange( GetWorldLocation(), 2 ) ) )
+			{
+				from.SendMessage( "Was wollt ihr damit bearbeiten?" );
+				from.Target = new Server.ME.Targeting.ToolTarget( this );
+			}
 		}
 
 		public virtual void OnSingleClick( Mobile from )
@@ -565,58 +588,27 @@ namespace Server
 		}
 
 		/// <summary>
-		/// What the client does with a drag from the item onto target (item, container or mobile): the engine's lift and
-		/// drop checks; a refused drop sends the item back where it came from. Returns whether the drop took place.
+		/// The console client records where a lifted item came from and clears it after the drop.
 		/// </summary>
-		public bool DragDrop( Mobile from, object target )
+		public void RecordBounce()
 		{
-			Point3D world = GetWorldLocation();
-			if ( from.AccessLevel == AccessLevel.Player && ( !m_Movable || RootParent is Mobile && RootParent != from || !from.InRange( world, 2 ) ) )
-			{
-				from.SendMessage( "Das könnt Ihr nicht aufheben." );
-				return false;
-			}
-			if ( !OnDragLift( from ) || !CheckLift( from, this ) )
-				return false;
 			m_Bounce = new BounceInfo( this );
-			bool dropped;
-			if ( target is Container )
-				dropped = OnDroppedInto( from, (Container)target, Point3D.Zero ) && !m_Deleted && ( (Container)target ).OnDragDrop( from, this );
-			else if ( target is Item )
-				dropped = ( (Item)target ).OnDragDrop( from, this );
-			else if ( target is Mobile )
-				dropped = ( (Mobile)target ).OnDragDrop( from, this );
-			else
-				dropped = false;
-			if ( !dropped && !m_Deleted )
-				Bounce( from );
-			m_Bounce = null;
-			return dropped;
 		}
 
-		public void Bounce( Mobile from )
+		public void ClearBounce()
 		{
-			if ( m_Bounce == null )
-				return;
-			if ( m_Bounce.m_Parent is Item && !( (Item)m_Bounce.m_Parent ).Deleted )
-			{
-				( (Item)m_Bounce.m_Parent ).AddItem( this );
-				Location = m_Bounce.m_Location;
-			}
-			else if ( m_Bounce.m_Parent is Mobile && !( (Mobile)m_Bounce.m_Parent ).Deleted )
-				( (Mobile)m_Bounce.m_Parent ).AddItem( this );
-			else
-				MoveToWorld( m_Bounce.m_WorldLoc, m_Bounce.m_Map );
+			m_Bounce = null;
 		}
 		#endregion
 
 		#region What clients are shown
 		public string DisplayName{ get{ return m_Name != null ? m_Name : "#" + LabelNumber; } }
 
-		public virtual void LabelTo( Mobile to, string text )
+		public Packet RemovePacket{ get{ return new RemoveEntity( this ); } }
+
+		public void LabelTo( Mobile to, string text )
 		{
-			if ( to.NetState != null )
-				to.NetState.Print( "say " + DisplayName, text );
+			to.Send( new UnicodeMessage( m_Serial, m_ItemID, MessageType.Label, 0x3B2, 3, "DEU", "", text ) );
 		}
 
 		public void LabelTo( Mobile to, string format, params object[] args )
@@ -629,20 +621,19 @@ namespace Server
 			LabelTo( to, "#" + number );
 		}
 
+		/// <summary>
+		/// Text over the item for every client within 18 tiles.
+		/// </summary>
 		public void PublicOverheadMessage( MessageType type, int hue, string text )
 		{
 			Map map = Map;
 			if ( map == null )
 				return;
+			Packet p = new UnicodeMessage( m_Serial, m_ItemID, type, hue, 3, "DEU", DisplayName, text );
 			IPooledEnumerable clients = map.GetClientsInRange( GetWorldLocation(), 18 );
 			foreach ( NetState state in clients )
-				state.Print( ( type == MessageType.Emote ? "emote " : "say " ) + DisplayName, text );
+				state.Send( p );
 			clients.Free();
-		}
-
-		public void PublicOverheadMessage( MessageType type, int hue, int number )
-		{
-			PublicOverheadMessage( type, hue, "#" + number );
 		}
 
 		/// <summary>
