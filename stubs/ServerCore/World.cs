@@ -86,7 +86,7 @@ namespace Server
 			m_Saving = true;
 
 			if ( message )
-				Broadcast( 0x35, "The world is saving, please wait." );
+				Broadcast( 0x35, "Die Welt wird gespeichert, bitte wartet." );
 
 			try
 			{
@@ -118,7 +118,7 @@ namespace Server
 			EventSink.InvokeWorldSave( new WorldSaveEventArgs( message ) );
 
 			if ( message )
-				Broadcast( 0x35, "World save complete." );
+				Broadcast( 0x35, "Die Welt wurde gespeichert." );
 		}
 
 		private static void WriteIndex( BinaryWriter writer, ArrayList list )
