@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Server;
 using Server.Gumps;
+using Server.Items;
 using Server.Mobiles;
 using Server.ME.Items.Manufacture;
 using Server.ME.Targeting;

@@ -7,6 +7,7 @@ using Server.Mobiles;
 using Server.ME.Database;
 using Server.ME.Logging;
 using Server.ME.Mobiles;
+using Server.Items;
 
 namespace Server.ME.Items
 {

@@ -4,6 +4,7 @@ using Server.ME;
 using Server.ME.Mobiles;
 using Server.ME.Commands;
 using Server.ME.Items;
+using Server.ME.Logging;
 using Microsoft.Win32;
 using System.Collections;
 using System.Web.Mail;

@@ -140,7 +140,7 @@ namespace Server.ME.Gumps.CategorizedItemGump
 				}
 				return;
 			}
-			else if ( info.ButtonID < this.m_ButtonItemOffset )
+			else if ( info.ButtonID < m_ButtonItemOffset )
 			{
 				// Go back and fetch the items for the chosen category ... 
 				m_Owner.ManufactureHandler.CategorizedGumpCategorySelected( (ushort)(info.ButtonID-100) );
@@ -148,7 +148,7 @@ namespace Server.ME.Gumps.CategorizedItemGump
 			}
 			else
 			{
-				m_Owner.ManufactureHandler.CategorizedGumpItemSelected( (ushort)( info.ButtonID - this.m_ButtonItemOffset ) );
+				m_Owner.ManufactureHandler.CategorizedGumpItemSelected( (ushort)( info.ButtonID - m_ButtonItemOffset ) );
 			}
 		}
 
