@@ -238,7 +238,7 @@ namespace Server.ME.KI
 				return true;
 
 			Direction d = (Direction)Utility.Random( 8 );
-			Point3D next = GetNextLocation( m_Mobile.Location, d );
+			Point3D next = Server.Mobile.GetNextLocation( m_Mobile.Location, d );
 
 			if ( m_Mobile.Home == Point3D.Zero || Utility.InRange( next, m_Mobile.Home, m_Mobile.RangeHome ) )
 				m_Mobile.Move( d );
@@ -347,25 +347,6 @@ namespace Server.ME.KI
 		private void WalkAway( Mobile m )
 		{
 			m_Mobile.Move( (Direction)( ( (int)m_Mobile.GetDirectionTo( m ) + 4 ) & 0x7 ) );
-		}
-
-		private static Point3D GetNextLocation( Point3D p, Direction d )
-		{
-			int x = p.X, y = p.Y;
-
-			switch ( d & Direction.Mask )
-			{
-				case Direction.North:	--y; break;
-				case Direction.Right:	++x; --y; break;
-				case Direction.East:	++x; break;
-				case Direction.Down:	++x; ++y; break;
-				case Direction.South:	++y; break;
-				case Direction.Left:	--x; ++y; break;
-				case Direction.West:	--x; break;
-				case Direction.Up:		--x; --y; break;
-			}
-
-			return new Point3D( x, y, p.Z );
 		}
 
 		#endregion
