@@ -119,6 +119,17 @@ namespace Server
 			return Utility.ToInt32( m_Arguments[index] );
 		}
 
+		/// <summary>
+		/// The argument, empty if it is missing.
+		/// </summary>
+		public string GetString( int index )
+		{
+			if ( index < 0 || index >= m_Arguments.Length )
+				return String.Empty;
+
+			return m_Arguments[index];
+		}
+
 		public CommandEventArgs( Mobile mobile, string command, string argString, string[] arguments )
 		{
 			m_Mobile = mobile;

@@ -22,7 +22,7 @@ namespace Server.ME
 
 	public enum ProfessionsStufe : byte
 	{
-		Keine = 0,
+		Anfaenger = 0,
 		Lehrling,
 		Geselle,
 		Meister,
@@ -43,7 +43,7 @@ namespace Server.ME
 		/// <summary>
 		/// An empty slot.
 		/// </summary>
-		public Profession( PlayerMobile owner ) : this( ProfessionID.Leer, ProfessionsStufe.Keine, owner )
+		public Profession( PlayerMobile owner ) : this( ProfessionID.Leer, ProfessionsStufe.Anfaenger, owner )
 		{
 		}
 

@@ -138,8 +138,8 @@ namespace Server.Network
 				if (Identifizieren.CanMobileIdentifyItem(mob, itm))
 				{
 					string query = "SELECT beschreibung FROM herstellung WHERE her_herstellungsid={0}";
-					object[][] rows = Database.Database.ExecuteQuery(query, itm.ManufactureID);
-					if (!Database.Database.IsEmptyResult(rows))
+					object[][] rows = ME.Database.Database.ExecuteQuery(query, itm.ManufactureID);
+					if (!ME.Database.Database.IsEmptyResult(rows))
 					{
 						// "<br>" breaks become newlines for the window text.
 						return String.Format("{0}\n\n{1}",rows[0][0].ToString(), itm.GetAdditionalIDInformation().Replace("<br>","\n") );

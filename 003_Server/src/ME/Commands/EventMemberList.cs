@@ -29,7 +29,7 @@ namespace Server.ME.Commands
 
                 if (m != null)
                 {
-                    if ((m.AccessFlags & AccountTag.Eventler) != 0 || (m.AccessFlags & AccountTag.EventOrga) != 0)
+                    if ((m.AccessFlags & (ulong)AccessFlag.AccessibleForQuest) != 0 || (m.AccessFlags & (ulong)AccessFlag.AccessibleForQuestTeamleiter) != 0)
                     {
                         // Hidden members are shown only to themselves or to callers of higher
                         // access level.

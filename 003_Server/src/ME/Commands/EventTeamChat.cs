@@ -28,7 +28,7 @@ namespace Server.ME.Commands
 
                 foreach (NetState state in NetState.Instances)
                 {
-                    if (state.Mobile != null && ((state.Mobile.AccessFlags & AccountTag.Eventler) != 0 || (state.Mobile.AccessFlags & AccountTag.EventOrga) != 0))
+                    if (state.Mobile != null && ((state.Mobile.AccessFlags & (ulong)AccessFlag.AccessibleForQuest) != 0 || (state.Mobile.AccessFlags & (ulong)AccessFlag.AccessibleForQuestTeamleiter) != 0))
                         state.Mobile.SendMessage(156, message);
                 }
 			}

@@ -253,7 +253,7 @@ namespace Server.ME.Commands
             Server.Commands.Register("AlleAnleitungen", AccessFlag.AccessibleForEGM, new CommandEventHandler(AlleAnleitungenCommand.AlleAnleitungen_OnCommand));
             Server.Commands.Register("ClearNPCCache", AccessFlag.AccessibleForDEV, new CommandEventHandler(BaseNPCDBSyncBooster.ClearNPCCache_OnCommand));
             Server.Commands.Register("FixContainer", AccessFlag.AccessibleForTechGM, new CommandEventHandler(FixContainerCommand.FixContainer_OnCommand));
-            Server.Commands.Register("ReloadCategories", AccessFlag.AccessibleForTechAdmin, new CommandEventHandler(CategorizedItemGump.CategoryDataCache.ReloadCategories_OnCommand));
+            Server.Commands.Register("ReloadCategories", AccessFlag.AccessibleForTechAdmin, new CommandEventHandler(Server.ME.Gumps.CategorizedItemGump.CategoryDataCache.ReloadCategories_OnCommand));
             
             Server.Commands.Register("Spawnstein", AccessFlag.AccessibleForCounsi, new CommandEventHandler(Spawnstein.Spawnstein_OnCommand));
             Server.Commands.Register("Storyplatte", AccessFlag.AccessibleForCounsi, new CommandEventHandler(Storyplatte.Storyplatte_OnCommand));

@@ -29,7 +29,7 @@ namespace Server.ME.Commands
 			{
 				// Only online mobiles with the Support access flag receive it, the sender included
 				// if flagged. Hue 0x60.
-				if ( state.Mobile != null && (state.Mobile.AccessFlags & AccessFlags.Support) != AccessFlags.None )
+				if ( state.Mobile != null && (state.Mobile.AccessFlags & (ulong)AccessFlag.Support) != (ulong)AccessFlag.None )
 				{
 					state.Mobile.SendMessage( 0x60, chat );
 				}

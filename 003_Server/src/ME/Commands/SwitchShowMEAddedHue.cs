@@ -6,7 +6,7 @@ namespace Server.ME.Commands
 		[Usage("ShowGMItems <1 | 0>")]
 		public static void ShowGMItems_OnCommand( CommandEventArgs args )
 		{
-			Mobiles.PlayerMobile pm = args.Mobile as Mobiles.PlayerMobile;
+			Server.Mobiles.PlayerMobile pm = args.Mobile as Server.Mobiles.PlayerMobile;
 			// Exactly one argument is accepted.
 			if ( args.Length != 1 )
 			{

@@ -185,7 +185,7 @@ namespace Server.ME.Commands
 		{
 			Mobile m;
 
-			if (targ is Mobiles.PlayerMobile)
+			if (targ is Server.Mobiles.PlayerMobile)
 			{
 				m = (Mobile) targ;
 				m.MoveToWorld(new Point3D(from.X+1, from.Y-1, from.Z), from.Map);

@@ -49,10 +49,10 @@ namespace Server.ME.Commands
 			
 			protected override void OnTarget( Mobile from, object targeted )
 			{
-				if (targeted is Mobiles.PlayerMobile)
+				if (targeted is Server.Mobiles.PlayerMobile)
 				{
 					// The effect object does its work when constructed; no reference is kept here.
-					new EngineDeadEffects((Mobiles.PlayerMobile)targeted, m_traumwelt);
+					new EngineDeadEffects((Server.Mobiles.PlayerMobile)targeted, m_traumwelt);
 				}
 				else
 					from.SendUnicodeMessage("Auf dieses Ziel nicht anwendbar!");

@@ -51,9 +51,9 @@ namespace Server.ME.Commands
 		
 		protected override void OnTarget( Mobile from, object targeted )
 		{
-			if (targeted is Mobiles.PlayerMobile)
+			if (targeted is Server.Mobiles.PlayerMobile)
 			{
-				Mobiles.PlayerMobile pm = targeted as Mobiles.PlayerMobile;
+				Server.Mobiles.PlayerMobile pm = targeted as Server.Mobiles.PlayerMobile;
 				switch (m_Flags)
 				{
 					// Traumwelt only kills a living player. Leb only ends the dream world of a

@@ -21,7 +21,7 @@ namespace Server.ME.Gumps
 				return;
 
 			pm.CloseGump( typeof( CharSheet ) );
-			pm.SendGump( new CharSheet( pm ) );
+			pm.SendGump( new CharSheet( pm, false ) );
 		}
 
 		private int m_Y;
@@ -32,7 +32,10 @@ namespace Server.ME.Gumps
 			m_Y += 20;
 		}
 
-		public CharSheet( PlayerMobile pm ) : base( 50, 50 )
+		/// <summary>
+		/// forStaff: a team member looks at a player; adds who the player is for the database.
+		/// </summary>
+		public CharSheet( PlayerMobile pm, bool forStaff ) : base( 50, 50 )
 		{
 			Closable = true;
 			Dragable = true;
@@ -41,6 +44,8 @@ namespace Server.ME.Gumps
 
 			m_Y = 15;
 			AddZeile( 20, pm.Name );
+			if ( forStaff )
+				AddZeile( 20, String.Format( "CharID {0}, Account {1}, {2}", pm.CharID, ( pm.Account != null ? pm.Account.Username : "-" ), pm.AccessLevel ) );
 			AddZeile( 20, String.Format( "{0}, {1}, {2} Jahre", pm.People, pm.Female ? "weiblich" : "männlich", pm.RPAlter ) );
 			AddZeile( 20, String.Format( "Level {0}, {1} XP", pm.Level, pm.XP ) );
 			AddZeile( 20, String.Format( "Klugheit {0}, Intuition {1}, Fingerfertigkeit {2}", pm.OrigKlugheit, pm.OrigIntuition, pm.OrigFingerfertigkeit ) );

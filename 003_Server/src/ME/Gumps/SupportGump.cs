@@ -46,7 +46,7 @@ namespace Server.ME.Gumps
 				return;
 
 			string text = ( info.TextEntries.Length > 0 ? info.TextEntries[0].Text.Trim() : String.Empty );
-			Commands.Handle( sender.Mobile, String.Format( "{0}{1} {2}", Commands.CommandPrefix, m_Tools[info.ButtonID - 1], text ).Trim() );
+			Server.Commands.Handle( sender.Mobile, String.Format( "{0}{1} {2}", Server.Commands.CommandPrefix, m_Tools[info.ButtonID - 1], text ).Trim() );
 		}
 	}
 }

@@ -22,8 +22,8 @@ namespace Server.ME.Misc
         private static Type typeofItem = typeof (Item);
         private static Type typeofBaseNPC = typeof (Server.ME.Mobiles.BaseNPC);
         private static Type typeofMobile = typeof (Mobile);
-        private static Type typeofStaticTarget = typeof (Targeting.StaticTarget);
-        private static Type typeofLandTarget = typeof (Targeting.LandTarget);
+        private static Type typeofStaticTarget = typeof (Server.Targeting.StaticTarget);
+        private static Type typeofLandTarget = typeof (Server.Targeting.LandTarget);
         
         private static PropertyAccessFlagAttribute GetPAF (PropertyInfo prop) 
         {

@@ -28,7 +28,7 @@ namespace Server.ME.Misc
         /// The fallback checks are one ranged-combat skill check and one FF stat check, each with
         /// weight 1.0.
         /// </summary>
-        public static SkillCheckInfo[] DefaultSkillCheckInfo = new SkillCheckInfo[] { new SkillCheckInfo (Skill.Fernkampf, 100, 1.0)};
+        public static SkillCheckInfo[] DefaultSkillCheckInfo = new SkillCheckInfo[] { new SkillCheckInfo (SkillName.Fernkampf, 100, 1.0)};
         public static StatCheckInfo[] DefaultStatCheckInfo = new StatCheckInfo[] { new StatCheckInfo (StatType.FF, 1000, 1.0)};
         
         private static Hashtable m_SkillTable;
@@ -110,7 +110,7 @@ namespace Server.ME.Misc
                             // A skill counts only when its ID, level and weight are all set;
                             // otherwise it is left out and the array is shorter.
                             if (res[i][j + l * 3] != null && !(res[i][j+l*3] is System.DBNull) && res[i][j+l*3+1] != null && !(res[i][j+l*3+1] is System.DBNull) && res[i][j+l*3+2] != null && !(res[i][j+l*3+2] is System.DBNull)) {
-                                Skill s = (Skill)((byte)res[i][j+l*3]);
+                                SkillName s = (SkillName)((byte)res[i][j+l*3]);
                                 byte gasked = (byte)res[i][j+l*3+1];
                                 // A stored weight of 50 becomes 0.5.
                                 double weighting = (byte)res[i][j+l*3+2] / 100.0;
