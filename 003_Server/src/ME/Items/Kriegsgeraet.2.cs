@@ -12,9 +12,25 @@ namespace Server.ME.Items
 		// Waffengattung, WaffenHandtyp, Pariermodifikator, Treffermodifikator,
 		// AnwendungenBisQualitätSinkt (-1: never), Reichweite, VonPferdAttackeModifikator,
 		// ReiterAttackierenModifikator, MinimalerSchaden, MaximalerSchaden, Geschwindigkeit
-		public Faeuste() : base( new string[0], new int[] { (int)Waffengattung.Waffenlos, (int)WaffenHandtyp.Beidhändig, 0, 0, -1, 1, 0, 0, 1, 3, 10 }, new float[0] )
+		internal static readonly int[] WaffenlosWerte = new int[] { (int)Waffengattung.Waffenlos, (int)WaffenHandtyp.Beidhändig, 0, 0, -1, 1, 0, 0, 1, 3, 10 };
+
+		public Faeuste() : base( new string[0], WaffenlosWerte, new float[0] )
 		{
 			Name = "Fäuste";
+			Movable = false;
+			Map = Map.Internal;
+		}
+	}
+
+	/// <summary>
+	/// The weapon of every BaseNPC without one (NPCWeapon.Initialize); it fights like the fists,
+	/// the damage comes from the NPC's own MinDamage/MaxDamage (FightingHandler).
+	/// </summary>
+	public partial class NPCWeapon : Kriegsgeraet
+	{
+		public NPCWeapon() : base( new string[0], Faeuste.WaffenlosWerte, new float[0] )
+		{
+			Name = "Natürliche Waffen";
 			Movable = false;
 			Map = Map.Internal;
 		}
