@@ -28,7 +28,7 @@ namespace Server.ME
 
 		public static void Configure()
 		{
-			foreach ( string arg in Environment.GetCommandLineArgs() )
+			foreach ( string arg in Core.Arguments )
 			{
 				if ( Enum.IsDefined( typeof( ServerType ), arg ) )
 				{
