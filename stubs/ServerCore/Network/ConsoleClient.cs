@@ -436,7 +436,18 @@ namespace Server.Network
 			m_Menu = new ContextMenu( m, o );
 
 			for ( int i = 0; i < m_Menu.Entries.Length; ++i )
-				m_State.Print( "menu", String.Format( "{0}: {1}{2}", i, m_Menu.Entries[i].Text, m_Menu.Entries[i].Enabled ? "" : " (disabled)" ) );
+			{
+				ContextMenuEntry e = m_Menu.Entries[i];
+				string text = e.Text;
+
+				foreach ( ContextMenuEntry parent in m_Menu.Entries )
+				{
+					if ( parent.SubEntries != null && Array.IndexOf( parent.SubEntries, e ) >= 0 )
+						text = parent.Text + " > " + text;
+				}
+
+				m_State.Print( "menu", String.Format( "{0}: {1}{2}", i, text, e.Enabled ? "" : " (disabled)" ) );
+			}
 		}
 
 		/// <summary>
@@ -461,10 +472,17 @@ namespace Server.Network
 				m.SendLocalizedMessage( 500446 ); // That is too far away.
 			else if ( (item.Parent is Container && !((Container)item.Parent).CheckLift( m, item )) || !item.OnDragLift( m ) )
 				m_State.Print( "bounce", String.Format( "0x{0:X}", (int)item.Serial ) );
-			else if ( target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item ) )
-				m_State.Print( "drop", String.Format( "0x{0:X} 0x{1:X}", (int)item.Serial, (int)((IEntity)target).Serial ) );
 			else
-				m_State.Print( "bounce", String.Format( "0x{0:X}", (int)item.Serial ) );
+			{
+				item.RecordBounce();
+				bool dropped = target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
+				item.ClearBounce();
+
+				if ( dropped )
+					m_State.Print( "drop", String.Format( "0x{0:X} 0x{1:X}", (int)item.Serial, (int)((IEntity)target).Serial ) );
+				else
+					m_State.Print( "bounce", String.Format( "0x{0:X}", (int)item.Serial ) );
+			}
 		}
 	}
 }
