@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # One entry point for the whole program (see README.md):
 #   ./run.sh test         install what is needed, start MariaDB with the schema, build, run all tests
-#   ./run.sh server       start the shard server with its console client
+#   ./run.sh server [OT|Bau|Test]  start the shard server (as that server type) with its console client
 #   ./run.sh projecttool  start ProjectTool (under Xvfb when there is no display)
 #   ./run.sh example      run the LORVITRA example
 set -e
@@ -39,8 +39,8 @@ case "$1" in
 		xvfb-run -a dotnet test ME.slnx -c Release --no-build -v q -nologo
 		;;
 	server)
-		database; build
-		cd 003_Server/bin/Release/net48 && exec mono Server.exe
+		shift; database; build
+		cd 003_Server/bin/Release/net48 && exec mono Server.exe "$@"
 		;;
 	projecttool)
 		build
