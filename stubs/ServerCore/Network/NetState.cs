@@ -130,7 +130,7 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Starts playing the character: it is put into the world where it logged out, then Connected and Login are raised.
+		/// Starts playing the character: it is put into the world where it logged out and is sent its light, then Connected and Login are raised.
 		/// </summary>
 		public void Play( PlayerMobile m )
 		{
@@ -143,6 +143,7 @@ namespace Server.Network
 				m.MoveToWorld( m.LogoutLocation, m.LogoutMap );
 
 			Print( "play", String.Format( "0x{0:X} {1} {2} {3}", (int)m.Serial, m.Name, m.Location, m.Map ) );
+			m.CheckLightLevels( true );
 			EventSink.InvokeConnected( new ConnectedEventArgs( m ) );
 			EventSink.InvokeLogin( new LoginEventArgs( m ) );
 		}
