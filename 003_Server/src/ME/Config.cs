@@ -24,7 +24,7 @@ namespace Server.ME
 		/// <summary>
 		/// The real time at which the game's calendars (MEZeitBase) stood at 22 September 3001, 06:00.
 		/// </summary>
-		public static DateTime RLStartTime = new DateTime( 2006, 1, 1 );
+		public static DateTime RLStartTime = new DateTime( 2024, 1, 1 );
 
 		public static void Configure()
 		{

@@ -83,7 +83,7 @@ namespace Server.Mobiles
 
         private XPHandler m_XPHandler;
 
-		private Languages m_PermaLanguage;
+		private Languages m_PermaLanguage = Languages.CommonLanguage;
 
         private string m_DynProfile;
 
@@ -1175,6 +1175,7 @@ namespace Server.Mobiles
         #region OnLocationChange (Anfang)
         protected override void OnLocationChange(Point3D oldLocation)
         {
+            WeatherRegion = Region;
             CheckLightLevels(false);
         }
         #endregion (Ende)
