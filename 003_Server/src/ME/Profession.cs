@@ -3,7 +3,7 @@ using Server.Mobiles;
 
 namespace Server.ME
 {
-	public enum ProfessionID : ushort
+	public enum ProfessionID
 	{
 		Leer = 0,
 		Keine = 0,

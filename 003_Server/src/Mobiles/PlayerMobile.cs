@@ -1740,6 +1740,10 @@ namespace Server.Mobiles
             m_CharID = charID;
             Account = account;
 
+            Backpack pack = new Backpack();
+            pack.Movable = false;
+            AddItem(pack);
+
             m_XPHandler = new XPHandler(this);
             m_DeathHandler = new DeathHandler(this);
             m_ManufactureHandler = new ManufactureHandler(this);
