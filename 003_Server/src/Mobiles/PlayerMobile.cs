@@ -83,7 +83,7 @@ namespace Server.Mobiles
 
         private XPHandler m_XPHandler;
 
-		private Languages m_PermaLanguage;
+		private Languages m_PermaLanguage = Languages.CommonLanguage;
 
         private string m_DynProfile;
 
@@ -1175,6 +1175,7 @@ namespace Server.Mobiles
         #region OnLocationChange (Anfang)
         protected override void OnLocationChange(Point3D oldLocation)
         {
+            WeatherRegion = Region;
             CheckLightLevels(false);
         }
         #endregion (Ende)
@@ -1738,6 +1739,10 @@ namespace Server.Mobiles
 
             m_CharID = charID;
             Account = account;
+
+            Backpack pack = new Backpack();
+            pack.Movable = false;
+            AddItem(pack);
 
             m_XPHandler = new XPHandler(this);
             m_DeathHandler = new DeathHandler(this);
