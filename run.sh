@@ -40,6 +40,8 @@ case "$1" in
 		;;
 	server)
 		shift; database; build
+		# folders the shard writes its lists and error reports into (relative to its working directory)
+		mkdir -p 003_Server/bin/Release/net48/misc_output 003_Server/bin/Release/net48/e:/www/staff
 		cd 003_Server/bin/Release/net48 && exec mono Server.exe "$@"
 		;;
 	projecttool)
