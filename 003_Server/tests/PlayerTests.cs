@@ -1,0 +1,89 @@
+using System;
+using Server.Items;
+using Server.ME;
+using Server.ME.Items;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// Characters in play: speech, the database behind them, vitals and money.
+	/// </summary>
+	[Collection( "Server" )]
+	public class PlayerTests
+	{
+		private ServerFixture m_Server;
+
+		public PlayerTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name, PeopleID people )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		[Fact]
+		public void ListenersWithoutTheLanguageHearASentenceOfItAndUnknownSpeakersHaveNoName()
+		{
+			ConsoleClient zwerg = Login( 9121, "Gimli", PeopleID.Zwerg );
+			ConsoleClient zwerg2 = Login( 9122, "Gloin", PeopleID.Zwerg );
+			ConsoleClient mensch = Login( 9123, "Barliman", PeopleID.Mensch );
+
+			ServerFixture.Run( zwerg, "[khu Baruk Khazad" );
+
+			Assert.Contains( "(Khuzdul) Baruk Khazad", zwerg2.State.Output.ToString() );
+			string heard = mensch.State.Output.ToString();
+			Assert.DoesNotContain( "Baruk Khazad", heard );
+			Assert.Contains( "[say Unbekannt] ", heard );
+		}
+
+		[Fact]
+		public void PropertiesOfTheCharacterAreWrittenToItsRow()
+		{
+			PlayerMobile pm = Login( 9124, "Rosie", PeopleID.Hobbit ).State.Mobile;
+
+			pm.RPAlter = 33;
+
+			Assert.Equal( (ushort)33, ME.Database.Database.ExecuteQuery( "SELECT rp_alter FROM chars WHERE charid=9124" )[0][0] );
+		}
+
+		[Fact]
+		public void HungerCapsStaminaAndHitPoints()
+		{
+			PlayerMobile pm = Login( 9125, "Bilbo", PeopleID.Hobbit ).State.Mobile;
+
+			pm.Hunger = 50;
+			pm.Ausdauer = short.MaxValue;
+			pm.Trefferpunkte = short.MaxValue;
+
+			Assert.Equal( (short)(pm.AusdauerMax * 0.50), pm.Ausdauer );
+			Assert.Equal( (short)(pm.TrefferpunkteMax * 0.50), pm.Trefferpunkte );
+		}
+
+		[Fact]
+		public void PayingTakesCoinsAndGivesChange()
+		{
+			PlayerMobile pm = Login( 9126, "Butterblume", PeopleID.Mensch ).State.Mobile;
+			pm.Backpack.DropItem( new MEGold( 1 ) );
+
+			Assert.False( pm.TryConsumeMoney( 1001 ) );
+			Assert.True( pm.TryConsumeMoney( 250 ) );
+
+			int rest = 0;
+			foreach ( Item coins in pm.Backpack.FindItemsByType( typeof( MEGold ) ) )
+				rest += coins.Amount * 1000;
+			foreach ( Item coins in pm.Backpack.FindItemsByType( typeof( MESilber ) ) )
+				rest += coins.Amount * 100;
+			foreach ( Item coins in pm.Backpack.FindItemsByType( typeof( MEKupfer ) ) )
+				rest += coins.Amount;
+			Assert.Equal( 750, rest );
+		}
+	}
+}
