@@ -1,0 +1,128 @@
+using System;
+using Server.ME;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The typed commands of the staff: moving, holding and banning players, case notes, team
+	/// chat, making others speak.
+	/// </summary>
+	[Collection( "Server" )]
+	public class StaffCommandTests
+	{
+		private ServerFixture m_Server;
+
+		public StaffCommandTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name, AccessFlag flags )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)flags );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static string Target( ConsoleClient client )
+		{
+			return "/target 0x" + client.State.Mobile.Serial.Value.ToString( "X" );
+		}
+
+		[Fact]
+		public void JailMovesThePlayerToTheCellAndReleaseBringsHimBack()
+		{
+			ConsoleClient staff = Login( 9141, "Wachmann", AccessFlag.EGM );
+			ConsoleClient player = Login( 9142, "Lump", AccessFlag.None );
+			PlayerMobile pm = player.State.Mobile;
+			Point3D before = pm.Location;
+
+			ServerFixture.Run( staff, "[Jail 2", "/prompt Zu laut", Target( player ), "/cancel" );
+			Assert.True( pm.Jailed );
+			Assert.Equal( new Point3D( 5161, 208, 0 ), pm.Location );
+
+			ServerFixture.Run( staff, "[Freilassen", Target( player ), "/cancel" );
+			Assert.False( pm.Jailed );
+			Assert.Equal( before, pm.Location );
+		}
+
+		[Fact]
+		public void ConferenceHoldsThePlayerInTheRoom()
+		{
+			ConsoleClient staff = Login( 9143, "Ratsherr", AccessFlag.EGM );
+			ConsoleClient player = Login( 9144, "Zeuge", AccessFlag.None );
+
+			ServerFixture.Run( staff, "[Besprechung 3", Target( player ), "/cancel" );
+
+			Assert.True( player.State.Mobile.Catched );
+			Assert.Equal( new Point3D( 5187, 236, 1 ), player.State.Mobile.Location );
+		}
+
+		[Fact]
+		public void BanBlocksAccountAndCharactersAndDisconnects()
+		{
+			ConsoleClient staff = Login( 9145, "Richter", AccessFlag.SupportCounsiI );
+			ConsoleClient player = Login( 9146, "Fiesling", AccessFlag.None );
+
+			ServerFixture.Run( staff, "[Ban", Target( player ) );
+
+			Assert.Equal( (byte)1, ME.Database.Database.ExecuteQuery( "SELECT gs_Block FROM accounts WHERE accountID=9146" )[0][0] );
+			Assert.Equal( (byte)1, ME.Database.Database.ExecuteQuery( "SELECT block FROM chars WHERE charid=9146" )[0][0] );
+			Assert.Contains( "[disconnected]", player.State.Output.ToString() );
+		}
+
+		[Fact]
+		public void CaseNoteIsFiledForThePlayer()
+		{
+			ConsoleClient staff = Login( 9147, "Schreiber", AccessFlag.Admin );
+			ConsoleClient player = Login( 9148, "Raufbold", AccessFlag.None );
+			ME.Database.Database.ExecuteNonQuery( "DELETE FROM cases WHERE charid=9148" );
+
+			ServerFixture.Run( staff, "[AV Hat beleidigt", Target( player ) );
+
+			object[][] row = ME.Database.Database.ExecuteQuery( "SELECT accountid, responsible, case_type, short_report FROM cases WHERE charid=9148" );
+			Assert.Equal( new object[]{ (ushort)9148, (ushort)9147, "IG", "Hat beleidigt" }, row[0] );
+		}
+
+		[Fact]
+		public void TeleGoesToTheCharacterAndTeleXFetchesIt()
+		{
+			ConsoleClient staff = Login( 9149, "Bote", AccessFlag.Admin );
+			ConsoleClient player = Login( 9150, "Wanderer", AccessFlag.None );
+			player.State.Mobile.MoveToWorld( new Point3D( 1400, 1500, 0 ), Map.Mittelerde );
+
+			ServerFixture.Run( staff, "[Tele Wanderer" );
+			Assert.Equal( new Point3D( 1400, 1500, 0 ), staff.State.Mobile.Location );
+
+			ServerFixture.Run( staff, "[GoSelf 1410 1510 0", "[TeleX 9150" );
+			Assert.Equal( new Point3D( 1411, 1509, 0 ), player.State.Mobile.Location );
+		}
+
+		[Fact]
+		public void SupportChatReachesOnlyTheSupportTeam()
+		{
+			ConsoleClient support = Login( 9151, "Helfer", AccessFlag.SupportCounsiI );
+			ConsoleClient player = Login( 9152, "Lauscher", AccessFlag.None );
+
+			ServerFixture.Run( support, "[SupM Treffen um acht" );
+
+			Assert.Contains( "SupportChat: <Helfer>: Treffen um acht", support.State.Output.ToString() );
+			Assert.DoesNotContain( "Treffen um acht", player.State.Output.ToString() );
+		}
+
+		[Fact]
+		public void SxLetsTheTargetSaySomething()
+		{
+			ConsoleClient staff = Login( 9153, "Puppenspieler", AccessFlag.QuestCounsiI );
+			ConsoleClient player = Login( 9154, "Puppe", AccessFlag.None );
+
+			ServerFixture.Run( staff, "[sx Ich bin eine Puppe", Target( player ) );
+
+			Assert.Contains( "[say Puppe] Ich bin eine Puppe", player.State.Output.ToString() );
+		}
+	}
+}
