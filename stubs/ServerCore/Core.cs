@@ -38,13 +38,20 @@ namespace Server
 			Console.SetOut( TextWriter.Synchronized( output ) );
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler( CurrentDomain_UnhandledException );
 
-			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Configure" );
-			World.Load();
-			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Initialize" );
-
+			Start();
 			new ConsoleClient( new StreamReader( Console.OpenStandardInput(), Encoding.UTF8 ), Console.Out ).Run();
 
 			World.Save();
+		}
+
+		/// <summary>
+		/// The start without the client: every Configure, the saved world, every Initialize.
+		/// </summary>
+		public static void Start()
+		{
+			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Configure" );
+			World.Load();
+			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Initialize" );
 		}
 
 		private static void CurrentDomain_UnhandledException( object sender, UnhandledExceptionEventArgs e )

@@ -1,0 +1,73 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Server.ME;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The console client: what the character is shown (gumps, targets, context menus, prompts) and how it answers.
+	/// </summary>
+	[Collection( "Server" )]
+	public class ConsoleClientTests
+	{
+		private ServerFixture m_Server;
+
+		public ConsoleClientTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		[Fact]
+		public void TargetsMenusAndPromptsAreShownAndAnswered()
+		{
+			ConsoleClient client = Login( 9201, "Frodo" );
+			PlayerMobile pm = client.State.Mobile;
+			string serial = String.Format( "0x{0:X}", pm.Serial.Value );
+
+			Assert.Contains( "[target] InternalTarget", ServerFixture.Run( client, "[i" ) );
+			Assert.Contains( "[message] Ihr koennt nur Gegenstaende identifizieren", ServerFixture.Run( client, "/target " + serial ) );
+			Assert.Null( pm.Target );
+
+			Match entry = Regex.Match( ServerFixture.Run( client, "/menu " + serial ), @"\[menu\] (\d+): Befehle > Positionsanzeige" );
+			Assert.True( entry.Success );
+			Assert.Contains( "[message] Ihr seid bei", ServerFixture.Run( client, "/menu " + entry.Groups[1].Value ) );
+
+			Assert.Contains( "[prompt] MapErrorPrompt", ServerFixture.Run( client, "[MarkMapError", "/target 1000 1000 0" ) );
+			ServerFixture.Run( client, "/cancel" );
+			Assert.Null( pm.Prompt );
+		}
+
+		[Fact]
+		public void GumpAnswerCarriesTheSwitchesAndTextEntries()
+		{
+			ConsoleClient client = Login( 9202, "Sam" );
+			ME.Database.Database.ExecuteNonQuery( "DELETE FROM calls WHERE charid=9202" );
+
+			Assert.Contains( "(radio 10) | (radio 11) | (radio 12 on)", ServerFixture.Run( client, "[Hilfe" ) );
+			ServerFixture.Run( client, "/gump 3 10 5=Mein Pferd steckt fest" );
+
+			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( "Ruf Abgeschickt." ) < 0; ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+
+			object[][] call = ME.Database.Database.ExecuteQuery( "SELECT call_type, message FROM calls WHERE charid=9202" );
+			Assert.Equal( "T", call[0][0] );
+			Assert.Equal( "Mein Pferd steckt fest", call[0][1] );
+			Assert.Empty( client.State.Gumps );
+		}
+	}
+}
