@@ -1,0 +1,101 @@
+using System;
+using Server.ME;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The typed commands every player has: names, languages, the own character and its gumps.
+	/// </summary>
+	[Collection( "Server" )]
+	public class PlayerCommandTests
+	{
+		private ServerFixture m_Server;
+
+		public PlayerCommandTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name, PeopleID people )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static string Target( ConsoleClient client )
+		{
+			return "/target 0x" + client.State.Mobile.Serial.Value.ToString( "X" );
+		}
+
+		[Fact]
+		public void MerkenGivesTheOtherANameAndDisguiseHidesIt()
+		{
+			ConsoleClient sam = Login( 9161, "Samweis", PeopleID.Hobbit );
+			ConsoleClient rosie = Login( 9162, "Rosie", PeopleID.Hobbit );
+			PlayerMobile sm = sam.State.Mobile, rm = rosie.State.Mobile;
+
+			Assert.Equal( "Unbekannt", rm.GetNameFor( sm ) );
+			ServerFixture.Run( sam, "[merken Rosie", Target( rosie ) );
+			Assert.Equal( "Rosie", rm.GetNameFor( sm ) );
+
+			ServerFixture.Run( rosie, "[verkleiden" );
+			Assert.Equal( "Unbekannt", rm.GetNameFor( sm ) );
+			ServerFixture.Run( rosie, "[verkleiden" );
+			Assert.Equal( "Rosie", rm.GetNameFor( sm ) );
+		}
+
+		[Fact]
+		public void PermanentLanguageIsUsedForAllSpeechUntilSwitchedBack()
+		{
+			ConsoleClient client = Login( 9163, "Dwalin", PeopleID.Zwerg );
+
+			Assert.Contains( "[say Dwalin] (Khuzdul) Ho", ServerFixture.Run( client, "[khup", "Ho" ) );
+			Assert.Contains( "[say Dwalin] Ho", ServerFixture.Run( client, "[khup", "Ho" ) );
+		}
+
+		[Fact]
+		public void StripmeMovesWornItemsIntoThePack()
+		{
+			ConsoleClient client = Login( 9164, "Nackedei", PeopleID.Mensch );
+			PlayerMobile pm = client.State.Mobile;
+			Item shirt = new Item( 0x1517 );
+			shirt.Layer = Layer.Shirt;
+			pm.EquipItem( shirt );
+
+			ServerFixture.Run( client, "[Stripme" );
+
+			Assert.Equal( pm.Backpack, shirt.Parent );
+			Assert.NotNull( pm.Backpack );
+		}
+
+		[Fact]
+		public void CharUpdateReadsTheCharacterAgain()
+		{
+			ConsoleClient client = Login( 9165, "Wechsler", PeopleID.Mensch );
+			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET klugheit=77 WHERE charid=9165" );
+
+			Assert.Contains( "Dein Charakter wurde upgedated", ServerFixture.Run( client, "[CharUpdate" ) );
+			Assert.Equal( 77, client.State.Mobile.OrigKlugheit );
+		}
+
+		[Fact]
+		public void CharacterSheetAndProfessionsShowTheCharacter()
+		{
+			ConsoleClient client = Login( 9166, "Tharkun", PeopleID.Zwerg );
+
+			Assert.Contains( "[gump CharSheet] Tharkun | Zwerg, männlich, 40 Jahre | Level 1, 0 XP", ServerFixture.Run( client, "[Charbogen" ) );
+			Assert.Contains( "1. Bergmann (Lehrling) | 2. Keine", ServerFixture.Run( client, "[Professionen" ) );
+		}
+
+		[Fact]
+		public void StartpunktSendsTheArrowPacket()
+		{
+			Assert.Contains( "[packet 0xF5]", ServerFixture.Run( Login( 9167, "Pfadfinder", PeopleID.Mensch ), "[Startpunkt" ) );
+		}
+	}
+}
