@@ -314,11 +314,12 @@ namespace Server
 				return;
 
 			Point3D oldLocation = m_Location;
+			Map oldMap = m_Map;
 			m_Location = newLocation;
 			Map = map;
 			UpdateRegion();
 
-			if ( oldLocation != newLocation )
+			if ( oldLocation != newLocation || oldMap != map )
 				OnLocationChange( oldLocation );
 		}
 
