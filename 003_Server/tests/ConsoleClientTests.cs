@@ -58,13 +58,15 @@ namespace Server.Tests
 			Assert.Contains( "(radio 10) | (radio 11) | (radio 12 on)", ServerFixture.Run( client, "[Hilfe" ) );
 			ServerFixture.Run( client, "/gump 3 10 5=Mein Pferd steckt fest" );
 
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( "Ruf Abgeschickt." ) < 0; ++i )
+			object[][] call = null;
+
+			for ( int i = 0; i < 500 && ME.Database.Database.IsEmptyResult( call ); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
+				call = ME.Database.Database.ExecuteQuery( "SELECT call_type, message FROM calls WHERE charid=9202" );
 			}
 
-			object[][] call = ME.Database.Database.ExecuteQuery( "SELECT call_type, message FROM calls WHERE charid=9202" );
 			Assert.Equal( "T", call[0][0] );
 			Assert.Equal( "Mein Pferd steckt fest", call[0][1] );
 			Assert.Empty( client.State.Gumps );
