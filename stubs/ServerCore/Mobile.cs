@@ -819,16 +819,12 @@ namespace Server
 		/// </summary>
 		public void AddItem( Item item )
 		{
-			if ( item == null || item.Deleted || item.Parent == this )
+			if ( item == null || item.Deleted || item.Parent == this || !item.RemoveFromParent( false ) )
 				return;
-
-			if ( item.Parent is Mobile )
-				((Mobile)item.Parent).RemoveItem( item );
-			else if ( item.Parent is Item )
-				((Item)item.Parent).RemoveItem( item );
 
 			item.Parent = this;
 			m_Items.Add( item );
+			item.OnAdded( this );
 			OnItemAdded( item );
 			Delta( MobileDelta.Weight );
 		}
@@ -840,6 +836,7 @@ namespace Server
 
 			m_Items.Remove( item );
 			item.Parent = null;
+			item.OnRemoved( this );
 			OnItemRemoved( item );
 			Delta( MobileDelta.Weight );
 		}
@@ -884,7 +881,8 @@ namespace Server
 		}
 
 		/// <summary>
-		/// True when the item went into the backpack; without a backpack it is put down at the mobile's feet.
+		/// True when the item went into the backpack (joining a pile of its kind, if the pack can hold it); else it
+		/// is put down at the mobile's feet.
 		/// </summary>
 		public bool AddToBackpack( Item item )
 		{
@@ -893,14 +891,11 @@ namespace Server
 
 			Container pack = Backpack;
 
-			if ( pack == null )
-			{
-				item.MoveToWorld( m_Location, m_Map );
-				return false;
-			}
+			if ( pack != null && pack.TryDropItem( this, item, false ) )
+				return true;
 
-			pack.DropItem( item );
-			return true;
+			item.MoveToWorld( m_Location, m_Map );
+			return false;
 		}
 
 		public void DropHolding()
