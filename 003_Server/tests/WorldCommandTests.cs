@@ -1,0 +1,69 @@
+using System;
+using Server.Items;
+using Server.ME;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The typed commands that build and change the world's items.
+	/// </summary>
+	[Collection( "Server" )]
+	public class WorldCommandTests
+	{
+		private ServerFixture m_Server;
+
+		public WorldCommandTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)AccessFlag.Admin );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static string Target( Item item )
+		{
+			return "/target 0x" + item.Serial.Value.ToString( "X" );
+		}
+
+		[Fact]
+		public void AddStaticPlacesTheTileWhereTargeted()
+		{
+			ConsoleClient client = Login( 9181, "Baumeister" );
+
+			ServerFixture.Run( client, "[AddStatic 0x1A2B", "/target 1470 1610 0" );
+
+			foreach ( Item item in World.Items.Values )
+			{
+				if ( item is Static && item.ItemID == 0x1A2B && item.Location == new Point3D( 1470, 1610, 0 ) )
+					return;
+			}
+			Assert.True( false, "no static placed" );
+		}
+
+		[Fact]
+		public void ItemTweaksMoveRecolourAndUnflag()
+		{
+			ConsoleClient client = Login( 9182, "Dekorateur" );
+			Item vase = new Item( 0xB45 ), tuch = new Item( 0x175D );
+			vase.MoveToWorld( new Point3D( 1480, 1620, 0 ), Map.Mittelerde );
+			tuch.MoveToWorld( new Point3D( 1481, 1620, 0 ), Map.Mittelerde );
+			tuch.Hue = 33;
+			vase.MEFlags = 5;
+
+			ServerFixture.Run( client, "[XMove 2,-1", Target( vase ) );
+			ServerFixture.Run( client, "[CopyColor", Target( tuch ), Target( vase ) );
+			ServerFixture.Run( client, "[RemoveItemFlags", Target( vase ), "/cancel" );
+
+			Assert.Equal( new Point3D( 1482, 1619, 0 ), vase.Location );
+			Assert.Equal( 33, vase.Hue );
+			Assert.Equal( 0, (int)vase.MEFlags );
+		}
+	}
+}
