@@ -85,5 +85,25 @@ namespace Server.Tests
 				rest += coins.Amount;
 			Assert.Equal( 750, rest );
 		}
+
+		[Fact]
+		public void IdentifyNeedsSkillForTheProfessionLevelOfTheItem()
+		{
+			ME.Database.Database.ExecuteNonQuery( "DELETE FROM herstellung WHERE her_herstellungsid=9127" );
+			ME.Database.Database.ExecuteNonQuery( "DELETE FROM herstellung_profession WHERE herstellungsid=9127" );
+			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung SET her_herstellungsid=9127, beschreibung='Eine Spitzhacke aus Zwergenstahl'" );
+			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung_profession SET herstellungsid=9127, profession={0}, stufe={1}", (int)ProfessionID.Bergmann, (int)ProfessionsStufe.Meister );
+			ConsoleClient client = Login( 9127, "Kundiger", PeopleID.Zwerg );
+			Item hacke = new Item( 0xE86 );
+			hacke.ManufactureID = 9127;
+			client.State.Mobile.Backpack.DropItem( hacke );
+			string target = "/target 0x" + hacke.Serial.Value.ToString( "X" );
+
+			Assert.Contains( "Ihr schafft es nicht, den Gegenstand zu identifizieren", ServerFixture.Run( client, "[i", target ) );
+
+			client.State.Mobile.Skills[SkillName.Identifizieren].Base = 12;
+			client.State.Mobile.NextSkillTime = DateTime.MinValue;
+			Assert.Contains( "[gump IdentifizierenGump] Eine Spitzhacke aus Zwergenstahl", ServerFixture.Run( client, "[i", target ) );
+		}
 	}
 }
