@@ -124,5 +124,54 @@ namespace Server.Tests
 
 			Assert.Contains( "[say Puppe] Ich bin eine Puppe", player.State.Output.ToString() );
 		}
+		[Fact]
+		public void SelfHideHidesAndUnhides()
+		{
+			ConsoleClient staff = Login( 9155, "Schatten", AccessFlag.SupportCounsiI );
+
+			ServerFixture.Run( staff, "[SHide" );
+			Assert.True( staff.State.Mobile.Hidden );
+			ServerFixture.Run( staff, "[SelfUnhide" );
+			Assert.False( staff.State.Mobile.Hidden );
+		}
+
+		[Fact]
+		public void MessageReachesEveryoneInTheRadiusAndPopupTheTarget()
+		{
+			ConsoleClient staff = Login( 9156, "Herold", AccessFlag.SupportCounsiI );
+			ConsoleClient player = Login( 9157, "Zuhoerer", AccessFlag.None );
+			player.State.Mobile.MoveToWorld( new Point3D( staff.State.Mobile.X + 3, staff.State.Mobile.Y, staff.State.Mobile.Z ), staff.State.Mobile.Map );
+
+			ServerFixture.Run( staff, "[Message 5 Hoert, hoert", "[Popup Komm zum Markt", Target( player ) );
+
+			string shown = player.State.Output.ToString();
+			Assert.Contains( "[message] Hoert, hoert", shown );
+			Assert.Contains( "[gump PopupGump] Von Herold | Komm zum Markt", shown );
+		}
+
+		[Fact]
+		public void StripMovesTheWornItemsOfTheTargetIntoItsPack()
+		{
+			ConsoleClient staff = Login( 9158, "Kleiderwart", AccessFlag.SupportCounsiI );
+			ConsoleClient player = Login( 9159, "Traeger", AccessFlag.None );
+			Item hut = new Item( 0x1713 );
+			hut.Layer = Layer.Helm;
+			player.State.Mobile.EquipItem( hut );
+
+			ServerFixture.Run( staff, "[Strip", Target( player ) );
+
+			Assert.Equal( player.State.Mobile.Backpack, hut.Parent );
+		}
+
+		[Fact]
+		public void CheckBackpackOpensThePackOfThePlayer()
+		{
+			ConsoleClient staff = Login( 9160, "Zoellner", AccessFlag.SupportGM );
+			ConsoleClient player = Login( 9139, "Reisender", AccessFlag.None );
+
+			string shown = ServerFixture.Run( staff, "[CheckBackpack", Target( player ) );
+
+			Assert.Contains( "[container] 0x" + player.State.Mobile.Backpack.Serial.Value.ToString( "X" ), shown );
+		}
 	}
 }
