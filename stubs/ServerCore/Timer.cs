@@ -93,12 +93,14 @@ namespace Server
 		}
 
 		/// <summary>
-		/// Runs every timer that is due now (each at most once per call).
+		/// Runs every timer that is due now (each at most once per call). A repeating timer that an earlier tick
+		/// of the same call stopped does not tick.
 		/// </summary>
 		public static void Slice()
 		{
 			DateTime now = DateTime.Now;
 			ArrayList due = new ArrayList();
+			ArrayList last = new ArrayList();
 
 			lock ( m_Running )
 			{
@@ -111,14 +113,22 @@ namespace Server
 				foreach ( Timer t in due )
 				{
 					if ( t.m_Count != 0 && ++t.m_Index >= t.m_Count )
+					{
 						t.Stop();
+						last.Add( t );
+					}
 					else
+					{
 						t.m_Next = now + t.m_Interval;
+					}
 				}
 			}
 
 			foreach ( Timer t in due )
-				t.OnTick();
+			{
+				if ( t.m_IsRunning || last.Contains( t ) )
+					t.OnTick();
+			}
 		}
 
 		public override string ToString()
