@@ -55,7 +55,7 @@ namespace Server.Tests
 			ConsoleClient client = Login( 9202, "Sam" );
 			ME.Database.Database.ExecuteNonQuery( "DELETE FROM calls WHERE charid=9202" );
 
-			Assert.Contains( "(radio 10) | (radio 11) | (radio 12 on)", ServerFixture.Run( client, "[Hilfe" ) );
+			Assert.Contains( "(btn 3 Ruf senden) | Art der Nachricht: | (radio 10 Technik)", ServerFixture.Run( client, "[Hilfe" ) );
 			ServerFixture.Run( client, "/gump 3 10 5=Mein Pferd steckt fest" );
 
 			object[][] call = null;

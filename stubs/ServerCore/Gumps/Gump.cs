@@ -81,21 +81,66 @@ namespace Server.Gumps
 		}
 
 		/// <summary>
-		/// The readable entries in order, separated by " | ".
+		/// The readable entries page by page in reading order (top to bottom, left to right), separated by " | ";
+		/// a button, radio or check takes the label to its right on its row: "(btn 3 Ruf senden)".
 		/// </summary>
 		public string ToText()
 		{
 			StringBuilder sb = new StringBuilder();
+			ArrayList page = new ArrayList();
 
 			foreach ( GumpEntry e in m_Entries )
 			{
-				string text = e.ToText();
+				if ( e is GumpPage )
+				{
+					AppendPage( sb, page );
+					page.Clear();
+				}
+
+				page.Add( e );
+			}
+
+			AppendPage( sb, page );
+			return sb.ToString();
+		}
+
+		private static void AppendPage( StringBuilder sb, ArrayList page )
+		{
+			GumpEntry[] entries = (GumpEntry[])page.ToArray( typeof( GumpEntry ) );
+			long[] keys = new long[entries.Length];
+
+			for ( int i = 0; i < entries.Length; ++i )
+				keys[i] = ((long)entries[i].Y << 40) + ((long)(entries[i].X + 0x8000) << 20) + i;
+
+			Array.Sort( keys, entries );
+
+			ArrayList used = new ArrayList();
+
+			foreach ( GumpEntry e in entries )
+			{
+				string text = used.Contains( e ) ? null : e.ToText();
+
+				if ( text != null && (e is GumpButton || e is GumpRadio || e is GumpCheck) )
+				{
+					GumpEntry label = null;
+
+					foreach ( GumpEntry l in entries )
+					{
+						if ( (l is GumpLabel || l is GumpLabelCropped) && !used.Contains( l ) && l.Y - e.Y >= -5 && l.Y - e.Y <= 15 && l.X > e.X && l.X - e.X <= 300 && (label == null || l.X < label.X) )
+							label = l;
+					}
+
+					if ( label != null )
+					{
+						used.Add( label );
+						string[] parts = text.Trim( '(', ')' ).Split( new char[]{ ' ' }, 3 );
+						text = String.Format( "({0} {1} {2}{3})", parts[0], parts[1], label.ToText(), parts.Length > 2 ? " " + parts[2] : "" );
+					}
+				}
 
 				if ( text != null )
 					sb.Append( sb.Length > 0 ? " | " : "" ).Append( text );
 			}
-
-			return sb.ToString();
 		}
 	}
 
