@@ -267,7 +267,7 @@ namespace Server.Network
 
 			foreach ( IEntity e in found.Values )
 			{
-				string name = e is Mobile ? ((Mobile)e).Name : ((Item)e).Name;
+				string name = e is Mobile ? ((Mobile)e).Name : ((Item)e).DisplayName;
 
 				m_State.Print( "look", String.Format( "0x{0:X} {1} {2} {3} {4} {5}", (int)e.Serial, name == null || name == "" ? "-" : name, e.GetType().Name, e.X, e.Y, e.Z ) );
 			}
@@ -434,6 +434,9 @@ namespace Server.Network
 			}
 
 			m_Menu = new ContextMenu( m, o );
+
+			if ( m_Menu.Entries.Length == 0 )
+				m_State.Print( "menu", "none" );
 
 			for ( int i = 0; i < m_Menu.Entries.Length; ++i )
 			{
