@@ -1,0 +1,217 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Server.Items;
+using Server.ME;
+using Server.ME.Items;
+using Server.ME.Items.Manufacture;
+using Server.ME.Items.Misc;
+using Server.ME.Mobiles;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The shard's areas through the console client: items and their context menus, recipes, NPCs
+	/// with their KI, clothing and loot, quests, lessons and the rolls behind them.
+	/// </summary>
+	[Collection( "Server" )]
+	public class AreaTests
+	{
+		private ServerFixture m_Server;
+
+		public AreaTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private ConsoleClient Login( int id, string name )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static string Hex( IEntity e )
+		{
+			return String.Format( "0x{0:X}", e.Serial.Value );
+		}
+
+		/// <summary>
+		/// Runs the timers until the client was shown the text (at most about 5 s).
+		/// </summary>
+		private static void WaitFor( ConsoleClient client, string text )
+		{
+			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text ) < 0; ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+		}
+
+		private static string Sql( string format, params object[] args )
+		{
+			ME.Database.Database.ExecuteNonQuery( format, args );
+			return null;
+		}
+
+		/// <summary>
+		/// An NPC type of that KI, clothing set and loot (a spawn_npc_lootlisten row with the same id).
+		/// </summary>
+		private static void AddNpcType( int id, int ki, string name, int kleidungsset )
+		{
+			Sql( "DELETE FROM npc_type WHERE id={0}", id );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, kleidungsset={2}, xp_klassen=1, kis_id={3}, name='{1}', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200", id, name, kleidungsset > 0 ? kleidungsset.ToString() : "NULL", ki );
+		}
+
+		private static void AddProduct( int id, string name, int rezept, string ressourcen )
+		{
+			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
+			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", id );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, rezeptid={1}, bildid_1=3873, name='{2}', beschreibung='{2} zum Testen', geschlecht='m', geldwert=1, dauer=1, xp_klasse=1, werkzeug=4, container=4, freigeschalten=1, ressourcen='{3}'", id, rezept, name, ressourcen );
+			Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", id );
+		}
+
+		private static BaseNPC NpcAt( Mobile near, ushort type )
+		{
+			BaseNPC npc = new BaseNPC( type );
+			npc.MoveToWorld( new Point3D( near.X + 1, near.Y, near.Z ), near.Map );
+			return npc;
+		}
+
+		/// <summary>
+		/// The items of that product in the world (or carried by that mobile).
+		/// </summary>
+		private static int Count( ushort manufactureID, Mobile carrier = null )
+		{
+			int count = 0;
+
+			foreach ( Item item in World.Items.Values )
+				if ( item.ManufactureID == manufactureID && !item.Deleted && ( carrier == null || item.RootParent == carrier ) )
+					count++;
+
+			return count;
+		}
+
+		[Fact]
+		public void AnimationEntryPlaysTheChosenAnimation()
+		{
+			ConsoleClient client = Login( 9501, "Tanzbein" );
+
+			Match entry = Regex.Match( ServerFixture.Run( client, "/menu " + Hex( client.State.Mobile ) ), @"\[menu\] (\d+): Animationen > Verbeugen" );
+
+			Assert.Contains( "animates 32", ServerFixture.Run( client, "/menu " + entry.Groups[1].Value ) );
+		}
+
+		[Fact]
+		public void DiceCountIsTypedIntoTheTextGump()
+		{
+			ConsoleClient client = Login( 9502, "Spieler" );
+			Wuerfel dice = new Wuerfel();
+			client.State.Mobile.AddToBackpack( dice );
+
+			Match entry = Regex.Match( ServerFixture.Run( client, "/menu " + Hex( dice ) ), @"\[menu\] (\d+): Würfelanzahl \(1\) ändern" );
+			Assert.Contains( "[gump TextInputGump]", ServerFixture.Run( client, "/menu " + entry.Groups[1].Value ) );
+			ServerFixture.Run( client, "/gump 1 0=3" );
+
+			Assert.Equal( 3, dice.Anzahl );
+		}
+
+		[Fact]
+		public void InstructionIsLearnedThroughItsGumpOnceOnly()
+		{
+			ConsoleClient client = Login( 9503, "Lehrling" );
+			Sql( "DELETE FROM rezepte WHERE rezeptid=9503" );
+			Sql( "INSERT INTO rezepte SET rezeptid=9503, name='Knochenschnitzerei', text='Man nehme einen Knochen.', id_skill=0" );
+			AddProduct( 9503, "Knochenflöte", 9503, "" );
+			Sql( "DELETE FROM chars_rezepte WHERE charid=9503" );
+			Instruction instruction = new Instruction( 9503 );
+			client.State.Mobile.AddToBackpack( instruction );
+
+			string gump = ServerFixture.Run( client, "/use " + Hex( instruction ) );
+			Assert.Contains( "Man nehme einen Knochen.", gump );
+			Assert.Contains( "(btn 1) | Lernen", gump );
+			Assert.DoesNotContain( "Kopieren", gump );
+
+			ServerFixture.Run( client, "/gump 1" );
+			WaitFor( client, "erfolgreich gelernt" );
+
+			Assert.False( ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( "SELECT 1 FROM chars_rezepte WHERE charid=9503 AND rezeptid=9503" ) ) );
+			Assert.True( instruction.Deleted );
+			Assert.DoesNotContain( "Lernen", ServerFixture.Run( client, "/use " + Hex( new Instruction( 9503 ) { } ) ) );
+		}
+
+		[Fact]
+		public void ChecksSucceedWithoutRequirementsAndFailWithoutAbility()
+		{
+			PlayerMobile pm = Login( 9504, "Pruefling" ).State.Mobile;
+			double quality = 0;
+
+			Assert.True( RequirementChecks.CheckSuccess( pm, new SkillCheckInfo[] { new SkillCheckInfo( SkillName.Schmieden, 0, 1.0 ) }, new StatCheckInfo[0], ref quality, VirtualTool.Instance ) );
+			Assert.InRange( quality, 0.5, 1.0 );
+			Assert.False( RequirementChecks.CheckSuccess( pm, new SkillCheckInfo[] { new SkillCheckInfo( SkillName.Schmieden, 100, 1.0 ) }, new StatCheckInfo[0], ref quality, VirtualTool.Instance ) );
+			Assert.Equal( 0.0, quality );
+			// A check outside the skill table is left out; the stats (50 of 25 asked) decide.
+			Assert.True( RequirementChecks.CheckSuccess( pm, new SkillCheckInfo[] { new SkillCheckInfo( SkillType.Ausweichen, 200, 1.0 ) }, new StatCheckInfo[] { new StatCheckInfo( StatType.GE, 25, 0.5 ) }, ref quality, VirtualTool.Instance ) );
+		}
+
+		[Fact]
+		public void BankerTellsTheBalanceAndTakesDroppedGold()
+		{
+			ConsoleClient client = Login( 9505, "Sparer" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 9505, 1, "Bankier", 0 );
+			BaseNPC banker = NpcAt( pm, 9505 );
+			MEGold gold = new MEGold( 2 );
+			pm.AddToBackpack( gold );
+			int before = pm.GetBankKupfer( banker.Region );
+
+			ServerFixture.Run( client, "/drop " + Hex( gold ) + " " + Hex( banker ) );
+
+			Assert.Equal( before + 2000, pm.GetBankKupfer( banker.Region ) );
+			Assert.Contains( "[gump BankGump]", ServerFixture.Run( client, "ich will gold abheben" ) );
+			Assert.Contains( String.Format( "Ich bewahre für euch {0} Goldmünzen", ( before + 2000 ) / 1000 ), ServerFixture.Run( client, "wie ist mein kontostand" ) );
+		}
+
+		[Fact]
+		public void ScholarCopiesADroppedInstructionAfterYes()
+		{
+			ConsoleClient client = Login( 9506, "Kopist" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 9506, 3, "Gelehrter", 0 );
+			BaseNPC scholar = NpcAt( pm, 9506 );
+			Instruction instruction = new Instruction( 9503 );
+			pm.AddToBackpack( instruction );
+
+			Assert.Contains( "[gump MessageBoxGumpYesNo]", ServerFixture.Run( client, "/drop " + Hex( instruction ) + " " + Hex( scholar ) ) );
+			ServerFixture.Run( client, "/gump 1" );
+			WaitFor( client, "*Reicht ihm die Anleitung*" );
+
+			Assert.Equal( 2, pm.Backpack.FindItemsByType( typeof( Instruction ) ).Length );
+		}
+
+		[Fact]
+		public void NpcWearsItsClothingSetAndDropsItsLoot()
+		{
+			Sql( "DELETE FROM kleidungsset_herstellung WHERE kleidungsset_id=9507" );
+			Sql( "INSERT INTO kleidungsset_herstellung SET kleidungsset_id=9507, herstellung_her_herstellungsid=9507" );
+			Sql( "DELETE FROM lootitems WHERE lootliste_id=9508" );
+			Sql( "INSERT INTO lootitems SET lootliste_id=9508, herstellung_her_herstellungsid=9508, anzahl=3" );
+			Sql( "DELETE FROM spawn_npc_lootlisten WHERE spawn_npc_id=9507" );
+			Sql( "INSERT INTO spawn_npc_lootlisten SET spawn_npc_id=9507, lootlisten=9508, wkeit=10000" );
+			AddProduct( 9507, "Wams", 0, "" );
+			AddProduct( 9508, "Wolfszahn", 0, "" );
+			AddNpcType( 9507, 0, "Raeuber", 9507 );
+
+			int loot = Count( 9508 );
+			BaseNPC npc = NpcAt( Login( 9507, "Zeuge" ).State.Mobile, 9507 );
+
+			Assert.Equal( 1, Count( 9507, npc ) );
+			npc.Kill();
+			Assert.Equal( loot + 3, Count( 9508 ) );
+		}
+	}
+}
