@@ -1790,6 +1790,7 @@ namespace Server.Mobiles
         public override void Deserialize( GenericReader reader )
         {
             base.Deserialize( reader );
+            m_WeatherRegion = Region;
 
             int version = reader.ReadInt();
 
