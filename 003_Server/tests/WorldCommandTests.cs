@@ -65,5 +65,29 @@ namespace Server.Tests
 			Assert.Equal( 33, vase.Hue );
 			Assert.Equal( 0, (int)vase.MEFlags );
 		}
+		[Fact]
+		public void TeleporterSyncExportsAndImportsTheTeleporters()
+		{
+			ConsoleClient client = Login( 9183, "Torwaechter" );
+			client.State.Mobile.AccessFlags = (ulong)AccessFlag.TechAdmin;
+			Teleporter tele = new Teleporter();
+			tele.MoveToWorld( new Point3D( 1490, 1630, 0 ), Map.Mittelerde );
+			tele.PointDest = new Point3D( 1200, 1300, 5 );
+			tele.MapDest = Map.Mittelerde;
+
+			ServerFixture.Run( client, "[TeleporterSync export teleporter.bin" );
+			Assert.Contains( "Teleporter erfolgreich importiert", ServerFixture.Run( client, "[TeleporterSync import teleporter.bin" ) );
+
+			Assert.True( tele.Deleted );
+			foreach ( Item item in World.Items.Values )
+			{
+				if ( item is Teleporter && item.Location == new Point3D( 1490, 1630, 0 ) )
+				{
+					Assert.Equal( new Point3D( 1200, 1300, 5 ), ((Teleporter)item).PointDest );
+					return;
+				}
+			}
+			Assert.True( false, "no teleporter imported" );
+		}
 	}
 }

@@ -77,7 +77,7 @@ namespace Server.ME.Commands
 			try
 			{
 				//alte Teleporter löschen
-				foreach (Item item in World.Items.Values)
+				foreach (Item item in new System.Collections.ArrayList(World.Items.Values))
 				{
 					if (item is Teleporter)
 					{
