@@ -24,7 +24,7 @@ namespace Server.ME.Commands
 			Mobile mob = args.Mobile;
 			mob.SendMessage("Starte Umwandlung... ");
 			
-			foreach (Item i in World.Items.Values)
+			foreach (Item i in new ArrayList(World.Items.Values))
 			{
 				if (i is TempContainer)
 				{
