@@ -97,5 +97,13 @@ namespace Server.Tests
 		{
 			Assert.Contains( "[packet 0xF5]", ServerFixture.Run( Login( 9167, "Pfadfinder", PeopleID.Mensch ), "[Startpunkt" ) );
 		}
+		[Fact]
+		public void AktionPlaysTheNamedAnimation()
+		{
+			ConsoleClient client = Login( 9168, "Taenzer", PeopleID.Mensch );
+
+			Assert.Contains( " animates 32", ServerFixture.Run( client, "[Aktion verbeugen" ) );
+			Assert.Contains( "Ungültiger Aktionsnamen!", ServerFixture.Run( client, "[Aktion fliegen" ) );
+		}
 	}
 }

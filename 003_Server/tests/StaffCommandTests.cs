@@ -173,5 +173,30 @@ namespace Server.Tests
 
 			Assert.Contains( "[container] 0x" + player.State.Mobile.Backpack.Serial.Value.ToString( "X" ), shown );
 		}
+		[Fact]
+		public void SupportGumpRunsTheChosenToolWithTheText()
+		{
+			ConsoleClient support = Login( 9138, "Werkzeugmeister", AccessFlag.SupportCounsiI );
+
+			ServerFixture.Run( support, "[Support", "/gump 3 0=Alle zum Tor" );
+
+			Assert.Contains( "SupportChat: <Werkzeugmeister>: Alle zum Tor", support.State.Output.ToString() );
+		}
+
+		[Fact]
+		public void EventTeamChatAndListReachTheQuestTeam()
+		{
+			ConsoleClient eventler = Login( 9137, "Gaukler", AccessFlag.QuestCounsiI );
+			ConsoleClient player = Login( 9136, "Passant", AccessFlag.None );
+
+			ServerFixture.Run( eventler, "[EM Heute Abend Fest" );
+			Assert.Contains( "EventChat: <Gaukler>: Heute Abend Fest", eventler.State.Output.ToString() );
+			Assert.DoesNotContain( "Heute Abend Fest", player.State.Output.ToString() );
+
+			eventler.State.Mobile.AccessFlags = (ulong)AccessFlag.QuestGM | (ulong)AccessFlag.AccessibleForAdmin;
+			string list = ServerFixture.Run( eventler, "[EventlerListe" );
+			Assert.Contains( "Gaukler", list );
+			Assert.DoesNotContain( "Passant", list );
+		}
 	}
 }
