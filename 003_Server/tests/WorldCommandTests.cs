@@ -89,5 +89,15 @@ namespace Server.Tests
 			}
 			Assert.True( false, "no teleporter imported" );
 		}
+		[Fact]
+		public void DynamicCompileLoadsAScriptThatRegistersItsCommand()
+		{
+			ConsoleClient client = Login( 9184, "Skripter" );
+			client.State.Mobile.AccessFlags = (ulong)AccessFlag.TechAdmin;
+			System.IO.File.WriteAllText( "Probe.cs", "namespace Probe { public class ProbeCommand { public static void Initialize() { Server.Commands.Register( \"Probe\", Server.AccessFlag.None, new Server.CommandEventHandler( Probe_OnCommand ) ); } public static void Probe_OnCommand( Server.CommandEventArgs e ) { e.Mobile.SendMessage( \"Probe geladen\" ); } } }" );
+
+			Assert.Contains( "Neue Scripts erfolgreich geladen", ServerFixture.Run( client, "[DynamicCompile Probe.cs" ) );
+			Assert.Contains( "Probe geladen", ServerFixture.Run( client, "[Probe" ) );
+		}
 	}
 }
