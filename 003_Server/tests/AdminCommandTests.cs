@@ -1,5 +1,6 @@
 using System;
 using Server.ME;
+using Server.ME.Commands;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
@@ -94,6 +95,29 @@ namespace Server.Tests
 
 			Assert.Contains( "CharID: 9178", shown );
 			Assert.Contains( "Level: 1", shown );
+		}
+		[Fact]
+		public void OnTheBuildingServerTheWeeklyOnlineTimeIsShownAndReset()
+		{
+			Config.ServerType = ServerType.Bau;
+			try
+			{
+				HandlerDefinition.Initialize();
+				m_Server.AddCharacter( 9179, "acct9179", "Baumeisterin", (int)PeopleID.Mensch, (ulong)AccessFlag.DEV );
+				ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_AccessLevel='Counselor', gs_OTWeek=7200 WHERE accountID=9179" );
+				ConsoleClient client = m_Server.NewClient();
+				ServerFixture.Run( client, "/login acct9179 geheim" );
+
+				Assert.Contains( "[message] 02:00:00", ServerFixture.Run( client, "[OnlineTime" ) );
+				Assert.Contains( "Datei mit Online-Zeiten wurde erstellt", ServerFixture.Run( client, "[ResetOTs" ) );
+				Assert.Equal( (uint)0, ME.Database.Database.ExecuteQuery( "SELECT gs_OTWeek FROM accounts WHERE accountID=9179" )[0][0] );
+			}
+			finally
+			{
+				Config.ServerType = ServerType.OT;
+				Server.Commands.Entries.Remove( "OnlineTime" );
+				Server.Commands.Entries.Remove( "ResetOTs" );
+			}
 		}
 	}
 }

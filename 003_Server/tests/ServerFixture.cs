@@ -16,6 +16,9 @@ namespace Server.Tests
 			string dir = Path.Combine( Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString( "N" ) );
 			Directory.CreateDirectory( dir );
 			Environment.CurrentDirectory = dir;
+			// the folders the shard writes into, as run.sh makes them (paths as the code writes them: MONO_IOMAP=all)
+			Directory.CreateDirectory( "misc_output" );
+			Directory.CreateDirectory( "e:/www/staff" );
 
 			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Configure" );
 			World.Load();
