@@ -213,5 +213,113 @@ namespace Server.Tests
 			npc.Kill();
 			Assert.Equal( loot + 3, Count( 9508 ) );
 		}
+
+		[Fact]
+		public void CraftingPreparesTheSpotFromThePackAndMakesTheProduct()
+		{
+			ConsoleClient client = Login( 9508, "Schnitzer" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "INSERT IGNORE INTO xp_klassen SET id=1, min_xp=0, max_xp=0, einmalbonus_min=0, einmalbonus_max=0" );
+			AddProduct( 9509, "Knochen", 0, "" );
+			AddProduct( 9510, "Knochenkamm", 0, "9509(2)" );
+			for ( int i = 0; i < 3; i++ )
+				pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 9509 } );
+			int products = Count( 9510 );
+
+			pm.ManufactureHandler.SetToolNoGumpUpdate( VirtualTool.Instance );
+			pm.ManufactureHandler.CategorizedGumpItemSelected( 9510 );
+			Assert.Contains( "[target] ManufacturePreparationTarget", ServerFixture.Run( client, "/gump 13 0=1" ) );
+			Assert.Contains( "Die Herstellung ist vorbereitet", ServerFixture.Run( client, "/target " + Hex( pm ) ) );
+			Assert.Equal( 2, pm.ManufactureHandler.Container.GetContainerContentHashtable()[(ushort)9509] );
+			Assert.Equal( 1, Count( 9509, pm ) );
+
+			ServerFixture.Run( client, "/gump 11 0=1" );
+			WaitFor( client, "Die Herstellung verlief erfolgreich" );
+
+			Assert.Equal( products + 1, Count( 9510 ) );
+			Assert.Equal( 1, Count( 9509 ) );
+		}
+
+		[Fact]
+		public void VendorTakesTheQuestItemsOnlyWhenAllAreThere()
+		{
+			ConsoleClient client = Login( 9509, "Sammler" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 9509, "Knochen", 0, "" );
+			AddNpcType( 9509, 6, "Haendler", 0 );
+			Sql( "DELETE FROM vendoren WHERE id=9509" );
+			Sql( "INSERT INTO vendoren SET id=9509, serial=0, name='Knochenhaendler', titel='', profil='', startx={0}, starty={1}, startz={2}, startmap=0, max_distanz_zu_start=5, npc_type_id=9509, kis_override_id=6", pm.X + 1, pm.Y, pm.Z );
+			Sql( "DELETE FROM questbausteine WHERE id=9509" );
+			Sql( "INSERT INTO questbausteine SET id=9509, aktion='NimmItems', `trigger`='knochen', trigger_satz='Habt Dank fuer die Knochen', gib_items_nicht_vorhanden_satz='Ihr habt ja gar keine Knochen'" );
+			Sql( "DELETE FROM questbausteine_herstellung WHERE questbausteine_id=9509" );
+			Sql( "INSERT INTO questbausteine_herstellung SET questbausteine_id=9509, herstellungsid=9509, amount=2, nimm=1" );
+			Sql( "DELETE FROM vendoren_questbausteine WHERE questbausteine_id=9509" );
+			Sql( "INSERT INTO vendoren_questbausteine SET questbausteine_id=9509, vendoren_ID=9509" );
+			MEVendor vendor = new MEVendor( 9509 );
+			Sql( "DELETE FROM vendoren WHERE id=9509" );
+			pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 9509 } );
+
+			Assert.Contains( "Ihr habt ja gar keine Knochen", ServerFixture.Run( client, "hier sind die Knochen" ) );
+			Assert.Equal( 1, Count( 9509, pm ) );
+
+			pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 9509 } );
+			Assert.Contains( "[say Knochenhaendler] Habt Dank fuer die Knochen", ServerFixture.Run( client, "hier sind die Knochen" ) );
+			Assert.Equal( 0, Count( 9509, pm ) );
+			vendor.Delete();
+		}
+
+		[Fact]
+		public void TeacherInvitesAStudentWhoJoinsTheLesson()
+		{
+			m_Server.AddCharacter( 9510, "acct9510", "Meisterin", (int)PeopleID.Mensch, 0 );
+			Sql( "UPDATE chars SET professionsstufe_1=2, verfuegbare_ausbilderpunkte=1 WHERE charid=9510" );
+			ConsoleClient teacher = m_Server.NewClient();
+			ServerFixture.Run( teacher, "/login acct9510 geheim" );
+			m_Server.AddCharacter( 9511, "acct9511", "Schueler", (int)PeopleID.Mensch, 0 );
+			Sql( "UPDATE chars SET letzter_ausbildungszeitpunkt='2000-01-01' WHERE charid=9511" );
+			ConsoleClient student = m_Server.NewClient();
+			ServerFixture.Run( student, "/login acct9511 geheim" );
+			PlayerMobile pm = teacher.State.Mobile;
+
+			Assert.Contains( "(btn 1) | Schüler einladen", ServerFixture.Run( teacher, "[Ausbildung" ) );
+			Assert.Contains( "[target] EducationInvitationTarget", ServerFixture.Run( teacher, "/gump 1" ) );
+			ServerFixture.Run( teacher, "/target " + Hex( student.State.Mobile ) );
+			Assert.Contains( "[gump EducationInvitationGump]", student.State.Output.ToString() );
+			ServerFixture.Run( student, "/gump 1" );
+
+			Assert.Contains( student.State.Mobile, pm.TeachingHandler.Students.ToArray() );
+			Assert.NotNull( student.State.Mobile.LearningHandler );
+			ServerFixture.Run( teacher, "[AusbildungStop" );
+			Assert.Null( pm.TeachingHandler );
+			Assert.Null( student.State.Mobile.LearningHandler );
+		}
+
+		[Fact]
+		public void DeathLeadsIntoTheDreamWorldAndItsTimeLimitBack()
+		{
+			m_Server.AddCharacter( 9512, "acct9512", "Traeumer", (int)PeopleID.Mensch, 0 );
+			Sql( "UPDATE chars SET leben=3 WHERE charid=9512" );
+			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
+				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, "/login acct9512 geheim" );
+			PlayerMobile pm = client.State.Mobile;
+			Point3D home = pm.Location;
+
+			int start = client.State.Output.ToString().Length;
+			pm.Kill();
+
+			Assert.Contains( "[gump DeathPlayerGump] Folgendes ist Eure Aufgabe:", client.State.Output.ToString().Substring( start ) );
+			Assert.Equal( Map.Auslagerungen, pm.Map );
+			Assert.Equal( 2, pm.RemainingDeaths );
+			Assert.False( pm.Alive );
+
+			pm.DeathHandler.OnDeathTimerTick();
+
+			Assert.Contains( "Eure Aufgabe wurde abgebrochen!", client.State.Output.ToString() );
+			Assert.Equal( Map.Mittelerde, pm.Map );
+			Assert.Equal( home, pm.Location );
+			Assert.True( pm.Alive );
+		}
 	}
 }
