@@ -133,7 +133,7 @@ namespace Server.Tests
 
 			string gump = ServerFixture.Run( client, "/use " + Hex( instruction ) );
 			Assert.Contains( "Man nehme einen Knochen.", gump );
-			Assert.Contains( "(btn 1) | Lernen", gump );
+			Assert.Contains( "(btn 1 Lernen)", gump );
 			Assert.DoesNotContain( "Kopieren", gump );
 
 			ServerFixture.Run( client, "/gump 1" );
@@ -281,7 +281,7 @@ namespace Server.Tests
 			ServerFixture.Run( student, "/login acct9511 geheim" );
 			PlayerMobile pm = teacher.State.Mobile;
 
-			Assert.Contains( "(btn 1) | Schüler einladen", ServerFixture.Run( teacher, "[Ausbildung" ) );
+			Assert.Contains( "(btn 1 Schüler einladen)", ServerFixture.Run( teacher, "[Ausbildung" ) );
 			Assert.Contains( "[target] EducationInvitationTarget", ServerFixture.Run( teacher, "/gump 1" ) );
 			ServerFixture.Run( teacher, "/target " + Hex( student.State.Mobile ) );
 			Assert.Contains( "[gump EducationInvitationGump]", student.State.Output.ToString() );
