@@ -321,5 +321,52 @@ namespace Server.Tests
 			Assert.Equal( home, pm.Location );
 			Assert.True( pm.Alive );
 		}
+
+		[Fact]
+		public void FistsHitAnAttackedNpcWhichFightsBack()
+		{
+			ConsoleClient client = Login( 9513, "Raufbold" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "INSERT IGNORE INTO waffengattungen SET id=0, waffenklasse=0" );
+			ME.Misc.WeaponSkillStatCache.UpdateCache();
+			AddNpcType( 9513, 0, "Wolf", 0 );
+			BaseNPC wolf = NpcAt( pm, 9513 );
+
+			pm.Ausdauer = pm.AusdauerMax;
+			pm.FightingHandler.Opponent = wolf;
+			for ( int i = 0; i < 500 && wolf.Trefferpunkte == wolf.TrefferpunkteMax; ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+
+			Assert.IsType<Faeuste>( pm.Weapon );
+			Assert.True( wolf.Trefferpunkte < wolf.TrefferpunkteMax );
+			Assert.Equal( pm, wolf.FightingHandler.Opponent );
+			wolf.Delete();
+		}
+
+		[Fact]
+		public void PetFollowsThePickedMobileOnItsMastersWord()
+		{
+			ConsoleClient client = Login( 9514, "Hirte" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 9514, 0, "Hund", 0 );
+			BaseNPC dog = NpcAt( pm, 9514 );
+			dog.ControlMaster = pm;
+
+			Assert.Contains( "[target] ControlMobileTarget", ServerFixture.Run( client, "Hund folge" ) );
+			ServerFixture.Run( client, "/target " + Hex( pm ) );
+			pm.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
+			for ( int i = 0; i < 500 && !dog.InRange( pm, 1 ); ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+
+			Assert.Equal( ME.Mobiles.NPCOrderType.Follow, dog.ControlOrder );
+			Assert.True( dog.InRange( pm, 1 ) );
+			dog.Delete();
+		}
 	}
 }
