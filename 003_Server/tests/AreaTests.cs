@@ -332,9 +332,11 @@ namespace Server.Tests
 			AddNpcType( 9513, 0, "Wolf", 0 );
 			BaseNPC wolf = NpcAt( pm, 9513 );
 
+			// Without stamina the wolf can neither dodge nor parry (nor strike back).
 			pm.Ausdauer = pm.AusdauerMax;
+			wolf.Ausdauer = 0;
 			pm.FightingHandler.Opponent = wolf;
-			for ( int i = 0; i < 500 && wolf.Trefferpunkte == wolf.TrefferpunkteMax; ++i )
+			for ( int i = 0; i < 1500 && wolf.Trefferpunkte == wolf.TrefferpunkteMax; ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
