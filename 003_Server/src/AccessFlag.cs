@@ -56,6 +56,11 @@ namespace Server
 		AccessibleForCounsiII = 66,
 		AccessibleForGMCounsi = 132,
 		AccessibleForGM = 12552,
+		/// <summary>
+		/// Older names still used by some files, each the flag its use implies: Internal (only the
+		/// TechAdmin holds that bit), God = TechAdmin, Editable adds nothing, Administrator,
+		/// GameMaster, Gast = a player, and the candidate and sub ranks of the command lists.
+		/// </summary>
 		Internal = AccessibleForDeactivated,
 		AccessibleForGod = AccessibleForTechAdmin,
 		Editable = AccessibleForAll,
