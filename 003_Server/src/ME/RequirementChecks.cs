@@ -81,11 +81,12 @@ namespace Server.ME
 		}
 
 		/// <summary>
-		/// The ability is the weighted mean of value / height over all requirements (a height of 0 is
-		/// met at once). The check succeeds when a roll of 0..1 stays below the ability, so an ability
-		/// of 1 or more always succeeds; quality is the ability times a roll of 0.5..1, also on
-		/// failure. Example: Schmieden 30 asked 60 (weight 1) and KK 50 asked 50 (weight 1) give
-		/// (0.5 + 1) / 2 = 0.75, a 75% chance and a quality of 0.375..0.75.
+		/// The ability is the weighted mean of value / height over all requirements, at most 2 (twice
+		/// the height asked for); a height of 0 counts as mastered. The check succeeds when a roll of
+		/// 0..1 stays below the ability, so meeting every requirement always succeeds. The quality
+		/// (0..1, also set on failure) is the ability's share of mastery times a roll of 0.5..1.
+		/// Example: Schmieden 30 asked 60 (weight 1) and KK 50 asked 50 (weight 1) give
+		/// (0.5 + 1) / 2 = 0.75, a 75% chance and a quality of 0.19..0.375.
 		/// </summary>
 		public static bool CheckSuccess( Mobile m, SkillCheckInfo[] skills, StatCheckInfo[] stats, Item[] resources, ref double quality, Item tool )
 		{
@@ -115,9 +116,9 @@ namespace Server.ME
 				}
 			}
 
-			double ability = weights > 0 ? sum / weights : 1.0;
+			double ability = weights > 0 ? sum / weights : MaxRatio;
 
-			quality = ability * ( 0.5 + Utility.RandomDouble() * 0.5 );
+			quality = ability / MaxRatio * ( 0.5 + Utility.RandomDouble() * 0.5 );
 
 			return Utility.RandomDouble() < ability;
 		}
@@ -125,7 +126,7 @@ namespace Server.ME
 		private static double GetRatio( int value, int height )
 		{
 			if ( height <= 0 )
-				return 1.0;
+				return MaxRatio;
 
 			return Math.Min( MaxRatio, (double)value / height );
 		}
