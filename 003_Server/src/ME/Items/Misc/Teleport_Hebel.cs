@@ -94,6 +94,7 @@ namespace Server.ME.Items.Misc
                 this.ItemID = m_SourceChangeID;
                 m_SourceChangeID = swap;
                 m_is_active = false;
+                Server.ME.Mobiles.BaseNPC.TeleportPets(from, m_PointDest, m_MapDest);
                 from.MoveToWorld(m_PointDest, m_MapDest);
 
                 Timer.DelayCall(m_Delay, new TimerCallback(set_active));
