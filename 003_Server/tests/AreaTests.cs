@@ -27,9 +27,14 @@ namespace Server.Tests
 			m_Server = server;
 		}
 
-		private ConsoleClient Login( int id, string name )
+		/// <summary>
+		/// Logs in a new character; the SQL (on chars, "{0}" is its id) is run before.
+		/// </summary>
+		private ConsoleClient Login( int id, string name, string charsUpdate = null )
 		{
 			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
+			if ( charsUpdate != null )
+				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
 			ConsoleClient client = m_Server.NewClient();
 			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
 			return client;
@@ -45,7 +50,12 @@ namespace Server.Tests
 		/// </summary>
 		private static void WaitFor( ConsoleClient client, string text )
 		{
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text ) < 0; ++i )
+			WaitUntil( () => client.State.Output.ToString().IndexOf( text ) >= 0, 500 );
+		}
+
+		private static void WaitUntil( Func<bool> done, int rounds )
+		{
+			for ( int i = 0; i < rounds && !done(); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -271,14 +281,8 @@ namespace Server.Tests
 		[Fact]
 		public void TeacherInvitesAStudentWhoJoinsTheLesson()
 		{
-			m_Server.AddCharacter( 9510, "acct9510", "Meisterin", (int)PeopleID.Mensch, 0 );
-			Sql( "UPDATE chars SET professionsstufe_1=2, verfuegbare_ausbilderpunkte=1 WHERE charid=9510" );
-			ConsoleClient teacher = m_Server.NewClient();
-			ServerFixture.Run( teacher, "/login acct9510 geheim" );
-			m_Server.AddCharacter( 9511, "acct9511", "Schueler", (int)PeopleID.Mensch, 0 );
-			Sql( "UPDATE chars SET letzter_ausbildungszeitpunkt='2000-01-01' WHERE charid=9511" );
-			ConsoleClient student = m_Server.NewClient();
-			ServerFixture.Run( student, "/login acct9511 geheim" );
+			ConsoleClient teacher = Login( 9510, "Meisterin", "professionsstufe_1=2, verfuegbare_ausbilderpunkte=1" );
+			ConsoleClient student = Login( 9511, "Schueler", "letzter_ausbildungszeitpunkt='2000-01-01'" );
 			PlayerMobile pm = teacher.State.Mobile;
 
 			Assert.Contains( "(btn 1 Schüler einladen)", ServerFixture.Run( teacher, "[Ausbildung" ) );
@@ -297,12 +301,9 @@ namespace Server.Tests
 		[Fact]
 		public void DeathLeadsIntoTheDreamWorldAndItsTimeLimitBack()
 		{
-			m_Server.AddCharacter( 9512, "acct9512", "Traeumer", (int)PeopleID.Mensch, 0 );
-			Sql( "UPDATE chars SET leben=3 WHERE charid=9512" );
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, "/login acct9512 geheim" );
+			ConsoleClient client = Login( 9512, "Traeumer", "leben=3" );
 			PlayerMobile pm = client.State.Mobile;
 			Point3D home = pm.Location;
 
@@ -336,11 +337,7 @@ namespace Server.Tests
 			pm.Ausdauer = pm.AusdauerMax;
 			wolf.Ausdauer = 0;
 			pm.FightingHandler.Opponent = wolf;
-			for ( int i = 0; i < 1500 && wolf.Trefferpunkte == wolf.TrefferpunkteMax; ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
+			WaitUntil( () => wolf.Trefferpunkte < wolf.TrefferpunkteMax, 1500 );
 
 			Assert.IsType<Faeuste>( pm.Weapon );
 			Assert.True( wolf.Trefferpunkte < wolf.TrefferpunkteMax );
@@ -360,11 +357,7 @@ namespace Server.Tests
 			Assert.Contains( "[target] ControlMobileTarget", ServerFixture.Run( client, "Hund folge" ) );
 			ServerFixture.Run( client, "/target " + Hex( pm ) );
 			pm.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
-			for ( int i = 0; i < 500 && !dog.InRange( pm, 1 ); ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
+			WaitUntil( () => dog.InRange( pm, 1 ), 500 );
 
 			Assert.Equal( ME.Mobiles.NPCOrderType.Follow, dog.ControlOrder );
 			Assert.True( dog.InRange( pm, 1 ) );
