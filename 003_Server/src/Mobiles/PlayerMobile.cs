@@ -3,8 +3,6 @@ using System.Collections;
 using Server;
 using Server.Accounting;
 using Server.Engines.PartySystem;
-using Server.Engines.Help;
-using Server.Engines.Guilds;
 using Server.Items;
 using Server.Misc;
 using Server.Network;
@@ -16,13 +14,10 @@ using Server.ContextMenus;
 using Server.Mobiles;
 using Server.ME.Misc;
 using Server.ME.Logging;
-using Server.ME.Influence;
 using Server.ME.Mobiles;
 using Server.ME.Items;
 using Server.ME.Items.Misc;
 using Server.ME.Database;
-using Server.ME.Bodies;
-using Server.ME.Mobiles.Confidences;
 using Server.ME.Engines;
 using Server.ME.Engines.XP;
 using Server.ME.Engines.Fighting;
@@ -31,7 +26,6 @@ using Server.ME.Engines.Education;
 using Server.ME.Engines.Weather;
 using Server.ME.Engines.Death;
 using Server.ME.Engines.Help;
-using Server.ME.Attributes;
 using Server.ME.ContextMenus;
 using Server.ME.Commands;
 using LORVITRA.Collections;
@@ -89,7 +83,7 @@ namespace Server.Mobiles
 
         private XPHandler m_XPHandler;
 
-		private Languages m_PermaLanguage;
+		private Languages m_PermaLanguage = Languages.CommonLanguage;
 
         private string m_DynProfile;
 
@@ -908,11 +902,11 @@ namespace Server.Mobiles
 				SendEverything();
             }
         }
-		public bool CheckPlayerMobileFlags(Server.ME.PlayerMobileFlags flags)
+		public bool CheckPlayerMobileFlags(Server.PlayerMobileFlags flags)
 		{
 			return CheckPlayerMobileFlags(flags, m_PlayerMobileFlags);
 		}
-		public static bool CheckPlayerMobileFlags(Server.ME.PlayerMobileFlags flags, int value)
+		public static bool CheckPlayerMobileFlags(Server.PlayerMobileFlags flags, int value)
 		{
 			return ((value & (int)flags) != 0);
 		}
@@ -1181,6 +1175,7 @@ namespace Server.Mobiles
         #region OnLocationChange (Anfang)
         protected override void OnLocationChange(Point3D oldLocation)
         {
+            WeatherRegion = Region;
             CheckLightLevels(false);
         }
         #endregion (Ende)
@@ -1733,9 +1728,41 @@ namespace Server.Mobiles
             return ret;
         }
 
+        #region PlayerMobile(ushort charID, Account account) (Anfang)
+        /// <summary>
+        /// A character of the account that is not in the world yet; DBSync fills it from chars.
+        /// </summary>
+        public PlayerMobile(ushort charID, Account account)
+            : base()
+        {
+            InitMembers();
+
+            m_CharID = charID;
+            Account = account;
+
+            Backpack pack = new Backpack();
+            pack.Movable = false;
+            AddItem(pack);
+
+            m_XPHandler = new XPHandler(this);
+            m_DeathHandler = new DeathHandler(this);
+            m_ManufactureHandler = new ManufactureHandler(this);
+
+            for (int i = 0; i < m_Trefferzonen.Length; i++)
+            {
+                m_Trefferzonen[i] = new TrefferzonenInfo(this, (Trefferzone)i);
+            }
+        }
+        #endregion (Ende)
+
         #region PlayerMobile(Serial s) (Anfang)
         public PlayerMobile(Serial s)
             : base(s)
+        {
+            InitMembers();
+        }
+
+        private void InitMembers()
         {
             m_VisList = new ArrayList();
             m_AntiMacroTable = new Hashtable();
@@ -1763,6 +1790,7 @@ namespace Server.Mobiles
         public override void Deserialize( GenericReader reader )
         {
             base.Deserialize( reader );
+            m_WeatherRegion = Region;
 
             int version = reader.ReadInt();
 

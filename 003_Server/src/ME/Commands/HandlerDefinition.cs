@@ -9,9 +9,6 @@ using Server.Mobiles;
 using Server.ME.Misc;
 using Server.ME.Items;
 using Server.ME.Gumps;
-using Server.ME.ToD;
-using Server.ME.Manufacture;
-using Server.ME.ArmorCustomize;
 using Server.ME.Engines.Help;
 using Server.ME.Engines.Education;
 
@@ -256,7 +253,7 @@ namespace Server.ME.Commands
             Server.Commands.Register("AlleAnleitungen", AccessFlag.AccessibleForEGM, new CommandEventHandler(AlleAnleitungenCommand.AlleAnleitungen_OnCommand));
             Server.Commands.Register("ClearNPCCache", AccessFlag.AccessibleForDEV, new CommandEventHandler(BaseNPCDBSyncBooster.ClearNPCCache_OnCommand));
             Server.Commands.Register("FixContainer", AccessFlag.AccessibleForTechGM, new CommandEventHandler(FixContainerCommand.FixContainer_OnCommand));
-            Server.Commands.Register("ReloadCategories", AccessFlag.AccessibleForTechAdmin, new CommandEventHandler(CategorizedItemGump.CategoryDataCache.ReloadCategories_OnCommand));
+            Server.Commands.Register("ReloadCategories", AccessFlag.AccessibleForTechAdmin, new CommandEventHandler(Server.ME.Gumps.CategorizedItemGump.CategoryDataCache.ReloadCategories_OnCommand));
             
             Server.Commands.Register("Spawnstein", AccessFlag.AccessibleForCounsi, new CommandEventHandler(Spawnstein.Spawnstein_OnCommand));
             Server.Commands.Register("Storyplatte", AccessFlag.AccessibleForCounsi, new CommandEventHandler(Storyplatte.Storyplatte_OnCommand));

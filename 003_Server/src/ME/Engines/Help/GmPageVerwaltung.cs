@@ -4,7 +4,6 @@ using System.Collections;
 
 using Server;
 using Server.Accounting;
-using Server.Commands;
 using Server.Network;
 using Server.Gumps;
 using Server.Mobiles;
@@ -328,7 +327,7 @@ namespace Server.ME.Engines.Help
 				int red = 32; // Red
 				int green = 64; // Green
 
-				Network.NetState state = m_mob.NetState;
+				Server.Network.NetState state = m_mob.NetState;
 
 				if ( state == null )
 				{
