@@ -251,60 +251,36 @@ namespace Server
 		Running = 0x80
 	}
 
+	/// <summary>
+	/// Where a worn item sits; the numbers are those the game client and the shard's database use.
+	/// </summary>
 	public enum Layer : byte
 	{
-		Invalid,
-		FirstValid,
-		OneHanded = FirstValid,
-		TwoHanded,
-		Shoes,
-		Pants,
-		Shirt,
-		Helm,
-		Gloves,
-		Ring,
-		Unused_xA,
-		Neck,
-		Hair,
-		Waist,
-		InnerTorso,
-		Bracelet,
-		Unused_x10,
-		FacialHair,
-		MiddleTorso,
-		Earrings,
-		Arms,
-		Cloak,
-		Backpack,
-		OuterTorso,
-		OuterLegs,
-		InnerLegs,
-		LastUserValid = InnerLegs,
-		Mount,
-		ShopBuy,
-		ShopResale,
-		ShopSell,
-		Bank
+		Invalid = 0,
+		FirstValid = 1,
+		TwoHanded = 2,
+		Shoes = 3,
+		Pants = 4,
+		Shirt = 5,
+		Helm = 6,
+		Gloves = 7,
+		Neck = 10,
+		Hair = 11,
+		InnerTorso = 13,
+		FacialHair = 16,
+		MiddleTorso = 17,
+		Arms = 19,
+		Cloak = 20,
+		Backpack = 21,
+		OuterTorso = 22,
+		OuterLegs = 23,
+		InnerLegs = 24,
+		Mount = 25
 	}
 
 	public enum LightType
 	{
-		ArchedWindowEast,
-		Circle225,
 		Circle150,
-		DoorSouth,
-		DoorEast,
-		NorthBig,
-		NorthEastBig,
-		EastBig,
-		WestBig,
-		SouthWestBig,
-		SouthBig,
-		NorthSmall,
-		NorthEastSmall,
-		EastSmall,
-		WestSmall,
-		SouthSmall,
 		Circle300
 	}
 
