@@ -265,7 +265,6 @@ namespace Server
 		public string Speech{ get{ return m_Speech; } set{ m_Speech = value; } }
 		public MessageType Type{ get{ return m_Type; } }
 		public int Hue{ get{ return m_Hue; } }
-		public int[] Keywords{ get{ return m_Keywords; } }
 		public bool Handled{ get{ return m_Handled; } set{ m_Handled = value; } }
 		public bool Blocked{ get{ return m_Blocked; } set{ m_Blocked = value; } }
 

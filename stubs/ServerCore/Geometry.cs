@@ -41,9 +41,6 @@ namespace Server
 		}
 
 		public int Value{ get{ return m_Serial; } }
-		public bool IsMobile{ get{ return m_Serial > 0 && m_Serial < 0x40000000; } }
-		public bool IsItem{ get{ return m_Serial >= 0x40000000; } }
-		public bool IsValid{ get{ return m_Serial > 0; } }
 
 		public override int GetHashCode()
 		{
@@ -304,8 +301,6 @@ namespace Server
 		{
 			m_BodyID = bodyID;
 		}
-
-		public int BodyID{ get{ return m_BodyID; } }
 
 		public bool IsMensch{ get{ return Array.IndexOf( m_Mensch, m_BodyID ) >= 0; } }
 		public bool IsSindar{ get{ return Array.IndexOf( m_Sindar, m_BodyID ) >= 0; } }

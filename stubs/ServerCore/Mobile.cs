@@ -732,17 +732,6 @@ namespace Server
 		public ArrayList SkillMods{ get{ return m_SkillMods; } }
 		public DateTime NextSkillTime{ get{ return m_NextSkillTime; } set{ m_NextSkillTime = value; } }
 
-		public void AddSkillMod( SkillMod mod )
-		{
-			if ( mod != null && !m_SkillMods.Contains( mod ) )
-				m_SkillMods.Add( mod );
-		}
-
-		public void RemoveSkillMod( SkillMod mod )
-		{
-			m_SkillMods.Remove( mod );
-		}
-
 		public void ValidateSkillMods()
 		{
 			for ( int i = m_SkillMods.Count - 1; i >= 0; --i )
@@ -1177,6 +1166,9 @@ namespace Server
 		#endregion
 
 		#region Sectors
+		/// <summary>
+		/// The stand-in has no map sectors that wake up when players come near; the NPCs' KIs run from their creation.
+		/// </summary>
 		public virtual void OnSectorActivate()
 		{
 		}

@@ -447,7 +447,6 @@ namespace Server
 		public RegionType RegionType{ get{ return m_RegionType; } set{ m_RegionType = value; } }
 		public bool AllowFighting{ get{ return m_AllowFighting; } set{ m_AllowFighting = value; } }
 		public bool AllowXPGain{ get{ return m_AllowXPGain; } set{ m_AllowXPGain = value; } }
-		public ArrayList SpawnedNPCs{ get{ return m_SpawnedNPCs; } }
 
 		public override string ToString()
 		{
@@ -507,14 +506,6 @@ namespace Server
 		}
 
 		public virtual void OnSpeech( SpeechEventArgs args )
-		{
-		}
-
-		public virtual void OnEnter( Mobile m )
-		{
-		}
-
-		public virtual void OnExit( Mobile m )
 		{
 		}
 
