@@ -23,10 +23,7 @@ namespace Server.Tests
 
 		private ConsoleClient Login( int id, string name, PeopleID people, ulong accessFlags )
 		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)people, accessFlags );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
+			return m_Server.Login( id, name, people, accessFlags );
 		}
 
 		[Fact]

@@ -23,10 +23,7 @@ namespace Server.Tests
 
 		private ConsoleClient Login( int id, string name, PeopleID people )
 		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
+			return m_Server.Login( id, name, people, 0 );
 		}
 
 		[Fact]
@@ -97,7 +94,7 @@ namespace Server.Tests
 			Item hacke = new Item( 0xE86 );
 			hacke.ManufactureID = 9127;
 			client.State.Mobile.Backpack.DropItem( hacke );
-			string target = "/target 0x" + hacke.Serial.Value.ToString( "X" );
+			string target = ServerFixture.Target( hacke.Serial );
 
 			Assert.Contains( "Ihr schafft es nicht, den Gegenstand zu identifizieren", ServerFixture.Run( client, "[i", target ) );
 

@@ -34,6 +34,25 @@ namespace Server.Tests
 		}
 
 		/// <summary>
+		/// A new character (see AddCharacter) played by a new client.
+		/// </summary>
+		public ConsoleClient Login( int id, string name, ME.PeopleID people, ulong accessFlags )
+		{
+			AddCharacter( id, "acct" + id, name, (int)people, accessFlags );
+			ConsoleClient client = NewClient();
+			Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		/// <summary>
+		/// The line that answers a target with the item or mobile of that serial.
+		/// </summary>
+		public static string Target( Serial serial )
+		{
+			return "/target 0x" + serial.Value.ToString( "X" );
+		}
+
+		/// <summary>
 		/// Handles the lines in the client and returns what it was shown for them.
 		/// </summary>
 		public static string Run( ConsoleClient client, params string[] lines )
@@ -55,7 +74,7 @@ namespace Server.Tests
 			ME.Database.Database.ExecuteNonQuery( "DELETE FROM accounts WHERE accountID={0} OR name='{1}'", id, account );
 			ME.Database.Database.ExecuteNonQuery( "DELETE FROM chars WHERE charid={0}", id );
 			ME.Database.Database.ExecuteNonQuery( "INSERT INTO accounts SET accountID={0}, name='{1}', password='{2}', gs_AccessLevel='Player', gs_TotalGameTime=0, gs_OTWeek=0, gs_BadLogins=0, gs_Block=0", id, account, Accounting.Account.HashPassword( "geheim" ) );
-			ME.Database.Database.ExecuteNonQuery( "INSERT INTO chars SET charid={0}, serial=0, name='{1}', titel='', accountid={0}, aktiviert=1, testserver={2}, block=0, accesslevel='Player', chartype='Player', volk={3}, geschlecht='m', rp_alter=40, hautfarbe=1002, profession_1=1, professionsstufe_1=1, letzter_ausbildungszeitpunkt=NOW(), level=1, dyn_profil='', fix_profil='', klugheit=50, intuition=50, fingerfertigkeit=50, gewandtheit=50, konstitution=50, koerperkraft=50, accessflags={4}, bodyid=400", id, name, (int)ME.Config.ServerType, volk, accessFlags );
+			ME.Database.Database.ExecuteNonQuery( "INSERT INTO chars SET charid={0}, serial=0, name='{1}', titel='', accountid={0}, aktiviert=1, testserver={2}, block=0, accesslevel='Player', chartype='Player', volk={3}, geschlecht='m', rp_alter=40, hautfarbe=1002, profession_1=1, professionsstufe_1=1, letzter_ausbildungszeitpunkt=NOW(), level=1, leben=3, dyn_profil='', fix_profil='', klugheit=50, intuition=50, fingerfertigkeit=50, gewandtheit=50, konstitution=50, koerperkraft=50, accessflags={4}, bodyid=400", id, name, (int)ME.Config.ServerType, volk, accessFlags );
 			Accounting.Accounts.Unload( account );
 		}
 	}

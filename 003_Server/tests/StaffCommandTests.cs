@@ -22,15 +22,12 @@ namespace Server.Tests
 
 		private ConsoleClient Login( int id, string name, AccessFlag flags )
 		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)flags );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
+			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)flags );
 		}
 
 		private static string Target( ConsoleClient client )
 		{
-			return "/target 0x" + client.State.Mobile.Serial.Value.ToString( "X" );
+			return ServerFixture.Target( client.State.Mobile.Serial );
 		}
 
 		[Fact]

@@ -21,15 +21,12 @@ namespace Server.Tests
 
 		private ConsoleClient Login( int id, string name )
 		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)AccessFlag.Admin );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
+			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)AccessFlag.Admin );
 		}
 
 		private static string Target( Item item )
 		{
-			return "/target 0x" + item.Serial.Value.ToString( "X" );
+			return ServerFixture.Target( item.Serial );
 		}
 
 		[Fact]
