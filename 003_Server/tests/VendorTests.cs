@@ -55,9 +55,7 @@ namespace Server.Tests
 		[Fact]
 		public void VendorSellsItsStockAndBuysWhatItsListTakes()
 		{
-			m_Server.AddCharacter( 9301, "acct9301", "Kundin", (int)PeopleID.Mensch, 0 );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, "/login acct9301 geheim" );
+			ConsoleClient client = m_Server.Login( 9301, "Kundin", PeopleID.Mensch, 0 );
 			PlayerMobile pm = client.State.Mobile;
 			AddProduct( 9301, "Brotlaib", 12 );
 			AddProduct( 9302, "Kiste", 40 );
