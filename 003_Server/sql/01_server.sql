@@ -665,9 +665,16 @@ CREATE TABLE IF NOT EXISTS lootitems (
 	herstellung_her_herstellungsid SMALLINT UNSIGNED NOT NULL,
 	anzahl SMALLINT UNSIGNED NOT NULL
 );
--- Only renumbered by Misc/ManufactureIDFixer.cs (off by default)
+-- Region.GetResourceExploitationInfosFor (the resources a region yields, for ToolTarget);
+-- renumbered by Misc/ManufactureIDFixer.cs. region_id = Region.UId, rohstoffklasse = ResourceClass,
+-- chance out of 10000.
 CREATE TABLE IF NOT EXISTS regionen_herstellung (
-	herstellungsid SMALLINT UNSIGNED NOT NULL
+	region_id INT NOT NULL,
+	rohstoffklasse TINYINT UNSIGNED NOT NULL,
+	herstellungsid SMALLINT UNSIGNED NOT NULL,
+	chance SMALLINT UNSIGNED NOT NULL,
+	min_menge TINYINT UNSIGNED NOT NULL,
+	max_menge TINYINT UNSIGNED NOT NULL
 );
 -- Kleidungsset/Kleidungsset.cs (the items of an NPC clothing set); renumbered by ManufactureIDFixer
 CREATE TABLE IF NOT EXISTS kleidungsset_herstellung (
