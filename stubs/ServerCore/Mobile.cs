@@ -354,8 +354,8 @@ namespace Server
 		}
 
 		/// <summary>
-		/// One step in direction d, facing it: the movement event and the mobiles and items on the new tile may
-		/// block it.
+		/// One step in direction d, facing it, onto the ground of the next tile: the movement event and the mobiles and
+		/// items on the new tile may block it.
 		/// </summary>
 		public virtual bool Move( Direction d )
 		{
@@ -363,6 +363,7 @@ namespace Server
 				return false;
 
 			Point3D newLocation = GetNextLocation( m_Location, d );
+			newLocation.Z = m_Map.GetAverageZ( newLocation.X, newLocation.Y );
 
 			MovementEventArgs e = new MovementEventArgs( this, d );
 			EventSink.InvokeMovement( e );
@@ -1343,16 +1344,21 @@ namespace Server
 		}
 
 		/// <summary>
-		/// One look line per object near the mobile that it can see: serial, name, type and place.
+		/// One look line per object near the mobile that it can see: serial, name, type and place; a player who shows
+		/// the staff-added items coloured is sent world items as the shard's coloured world-item packet.
 		/// </summary>
 		public void SendEverything()
 		{
 			if ( m_NetState == null || m_Map == null )
 				return;
 
+			bool colored = this is Server.Mobiles.PlayerMobile && ((Server.Mobiles.PlayerMobile)this).ShowMEAddedItemsColored;
+
 			foreach ( object o in m_Map.GetObjectsInRange( m_Location ) )
 			{
-				if ( CanSee( o ) )
+				if ( colored && o is Item && CanSee( o ) )
+					m_NetState.Send( new ColoredWorldItem( (Item)o ) );
+				else if ( CanSee( o ) )
 					SendLook( (IEntity)o );
 			}
 		}

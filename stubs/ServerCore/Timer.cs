@@ -93,8 +93,9 @@ namespace Server
 		}
 
 		/// <summary>
-		/// Runs every timer that is due now (each at most once per call). A repeating timer that an earlier tick
-		/// of the same call stopped does not tick.
+		/// Runs every timer that is due now (each at most once per call), then lets the disconnected clients go, as
+		/// one pass of the engine's main loop does. A repeating timer that an earlier tick of the same call stopped
+		/// does not tick.
 		/// </summary>
 		public static void Slice()
 		{
@@ -129,6 +130,8 @@ namespace Server
 				if ( t.m_IsRunning || last.Contains( t ) )
 					t.OnTick();
 			}
+
+			Network.NetState.ProcessDisposedQueue();
 		}
 
 		public override string ToString()

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Threading;
 using Server.Accounting;
 using Server.ContextMenus;
@@ -31,7 +32,23 @@ namespace Server.Network
 		{
 			m_Input = input;
 			m_Output = output;
-			m_State = new NetState( output );
+			m_State = Connect();
+		}
+
+		/// <summary>
+		/// The listener's accept: a connection from an address that the firewall lists is dropped at once.
+		/// </summary>
+		private NetState Connect()
+		{
+			NetState ns = new NetState( m_Output );
+
+			if ( Firewall.IsBlocked( ns.Address ) )
+			{
+				ns.Print( "firewall", ns.Address + " blocked" );
+				ns.Dispose();
+			}
+
+			return ns;
 		}
 
 		/// <summary>
@@ -96,11 +113,11 @@ namespace Server.Network
 		{
 			line = line.Trim();
 
-			if ( !m_State.Running )
-				m_State = new NetState( m_Output );
-
 			if ( line.Length == 0 )
 				return true;
+
+			if ( !m_State.Running && !(m_State = Connect()).Running )
+				return line != "/quit";
 
 			string[] a = line.Split( new char[]{ ' ' }, StringSplitOptions.RemoveEmptyEntries );
 			string rest = line.Substring( a[0].Length ).Trim();
@@ -134,6 +151,10 @@ namespace Server.Network
 					m_State.Print( "error", "no character: /login <account> <password>" );
 				else if ( a[0] == "/use" && a.Length == 2 )
 					Use( m, Find( a[1] ) );
+				else if ( a[0] == "/click" && a.Length == 2 )
+					Click( m, Find( a[1] ) );
+				else if ( a[0] == "/walk" && a.Length == 2 )
+					Walk( m, (Direction)Enum.Parse( typeof( Direction ), a[1], true ) );
 				else if ( a[0] == "/target" && (a.Length == 2 || a.Length == 4) )
 					Target( m, a );
 				else if ( a[0] == "/cancel" )
@@ -146,6 +167,8 @@ namespace Server.Network
 					Prompt( m, rest );
 				else if ( a[0] == "/drop" && a.Length == 3 )
 					Drop( m, Find( a[1] ) as Item, Find( a[2] ) );
+				else if ( a[0] == "/drop" && a.Length == 5 )
+					Drop( m, Find( a[1] ) as Item, new Point3D( ParseNumber( a[2] ), ParseNumber( a[3] ), ParseNumber( a[4] ) ) );
 				else
 					m_State.Print( "error", "unknown: " + line );
 			}
@@ -196,6 +219,9 @@ namespace Server.Network
 				m_State.Print( "login", "rejected: " + e.RejectReason );
 				return;
 			}
+
+			// the client is sent to the game server, where it logs in again (same address here)
+			m_State.Send( new PlayServerAck( new ServerInfo( "Mittelerde", new IPEndPoint( IPAddress.Loopback, 2593 ) ) ) );
 
 			GameLoginEventArgs g = new GameLoginEventArgs( m_State, username, password );
 			EventSink.InvokeGameLogin( g );
@@ -297,6 +323,27 @@ namespace Server.Network
 			}
 			else
 				m_State.Print( "error", "no such object" );
+		}
+
+		/// <summary>
+		/// Single click: the name of a mobile the character sees, or of an item.
+		/// </summary>
+		private void Click( PlayerMobile m, object o )
+		{
+			if ( o is Mobile && m.CanSee( (Mobile)o ) )
+				((Mobile)o).OnSingleClick( m );
+			else if ( o is Item )
+				((Item)o).OnSingleClick( m );
+			else
+				m_State.Print( "error", "no such object" );
+		}
+
+		/// <summary>
+		/// One step: "[move] (x, y, z)", or "[move] blocked".
+		/// </summary>
+		private void Walk( PlayerMobile m, Direction d )
+		{
+			m_State.Print( "move", m.Move( d ) ? m.Location.ToString() : "blocked" );
 		}
 
 		/// <summary>
@@ -454,8 +501,8 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Lifts the item (it must be movable and within reach) and drops it onto a container, item or mobile within reach;
-		/// when the drop is refused the item stays where it was.
+		/// Lifts the item (it must be movable and within reach) and drops it onto a container, item or mobile within reach,
+		/// or onto the ground at a Point3D; when the drop is refused the item stays where it was.
 		/// </summary>
 		private void Drop( PlayerMobile m, Item item, object target )
 		{
@@ -466,7 +513,7 @@ namespace Server.Network
 			}
 
 			bool staff = m.AccessLevel >= AccessLevel.GameMaster;
-			Point3D targetLoc = target is Item ? ((Item)target).GetWorldLocation() : ((Mobile)target).Location;
+			Point3D targetLoc = target is Point3D ? (Point3D)target : target is Item ? ((Item)target).GetWorldLocation() : ((Mobile)target).Location;
 			object targetRoot = target is Item ? ((Item)target).RootParent : null;
 
 			if ( !staff && (!item.Movable || (item.RootParent is Mobile && item.RootParent != m)) )
@@ -478,11 +525,14 @@ namespace Server.Network
 			else
 			{
 				item.RecordBounce();
-				bool dropped = target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
+				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
 				item.ClearBounce();
 
+				if ( dropped && target is Point3D )
+					item.MoveToWorld( targetLoc, m.Map );
+
 				if ( dropped )
-					m_State.Print( "drop", String.Format( "0x{0:X} 0x{1:X}", (int)item.Serial, (int)((IEntity)target).Serial ) );
+					m_State.Print( "drop", String.Format( "0x{0:X} {1}", (int)item.Serial, target is Point3D ? targetLoc.ToString() : String.Format( "0x{0:X}", (int)((IEntity)target).Serial ) ) );
 				else
 					m_State.Print( "bounce", String.Format( "0x{0:X}", (int)item.Serial ) );
 			}

@@ -15,6 +15,7 @@ namespace Server.Network
 	public class NetState
 	{
 		private static ArrayList m_Instances = new ArrayList();
+		private static ArrayList m_Disposed = new ArrayList();
 
 		private TextWriter m_Output;
 		private IPAddress m_Address = IPAddress.Loopback;
@@ -26,7 +27,10 @@ namespace Server.Network
 		public static ArrayList Instances{ get{ return m_Instances; } }
 
 		public TextWriter Output{ get{ return m_Output; } }
-		public IPAddress Address{ get{ return m_Address; } }
+		/// <summary>
+		/// The client's address (the console client's is the loopback address).
+		/// </summary>
+		public IPAddress Address{ get{ return m_Address; } set{ m_Address = value; } }
 		public bool Running{ get{ return m_Running; } }
 		public PlayerMobile Mobile{ get{ return m_Mobile; } set{ m_Mobile = value; } }
 		public Account Account{ get{ return m_Account; } set{ m_Account = value; } }
@@ -112,7 +116,7 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Disconnects the client: its character logs out and the state leaves Instances.
+		/// Disconnects the client: its character logs out, and the state leaves Instances in the main loop.
 		/// </summary>
 		public void Dispose( bool flush )
 		{
@@ -125,8 +129,20 @@ namespace Server.Network
 			foreach ( Gump g in m_Gumps.ToArray() )
 				RemoveGump( g );
 
-			m_Instances.Remove( this );
+			m_Disposed.Add( this );
 			Print( "disconnected", m_Account == null ? "" : m_Account.ToString() );
+		}
+
+		/// <summary>
+		/// The disconnected clients leave Instances; the main loop does this after the timers, so code that walks
+		/// Instances may disconnect clients on the way.
+		/// </summary>
+		public static void ProcessDisposedQueue()
+		{
+			foreach ( NetState ns in m_Disposed )
+				m_Instances.Remove( ns );
+
+			m_Disposed.Clear();
 		}
 
 		/// <summary>

@@ -41,9 +41,10 @@ namespace Server.ME.Database
 				conn.Ping();
 				command = new MySqlCommand( "SELECT * from stats", conn );
 				reader = command.ExecuteReader();
+				bool hasRows = reader.HasRows;
 				conn.Close();
 			
-				if(reader.HasRows == true)
+				if(hasRows == true)
 				{
 					if(Database.IsEmptyResult(Database.ExecuteQuery( "SELECT * from stats" )) == false)
 					{
