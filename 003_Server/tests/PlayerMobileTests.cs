@@ -1,0 +1,353 @@
+using System;
+using System.Threading;
+using Server.Items;
+using Server.ME;
+using Server.ME.Items;
+using Server.ME.Items.Misc;
+using Server.ME.Logging;
+using Server.ME.Mobiles;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The player's own behaviour through the console client: its login and its row, speech and names, menus,
+	/// steps, drops, damage, storage boxes, lessons, skills and containers.
+	/// </summary>
+	[Collection( "Server" )]
+	public class PlayerMobileTests
+	{
+		private ServerFixture m_Server;
+
+		public PlayerMobileTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		private static void Sql( string format, params object[] args )
+		{
+			ME.Database.Database.ExecuteNonQuery( format, args );
+		}
+
+		/// <summary>
+		/// Logs in a new character of that people and access level (for its account too); the SQL (on chars,
+		/// "{0}" is its id) is run before.
+		/// </summary>
+		private ConsoleClient Login( int id, string name, PeopleID people = PeopleID.Mensch, string charsUpdate = null, string accessLevel = "Player" )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
+			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, accessLevel );
+			Sql( "UPDATE chars SET accesslevel='{1}'" + (charsUpdate != null ? ", " + charsUpdate : "") + " WHERE charid={0}", id, accessLevel );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static string Hex( IEntity e )
+		{
+			return String.Format( "0x{0:X}", e.Serial.Value );
+		}
+
+		private static string Run( ConsoleClient client, params string[] lines )
+		{
+			return ServerFixture.Run( client, lines );
+		}
+
+		/// <summary>
+		/// Text and special of the character's first row of that type in logdb.me_logs (waiting for it).
+		/// </summary>
+		private static string Logged( int charid, CharLogType type )
+		{
+			object[] row = AccountTests.Rows( "SELECT meldung, spezial FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type )[0];
+			return row[0] + " " + row[1];
+		}
+
+		private static void WaitUntil( Func<bool> done )
+		{
+			for ( int i = 0; i < 500 && !done(); ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+		}
+
+		[Fact]
+		public void NewCharacterGetsLanguagesItemsRecipesAndStartAndItsChangesAreWrittenBack()
+		{
+			Sql( "DELETE FROM chars_rezepte WHERE charid=10101" );
+			Sql( "DELETE FROM startitems WHERE charid=10101" );
+			Sql( "INSERT INTO startitems SET charid=10101, herstellungsid=10001, farbe=33, anzahl=2, equipped=0" );
+			ConsoleClient client = Login( 10101, "Neuling", PeopleID.Zwerg );
+			PlayerMobile pm = client.State.Mobile;
+
+			Assert.Equal( People.GetInstance( PeopleID.Zwerg ).StartingLanguages, pm.KnownLanguages );
+			Assert.Equal( People.GetInstance( PeopleID.Zwerg ).GetStartLocation(), pm.Location );
+			Assert.Equal( 2, Array.FindAll( pm.Backpack.FindItemsByType( typeof( Item ) ), i => i.ManufactureID == 10001 && i.Hue == 33 ).Length );
+			Assert.Equal( 5, ME.Database.Database.ExecuteQuery( "SELECT rezeptid FROM chars_rezepte WHERE charid=10101" ).Length );
+
+			pm.OrigKlugheit = 61;
+			pm.AccessLevel = AccessLevel.Counselor;
+			object[] row = ME.Database.Database.ExecuteQuery( "SELECT klugheit, accesslevel FROM chars WHERE charid=10101" )[0];
+			Assert.Equal( (byte)61, row[0] );
+			Assert.Equal( "Counselor", row[1] );
+		}
+
+		[Fact]
+		public void LoginWelcomesWithWeatherAndTimeAndHidesStaff()
+		{
+			ConsoleClient player = Login( 10102, "Ankoemmling" );
+			ConsoleClient staff = Login( 10121, "Aufseher", PeopleID.Mensch, null, "Counselor" );
+
+			Assert.False( player.State.Mobile.Hidden );
+			Assert.True( staff.State.Mobile.Hidden );
+			Assert.Matches( @"\[message\] Herzlich Willkommen auf Mittelerde\n\[message\] Es (ist|sind) \d+ Spieler online\n\[packet 0xF5\] 7 bytes: 16 0\d [0-9A-F]{2} [0-9A-F]{2}\n\[message\] \w+, \d+\. \w+ \d+ \w\.Z\. - ", player.State.Output.ToString() );
+		}
+
+		[Fact]
+		public void EmotesAreHeardByAllAndLoggedAsEmotes()
+		{
+			ConsoleClient zwerg = Login( 10103, "Bombur", PeopleID.Zwerg );
+			ConsoleClient mensch = Login( 10104, "Hannes" );
+			Sql( "DELETE FROM logdb.me_logs WHERE charid=10103" );
+
+			Run( zwerg, "[khup", "*lacht laut*", "Baruk" );
+
+			string heard = mensch.State.Output.ToString();
+			Assert.Contains( "[say Unbekannt] *lacht laut*", heard );
+			Assert.DoesNotContain( "Baruk", heard );
+			Assert.Equal( "*lacht laut* CommonLanguage", Logged( 10103, CharLogType.emote ) );
+			Assert.Equal( "(Khuzdul) Baruk Khuzdul", Logged( 10103, CharLogType.sprache ) );
+		}
+
+		[Fact]
+		public void ClickShowsThePeopleAndTheNameTheMenuLetsRememberAndStaffCanMakeUnknownAgain()
+		{
+			ConsoleClient sam = Login( 10105, "Samweis", PeopleID.Hobbit );
+			ConsoleClient rosie = Login( 10106, "Rosie", PeopleID.Hobbit, "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
+			string rosieSerial = Hex( rosie.State.Mobile );
+
+			Assert.Contains( "[say Unbekannt] [- Hobbit, männlich -]\n[say Unbekannt] Unbekannt\n", Run( sam, "/click " + rosieSerial ) );
+
+			Assert.Contains( "[menu] 1: Zur Party hinzufügen\n[menu] 2: Merken\n", Run( sam, "/menu " + rosieSerial ) );
+			Run( sam, "/menu 1" );
+			Assert.Contains( "Samweis lädt euch in seine Gruppe ein", rosie.State.Output.ToString() );
+			Run( sam, "/menu " + rosieSerial, "/menu 2", "/prompt Rosie" );
+			Assert.Contains( "[say Rosie] Rosie\n", Run( sam, "/click " + rosieSerial ) );
+
+			Assert.Contains( "Dein Char ist nun bei allen unbekannt", Run( rosie, "[MerkenLöschen" ) );
+			Assert.Contains( "[say Unbekannt] Unbekannt\n", Run( sam, "/click " + rosieSerial ) );
+		}
+
+		[Fact]
+		public void OwnMenuOffersTheCommandsAndDoubleClickDismountsOrShowsThePaperdoll()
+		{
+			ConsoleClient reiter = Login( 10107, "Reiter" );
+			ConsoleClient gast = Login( 10108, "Gast" );
+			PlayerMobile pm = reiter.State.Mobile;
+			Sql( "DELETE FROM npc_type WHERE id=10107" );
+			Sql( "INSERT INTO npc_type SET id=10107, name_interface='Pony10107', freigeschalten=1, xp_klassen=1, kis_id=0, name='Pony', bodyid=200, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, reitbar=1, reit_itemid=16032, delay_gehen=400, delay_rennen=200" );
+			BaseNPC pony = new BaseNPC( 10107 );
+			pony.MoveToWorld( new Point3D( pm.X + 1, pm.Y, pm.Z ), pm.Map );
+			pony.ControlMaster = pm;
+
+			string menu = Run( reiter, "/menu " + Hex( pm ) );
+			Assert.Matches( @"\[menu\] \d+: Befehle\n(.*\n)*\[menu\] \d+: Ausbildung\n(.*\n)*\[menu\] \d+: Sprache ändern\n(.*\n)*\[menu\] \d+: Gedächtnisbuch\n", menu );
+			Assert.DoesNotContain( "Merken", menu );
+
+			Run( reiter, "/use " + Hex( pony ) );
+			Assert.Same( pony, pm.Mount );
+			Assert.Contains( "[paperdoll] " + pm.Serial + " Reiter", Run( gast, "/use " + Hex( pm ) ) );
+			Run( reiter, "/use " + Hex( pm ) );
+			Assert.Null( pm.Mount );
+			pony.Delete();
+		}
+
+		[Fact]
+		public void StepDownFromAHeightHurtsAndAStepIntoADungeonDarkensAndClearsTheWeather()
+		{
+			ConsoleClient client = Login( 10109, "Kletterer" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.Ausdauer = pm.AusdauerMax;
+			pm.Trefferpunkte = pm.TrefferpunkteMax;
+			pm.Location = new Point3D( 1200, 1109, 50 );
+			Region moria = new Region( "Moria10109", pm.Map, 10109, new Rectangle2D( 1202, 1109, 1, 1 ) );
+			moria.RegionType = RegionType.WetterregionDungeon;
+
+			Assert.Contains( "[move] (1201, 1109, 0)", Run( client, "/walk east" ) );
+			Assert.Equal( pm.TrefferpunkteMax - 15, pm.Trefferpunkte );
+
+			Assert.Contains( "[packet 0xF5] 7 bytes: 16 00 00 00\n[packet 0x4F] 2 bytes: global light 26", Run( client, "/walk east" ) );
+			Region.Regions.Remove( moria );
+		}
+
+		[Flipable( 0x1E34, 0x1E35 ), DynamicFliping]
+		public class Wegweiser : Item
+		{
+			public Wegweiser() : base( 0x1E34 )
+			{
+			}
+
+			public Wegweiser( Serial serial ) : base( serial )
+			{
+			}
+		}
+
+		[Fact]
+		public void DynamicFlipingItemTurnsToWhereItIsDropped()
+		{
+			ConsoleClient client = Login( 10110, "Schildmaler" );
+			PlayerMobile pm = client.State.Mobile;
+			Wegweiser schild = new Wegweiser();
+			pm.AddToBackpack( schild );
+
+			Run( client, String.Format( "/drop {0} {1} {2} {3}", Hex( schild ), pm.X + 2, pm.Y, pm.Z ) );
+
+			Assert.Null( schild.Parent );
+			Assert.Equal( 0x1E35, schild.ItemID );
+			schild.Delete();
+		}
+
+		[Fact]
+		public void PlayerHitByPlayerIsLoggedFallsUnconsciousAndWakesWithItsItems()
+		{
+			ConsoleClient opfer = Login( 10111, "Opfer" );
+			ConsoleClient taeter = Login( 10112, "Taeter", PeopleID.Mensch, "accessflags=" + (ulong)AccessFlag.AccessibleForGM );
+			PlayerMobile pm = opfer.State.Mobile;
+			Item ring = new Item( 0x1088 ) { Name = "Kette", Layer = Layer.Neck };
+			pm.EquipItem( ring );
+			pm.Trefferpunkte = 20;
+			Sql( "DELETE FROM logdb.me_logs WHERE charid IN (10111, 10112)" );
+
+			TimeSpan delay = Config.UnconsciousDelay;
+			Config.UnconsciousDelay = TimeSpan.Zero;
+			try
+			{
+				pm.Damage( 12, taeter.State.Mobile, ME.Engines.Fighting.Trefferzone.Kopf );
+				Assert.Equal( 8, pm.Trefferpunkte );
+				pm.Damage( 12, taeter.State.Mobile, ME.Engines.Fighting.Trefferzone.Torso );
+			}
+			finally
+			{
+				Config.UnconsciousDelay = delay;
+			}
+			Assert.True( pm.Unconscious );
+			Assert.NotEqual( pm, ring.RootParent );
+			Assert.Equal( "10112 12", Logged( 10111, CharLogType.WurdeVonPlayerVerletzt ) );
+			Assert.Equal( "10111 12", Logged( 10112, CharLogType.HatPlayerVerletzt ) );
+			Assert.Equal( "10112 ", Logged( 10111, CharLogType.WurdeVonPlayerBewusstlosGemacht ) );
+
+			WaitUntil( () => !pm.Unconscious );
+			Assert.Contains( "Ihr seid wieder bei Bewusstsein", opfer.State.Output.ToString() );
+			Assert.Equal( pm, ring.Parent );
+
+			Run( taeter, "[Bewusstlos", "/target " + Hex( taeter.State.Mobile ) );
+			Assert.True( taeter.State.Mobile.Unconscious );
+			taeter.State.Mobile.DeathHandler.DeactivateUnconsciousness();
+		}
+
+		/// <summary>
+		/// A storage worker (an MEVendor with the Lagerarbeiter KI) beside the player.
+		/// </summary>
+		private static MEVendor StorageWorker( PlayerMobile pm, int id )
+		{
+			Sql( "DELETE FROM npc_type WHERE id={0}", id );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='Lagerist{0}', freigeschalten=1, xp_klassen=1, kis_id=4, name='Lagerist', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, reitbar=0, delay_gehen=400, delay_rennen=200", id );
+			Sql( "DELETE FROM vendoren WHERE id={0}", id );
+			Sql( "INSERT INTO vendoren SET id={0}, serial=0, name='Lagerist', titel='', profil='', startx={1}, starty={2}, startz={3}, startmap=0, max_distanz_zu_start=0, npc_type_id={0}, kis_override_id=4", id, pm.X, pm.Y + 1, pm.Z );
+			MEVendor worker = new MEVendor( (ushort)id );
+			Sql( "DELETE FROM vendoren WHERE id={0}", id );
+			return worker;
+		}
+
+		[Fact]
+		public void StorageWorkerKeepsOneBoxPerWorkerWhichAStepOrTheLogoutCloses()
+		{
+			ConsoleClient client = Login( 10113, "Lagerkunde" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.Ausdauer = pm.AusdauerMax;
+			pm.Location = new Point3D( 1300, 1113, 0 );
+			MEVendor worker = StorageWorker( pm, 10113 ), other = StorageWorker( pm, 10114 );
+
+			Assert.Contains( "[say Lagerist] Bitte schön, der Herr", Run( client, "Meine Truhe bitte" ) );
+			LagerarbeiterKiste box = pm.OpenedLagerarbeiterKiste;
+			Assert.NotNull( box );
+			Run( client, "/walk east" );
+			Assert.Null( pm.OpenedLagerarbeiterKiste );
+			Assert.Equal( Map.Internal, box.Map );
+
+			Run( client, "Meine Truhe bitte" );
+			Assert.Same( box, pm.GetLagerarbeiterKiste( 10113 ) );
+			Assert.NotSame( box, pm.GetLagerarbeiterKiste( 10114 ) );
+			client.State.Dispose();
+			Assert.Null( pm.OpenedLagerarbeiterKiste );
+			worker.Delete();
+			other.Delete();
+		}
+
+		[Fact]
+		public void FinishedLessonRaisesTheStudentsProfession()
+		{
+			Sql( "INSERT INTO professionen SET id=9, 0_max=3, 0_mw=1 ON DUPLICATE KEY UPDATE 0_max=3, 0_mw=1" );
+			Sql( "DELETE FROM ausbildungseinheiten WHERE charid=10116" );
+			ConsoleClient teacher = Login( 10115, "Jaegerin", PeopleID.Mensch, "profession_1=9, professionsstufe_1=3, verfuegbare_ausbilderpunkte=1" );
+			ConsoleClient student = Login( 10116, "Jungjaeger", PeopleID.Mensch, "profession_1=9, professionsstufe_1=1, letzter_ausbildungszeitpunkt='2000-01-01'" );
+			PlayerMobile pm = student.State.Mobile;
+			TimeSpan interval = Config.EducationIntervalCheckTime;
+			Config.EducationIntervalCheckTime = TimeSpan.FromMilliseconds( 1 );
+
+			try
+			{
+				Run( teacher, "[Ausbildung", "/gump 1", "/target " + Hex( pm ) );
+				Run( student, "/gump 1" );
+				Run( teacher, "/gump 2" );
+				WaitUntil( () => pm.LearningHandler == null );
+			}
+			finally
+			{
+				Config.EducationIntervalCheckTime = interval;
+			}
+
+			Assert.Contains( "Ihr habt soeben die Profession Jaeger auf den Level Geselle gesteigert", student.State.Output.ToString() );
+			Assert.Equal( (byte)2, ME.Database.Database.ExecuteQuery( "SELECT professionsstufe_1 FROM chars WHERE charid=10116" )[0][0] );
+		}
+
+		[Fact]
+		public void SkillIsUsedAgainOnlyAfterItsDelay()
+		{
+			ConsoleClient client = Login( 10117, "Gutachter" );
+
+			Assert.Contains( "[target] InternalTarget", Run( client, "[i", "/cancel" ) );
+			Assert.DoesNotContain( "[target]", Run( client, "[i" ) );
+		}
+
+		[Fact]
+		public void ContainerOpensOnlyWithinReachAndShowsStaffItsFreeVolume()
+		{
+			ConsoleClient client = Login( 10118, "Packer" );
+			ConsoleClient staff = Login( 10119, "Aufsicht", PeopleID.Mensch, null, "GameMaster" );
+			PlayerMobile pm = client.State.Mobile;
+			Backpack kiste = new Backpack();
+			kiste.MaxVolume = 5000;
+			kiste.MoveToWorld( new Point3D( pm.X + 3, pm.Y, pm.Z ), pm.Map );
+
+			Assert.Contains( "] #1019045", Run( client, "/use " + Hex( kiste ) ) );
+			Assert.Contains( "(50/50 freies Volumen)", Run( staff, "/click " + Hex( kiste ) ) );
+			kiste.Delete();
+		}
+
+		[Fact]
+		public void StaffSeesTheItemsItAddedInTheColourOfItsTeam()
+		{
+			ConsoleClient client = Login( 10120, "Farbseher", PeopleID.Mensch, "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
+			PlayerMobile pm = client.State.Mobile;
+			Item fass = new Item( 0xFAE ) { IsAddedByQuest = true };
+			fass.MoveToWorld( new Point3D( pm.X + 1, pm.Y, pm.Z ), pm.Map );
+
+			Assert.Matches( "\\[packet 0x1A\\] \\d+ bytes: " + String.Format( "{0:X2} {1:X2} {2:X2} {3:X2}", 0x80 | (fass.Serial.Value >> 24), (fass.Serial.Value >> 16) & 0xFF, (fass.Serial.Value >> 8) & 0xFF, fass.Serial.Value & 0xFF ) + " 0F AE .* 00 9C", Run( client, "[ShowGMItems 1" ) );
+			Assert.DoesNotContain( "[packet 0x1A]", Run( client, "[ShowGMItems 0" ) );
+			fass.Delete();
+		}
+	}
+}
