@@ -51,9 +51,9 @@ namespace Server.ME.Commands
 					{
 						int index = NetState.Instances.IndexOf(state);
 						
-						// For example, with 5 connections, indices 0 to 2 move on to the next
-						// entry, while indices 3 and 4 wrap to index 0.
-						if (index < NetState.Instances.Count-2)
+						// For example, with 5 connections, indices 0 to 3 move on to the next
+						// entry, while index 4 wraps to index 0.
+						if (index < NetState.Instances.Count-1)
 						{ //springe zum nächsten Spieler
 							NetState next = (NetState)NetState.Instances[index+1];
 							m_Table[pm.Serial] = next;
