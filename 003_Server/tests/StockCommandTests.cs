@@ -1,0 +1,166 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Server.ME;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The engine's commands that HandlerDefinition registers with the shard's AccessFlags, the
+	/// Deactivated ones, and the blocks registered only on one server type (Server.exe &lt;type&gt;).
+	/// </summary>
+	[Collection( "Server" )]
+	public class StockCommandTests
+	{
+		private ServerFixture m_Server;
+
+		public StockCommandTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		/// <summary>
+		/// Each command runs for a character with these flags and is refused to one without flags.
+		/// </summary>
+		private void RunsOnlyWith( int id, AccessFlag flags, params string[] commands )
+		{
+			ConsoleClient client = m_Server.Login( id, "Stab" + id, PeopleID.Mensch, (ulong)flags );
+
+			foreach ( string command in commands )
+			{
+				Assert.Contains( "[message] " + command + " ausgeführt.", ServerFixture.Run( client, "[" + command ) );
+				client.State.Mobile.AccessFlags = 0;
+				Assert.Contains( "[message] Unbekannter Befehl: " + command, ServerFixture.Run( client, "[" + command ) );
+				client.State.Mobile.AccessFlags = (ulong)flags;
+			}
+		}
+
+		[Fact]
+		public void EngineMovementRunsForStaffAndWhereForEveryone()
+		{
+			RunsOnlyWith( 11101, AccessFlag.AccessibleForTechGM, "Go" );
+			RunsOnlyWith( 11102, AccessFlag.SupportCounsiI, "Move", "NudgeSelfDown", "NudgeSelfUp" );
+			RunsOnlyWith( 11103, AccessFlag.AccessibleForEGM, "GetFollowers" );
+
+			ConsoleClient player = m_Server.Login( 11104, "Wanderer", PeopleID.Mensch, 0 );
+			Assert.Contains( String.Format( "[message] Ihr seid bei {0} {1} {2} in Mittelerde.", player.State.Mobile.X, player.State.Mobile.Y, player.State.Mobile.Z ), ServerFixture.Run( player, "[Where" ) );
+		}
+
+		[Fact]
+		public void EngineMessagesReachTheirReadersAndWhoListsTheOnline()
+		{
+			ConsoleClient staff = m_Server.Login( 11105, "Sprecher", PeopleID.Mensch, (ulong)( AccessFlag.SupportCounsiI | AccessFlag.AccessibleForGM ) );
+			ConsoleClient player = m_Server.Login( 11106, "Hoerer", PeopleID.Mensch, 0 );
+			staff.State.Mobile.AccessLevel = AccessLevel.Counselor;
+
+			ServerFixture.Run( staff, "[SMsg Teamtreffen", "[S Jetzt", "[BCast Neustart" );
+
+			Assert.Contains( "[message] [Sprecher] Teamtreffen", staff.State.Output.ToString() );
+			Assert.Contains( "[message] [Sprecher] Jetzt", staff.State.Output.ToString() );
+			Assert.DoesNotContain( "Teamtreffen", player.State.Output.ToString() );
+			Assert.Contains( "[message] Nachricht von Sprecher: Neustart", player.State.Output.ToString() );
+			Assert.Contains( "[message] Hallo", ServerFixture.Run( player, "[Echo Hallo" ) );
+			Assert.Contains( "Hoerer (Player)", ServerFixture.Run( staff, "[Who" ) );
+			Assert.Contains( "Unbekannter Befehl: Who", ServerFixture.Run( player, "[Who" ) );
+			RunsOnlyWith( 11107, AccessFlag.SupportCounsiI, "ListenToParty" );
+		}
+
+		[Fact]
+		public void EngineCharacterCommandsRunWithTheirFlags()
+		{
+			RunsOnlyWith( 11108, AccessFlag.SupportCounsiI, "Props", "Stats", "ViewEquip", "DropHolding", "GetSkill", "ValidateName" );
+			RunsOnlyWith( 11109, AccessFlag.AccessibleForDEV, "SetSkill", "SetAllSkills" );
+			RunsOnlyWith( 11110, AccessFlag.QuestGM, "Animate", "Client" );
+		}
+
+		[Fact]
+		public void EngineVisibilityLightAndSoundRunWithTheirFlags()
+		{
+			RunsOnlyWith( 11111, AccessFlag.SupportCounsiI, "Vis", "VisList", "VisClear", "Light", "Sound" );
+
+			ConsoleClient dev = m_Server.Login( 11112, "Lichtmeister", PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			Assert.Contains( "[packet 0x4F] 2 bytes: global light 5", ServerFixture.Run( dev, "[GlobalLight 5" ) );
+			Assert.Contains( "folgt wieder der Tageszeit", ServerFixture.Run( dev, "[GlobalLight" ) );
+		}
+
+		[Fact]
+		public void EngineWorldBuildingRunsWithTheirFlags()
+		{
+			RunsOnlyWith( 11113, AccessFlag.AccessibleForAdmin, "Freeze", "FreezeSingle", "FreezeTestOnlyNoFreeze", "ForceFreeze", "Unfreeze" );
+			RunsOnlyWith( 11114, AccessFlag.AccessibleForTechGM, "Tile", "TileRXYZ", "TileXYZ", "TileZ", "Wipe", "WipeItems", "WipeNPCs", "WipeMultis", "Dupe", "DupeInBag", "Link", "ChainLink" );
+			RunsOnlyWith( 11115, AccessFlag.SupportCounsiI, "FreezeMap", "FreezeWorld", "UnfreezeMap", "UnfreezeWorld", "Flip", "Batch" );
+		}
+
+		[Fact]
+		public void EngineAdministrationRunsWithTheirFlags()
+		{
+			RunsOnlyWith( 11116, AccessFlag.AccessibleForTechAdmin, "SetSaves", "FindByName", "DumpTimers", "CountObjects", "ProfileWorld", "TraceInternal", "PacketProfiles", "TimerProfiles", "SetProfiles", "DocGen" );
+			RunsOnlyWith( 11117, AccessFlag.AccessibleForAdmin, "Admin", "ClearFacet", "ExportWSC" );
+			RunsOnlyWith( 11118, AccessFlag.AccessibleForDEV, "Restart" );
+
+			ConsoleClient dev = m_Server.Login( 11119, "Archivar", PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			File.Delete( "Saves/World.bin" );
+			Assert.Contains( "Die Welt wurde gespeichert", ServerFixture.Run( dev, "[Save" ) );
+			Assert.True( File.Exists( "Saves/World.bin" ) );
+		}
+
+		[Fact]
+		public void DeactivatedCommandsStayRegisteredAndRefuseEveryone()
+		{
+			ConsoleClient client = m_Server.Login( 11120, "Allmacht", PeopleID.Mensch, (ulong)AccessFlag.TechAdmin );
+			string[] deactivated = { "AddDeathGate", "AddDeathItem", "AddMenu", "ConvertPlayers", "FixTimer", "FolgenStop", "Path", "ShaveBeard", "ShaveHair", "StartItemFixer", "TownCriers", "WayPointSeq" };
+
+			foreach ( string command in deactivated )
+			{
+				Assert.Equal( AccessFlag.Deactivated, ((CommandEntry)Server.Commands.Entries[command]).AccessFlag );
+				Assert.Contains( "Unbekannter Befehl: " + command, ServerFixture.Run( client, "[" + command ) );
+			}
+		}
+
+		/// <summary>
+		/// Server.exe started as that server type in a folder of its own; the lines are its console input.
+		/// </summary>
+		private static string RunServer( string serverType, params string[] lines )
+		{
+			string dir = Path.Combine( Path.GetTempPath(), "server-" + serverType + "-" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( dir );
+			ProcessStartInfo start = new ProcessStartInfo( "mono", "\"" + new Uri( typeof( Core ).Assembly.CodeBase ).LocalPath + "\" " + serverType );
+			start.WorkingDirectory = dir;
+			start.UseShellExecute = false;
+			start.RedirectStandardInput = true;
+			start.RedirectStandardOutput = true;
+
+			using ( Process server = Process.Start( start ) )
+			{
+				server.StandardInput.Write( String.Join( "\n", lines ) + "\n/quit\n" );
+				server.StandardInput.Close();
+				string output = server.StandardOutput.ReadToEnd();
+				server.WaitForExit();
+				return output;
+			}
+		}
+
+		[Fact]
+		public void BauAndTestCommandsAreRegisteredOnlyOnTheirServerType()
+		{
+			m_Server.AddCharacter( 11121, "acct11121", "Baumeister", (int)PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			m_Server.AddCharacter( 11122, "acct11122", "Tester", (int)PeopleID.Mensch, 0 );
+			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET testserver=charid-11120 WHERE charid IN (11121,11122)" );
+			ME.Database.Database.ExecuteNonQuery( "DELETE FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" );
+
+			string bau = RunServer( "Bau", "/login acct11121 geheim", "[OnlineTime", "[ResetOTs", "[AccessLevel" );
+			string test = RunServer( "Test", "/login acct11122 geheim", "[AccessLevel GameMaster", "[Sprache Quenya", "[SpawnPunkt 2", "/target 3350 3351 0", "[OnlineTime" );
+
+			Assert.Contains( "[message] 00:00:00", bau );
+			Assert.DoesNotContain( "Unbekannter Befehl: ResetOTs", bau );
+			Assert.Contains( "Unbekannter Befehl: AccessLevel", bau );
+			Assert.Contains( "[message] AccessLevel: GameMaster", test );
+			Assert.Contains( "[message] Ihr habt Quenya gelernt", test );
+			Assert.Contains( "[message] Spawnpunkt gesetzt", test );
+			Assert.Contains( "Unbekannter Befehl: OnlineTime", test );
+			Assert.Equal( 2, ME.Database.Database.ExecuteQuery( "SELECT region_id FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" )[0][0] );
+		}
+	}
+}
