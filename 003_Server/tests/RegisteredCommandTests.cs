@@ -96,7 +96,7 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void HelpCallAndComplaintAppearInTheStaffLists()
+		public void HelpCallAndComplaintAppearInTheStaffListsWithTheCharacterSheet()
 		{
 			ConsoleClient player = Login( 11003, "Hilfesucher", AccessFlag.None );
 			ConsoleClient staff = Login( 11004, "Helferin", AccessFlag.Admin );
@@ -107,10 +107,13 @@ namespace Server.Tests
 			Run( player, "[Beschwerde", Target( staff.State.Mobile ), "/prompt Er war frech" );
 			Run( staff, "[rl" );
 			WaitFor( staff, "[gump GMPG]" );
-			Run( staff, "[bl" );
+			Run( staff, "/gump 3" );
+			WaitFor( staff, "[gump GMPageDetail]" );
+			Run( staff, "/gump 5", "[bl" );
 			WaitFor( staff, "[gump CasePG]" );
 
 			Assert.Contains( "Hilfesucher(11003) | Technik", staff.State.Output.ToString() );
+			Assert.Contains( "[gump CharSheet] Hilfesucher | CharID 11003", staff.State.Output.ToString() );
 			Assert.Contains( "[gump CasePG]", staff.State.Output.ToString() );
 			Assert.Equal( "Er war frech", Cell( "SELECT message FROM calls WHERE charid=11004 AND charid_accusator=11003 AND call_type='B'" ) );
 		}

@@ -46,7 +46,10 @@ namespace Server.Gumps
 
 	public class ClientGump
 	{
-		public static void FolgenStop_OnCommand( CommandEventArgs e ){ CommandHandlers.Ran( e ); }
+		/// <summary>
+		/// The shard's member: stops following (ME/Commands/Folgen.cs).
+		/// </summary>
+		public static void FolgenStop_OnCommand( CommandEventArgs e ){ Server.ME.Commands.Folgen.Folgenstop_OnCommand( e ); }
 	}
 
 	public class AddGump
