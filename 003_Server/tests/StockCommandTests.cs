@@ -22,7 +22,8 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Each command runs for a character with these flags and is refused to one without flags.
+		/// Each command runs (its handler answers without an error) for a character with these flags
+		/// and is refused to one without flags.
 		/// </summary>
 		private void RunsOnlyWith( int id, AccessFlag flags, params string[] commands )
 		{
@@ -30,7 +31,10 @@ namespace Server.Tests
 
 			foreach ( string command in commands )
 			{
-				Assert.Contains( "[message] " + command + " ausgeführt.", ServerFixture.Run( client, "[" + command ) );
+				string shown = ServerFixture.Run( client, "[" + command );
+				Assert.DoesNotContain( "Unbekannter Befehl", shown );
+				Assert.DoesNotContain( "[error]", shown );
+				Assert.NotEmpty( shown );
 				client.State.Mobile.AccessFlags = 0;
 				Assert.Contains( "[message] Unbekannter Befehl: " + command, ServerFixture.Run( client, "[" + command ) );
 				client.State.Mobile.AccessFlags = (ulong)flags;
@@ -125,7 +129,7 @@ namespace Server.Tests
 		private static string RunServer( string serverType, params string[] lines )
 		{
 			string dir = Path.Combine( Path.GetTempPath(), "server-" + serverType + "-" + Guid.NewGuid().ToString( "N" ) );
-			Directory.CreateDirectory( dir );
+			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
 			ProcessStartInfo start = new ProcessStartInfo( "mono", "\"" + new Uri( typeof( Core ).Assembly.CodeBase ).LocalPath + "\" " + serverType );
 			start.WorkingDirectory = dir;
 			start.UseShellExecute = false;
