@@ -383,10 +383,13 @@ namespace Server.Tests
 
 			Run( staff, "[SucheItemType Storyplatte" );
 
-			for ( int i = 0; i < 500 && !File.Exists( "misc_output/DynamicItemSearch.txt" ); i++ )
+			string found = "";
+			for ( int i = 0; i < 500 && found.IndexOf( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde" ) < 0; i++ )
+			{
 				Thread.Sleep( 10 );
-			Thread.Sleep( 50 );
-			Assert.Contains( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde", File.ReadAllText( "misc_output/DynamicItemSearch.txt" ) );
+				try { found = File.ReadAllText( "misc_output/DynamicItemSearch.txt" ); } catch ( IOException ) {}
+			}
+			Assert.Contains( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde", found );
 		}
 
 		[Fact]
