@@ -266,7 +266,11 @@ namespace Server.Tests
 			Assert.Equal( "Grischnakh", pm.Name );
 			Assert.Equal( 17, (int)pm.Body );
 			Assert.Equal( (ProfessionID)2, pm.FirstProfession.ID );
-			Assert.Equal( 5, Find<Item>( pm.Location ).Hue );
+			Item given = null;
+			foreach ( Item item in World.Items.Values )
+				if ( item.ManufactureID == 11002 && !item.Deleted )
+					given = item;
+			Assert.Equal( 5, given.Hue );
 		}
 
 		[Fact]
