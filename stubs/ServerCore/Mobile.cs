@@ -370,6 +370,9 @@ namespace Server
 			if ( e.Blocked )
 				return false;
 
+			Point3D oldLocation = m_Location;
+			Map oldMap = m_Map;
+
 			foreach ( object o in m_Map.GetObjectsInBounds( new Rectangle2D( newLocation.X, newLocation.Y, 1, 1 ) ) )
 			{
 				if ( o is Mobile && o != this && !((Mobile)o).OnMoveOver( this ) )
@@ -377,6 +380,10 @@ namespace Server
 				if ( o is Item && !((Item)o).OnMoveOver( this ) )
 					return false;
 			}
+
+			// what it stepped onto (a gate) has put the mobile elsewhere: it stays there
+			if ( m_Location != oldLocation || m_Map != oldMap )
+				return true;
 
 			if ( !OnMove( d ) )
 				return false;

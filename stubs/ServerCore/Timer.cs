@@ -93,6 +93,15 @@ namespace Server
 		}
 
 		/// <summary>
+		/// The running timers (what the engine's timer dump lists).
+		/// </summary>
+		public static Timer[] GetRunningTimers()
+		{
+			lock ( m_Running )
+				return (Timer[])m_Running.ToArray( typeof( Timer ) );
+		}
+
+		/// <summary>
 		/// Runs every timer that is due now (each at most once per call). A repeating timer that an earlier tick
 		/// of the same call stopped does not tick.
 		/// </summary>

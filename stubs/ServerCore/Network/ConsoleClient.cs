@@ -134,7 +134,12 @@ namespace Server.Network
 					m_State.Print( "error", "no character: /login <account> <password>" );
 				else if ( a[0] == "/use" && a.Length == 2 )
 					Use( m, Find( a[1] ) );
-				else if ( a[0] == "/target" && (a.Length == 2 || a.Length == 4) )
+				else if ( a[0] == "/move" && a.Length == 2 )
+				{
+					if ( !m.Move( (Direction)Enum.Parse( typeof( Direction ), a[1], true ) ) )
+						m_State.Print( "error", "blocked" );
+				}
+				else if ( a[0] == "/target" && (a.Length == 2 || a.Length == 4 || a.Length == 5) )
 					Target( m, a );
 				else if ( a[0] == "/cancel" )
 					Cancel( m );
@@ -300,7 +305,8 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Answers the current target with an object, or with the land at x y z.
+		/// Answers the current target with an object, the land at x y z, or the static of that graphic at x y z
+		/// (the map has no statics of its own: the client's word is taken).
 		/// </summary>
 		private void Target( PlayerMobile m, string[] a )
 		{
@@ -310,6 +316,8 @@ namespace Server.Network
 				m_State.Print( "error", "no target" );
 			else if ( a.Length == 4 )
 				t.Invoke( m, new LandTarget( new Point3D( ParseNumber( a[1] ), ParseNumber( a[2] ), ParseNumber( a[3] ) ), m.Map ) );
+			else if ( a.Length == 5 )
+				t.Invoke( m, new StaticTarget( new Point3D( ParseNumber( a[1] ), ParseNumber( a[2] ), ParseNumber( a[3] ) ), ParseNumber( a[4] ) ) );
 			else
 			{
 				object o = Find( a[1] );

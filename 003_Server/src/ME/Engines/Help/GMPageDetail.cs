@@ -259,7 +259,7 @@ namespace Server.ME.Engines.Help
             
             if (m_call_Map != null)
             {
-                String.Format("(X/Y/Map): ({0}/{1}/{2})", m_call_x, m_call_y, m_call_Map.Name);
+                m_place = String.Format("(X/Y/Map): ({0}/{1}/{2})", m_call_x, m_call_y, m_call_Map.Name);
                 m_hpCall = false;
             }
             else

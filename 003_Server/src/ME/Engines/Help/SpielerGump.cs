@@ -321,7 +321,7 @@ namespace Server.ME.Engines.Help
 					{
 						// Only with relay info is the typed text reused; the command path has none
 						// and goes to the prompt.
-						if ( m_info != null && m_info.TextEntries.Length > 1 )
+						if ( m_info != null && m_info.TextEntries.Length > 0 )
 						{
 							string time = Database.Database.GetTimeStamp14();
 							
