@@ -1,8 +1,11 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Threading;
+using ME.Stubs;
 using Server.ME;
+using Server.ME.Engines;
 using Server.ME.Engines.Death;
+using Server.ME.Engines.Fighting;
 using Server.ME.Engines.XP;
 using Server.ME.Items.Death;
 using Server.ME.Logging;
@@ -86,9 +89,9 @@ namespace Server.Tests
 		/// <summary>
 		/// Runs the timers until the client was shown the text (at most about 5 s); what it was shown.
 		/// </summary>
-		public static string WaitFor( ConsoleClient client, string text )
+		public static string WaitFor( ConsoleClient client, string text, int from = 0 )
 		{
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text ) < 0; ++i )
+			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text, from ) < 0; ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -321,6 +324,430 @@ namespace Server.Tests
 			Assert.Contains( "Die Ausbildung wurde unterbrochen", c[0].State.Output.ToString() );
 			Assert.Null( c[0].State.Mobile.TeachingHandler );
 			Assert.True( Logged( 14038, CharLogType.AusbildungStudentEntfernt ) && Logged( 14037, CharLogType.AusbildungLehrerAbbruch ) );
+		}
+		#endregion
+
+		#region Help system
+		private static long CallOf( int charid, string text )
+		{
+			return Convert.ToInt64( Value( "SELECT MAX(callid) FROM calls WHERE charid={0} AND message='{1}'", charid, text ) );
+		}
+
+		/// <summary>
+		/// Waits for the (asynchronously built) list gump and opens the row that matches the pattern.
+		/// </summary>
+		private static string OpenRow( ConsoleClient staff, string command, string gump, string row )
+		{
+			int start = staff.State.Output.ToString().Length;
+			ServerFixture.Run( staff, command );
+			WaitFor( staff, gump );
+			Match m = Regex.Match( staff.State.Output.ToString().Substring( start ), row + @".*?\(btn (\d+)\)" );
+			return ServerFixture.Run( staff, "/gump " + m.Groups[1].Value );
+		}
+
+		[Fact]
+		public void PlayerReadsTheFaqAndChangesAndDeletesHisCalls()
+		{
+			ConsoleClient player = Login( 14070, "Fragesteller" );
+			Sql( "DELETE FROM calls WHERE charid=14070" );
+			for ( int i = 0; i < 3; i++ )
+				Sql( "INSERT INTO calls SET charid=14070, call_type='Q', call_time=NOW(), message='Frage {0}', status=1, visible=1", i );
+
+			Assert.Contains( "[browser] http://www.shard.example/faq.php", ServerFixture.Run( player, "[Hilfe", "/gump 1" ) );
+			ServerFixture.Run( player, "/gump 3 12 5=Noch eine Frage" );
+			Assert.Contains( "(entry 7 \"Frage 0\")", WaitFor( player, "Du darfst nicht mehr als 3 Rufe gleichzeitig aktiv haben" ) );
+
+			Assert.Contains( "(entry 7 \"Frage 9\")", ServerFixture.Run( player, "/gump 2 7=Frage 9" ) );
+			Assert.Equal( 3L, Value( "SELECT COUNT(*) FROM calls WHERE charid=14070 AND message LIKE 'Frage %'" ) );
+			ServerFixture.Run( player, "/gump 1", "/gump 3", "/gump 1" );
+			Assert.Contains( "Es liegen keine Aktiven Rufe vor.", ServerFixture.Run( player, "[Hilfe", "/gump 4" ) );
+			Assert.True( Logged( 14070, CharLogType.BUSScallEdit ) && Logged( 14070, CharLogType.BUSScallDeletePlayer ) );
+		}
+
+		[Fact]
+		public void ComplaintIsFiledByCommandGumpAndContextMenu()
+		{
+			ConsoleClient staff = Staff( 14071, "Ombudsmann" );
+			ConsoleClient player = Login( 14072, "Beschwerdefuehrer" );
+			ConsoleClient rude = Login( 14073, "Rupel" );
+			Sql( "DELETE FROM calls WHERE charid=14073" );
+
+			ServerFixture.Run( player, "[Beschwerde", Target( rude ), "/prompt Er hat mich beleidigt" );
+			ServerFixture.Run( player, "[Hilfe", "/gump 6 5=Er hat mich bestohlen", Target( rude ) );
+			Match entry = Regex.Match( ServerFixture.Run( player, "/menu " + Target( rude ).Substring( 8 ) ), @"\[menu\] (\d+): Beschweren" );
+			ServerFixture.Run( player, "/menu " + entry.Groups[1].Value, "/prompt Er hat mich geschubst" );
+
+			Assert.Equal( 3L, Value( "SELECT COUNT(*) FROM calls WHERE charid=14073 AND charid_accusator=14072 AND call_type='B'" ) );
+			Assert.Contains( "Beschwerdefuehrer hat sich über Rupel beschwert", staff.State.Output.ToString() );
+			Assert.True( Logged( 14072, CharLogType.BUSSaccusation ) && Logged( 14073, CharLogType.CharBUSSaccused ) );
+
+			Assert.Contains( "Du kannst dich nicht über dich selber beschweren.", ServerFixture.Run( player, "[Beschwerde", Target( player ) ) );
+			Assert.Contains( "Du hast deine Beschwerde abgebrochen", ServerFixture.Run( player, "[Beschwerde", Target( rude ), "/prompt " ) );
+			Assert.Equal( 3L, Value( "SELECT COUNT(*) FROM calls WHERE call_type='B' AND charid_accusator=14072" ) );
+		}
+
+		[Fact]
+		public void StaffTakesACallFetchesThePlayerAndWritesToHim()
+		{
+			ConsoleClient staff = Staff( 14074, "Nothelfer" );
+			ConsoleClient player = Login( 14075, "Festgesteckter" );
+			PlayerMobile pm = player.State.Mobile;
+			Sql( "DELETE FROM calls WHERE charid=14075" );
+			ServerFixture.Run( player, "[Hilfe", "/gump 3 10 5=Ich stecke im Felsen fest" );
+			WaitFor( staff, "Ich stecke im Felsen fest" );
+			long call = CallOf( 14075, "Ich stecke im Felsen fest" );
+			pm.MoveToWorld( new Point3D( 1400, 1400, 0 ), Map.Mittelerde );
+			Point3D place = pm.Location;
+
+			string detail = OpenRow( staff, "[rl", "[gump GMPG]", @"\| " + call + @" \| " );
+			Assert.Contains( "| Technik |", detail );
+			Assert.Contains( "Ich stecke im Felsen fest", detail );
+			Assert.Equal( (sbyte)0, Value( "SELECT visible FROM calls WHERE callid={0}", call ) );
+
+			ServerFixture.Run( staff, "/gump 10 13=Bin unterwegs", "/gump 3" );
+			Assert.Equal( "Bin unterwegs", Value( "SELECT comment FROM calls WHERE callid={0}", call ) );
+			Assert.Equal( staff.State.Mobile.Serial.Value, Value( "SELECT responsible FROM calls WHERE callid={0}", call ) );
+			Assert.Equal( staff.State.Mobile.Location, pm.Location );
+			ServerFixture.Run( staff, "/gump 4" );
+			Assert.Equal( place, pm.Location );
+
+			ServerFixture.Run( staff, "/gump 11", "/gump 2 10=Bist du wieder frei?" );
+			Assert.Contains( "Bist du wieder frei?", ServerFixture.Run( player, "/gump 1" ) );
+			ServerFixture.Run( player, "/gump 1", "/gump 2 10=Ja, danke!" );
+			Assert.Contains( "[gump SpielernachrichtAnkGump] Antwort von Festgesteckter", staff.State.Output.ToString() );
+			Assert.True( Logged( 14075, CharLogType.MsgRead ) );
+
+			Assert.Contains( "Der Ruf wurde gelöscht.", ServerFixture.Run( staff, "/gump 0", "/gump 7" ) );
+			Assert.Null( Value( "SELECT callid FROM calls WHERE callid={0}", call ) );
+			Assert.True( Logged( 14074, CharLogType.BUSScallDeleteGm ) );
+		}
+
+		[Fact]
+		public void StaffJailsAndReleasesFromTheComplaintList()
+		{
+			ConsoleClient staff = Staff( 14076, "Friedensrichter" );
+			ConsoleClient victim = Login( 14077, "Geschaedigter" );
+			ConsoleClient accused = Login( 14078, "Draengler" );
+			PlayerMobile pm = accused.State.Mobile;
+			Point3D before = pm.Location;
+			Sql( "DELETE FROM calls WHERE charid=14078" );
+			Sql( "INSERT INTO calls SET charid=14078, charid_accusator=14077, call_type='B', call_time=NOW(), message='Er hat gedraengelt', visible=1" );
+
+			Assert.Contains( "[browser] http://board.example/search.php", ServerFixture.Run( staff, "[Hilfe", "/gump 3" ) );
+			string detail = OpenRow( staff, "/gump 2", "[gump CasePG]", @"\(14077\) \| [^|]*\(14078\) \| " );
+			Assert.Contains( "Geschaedigter beschwerte sich über Draengler", detail );
+			Assert.Contains( "Er hat gedraengelt", detail );
+
+			ServerFixture.Run( staff, "/gump 3" );
+			Assert.True( pm.Jailed );
+			Assert.Equal( new Point3D( 5187, 479, 1 ), pm.Location );
+			ServerFixture.Run( staff, "/gump 6", "/gump 10 19=Verwarnt" );
+			Assert.False( pm.Jailed );
+			Assert.Equal( before, pm.Location );
+			Assert.Equal( "Verwarnt", Value( "SELECT comment FROM calls WHERE charid=14078" ) );
+			Assert.True( Logged( 14078, CharLogType.BUSSjailed ) && Logged( 14078, CharLogType.BUSScaseReleased ) );
+
+			ServerFixture.Run( staff, "/gump 13" );
+			Assert.Null( Value( "SELECT callid FROM calls WHERE charid=14078" ) );
+			Assert.True( Logged( 14076, CharLogType.BUSScaseDelete ) );
+		}
+		#endregion
+
+		#region Homepage link
+		[Fact]
+		public void OnlineCharactersAndServerStatusAreExportedForTheHomepage()
+		{
+			ConsoleClient player = Login( 14100, "Zaungast" );
+			player.State.Mobile.MoveToWorld( new Point3D( 1410, 1420, 0 ), Map.Mittelerde );
+
+			Tick( "HPCharUpdateThread.Loop" );
+			Tick( "HPCommunicationThread.Loop" );
+
+			string shown = Homepage.Run( "online" );
+			Assert.Contains( "online 14100 Zaungast (Account 14100) 1410 1420 0 Karte 0 Region 1", shown );
+			Assert.Contains( "status 0 = " + NetState.Instances.Count, shown );
+			Assert.Contains( "status 1 = 1", shown );
+			player.State.Dispose();
+			Tick( "HPCharUpdateThread.Loop" );
+			Assert.DoesNotContain( "Zaungast", Homepage.Run( "online" ) );
+		}
+
+		[Fact]
+		public void HomepageCommandsRunFromTheQueue()
+		{
+			ConsoleClient player = Login( 14101, "Abgeglichener", "verfuegbare_ausbilderpunkte=0" );
+			Sql( "DELETE FROM calls WHERE charid=14101" );
+			Homepage.Run( "ruf", "14101", "Mein Passwort geht nicht" );
+			Sql( "UPDATE calls SET visible=0 WHERE charid=14101" );
+			Sql( "UPDATE chars SET titel='Ritter' WHERE charid=14101" );
+
+			Homepage.Run( "befehl", "charupdate", player.State.Mobile.Serial.Value.ToString() );
+			Homepage.Run( "befehl", "worldsave" );
+			Homepage.Run( "befehl", "gibtsnicht" );
+			Tick( "HPCommunicationThread.Loop" );
+
+			Assert.Contains( "Der Charakter wurde mit der Datenbank synchronisiert", player.State.Output.ToString() );
+			Assert.Equal( "Ritter", player.State.Mobile.Title );
+			Assert.True( System.IO.File.Exists( "Saves/World.bin" ) );
+			Assert.Equal( (sbyte)1, Value( "SELECT visible FROM calls WHERE charid=14101" ) );
+			Assert.Null( Value( "SELECT id FROM hp_commands WHERE befehl IN ('charupdate', 'worldsave', 'gibtsnicht') AND ausfuehrungszeitpunkt <= NOW()" ) );
+
+			Homepage.Run( "befehl", "dailyxpsystemupdate" );
+			Tick( "HPCommunicationThread.Loop" );
+			Assert.Contains( "Tägliche Kalkulationen für XP-System beendet", player.State.Output.ToString() );
+			Assert.Equal( "100", Value( "SELECT verfuegbare_ausbilderpunkte FROM chars WHERE charid=14101" ).ToString() );
+			Assert.True( Logged( 14101, CharLogType.xp_rpfaktor_update ) );
+			Assert.NotNull( Value( "SELECT id FROM hp_commands WHERE befehl='dailyxpsystemupdate' AND ausfuehrungszeitpunkt > NOW()" ) );
+			Sql( "DELETE FROM hp_commands WHERE befehl='dailyxpsystemupdate'" );
+		}
+		#endregion
+
+		#region Hunger
+		[Fact]
+		public void HungerGrowsPerTickByPeople()
+		{
+			PlayerMobile hobbit = Login( 14120, "Vielfrass", null, PeopleID.Hobbit ).State.Mobile;
+			PlayerMobile elf = Login( 14121, "Genuegsam", null, PeopleID.Noldo ).State.Mobile;
+			PlayerMobile human = Login( 14122, "Normalo" ).State.Mobile;
+			PlayerMobile staff = Staff( 14123, "Fastender" ).State.Mobile;
+			int[] before = { hobbit.Hunger, elf.Hunger, human.Hunger, staff.Hunger };
+
+			Tick( "HungerTimer.Loop" );
+
+			Assert.Equal( new int[] { before[0] + 6, before[1] + 4, before[2] + 5, before[3] }, new int[] { hobbit.Hunger, elf.Hunger, human.Hunger, staff.Hunger } );
+		}
+		#endregion
+
+		#region XP
+		[Fact]
+		public void XPFromTheSourcesStopsAtTheDayAndWeekLimits()
+		{
+			ConsoleClient player = Login( 14170, "Streber" );
+			XPHandler xp = player.State.Mobile.XPHandler;
+			xp.ResetWeeklyLimits();
+
+			Tick( "XPOnlineTimer.Loop" );
+			xp.TryAddXP( 50, XPType.Engine );
+
+			Assert.Equal( 0u, xp.GesamtXP );
+			Assert.True( Logged( 14170, CharLogType.xp_tageslimit ) && Logged( 14170, CharLogType.xp_wochenlimit ) && Logged( 14170, CharLogType.xp_tageslimit_zeit ) );
+			Assert.Contains( "Gesamt: (0/0), (0/0) => (True, True)", ServerFixture.Run( Staff( 14171, "Zaehler" ), "[XPHandlerInfo", Target( player ) ) );
+			xp.ResetDailyLimits();
+			Assert.Contains( "Gesamt: (0/0), (0/0) => (False, True)", ServerFixture.Run( Staff( 14172, "Nachzaehler" ), "[XPHandlerInfo", Target( player ) ) );
+		}
+
+		[Fact]
+		public void CharacterWithEnoughXPIsToldItCanRiseALevelOnce()
+		{
+			Assert.Contains( "Ihr koennt Euren Charakter nun auf Level 3 steigern", Login( 14173, "Aufsteiger", "xp=2600, level=2" ).State.Output.ToString() );
+			Assert.True( Logged( 14173, CharLogType.xp_levelgain ) );
+			Assert.DoesNotContain( "Level 2 steigern", Login( 14174, "Stehenbleiber", "xp=999, level=1" ).State.Output.ToString() );
+		}
+		#endregion
+
+		#region Fighting
+		[Fact]
+		public void PlayerBeatsAPlayerUnconsciousWithHitsOnTheChosenZone()
+		{
+			ConsoleClient attacker = Login( 14050, "Schlaeger" );
+			ConsoleClient victim = Login( 14051, "Opfer" );
+			PlayerMobile pm = attacker.State.Mobile, other = victim.State.Mobile;
+			Sql( "INSERT IGNORE INTO waffengattungen SET id=0, waffenklasse=0" );
+			ME.Misc.WeaponSkillStatCache.UpdateCache();
+			pm.Ausdauer = pm.AusdauerMax;
+			other.Ausdauer = 0;
+			other.Trefferpunkte = 1;
+			pm.FightingHandler.Trefferzone = Trefferzone.Kopf;
+
+			pm.FightingHandler.Opponent = other;
+			for ( int i = 0; i < 1500 && !other.Unconscious; ++i, Thread.Sleep( 10 ) )
+				Timer.Slice();
+
+			Assert.True( other.Unconscious );
+			Assert.Contains( "[packet 0xF5] 7 bytes: 09 03", attacker.State.Output.ToString() );
+			Assert.True( Logged( 14050, CharLogType.HatPlayerBewusstlosGemacht ) && Logged( 14051, CharLogType.WurdeVonPlayerVerletzt ) );
+			for ( int i = 0; i < 300 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
+				Timer.Slice();
+			Assert.Null( pm.FightingHandler.Opponent );
+		}
+
+		[Fact]
+		public void FightExpiresAfterItsDurationAndWoundsOnlyAboveTheZoneThreshold()
+		{
+			PlayerMobile pm = Login( 14052, "Drohender" ).State.Mobile;
+			PlayerMobile other = Login( 14053, "Ausweicher" ).State.Mobile;
+			other.MoveToWorld( new Point3D( pm.X + 5, pm.Y, pm.Z ), pm.Map );
+			TimeSpan duration = Config.FightExpireDuration;
+
+			Config.FightExpireDuration = TimeSpan.FromMilliseconds( 50 );
+			pm.FightingHandler.Opponent = other;
+			Config.FightExpireDuration = duration;
+			Assert.Equal( other, pm.FightingHandler.Opponent );
+			for ( int i = 0; i < 100 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
+				Timer.Slice();
+			Assert.Null( pm.FightingHandler.Opponent );
+
+			System.Reflection.FieldInfo wounds = typeof( TrefferzonenInfo ).GetField( "m_TotalWounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance );
+			other.Trefferpunkte = other.TrefferpunkteMax;
+			other.Damage( 5, pm, Trefferzone.Kopf );
+			other.Damage( 8, pm, Trefferzone.Schild );
+			Assert.Equal( 0, wounds.GetValue( other.Trefferzonen[(int)Trefferzone.Kopf] ) );
+			other.Damage( 8, pm, Trefferzone.Kopf );
+			other.Damage( 11, pm, Trefferzone.Torso );
+			Assert.Equal( 3, wounds.GetValue( other.Trefferzonen[(int)Trefferzone.Kopf] ) );
+			Assert.Equal( 1, wounds.GetValue( other.Trefferzonen[(int)Trefferzone.Torso] ) );
+			Assert.Equal( other.TrefferpunkteMax - 5 - 8 - 8 - 11, other.Trefferpunkte );
+		}
+		#endregion
+
+		#region Manufacture, resources and quests
+		private static void AddProduct( int id, string name, string columns )
+		{
+			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
+			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", id );
+			Sql( "DELETE FROM herstellung_voelker WHERE hv_herstellungsid={0}", id );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, name='{1}', beschreibung='{1}', ist_endprodukt=0, ist_werkzeug=0, anzahl=1, rezeptid=0, bildid_1=3873, geschlecht='m', geldwert=1, dauer=1, xp_klasse=14, werkzeug=4, container=4, freigeschalten=1, ressourcen='', kategorie=9414", id, name );
+			Sql( "UPDATE herstellung SET {1} WHERE her_herstellungsid={0}", id, columns );
+			Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", id );
+			Sql( "INSERT INTO herstellung_voelker SET hv_herstellungsid={0}, hv_volkid=0", id );
+		}
+
+		/// <summary>
+		/// Wood, a carving knife (tool type 14) and a spoon carved from two pieces of wood with it (an end
+		/// product); the crafter has three pieces of wood and the knife.
+		/// </summary>
+		private Item[] Workshop( ConsoleClient crafter, int duration )
+		{
+			Sql( "REPLACE INTO herstellung_kategorie SET id=9414, bezeichnung='Schnitzerei', ebene_1=9414" );
+			Sql( "REPLACE INTO xp_klassen SET id=14, min_xp=10, max_xp=10, einmalbonus_min=0, einmalbonus_max=0" );
+			Sql( "REPLACE INTO werkzeuge SET wer_herstellungsid=14132, typ=14" );
+			Sql( "REPLACE INTO werkzeug_typen SET typ=14, anim_id=9" );
+			Sql( "REPLACE INTO endprodukte SET end_herstellungsid=14131, klassenname='SchneiderEndprodukt'" );
+			AddProduct( 14130, "Birkenholz", "dauer=1" );
+			AddProduct( 14131, "Birkenloeffel", "ist_endprodukt=1, werkzeug=14, ressourcen='14130(2)', dauer=" + duration );
+			AddProduct( 14132, "Schnitzmesser", "ist_werkzeug=1" );
+			PlayerMobile pm = crafter.State.Mobile;
+			for ( int i = 0; i < 3; i++ )
+				pm.AddToBackpack( ME.Commands.MEAddCommand.GetItem( 14130, ItemLogType.NeuCommand ) );
+			Item tool = ME.Commands.MEAddCommand.GetItem( 14132, ItemLogType.NeuCommand );
+			pm.AddToBackpack( tool );
+			return new Item[] { tool };
+		}
+
+		/// <summary>
+		/// Searches the spoon, picks the knife and the spot at the crafter's feet and starts.
+		/// </summary>
+		private static string StartCarving( ConsoleClient crafter, Item tool )
+		{
+			int from = crafter.State.Output.ToString().Length;
+			ServerFixture.Run( crafter, "[H Birkenloeffel" );
+			WaitFor( crafter, "(btn 9514 ", from );
+			ServerFixture.Run( crafter, "/gump 9514" );
+			WaitFor( crafter, "(btn 24131 Birkenloeffel)", from );
+			ServerFixture.Run( crafter, "/gump 24131", "/gump 14", ServerFixture.Target( tool.Serial ), "/gump 13 0=1", Target( crafter ) );
+			return ServerFixture.Run( crafter, "/gump 11 0=1" );
+		}
+
+		private static int Count( ushort manufactureID, Mobile carrier )
+		{
+			int count = 0;
+			foreach ( Item item in World.Items.Values )
+				if ( item.ManufactureID == manufactureID && !item.Deleted && ( carrier == null ? item.Parent == null : item.RootParent == carrier ) )
+					count += item.Amount;
+			return count;
+		}
+
+		[Fact]
+		public void CarvingFromTheCommandLeavesTheProductAtTheFeet()
+		{
+			ServerFixture.Run( Staff( 14133, "Archivar" ), "[ReloadCategories" );
+			ConsoleClient crafter = Login( 14130, "Loeffelschnitzer" );
+			Item[] workshop = Workshop( crafter, 1 );
+			int spoons = Count( 14131, null );
+
+			Assert.Contains( "Ihr beginnt mit der Herstellung.", StartCarving( crafter, workshop[0] ) );
+			WaitFor( crafter, "Die Herstellung verlief erfolgreich" );
+
+			Assert.Equal( spoons + 1, Count( 14131, null ) );
+			Assert.Equal( 1, Count( 14130, crafter.State.Mobile ) );
+			Assert.True( Logged( 14130, CharLogType.HerstellungStart ) && Logged( 14130, CharLogType.ItemErstellt ) );
+		}
+
+		[Fact]
+		public void CarvingEndsOnStopAndGivesTheWoodBackOnLogout()
+		{
+			ServerFixture.Run( Staff( 14134, "Archivarin" ), "[ReloadCategories" );
+			ConsoleClient crafter = Login( 14135, "Abbrecher" );
+			PlayerMobile pm = crafter.State.Mobile;
+			Item[] workshop = Workshop( crafter, 60 );
+
+			StartCarving( crafter, workshop[0] );
+			Assert.Contains( "Die Herstellung wurde erfolgreich abgebrochen", ServerFixture.Run( crafter, "[HStop" ) );
+			Assert.Equal( ME.Engines.Manufacture.ManufactureState.None, pm.ManufactureHandler.State );
+			Assert.Equal( 1, Count( 14130, pm ) );
+
+			pm.AddToBackpack( ME.Commands.MEAddCommand.GetItem( 14130, ItemLogType.NeuCommand ) );
+			StartCarving( crafter, workshop[0] );
+			Assert.Equal( 0, Count( 14130, pm ) );
+			crafter.State.Dispose();
+			Assert.Equal( 2, Count( 14130, pm ) );
+			Assert.True( Logged( 14135, CharLogType.HerstellungAbbruch ) );
+		}
+
+		[Fact]
+		public void FelledTreeGivesItsLogAndStaysFelledUntilTheRecordExpires()
+		{
+			ConsoleClient woodcutter = Login( 14140, "Holzfaeller" );
+			PlayerMobile pm = woodcutter.State.Mobile;
+			AddProduct( 174, "Birkenstamm", "dauer=1" );
+			AddProduct( 14141, "Axt", "ist_werkzeug=1" );
+			Sql( "REPLACE INTO werkzeuge SET wer_herstellungsid=14141, typ=15" );
+			Sql( "REPLACE INTO werkzeug_typen SET typ=15, anim_id=13" );
+			Sql( "DELETE FROM rohstoffklassen_werkzeug_typen WHERE werkzeug_typ=15" );
+			Sql( "INSERT INTO rohstoffklassen_werkzeug_typen SET rohstoffklasse=1, werkzeug_typ=15" );
+			Sql( "DELETE FROM rohstoffabbau WHERE herstellungsid=174" );
+			Item axe = ME.Commands.MEAddCommand.GetItem( 14141, ItemLogType.NeuCommand );
+			pm.AddToBackpack( axe );
+			string tree = String.Format( "/target {0} {1} {2} 13809", pm.X + 1, pm.Y, pm.Z );
+			int logs = Count( 174, null );
+
+			Assert.Contains( "[target] ToolTarget", ServerFixture.Run( woodcutter, "/use 0x" + axe.Serial.Value.ToString( "X" ) ) );
+			ServerFixture.Run( woodcutter, tree );
+			WaitFor( woodcutter, "Ihr habt den Baum gefaellt" );
+			Assert.Equal( logs + 1, Count( 174, null ) );
+			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", ServerFixture.Run( woodcutter, "/use 0x" + axe.Serial.Value.ToString( "X" ), tree ) );
+
+			Sql( "UPDATE rohstoffabbau SET verfaellt='2000-01-01' WHERE herstellungsid=174" );
+			Tick( "DynamicDataRemoveThread.RemoveDynamicData" );
+			Assert.Null( Value( "SELECT herstellungsid FROM rohstoffabbau WHERE herstellungsid=174" ) );
+		}
+
+		[Fact]
+		public void VendorGivesTheTaskAndTakesTheProductOnlyInTheQuestsOrder()
+		{
+			ConsoleClient player = Login( 14150, "Laufbursche" );
+			PlayerMobile pm = player.State.Mobile;
+			AddProduct( 14150, "Brief", "dauer=1" );
+			Sql( "DELETE FROM npc_type WHERE id=14150" );
+			Sql( "INSERT INTO npc_type SET id=14150, name_interface='Postmeister', freigeschalten=1, xp_klassen=1, kis_id=6, name='Postmeister', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200" );
+			Sql( "DELETE FROM vendoren WHERE id=14150" );
+			Sql( "INSERT INTO vendoren SET id=14150, serial=0, name='Postmeister', titel='', profil='', startx={0}, starty={1}, startz={2}, startmap=0, max_distanz_zu_start=5, npc_type_id=14150, kis_override_id=6", pm.X + 1, pm.Y, pm.Z );
+			Sql( "DELETE FROM questbausteine WHERE id IN (14150, 14151)" );
+			Sql( "INSERT INTO questbausteine SET id=14150, aktion='GibItems', `trigger`='arbeit', trigger_satz='Bringt diesen Brief zurueck'" );
+			Sql( "INSERT INTO questbausteine SET id=14151, vorgaenger=14150, aktion='NimmItems', `trigger`='brief', trigger_satz='Danke fuer den Brief', vorgaenger_nicht_erfuellt_satz='Welcher Brief?', gib_items_nicht_vorhanden_satz='Wo ist der Brief?'" );
+			Sql( "DELETE FROM questbausteine_herstellung WHERE questbausteine_id IN (14150, 14151)" );
+			Sql( "INSERT INTO questbausteine_herstellung (questbausteine_id, herstellungsid, amount, nimm) VALUES (14150, 14150, 1, 0), (14151, 14150, 1, 1)" );
+			Sql( "DELETE FROM vendoren_questbausteine WHERE vendoren_ID=14150" );
+			Sql( "INSERT INTO vendoren_questbausteine (questbausteine_id, vendoren_ID) VALUES (14150, 14150), (14151, 14150)" );
+			ME.Mobiles.MEVendor vendor = new ME.Mobiles.MEVendor( 14150 );
+			Sql( "DELETE FROM vendoren WHERE id=14150" );
+
+			Assert.Contains( "[say Postmeister] Welcher Brief?", ServerFixture.Run( player, "hier ist der brief" ) );
+			Assert.Contains( "[say Postmeister] Bringt diesen Brief zurueck", ServerFixture.Run( player, "habt ihr arbeit?" ) );
+			Assert.Equal( 1, Count( 14150, pm ) );
+			Assert.Contains( "[say Postmeister] Danke fuer den Brief", ServerFixture.Run( player, "hier ist der brief" ) );
+			Assert.Equal( 0, Count( 14150, pm ) );
+			vendor.Delete();
 		}
 		#endregion
 	}
