@@ -175,10 +175,11 @@ namespace Server.Tests
 			Region moria = new Region( "Moria10109", pm.Map, 10109, new Rectangle2D( 1202, 1109, 1, 1 ) );
 			moria.RegionType = RegionType.WetterregionDungeon;
 
-			Assert.Contains( "[move] (1201, 1109, 0)", Run( client, "/walk east" ) );
+			Run( client, "/move east" );
+			Assert.Equal( new Point3D( 1201, 1109, 0 ), pm.Location );
 			Assert.Equal( pm.TrefferpunkteMax - 15, pm.Trefferpunkte );
 
-			Assert.Contains( "[packet 0xF5] 7 bytes: 16 00 00 00\n[packet 0x4F] 2 bytes: global light 26", Run( client, "/walk east" ) );
+			Assert.Contains( "[packet 0xF5] 7 bytes: 16 00 00 00\n[packet 0x4F] 2 bytes: global light 26", Run( client, "/move east" ) );
 			Region.Regions.Remove( moria );
 		}
 
@@ -273,7 +274,7 @@ namespace Server.Tests
 			Assert.Contains( "[say Lagerist] Bitte schön, der Herr", Run( client, "Meine Truhe bitte" ) );
 			LagerarbeiterKiste box = pm.OpenedLagerarbeiterKiste;
 			Assert.NotNull( box );
-			Run( client, "/walk east" );
+			Run( client, "/move east" );
 			Assert.Null( pm.OpenedLagerarbeiterKiste );
 			Assert.Equal( Map.Internal, box.Map );
 
