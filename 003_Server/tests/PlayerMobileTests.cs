@@ -350,5 +350,44 @@ namespace Server.Tests
 			Assert.DoesNotContain( "[packet 0x1A]", Run( client, "[ShowGMItems 0" ) );
 			fass.Delete();
 		}
+
+		[Fact]
+		public void TradeIsRefusedToOneWhoTradesAndKeepsTheOwnPackClosedUntilAccepted()
+		{
+			ConsoleClient anna = Login( 10123, "Anna" ), bert = Login( 10124, "Bert" ), carl = Login( 10125, "Carl" );
+			PlayerMobile a = anna.State.Mobile, b = bert.State.Mobile, c = carl.State.Mobile;
+			Item apfel = new Item( 0x9D0 ) { Name = "Apfel" }, birne = new Item( 0x994 ) { Name = "Birne" }, stein = new Item( 0x1363 ) { Name = "Stein" };
+			a.AddToBackpack( apfel );
+			c.AddToBackpack( birne );
+			stein.MoveToWorld( a.Location, a.Map );
+
+			Assert.Contains( "[trade] Anna: " + Hex( apfel ) + " Apfel | Bert: ", Run( anna, "/drop " + Hex( apfel ) + " " + Hex( b ) ) );
+			Assert.Contains( "#1062779", Run( carl, "/drop " + Hex( birne ) + " " + Hex( b ) ) );
+			Assert.Contains( "#1004041", Run( anna, "/drop " + Hex( stein ) + " " + Hex( a.Backpack ) ) );
+			Assert.Null( stein.Parent );
+
+			Run( anna, "/trade accept" );
+			Assert.Contains( "(done)", Run( bert, "/trade accept" ) );
+			Assert.Equal( b.Backpack, apfel.Parent );
+			Assert.False( a.HasTrade );
+			Assert.Contains( "[drop]", Run( anna, "/drop " + Hex( stein ) + " " + Hex( a.Backpack ) ) );
+		}
+
+		[Fact]
+		public void BackpackHoldsWhatTheStrengthOfItsCarrierAllowsAndTakesTheColourOfTheVat()
+		{
+			ConsoleClient client = Login( 10122, "Traeger" );
+			PlayerMobile pm = client.State.Mobile;
+			Item amboss = new Item( 0xFAF ) { Weight = 60000 };
+			amboss.MoveToWorld( pm.Location, pm.Map );
+			Faerbebottich vat = new Faerbebottich() { FaerbFarbe = 1153 };
+			vat.MoveToWorld( pm.Location, pm.Map );
+
+			Assert.Contains( "Der Behälter kann nicht mehr Gewicht fassen.", Run( client, "/drop " + Hex( amboss ) + " " + Hex( pm.Backpack ) ) );
+			Assert.Contains( "Ihr habt den Gegenstand gefärbt", Run( client, "/use " + Hex( vat ), "/target " + Hex( pm.Backpack ) ) );
+			Assert.Equal( 1153, pm.Backpack.Hue );
+			amboss.Delete();
+			vat.Delete();
+		}
 	}
 }

@@ -123,6 +123,7 @@ namespace Server
 		private int m_MovementOrigRunningDelay = 200;
 		private FightingHandler m_FightingHandler;
 		private Timer m_RegenTimer;
+		private ArrayList m_Trades = new ArrayList();
 		#endregion
 
 		#region Constructors
@@ -260,9 +261,10 @@ namespace Server
 		}
 
 		/// <summary>
-		/// The console client offers no secure trade, so no mobile is ever trading.
+		/// The secure trades the mobile takes part in.
 		/// </summary>
-		public bool HasTrade{ get{ return false; } }
+		public ArrayList Trades{ get{ return m_Trades; } }
+		public bool HasTrade{ get{ return m_Trades.Count > 0; } }
 		#endregion
 
 		#region Place in the world
@@ -927,8 +929,15 @@ namespace Server
 			}
 		}
 
+		/// <summary>
+		/// An item dropped onto oneself goes into the backpack; dropped by one player onto another it is offered in a
+		/// secure trade.
+		/// </summary>
 		public virtual bool OnDragDrop( Mobile from, Item dropped )
 		{
+			if ( from != this && from.Player && Player )
+				return SecureTrade.Offer( from, this, dropped );
+
 			return from == this && AddToBackpack( dropped );
 		}
 

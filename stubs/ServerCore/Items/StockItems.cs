@@ -100,6 +100,11 @@ namespace Server.Items
 	/// </summary>
 	public class SecureTradeContainer : Container
 	{
+		public SecureTradeContainer() : base( 0x1E5E )
+		{
+			Movable = false;
+		}
+
 		public SecureTradeContainer( Serial serial ) : base( serial )
 		{
 		}

@@ -166,6 +166,14 @@ namespace Server.Network
 					Gump( a );
 				else if ( a[0] == "/menu" && a.Length == 2 )
 					Menu( m, a[1] );
+				else if ( a[0] == "/trade" && a.Length == 2 )
+				{
+					foreach ( SecureTrade trade in m.Trades.ToArray() )
+						if ( a[1] == "accept" )
+							trade.Accept( m );
+						else
+							trade.Cancel();
+				}
 				else if ( a[0] == "/prompt" )
 					Prompt( m, rest );
 				else if ( a[0] == "/drop" && a.Length == 3 )
@@ -499,8 +507,9 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Lifts the item (it must be movable and within reach) and drops it onto a container, item or mobile within reach,
-		/// or onto the ground at a Point3D; when the drop is refused the item stays where it was.
+		/// Lifts the item (it must be movable and within reach) and drops it onto a container, item or mobile within reach
+		/// (into what a mobile carries only if that mobile's CheckNonlocalDrop allows it), or onto the ground at a Point3D;
+		/// when the drop is refused the item stays where it was.
 		/// </summary>
 		private void Drop( PlayerMobile m, Item item, object target )
 		{
@@ -523,7 +532,8 @@ namespace Server.Network
 			else
 			{
 				item.RecordBounce();
-				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
+				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) :
+					(!(targetRoot is Mobile) || ((Mobile)targetRoot).CheckNonlocalDrop( m, item, (Item)target )) && ((Item)target).OnDragDrop( m, item );
 				item.ClearBounce();
 
 				if ( dropped && target is Point3D )

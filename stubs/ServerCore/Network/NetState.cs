@@ -8,6 +8,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Server.Accounting;
 using Server.Gumps;
+using Server.Items;
 using Server.Mobiles;
 
 namespace Server.Network
@@ -104,10 +105,13 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Secure trades are not offered by the console client, so there is none to cancel.
+		/// Cancels the secure trades of the playing character.
 		/// </summary>
 		public void CancelAllTrades()
 		{
+			if ( m_Mobile != null )
+				foreach ( SecureTrade trade in m_Mobile.Trades.ToArray() )
+					trade.Cancel();
 		}
 
 		public void Dispose()
@@ -124,6 +128,7 @@ namespace Server.Network
 				return;
 
 			m_Running = false;
+			CancelAllTrades();
 			Logout();
 
 			foreach ( Gump g in m_Gumps.ToArray() )
