@@ -3,6 +3,7 @@ using System.Threading;
 using Server.Items;
 using Server.ME;
 using Server.ME.Items;
+using Server.ME.Items.Manufacture;
 using Server.ME.Items.Misc;
 using Server.ME.Logging;
 using Server.ME.Mobiles;
@@ -388,6 +389,34 @@ namespace Server.Tests
 			Assert.Equal( 1153, pm.Backpack.Hue );
 			amboss.Delete();
 			vat.Delete();
+		}
+
+		[Fact]
+		public void EachUseOfARecipeIsCountedForTheSpecialXPOfTheFirst()
+		{
+			ConsoleClient client = Login( 10126, "Erstling" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "REPLACE INTO xp_klassen SET id=126, min_xp=0, max_xp=0, einmalbonus_min=40, einmalbonus_max=40" );
+			foreach ( int id in new int[]{ 10126, 10127 } )
+			{
+				Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
+				Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", id );
+				Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, rezeptid={0}, bildid_1=3873, name='Loeffel', beschreibung='', geschlecht='m', geldwert=1, dauer=1, xp_klasse=126, werkzeug=4, container=4, freigeschalten=1, ressourcen='{1}'", id, id == 10126 ? "10127(1)" : "" );
+				Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", id );
+			}
+			Sql( "DELETE FROM chars_rezepte WHERE charid=10126" );
+			Sql( "INSERT INTO chars_rezepte SET charid=10126, rezeptid=10126, benutzt=0" );
+			for ( int round = 1; round <= 2; round++ )
+			{
+				pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 10127 } );
+				pm.ManufactureHandler.SetToolNoGumpUpdate( VirtualTool.Instance );
+				pm.ManufactureHandler.CategorizedGumpItemSelected( 10126 );
+				Run( client, "/gump 13 0=1", "/target " + Hex( pm ), "/gump 11 0=1" );
+				WaitUntil( () => client.State.Output.ToString().Split( new string[]{ "Die Herstellung verlief erfolgreich" }, StringSplitOptions.None ).Length > round );
+			}
+
+			Assert.Equal( 2u, ME.Database.Database.ExecuteQuery( "SELECT benutzt FROM chars_rezepte WHERE charid=10126" )[0][0] );
+			Assert.Equal( 0u, pm.XP ); // the daily and weekly XP limits of XPHandler are 0
 		}
 	}
 }
