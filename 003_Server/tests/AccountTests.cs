@@ -111,14 +111,15 @@ namespace Server.Tests
 		{
 			m_Server.AddCharacter( 10002, "acct10002", "Gerda", (int)PeopleID.Mensch, 0 );
 			Sql( "DELETE FROM logdb.me_logs WHERE accountid=10002 OR meldung IN ('nobody10002', '10.0.2.2')" );
+			Sql( "UPDATE accounts SET password=MD5('mellon') WHERE accountID=10002" );
 			Sql( "UPDATE chars SET aktiviert=0 WHERE charid=10002" );
 			ConsoleClient client = m_Server.NewClient();
 
-			Assert.Contains( "rejected: NoChars", ServerFixture.Run( client, "/login acct10002 geheim" ) );
+			Assert.Contains( "rejected: NoChars", ServerFixture.Run( client, "/login acct10002 mellon" ) );
 			Sql( "UPDATE chars SET aktiviert=1 WHERE charid=10002" );
 			Assert.Contains( "rejected: Invalid", ServerFixture.Run( client, "/login nobody10002 geheim" ) );
-			Assert.Contains( "rejected: BadPass", ServerFixture.Run( client, "/login acct10002 falsch" ) );
-			Assert.Matches( @"\[packet 0x8C\] 11 bytes: 7F 00 00 01 0A 21 FF FF FF FF\n(.*\n)*\[message\] Login-Versuche mit falschen Passwort seit letztem Login\([^)]+\): 1\n", ServerFixture.Run( client, "/login acct10002 geheim" ) );
+			Assert.Contains( "rejected: BadPass", ServerFixture.Run( client, "/login acct10002 geheim" ) );
+			Assert.Matches( @"\[packet 0x8C\] 11 bytes: 7F 00 00 01 0A 21 FF FF FF FF\n(.*\n)*\[message\] Login-Versuche mit falschen Passwort seit letztem Login\([^)]+\): 1\n", ServerFixture.Run( client, "/login acct10002 mellon" ) );
 			Assert.Equal( (byte)0, Database.ExecuteQuery( "SELECT gs_BadLogins FROM accounts WHERE accountID=10002" )[0][0] );
 			Assert.Same( Accounts.Table["acct10002"], client.State.Account );
 			Assert.Same( client.State.Mobile, client.State.Account[0] );
@@ -130,7 +131,7 @@ namespace Server.Tests
 			Assert.Equal( "0 3 5 6", String.Join( " ", Array.ConvertAll( Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE accountid=10002 AND charid IS NULL ORDER BY typ" ), r => r[0].ToString() ) ) );
 
 			Sql( "UPDATE accounts SET gs_Block=1 WHERE accountID=10002" );
-			Assert.Contains( "rejected: Blocked", ServerFixture.Run( m_Server.NewClient(), "/login acct10002 geheim" ) );
+			Assert.Contains( "rejected: Blocked", ServerFixture.Run( m_Server.NewClient(), "/login acct10002 mellon" ) );
 			Assert.Equal( 4, Rows( "SELECT typ FROM logdb.me_logs WHERE accountid=10002 AND typ=4" )[0][0] );
 		}
 

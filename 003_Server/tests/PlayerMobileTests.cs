@@ -418,5 +418,27 @@ namespace Server.Tests
 			Assert.Equal( 2u, ME.Database.Database.ExecuteQuery( "SELECT benutzt FROM chars_rezepte WHERE charid=10126" )[0][0] );
 			Assert.Equal( 0u, pm.XP ); // the daily and weekly XP limits of XPHandler are 0
 		}
+
+		[Fact]
+		public void AntiMacroCountsThreeUsesOnOneObjectUntilTheyExpire()
+		{
+			PlayerMobile pm = Login( 10127, "Makro" ).State.Mobile;
+			Skill skill = pm.Skills[SkillName.Identifizieren];
+			Item stein = new Item( 0x1363 ), holz = new Item( 0x1BDD );
+
+			Assert.Equal( "True True True False True", String.Join( " ", pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, holz ) ) );
+			TimeSpan expire = Server.Misc.SkillCheck.AntiMacroExpire;
+			Server.Misc.SkillCheck.AntiMacroExpire = TimeSpan.Zero;
+			try
+			{
+				Assert.True( pm.AntiMacroCheck( skill, stein ) );
+			}
+			finally
+			{
+				Server.Misc.SkillCheck.AntiMacroExpire = expire;
+			}
+			stein.Delete();
+			holz.Delete();
+		}
 	}
 }
