@@ -59,7 +59,7 @@ namespace Server.ME.Items
 		
 		public override void OnDoubleClick(Mobile from)
 		{
-            if (from.AccessLevel > AccessLevel.Player || from.InRange(Location, 3))
+            if (from.AccessLevel > AccessLevel.Player || from.InRange(GetWorldLocation(), 3))
             {
                 // Without a backpack, the worn item stays and EquipItem is still attempted.
                 if (from.FindItemOnLayer(this.Layer)!=null && from.Backpack!=null)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Server;
 using Server.ME.Engines.Fighting;
 
@@ -19,6 +20,18 @@ namespace Server.ME.Items
 			Name = "Fäuste";
 			Movable = false;
 			Map = Map.Internal;
+			DeleteSavedCopies( this );
+		}
+
+		/// <summary>
+		/// A default weapon is made anew at every start; the copy an earlier start saved is no
+		/// longer used by anyone and goes.
+		/// </summary>
+		internal static void DeleteSavedCopies( Kriegsgeraet current )
+		{
+			foreach ( Item item in new ArrayList( World.Items.Values ) )
+				if ( item.GetType() == current.GetType() && item != current )
+					item.Delete();
 		}
 	}
 
@@ -33,6 +46,7 @@ namespace Server.ME.Items
 			Name = "Natürliche Waffen";
 			Movable = false;
 			Map = Map.Internal;
+			Faeuste.DeleteSavedCopies( this );
 		}
 	}
 }

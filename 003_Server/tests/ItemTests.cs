@@ -1,0 +1,347 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Server.ME;
+using Server.ME.Items;
+using Server.ME.Items.Manufacture;
+using Server.ME.Items.Misc;
+using Server.ME.Mobiles;
+using Server.Mobiles;
+using Server.Network;
+using Xunit;
+
+namespace Server.Tests
+{
+	/// <summary>
+	/// The shard's items, context menus and targets through the console client: what a double-click,
+	/// a step, a drop, a menu entry or a target does, and the rules behind them.
+	/// </summary>
+	[Collection( "Server" )]
+	public class ItemTests
+	{
+		private ServerFixture m_Server;
+
+		public ItemTests( ServerFixture server )
+		{
+			m_Server = server;
+		}
+
+		/// <summary>
+		/// A new character (id 12000 and up) played by a new client; the SQL on its chars row ("{0}" is its id) runs before.
+		/// </summary>
+		private ConsoleClient Login( int id, string name, string charsUpdate = null, AccessFlag flags = AccessFlag.None )
+		{
+			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)flags );
+			if ( charsUpdate != null )
+				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
+			ConsoleClient client = m_Server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
+		private static void Sql( string format, params object[] args )
+		{
+			ME.Database.Database.ExecuteNonQuery( format, args );
+		}
+
+		private static object[][] Query( string format, params object[] args )
+		{
+			return ME.Database.Database.ExecuteQuery( format, args );
+		}
+
+		private static string Hex( IEntity e )
+		{
+			return String.Format( "0x{0:X}", e.Serial.Value );
+		}
+
+		private static string Run( ConsoleClient client, params string[] lines )
+		{
+			return ServerFixture.Run( client, lines );
+		}
+
+		/// <summary>
+		/// Lists the context menu of the object and clicks the entry with that text (sub-entries as "Parent > Entry").
+		/// </summary>
+		private static string Menu( ConsoleClient client, IEntity e, string entry )
+		{
+			Match m = Regex.Match( Run( client, "/menu " + Hex( e ) ), @"\[menu\] (\d+): " + Regex.Escape( entry ) + @"\r?\n" );
+			Assert.True( m.Success, entry );
+			return Run( client, "/menu " + m.Groups[1].Value );
+		}
+
+		/// <summary>
+		/// Lets the time pass for the running timers of that type (its own timers and its delayed calls): they come due and run.
+		/// </summary>
+		private static void Elapse( Type owner )
+		{
+			FieldInfo next = typeof( Timer ).GetField( "m_Next", BindingFlags.Instance | BindingFlags.NonPublic );
+			ArrayList running = (ArrayList)typeof( Timer ).GetField( "m_Running", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
+
+			lock ( running )
+				foreach ( Timer t in running )
+					if ( t.ToString().IndexOf( owner.FullName ) >= 0 )
+						next.SetValue( t, DateTime.Now );
+
+			Timer.Slice();
+		}
+
+		/// <summary>
+		/// Runs the timers until done is true (at most about 5 s).
+		/// </summary>
+		private static void WaitUntil( Func<bool> done )
+		{
+			for ( int i = 0; i < 500 && !done(); ++i )
+			{
+				Timer.Slice();
+				Thread.Sleep( 10 );
+			}
+		}
+
+		/// <summary>
+		/// A product of the item factory (herstellung; with a class name also its endprodukte row holding those ints).
+		/// </summary>
+		private static void AddProduct( int id, string name, string klassenname, params int[] ints )
+		{
+			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
+			Sql( "DELETE FROM endprodukte WHERE end_herstellungsid={0}", id );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt={1}, ist_werkzeug=0, anzahl=1, bildid_1=3873, name='{2}', name_interface='{2}', beschreibung='', geschlecht='m', geldwert=1, werkzeug=0, container=0, freigeschalten=1", id, klassenname == null ? 0 : 1, name );
+			if ( klassenname != null )
+				Sql( "INSERT INTO endprodukte SET end_herstellungsid={0}, klassenname='{1}', string_0='Circle300', {2}", id, klassenname, String.Join( ", ", ints.Select( ( v, i ) => "int_" + i + "=" + v ) ) );
+		}
+
+		private static Item Make( int id )
+		{
+			return ME.Commands.MEAddCommand.GetItem( (ushort)id, ME.Logging.ItemLogType.Sonstiges );
+		}
+
+		private static T Near<T>( Mobile m, T item, int dx ) where T : Item
+		{
+			item.MoveToWorld( new Point3D( m.X + dx, m.Y, m.Z ), m.Map );
+			return item;
+		}
+
+		#region Context menus
+		[Fact]
+		public void ShortcutEntriesRunTheirCommands()
+		{
+			ConsoleClient client = Login( 12001, "Kurzweg" );
+			PlayerMobile pm = client.State.Mobile;
+
+			Assert.Contains( "[message] Ihr seid bei", Menu( client, pm, "Befehle > Positionsanzeige" ) );
+			Assert.Contains( "[gump ProfessionOverviewGump] Professionen", Menu( client, pm, "Ausbildung > Professions-Übersicht" ) );
+		}
+
+		[Fact]
+		public void LanguageEntrySwitchesThePermanentLanguage()
+		{
+			ConsoleClient client = Login( 12002, "Reiter", "volk=1" );
+			PlayerMobile pm = client.State.Mobile;
+
+			Assert.Contains( "Ihr sprecht nun Rohirrim", Menu( client, pm, "Sprache ändern > Rohirrim" ) );
+			Assert.Equal( Languages.Rohirrim, pm.PermaLanguage );
+		}
+
+		[Fact]
+		public void EveryPlayerGetsAMemoryBookOnlyHisOwnReads()
+		{
+			ConsoleClient owner = Login( 12003, "Merker" );
+			ConsoleClient other = Login( 12004, "Neugier" );
+			InstructionBook.Initialize();
+			InstructionBook book = (InstructionBook)owner.State.Mobile.Backpack.FindItemByType( typeof( InstructionBook ) );
+
+			Assert.Contains( "[gump InstructionBookGump] Gedächtnisbuch von Merker", Menu( owner, owner.State.Mobile, "Gedächtnisbuch" ) );
+			other.State.Mobile.Backpack.DropItem( book );
+			Assert.Contains( "Dies ist das Gedächtnisbuch eines anderen Spielers", Run( other, "/use " + Hex( book ) ) );
+			Assert.Equal( owner.State.Mobile.Backpack, book.Parent );
+		}
+
+		[Fact]
+		public void EntriesOnAnotherPlayerComplainInviteAndRemember()
+		{
+			ConsoleClient client = Login( 12005, "Rufer" );
+			ConsoleClient other = Login( 12006, "Fremder" );
+			PlayerMobile stranger = other.State.Mobile;
+
+			Assert.Contains( "Grund für deine Beschwerde", Menu( client, stranger, "Beschweren" ) );
+			Run( client, "/cancel" );
+			Assert.Contains( "Ihr habt Fremder in eure Gruppe eingeladen", Menu( client, stranger, "Zur Party hinzufügen" ) );
+			Assert.Contains( "Rufer lädt euch in seine Gruppe ein", other.State.Output.ToString() );
+
+			Menu( client, stranger, "Merken" );
+			Assert.Contains( "Ihr habt euch den Namen gemerkt", Run( client, "/prompt Der Lange" ) );
+			Assert.Equal( "Der Lange", stranger.KnownBy[client.State.Mobile.Serial.Value] );
+			Run( client, "[merken Fremder", ServerFixture.Target( stranger.Serial ) );
+			Assert.Equal( "", stranger.KnownBy[client.State.Mobile.Serial.Value] );
+		}
+		#endregion
+
+		#region Crafting and recipes
+		/// <summary>
+		/// Runs the line and the timers until the client was shown the text (at most about 5 s); returns all it was shown.
+		/// </summary>
+		private static string RunUntil( ConsoleClient client, string line, string text )
+		{
+			int start = client.State.Output.ToString().Length;
+			Run( client, line );
+			WaitUntil( () => client.State.Output.ToString().IndexOf( text, start ) >= 0 );
+			return client.State.Output.ToString().Substring( start );
+		}
+
+		[Fact]
+		public void CraftingGumpWrapsTheChosenItemTakesTheToolAndTheMenuStopsIt()
+		{
+			ConsoleClient client = Login( 12010, "Tischler" );
+			ConsoleClient other = Login( 12011, "Zaungast" );
+			PlayerMobile pm = client.State.Mobile;
+			Item tool = new Item( 4138 ) { Name = "Hobel", IsTool = true };
+			pm.AddToBackpack( tool );
+			Item wood = Near( pm, new Item( 7127 ) { Name = "Brett" }, 1 );
+
+			Assert.Contains( "Kein Container ausgewählt", RunUntil( client, "[H", "CategorizedManufactureGump" ) );
+			Run( client, "/gump 11" );
+			Assert.Contains( "[Herstellung] Brett", RunUntil( client, "/target " + Hex( wood ), "CategorizedManufactureGump" ) );
+			VirtualManufactureContainer container = (VirtualManufactureContainer)wood.Parent;
+			Run( client, "/gump 10" );
+			Assert.Contains( "Werkzeug:) | Hobel", RunUntil( client, "/target " + Hex( tool ), "CategorizedManufactureGump" ) );
+
+			Assert.Contains( "Dies ist der Herstellungscontainer eines anderen Spielers", Run( other, "/use " + Hex( container ) ) );
+			Item nail = Near( other.State.Mobile, new Item( 3873 ), 0 );
+			Assert.Contains( "[bounce]", Run( other, "/drop " + Hex( nail ) + " " + Hex( container ) ) );
+			Assert.Contains( "[bounce]", Run( client, "/drop " + Hex( wood ) + " " + Hex( pm.Backpack ) ) );
+
+			Assert.Contains( "Die Herstellung wurde erfolgreich abgebrochen", Menu( client, pm, "Herstellung abbrechen" ) );
+			Assert.False( pm.IsBusy );
+			Assert.True( container.Deleted );
+			Assert.Equal( pm.Backpack, wood.Parent );
+		}
+
+		[Fact]
+		public void InstructionIsIdentifiedBySkillAndCopiedOntoBlankPaper()
+		{
+			ConsoleClient client = Login( 12012, "Schreiber" );
+			ConsoleClient novice = Login( 12013, "Laie" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "DELETE FROM rezepte WHERE rezeptid=12012" );
+			Sql( "INSERT INTO rezepte SET rezeptid=12012, name='Kerzenziehen', text='Docht in Wachs tauchen.', id_skill=30" );
+			AddProduct( 12012, "Kerze", null );
+			Sql( "UPDATE herstellung SET rezeptid=12012 WHERE her_herstellungsid=12012" );
+			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid=12012" );
+			Sql( "INSERT INTO herstellung_profession SET herstellungsid=12012, profession=1, stufe=0" );
+			pm.Skills[SkillName.Identifizieren].Base = 30;
+			Instruction instruction = new Instruction( 12012 );
+			pm.AddToBackpack( instruction );
+			pm.AddToBackpack( new Item( 3636 ) { ManufactureID = 65015, Name = "Pergament" } );
+			novice.State.Mobile.AddToBackpack( new Instruction( 12012 ) );
+
+			Assert.Contains( "Anleitung: Kerzenziehen", Run( client, "/click " + Hex( instruction ) ) );
+			Item other = novice.State.Mobile.Backpack.FindItemByType( typeof( Instruction ) );
+			Assert.Contains( "] Anleitung", Run( novice, "/click " + Hex( other ) ) );
+			Assert.Contains( "Ihr wisst mit dieser Anleitung nichts anzufangen", Run( novice, "/use " + Hex( other ) ) );
+
+			Assert.Contains( "(btn 2 Kopieren)", Run( client, "/use " + Hex( instruction ) ) );
+			Assert.Contains( "Ihr beginnt mit dem Schreiben der Anleitung", Run( client, "/gump 2" ) );
+			Elapse( typeof( Instruction ) );
+
+			Assert.Contains( "Ihr habt die Anleitung erfolgreich kopiert", client.State.Output.ToString() );
+			Assert.Equal( 2, pm.Backpack.FindItemsByType( typeof( Instruction ) ).Length );
+			Assert.Null( pm.Backpack.FindItemByManufactureID( 65015 ) );
+		}
+		#endregion
+
+		#region Weapons, armour, clothing
+		/// <summary>
+		/// A weapon of the factory: category (waffengattungen id, its row is added), reach and damage 1 to 3.
+		/// </summary>
+		private static Kriegsgeraet Weapon( int id, int gattung, int klasse, int reichweite )
+		{
+			Sql( "INSERT IGNORE INTO waffengattungen SET id={0}, waffenklasse={1}", gattung, klasse );
+			AddProduct( id, "Waffe" + id, "Kriegsgeraet", gattung, 0, 0, 0, -1, reichweite, 0, 0, 1, 3, 10 );
+			return (Kriegsgeraet)Make( id );
+		}
+
+		private static void AddNpcType( int id, string name, string more )
+		{
+			Sql( "DELETE FROM npc_type WHERE id={0}", id );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id=0, name='{1}', bodyid=225, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, reitbar=0, delay_gehen=400, delay_rennen=200{2}", id, name, more );
+		}
+
+		[Fact]
+		public void WeaponsAreEquippedByDoubleClickAndTwoHandersBlockTheOtherHand()
+		{
+			ConsoleClient client = Login( 12020, "Krieger" );
+			PlayerMobile pm = client.State.Mobile;
+			Kriegsgeraet axe = Weapon( 12020, 1, 1, 1 ), shield = Weapon( 12021, 13, 3, 1 ), sword = Weapon( 12022, 3, 1, 1 );
+			pm.AddToBackpack( axe );
+			pm.AddToBackpack( shield );
+			pm.AddToBackpack( sword );
+
+			Run( client, "/use " + Hex( axe ), "/use " + Hex( shield ) );
+			Assert.Equal( pm, axe.Parent );
+			Assert.Equal( pm, shield.Parent );
+
+			Run( client, "/use " + Hex( sword ) );
+			Assert.Equal( pm.Backpack, shield.Parent );
+			Assert.Equal( pm.Backpack, sword.Parent );
+			Run( client, "/use " + Hex( pm.Backpack ), "/drop " + Hex( axe ) + " " + Hex( pm.Backpack ), "/use " + Hex( sword ) );
+			Assert.Equal( pm, sword.Parent );
+			Assert.Equal( sword, pm.Weapon );
+		}
+
+		[Fact]
+		public void BowUsesOneArrowPerShotAndStopsWithoutArrows()
+		{
+			ConsoleClient client = Login( 12021, "Schuetze" );
+			PlayerMobile pm = client.State.Mobile;
+			Kriegsgeraet bow = Weapon( 12023, 8, 2, 8 );
+			AddProduct( 12024, "Pfeil", "BasisPfeil", 0, 0, 0, 0 );
+			pm.AddToBackpack( bow );
+			pm.AddToBackpack( Make( 12024 ) );
+			Run( client, "/use " + Hex( bow ) );
+			AddNpcType( 12021, "Keiler", "" );
+			BaseNPC boar = new BaseNPC( 12021 );
+			boar.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
+
+			pm.Ausdauer = pm.AusdauerMax;
+			pm.FightingHandler.Opponent = boar;
+			WaitUntil( () => client.State.Output.ToString().Contains( "Ihr koennt eure Waffe nicht mehr benutzen" ) );
+
+			Assert.Contains( "Ihr koennt eure Waffe nicht mehr benutzen", client.State.Output.ToString() );
+			Assert.Null( pm.Backpack.FindItemByType( typeof( BasisPfeil ) ) );
+			pm.FightingHandler.Opponent = null;
+			boar.Delete();
+		}
+
+		[Fact]
+		public void DefaultWeaponsAreMadeOnceAndReplaceTheSavedOnes()
+		{
+			Faeuste.Initialize();
+			NPCWeapon.Initialize();
+
+			Assert.Single( World.Items.Values.Cast<Item>().Where( i => i is Faeuste ) );
+			Assert.Single( World.Items.Values.Cast<Item>().Where( i => i is NPCWeapon ) );
+			Assert.IsType<Faeuste>( Login( 12022, "Boxer" ).State.Mobile.Weapon );
+		}
+
+		[Fact]
+		public void ClothingAndArmourAreWornByDoubleClickAndSwapped()
+		{
+			ConsoleClient client = Login( 12023, "Stutzer" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 12025, "Hemd", "BasisKleidung", (int)Layer.Shirt, 10, 0 );
+			AddProduct( 12026, "Kettenhemd", "BasisRuestung", (int)Layer.Shirt, 10, 0, 5, 1 );
+			Item shirt = Make( 12025 ), mail = Make( 12026 );
+			pm.AddToBackpack( shirt );
+			pm.AddToBackpack( mail );
+
+			Run( client, "/use " + Hex( shirt ) );
+			Assert.Equal( shirt, pm.FindItemOnLayer( Layer.Shirt ) );
+			Run( client, "/use " + Hex( mail ) );
+			Assert.Equal( mail, pm.FindItemOnLayer( Layer.Shirt ) );
+			Assert.Equal( pm.Backpack, shirt.Parent );
+		}
+		#endregion
+	}
+}
