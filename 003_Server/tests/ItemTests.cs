@@ -343,5 +343,124 @@ namespace Server.Tests
 			Assert.Equal( pm.Backpack, shirt.Parent );
 		}
 		#endregion
+
+		#region Usable items
+		[Fact]
+		public void FoodAndDrinkAreConsumedAndFoodStillsHunger()
+		{
+			ConsoleClient client = Login( 12030, "Esser" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 12030, "Apfel", "Nahrung", 1, 20, 0, 12031 );
+			AddProduct( 12031, "Griebs", null );
+			AddProduct( 12032, "Wein", "Fluessigkeit", 1, 5, 0, 0 );
+			Item apple = Make( 12030 ), wine = Make( 12032 );
+			pm.AddToBackpack( apple );
+			pm.AddToBackpack( wine );
+			pm.Hunger = 30;
+
+			Assert.Contains( "*Isst einen Apfel", Run( client, "/use " + Hex( apple ) ) );
+			Assert.Equal( 10, pm.Hunger );
+			Assert.True( apple.Deleted );
+			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12031 ) );
+			Assert.Contains( "*Trinkt einen Wein*", Run( client, "/use " + Hex( wine ) ) );
+			Assert.True( wine.Deleted );
+		}
+
+		[Fact]
+		public void BandageOnATargetInReachHealsOrFails()
+		{
+			ConsoleClient client = Login( 12031, "Sanitaeter" );
+			PlayerMobile pm = client.State.Mobile;
+			Bandagen bandage = new Bandagen();
+			pm.AddToBackpack( bandage );
+			pm.Trefferpunkte = (short)( pm.TrefferpunkteMax - 2 );
+
+			Assert.Contains( "[target] InternalTarget", Run( client, "/use " + Hex( bandage ) ) );
+			Run( client, ServerFixture.Target( pm.Serial ) );
+			Assert.True( bandage.Deleted );
+			Elapse( typeof( BandageContext ) );
+
+			string output = client.State.Output.ToString();
+			Assert.Equal( output.Contains( "Ihr habt die Bandagen erfolgreich angelegt" ) ? pm.TrefferpunkteMax - 1 : pm.TrefferpunkteMax - 2, pm.Trefferpunkte );
+			Assert.True( output.Contains( "erfolgreich angelegt" ) || output.Contains( "Ihr schafft es nicht, die Bandagen korrekt anzulegen" ) );
+		}
+
+		[Fact]
+		public void DyeVatIsFilledFromTheColourListAndDyesCarriedClothing()
+		{
+			ConsoleClient client = Login( 12032, "Faerber" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "DELETE FROM startitem_farben WHERE bezeichnung='Waidblau'" );
+			Sql( "INSERT INTO startitem_farben SET farbe=12032, bezeichnung='Waidblau'" );
+			AddProduct( 12033, "Rock", "BasisKleidung", (int)Layer.OuterLegs, 10, 0 );
+			Item skirt = Make( 12033 );
+			pm.AddToBackpack( skirt );
+			Faerbebottich vat = Near( pm, new Faerbebottich(), 1 );
+
+			Run( client, "/use " + Hex( vat ) );
+			Match button = Regex.Match( Run( client, ServerFixture.Target( vat.Serial ) ), @"\(btn (\d+) Waidblau\)" );
+			Assert.Contains( "Ihr füllt frische Farbe in den Bottich", Run( client, "/gump " + button.Groups[1].Value ) );
+			Assert.Equal( 12032, vat.FaerbFarbe );
+
+			Assert.Contains( "Ihr habt den Gegenstand gefärbt", Run( client, "/use " + Hex( vat ), ServerFixture.Target( skirt.Serial ) ) );
+			Assert.Equal( 12032, skirt.Hue );
+			Item stone = new Item( 4963 );
+			pm.AddToBackpack( stone );
+			Assert.Contains( "Das könnt ihr nicht färben", Run( client, "/use " + Hex( vat ), ServerFixture.Target( stone.Serial ) ) );
+		}
+
+		[Fact]
+		public void PaymentCountsCoinsInCopperAndGivesChange()
+		{
+			PlayerMobile pm = Login( 12033, "Zahler" ).State.Mobile;
+			pm.AddToBackpack( new MEGold( 1 ) );
+			pm.AddToBackpack( new MEKupfer( 30 ) );
+
+			Assert.False( pm.TryConsumeMoney( 1031 ) );
+			Assert.True( pm.TryConsumeMoney( 280 ) );
+
+			Assert.Null( pm.Backpack.FindItemByType( typeof( MEGold ) ) );
+			Assert.Equal( 7, pm.Backpack.FindItemByType( typeof( MESilber ) ).Amount );
+			Assert.Equal( 50, pm.Backpack.FindItemByType( typeof( MEKupfer ) ).Amount );
+		}
+
+		[Fact]
+		public void BundleUnpacksIntoThePackOrOntoTheGround()
+		{
+			PlayerMobile pm = Login( 12034, "Packer" ).State.Mobile;
+			AddProduct( 12034, "Buendel", "MultiItem", 12035, 12035, 12036, 0 );
+			AddProduct( 12035, "Rolle", null );
+			AddProduct( 12036, "Schnur", null );
+			AddProduct( 12037, "Wundertuete", "RandomMultiItem", 12036, 10000, 12035, 0 );
+
+			Item bundle = Make( 12034 );
+			pm.AddToBackpack( bundle );
+			Assert.True( bundle.Deleted );
+			Assert.Equal( 2, pm.Backpack.FindItemsByType( typeof( Item ) ).Count( i => i.ManufactureID == 12035 ) );
+			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12036 ) );
+
+			Item bag = Near( pm, Make( 12037 ), 1 );
+			Assert.True( bag.Deleted );
+			Assert.Equal( 1, pm.Map.GetItemsInRange( bag.Location, 0 ).Cast<Item>().Count( i => i.ManufactureID == 12036 ) );
+		}
+
+		[Fact]
+		public void NpcItemSummonsAControlledNpcAndIsUsedUp()
+		{
+			ConsoleClient client = Login( 12035, "Beschwoerer" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 12035, "Falke", "" );
+			AddProduct( 12038, "Falkenpfeife", "NPCItem", 12035 );
+			Item whistle = Make( 12038 );
+			pm.AddToBackpack( whistle );
+
+			Run( client, "/use " + Hex( whistle ) );
+
+			BaseNPC falcon = World.Mobiles.Values.OfType<BaseNPC>().Single( n => n.ControlMaster == pm );
+			Assert.Equal( pm.Location, falcon.Location );
+			Assert.True( whistle.Deleted );
+			falcon.Delete();
+		}
+		#endregion
 	}
 }

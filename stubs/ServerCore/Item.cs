@@ -377,12 +377,15 @@ namespace Server
 		{
 		}
 
+		/// <summary>
+		/// The place is set before the map, so that OnMapChange sees where the item now lies.
+		/// </summary>
 		public virtual void MoveToWorld( Point3D location, Map map )
 		{
 			if ( m_Deleted || !RemoveFromParent( false ) )
 				return;
-			Map = map;
 			Location = location;
+			Map = map;
 		}
 
 		public void MoveToWorld( Point3D location )
