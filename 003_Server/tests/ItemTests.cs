@@ -262,10 +262,10 @@ namespace Server.Tests
 			return (Kriegsgeraet)Make( id );
 		}
 
-		private static void AddNpcType( int id, string name, string more )
+		private static void AddNpcType( int id, string name, string more = "reitbar=0" )
 		{
 			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id=0, name='{1}', bodyid=225, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, reitbar=0, delay_gehen=400, delay_rennen=200{2}", id, name, more );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id=0, name='{1}', bodyid=225, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, delay_gehen=400, delay_rennen=200, {2}", id, name, more );
 		}
 
 		[Fact]
@@ -300,7 +300,7 @@ namespace Server.Tests
 			pm.AddToBackpack( bow );
 			pm.AddToBackpack( Make( 12024 ) );
 			Run( client, "/use " + Hex( bow ) );
-			AddNpcType( 12021, "Keiler", "" );
+			AddNpcType( 12021, "Keiler" );
 			BaseNPC boar = new BaseNPC( 12021 );
 			boar.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
 
@@ -449,7 +449,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 12035, "Beschwoerer" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 12035, "Falke", "" );
+			AddNpcType( 12035, "Falke" );
 			AddProduct( 12038, "Falkenpfeife", "NPCItem", 12035 );
 			Item whistle = Make( 12038 );
 			pm.AddToBackpack( whistle );
@@ -460,6 +460,170 @@ namespace Server.Tests
 			Assert.Equal( pm.Location, falcon.Location );
 			Assert.True( whistle.Deleted );
 			falcon.Delete();
+		}
+
+		/// <summary>
+		/// A light of the factory: lit 2000, burnt out 2001, burning a minute, lit by tool type 12040, refilled by product 12041.
+		/// </summary>
+		private static Lichtquelle Light( int id, int reFlammable )
+		{
+			AddProduct( id, "Fackel", "Lichtquelle", 2000, 2001, 0, 0, 0, 1, 12040, 12041, 0, reFlammable, 1 );
+			Item light = Make( id );
+			light.ItemID = 1999;
+			return (Lichtquelle)light;
+		}
+
+		[Fact]
+		public void LightIsLitByItsToolBurnsOutAndIsRefilled()
+		{
+			ConsoleClient client = Login( 12040, "Laternenmann" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "DELETE FROM werkzeuge WHERE wer_herstellungsid=12042" );
+			Sql( "INSERT INTO werkzeuge SET wer_herstellungsid=12042, typ=12040" );
+			Lichtquelle torch = Light( 12043, 1 );
+			Item tinder = new Item( 3873 ) { ManufactureID = 12042 }, oil = new Item( 3873 ) { ManufactureID = 12041 };
+			pm.AddToBackpack( torch );
+			pm.AddToBackpack( tinder );
+			pm.AddToBackpack( oil );
+
+			Assert.Contains( "entzünden oder auffüllen?", Run( client, "/use " + Hex( torch ) ) );
+			Run( client, ServerFixture.Target( tinder.Serial ) );
+			Assert.True( torch.Burning );
+			Assert.Equal( 2000, torch.ItemID );
+			Elapse( typeof( Lichtquelle ) );
+			Assert.True( torch.BurntOut );
+			Assert.Equal( 2001, torch.ItemID );
+
+			Assert.Contains( "Womit wollt ihr diese Lichtquelle auffüllen?", Run( client, "/use " + Hex( torch ) ) );
+			Assert.Contains( "Ihr habt die Lichtquelle wieder befüllt", Run( client, ServerFixture.Target( oil.Serial ) ) );
+			Assert.Equal( 1999, torch.ItemID );
+			Assert.True( oil.Deleted );
+			Assert.Equal( TimeSpan.FromMinutes( 1 ), torch.Duration );
+		}
+
+		[Fact]
+		public void LightKeepsItsTimeWhenPutOutUnlessItCannotBeRelit()
+		{
+			Lichtquelle torch = Light( 12044, 1 ), candle = Light( 12045, 0 );
+
+			torch.Burning = true;
+			torch.Burning = false;
+			Assert.InRange( torch.Duration, TimeSpan.FromSeconds( 50 ), TimeSpan.FromMinutes( 1 ) );
+			Assert.False( torch.BurntOut );
+			Assert.Equal( 1999, torch.ItemID );
+
+			candle.Burning = true;
+			candle.Burning = false;
+			Assert.True( candle.BurntOut );
+			Assert.Equal( TimeSpan.Zero, candle.Duration );
+			Assert.Equal( 2001, candle.ItemID );
+		}
+
+		[Fact]
+		public void ElvenLanternGivesTheLargeLightWhileBurning()
+		{
+			ConsoleClient client = Login( 12041, "Elbenfreund" );
+			ME.Items.Lights.ElbenLaterne lantern = new ME.Items.Lights.ElbenLaterne();
+			client.State.Mobile.EquipItem( lantern );
+
+			Run( client, "/use " + Hex( lantern ) );
+			Assert.True( lantern.Burning );
+			Assert.Equal( LightType.Circle300, lantern.Light );
+			Run( client, "/use " + Hex( lantern ) );
+			Assert.Equal( 10213, lantern.ItemID );
+		}
+
+		[Fact]
+		public void DiceAreThrownAndCanBeLoadedOnce()
+		{
+			ConsoleClient client = Login( 12042, "Spieler" );
+			Wuerfel dice = new Wuerfel();
+			client.State.Mobile.AddToBackpack( dice );
+
+			Assert.Contains( "[gump TextInputGump]", Menu( client, dice, "Würfel manipulieren" ) );
+			Run( client, "/gump 1 0=9.5" );
+			Assert.Equal( 9.5, dice.Mittelwert );
+			Assert.DoesNotContain( "Würfel manipulieren", Run( client, "/menu " + Hex( dice ) ) );
+			Assert.Contains( "*Spieler würfelt 6*", Run( client, "/use " + Hex( dice ) ) );
+		}
+
+		[Fact]
+		public void LaserPointerFlashesAnItemOrMarksTheGroundForAMoment()
+		{
+			ConsoleClient client = Login( 12043, "Zeiger" );
+			PlayerMobile pm = client.State.Mobile;
+			LaserPointer pointer = new LaserPointer();
+			pm.AddToBackpack( pointer );
+			Item barrel = Near( pm, new Item( 3703 ) { Hue = 5 }, 2 );
+
+			Run( client, "/use " + Hex( pointer ), ServerFixture.Target( barrel.Serial ) );
+			Assert.Equal( 38, barrel.Hue );
+			Elapse( typeof( LaserPointer ) );
+			Assert.Equal( 5, barrel.Hue );
+
+			string shown = Run( client, "/use " + Hex( pointer ), String.Format( "/target {0} {1} 0", pm.X + 3, pm.Y ) );
+			Assert.Contains( String.Format( "X={0} Y={1} Z=0", pm.X + 3, pm.Y ), shown );
+			Item mark = pm.Map.GetItemsInRange( new Point3D( pm.X + 3, pm.Y, 0 ), 0 ).Cast<Item>().Single( i => i.ItemID == 7888 );
+			Elapse( typeof( LaserPointer ) );
+			Assert.True( mark.Deleted );
+		}
+
+		[Fact]
+		public void RopeIsClimbedStepByStepToItsEnd()
+		{
+			ConsoleClient client = Login( 12044, "Kletterer" );
+			PlayerMobile pm = client.State.Mobile;
+			Rope rope = Near( pm, new Rope(), 1 );
+			Point3D top = new Point3D( pm.X, pm.Y + 5, 40 );
+			rope.TargetLocation = top;
+			rope.TargetMap = pm.Map;
+			rope.ClimUp = true;
+
+			Assert.Contains( "Ihr beginnt vorsichtig hinauf zu klettern", Run( client, "/use " + Hex( rope ) ) );
+			for ( int i = 0; i < 10; i++ )
+				Elapse( typeof( RopeTimer ) );
+
+			Assert.Equal( top, pm.Location );
+			Assert.Contains( "Ihr seid das Seil hinauf geklettert", client.State.Output.ToString() );
+		}
+
+		[Fact]
+		public void LeverTeleportsAndRestsForItsDelay()
+		{
+			ConsoleClient client = Login( 12045, "Hebler" );
+			PlayerMobile pm = client.State.Mobile;
+			Point3D start = pm.Location, dest = new Point3D( pm.X + 20, pm.Y, pm.Z );
+			Teleport_Hebel lever = Near( pm, new Teleport_Hebel( dest, pm.Map, 4245, TimeSpan.FromSeconds( 5 ), 1, 0x225, "Jemand zieht den Hebel", 5, "Ihr zieht den Hebel" ), 1 );
+
+			Assert.Contains( "Ihr zieht den Hebel", Run( client, "/use " + Hex( lever ) ) );
+			Assert.Equal( dest, pm.Location );
+			Assert.Equal( 4245, lever.ItemID );
+
+			pm.MoveToWorld( start, pm.Map );
+			Run( client, "/use " + Hex( lever ) );
+			Assert.Equal( start, pm.Location );
+			Elapse( typeof( Teleport_Hebel ) );
+			Assert.Equal( 4244, lever.ItemID );
+		}
+
+		[Fact]
+		public void OwnerMountsARideableNpcThroughItsMountItem()
+		{
+			ConsoleClient client = Login( 12046, "Reiterin" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 12046, "Pony", "reitbar=1, reit_itemid=16031" );
+			BaseNPC pony = new BaseNPC( 12046 );
+			pony.MoveToWorld( new Point3D( pm.X + 1, pm.Y, pm.Z ), pm.Map );
+			pony.ControlMaster = pm;
+
+			Run( client, "/use " + Hex( pony ) );
+
+			Item mount = pm.FindItemOnLayer( Layer.Mount );
+			Assert.Equal( 16031, mount.ItemID );
+			Assert.Equal( "MountItem", mount.GetType().Name );
+			Assert.Equal( Map.Internal, pony.Map );
+			pony.Rider = null;
+			pony.Delete();
 		}
 		#endregion
 	}

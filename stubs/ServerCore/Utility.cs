@@ -81,10 +81,13 @@ namespace Server
 			return 0;
 		}
 
+		/// <summary>
+		/// The shard's machines are German: a decimal comma (its caller turns a typed point into one).
+		/// </summary>
 		public static double ToDouble( string value )
 		{
 			double result;
-			if ( Double.TryParse( value, NumberStyles.Float, CultureInfo.CurrentCulture, out result ) )
+			if ( Double.TryParse( value, NumberStyles.Float, CultureInfo.GetCultureInfo( "de-DE" ), out result ) )
 				return result;
 			return 0.0;
 		}

@@ -75,6 +75,7 @@ namespace Server.ME.Items
 						{
 							m_Burning = true;
 							PlayLitSound();
+							m_UnlitItemID = ItemID;
 							ItemID = LitItemID;
 							DoTimer( m_Duration );
 						}
