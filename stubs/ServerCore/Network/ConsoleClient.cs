@@ -134,10 +134,6 @@ namespace Server.Network
 					m_State.Print( "error", "no character: /login <account> <password>" );
 				else if ( a[0] == "/use" && a.Length == 2 )
 					Use( m, Find( a[1] ) );
-				else if ( a[0] == "/click" && a.Length == 2 )
-					Click( m, Find( a[1] ) );
-				else if ( a[0] == "/move" && a.Length == 2 )
-					m_State.Print( "move", m.Move( (Direction)Enum.Parse( typeof( Direction ), a[1], true ) ) ? String.Format( "{0} {1} {2}", m.X, m.Y, m.Z ) : "blocked" );
 				else if ( a[0] == "/target" && (a.Length == 2 || a.Length == 4) )
 					Target( m, a );
 				else if ( a[0] == "/cancel" )
@@ -299,19 +295,6 @@ namespace Server.Network
 				else
 					item.OnDoubleClick( m );
 			}
-			else
-				m_State.Print( "error", "no such object" );
-		}
-
-		/// <summary>
-		/// Single click: the item or mobile tells its name (a mobile the character sees, an item within 18 tiles or carried).
-		/// </summary>
-		private void Click( PlayerMobile m, object o )
-		{
-			if ( o is Mobile && m.CanSee( (Mobile)o ) )
-				((Mobile)o).OnSingleClick( m );
-			else if ( o is Item && (((Item)o).RootParent == m || m.InRange( ((Item)o).GetWorldLocation(), 18 )) )
-				((Item)o).OnSingleClick( m );
 			else
 				m_State.Print( "error", "no such object" );
 		}
