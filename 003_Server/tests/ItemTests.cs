@@ -78,12 +78,10 @@ namespace Server.Tests
 		private static void Elapse( Type owner )
 		{
 			FieldInfo next = typeof( Timer ).GetField( "m_Next", BindingFlags.Instance | BindingFlags.NonPublic );
-			ArrayList running = (ArrayList)typeof( Timer ).GetField( "m_Running", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
 
-			lock ( running )
-				foreach ( Timer t in running )
-					if ( t.ToString().IndexOf( owner.FullName ) >= 0 )
-						next.SetValue( t, DateTime.Now );
+			foreach ( Timer t in Timer.GetRunningTimers() )
+				if ( t.ToString().IndexOf( owner.FullName ) >= 0 )
+					next.SetValue( t, DateTime.Now );
 
 			Timer.Slice();
 		}
@@ -109,7 +107,7 @@ namespace Server.Tests
 			Sql( "DELETE FROM endprodukte WHERE end_herstellungsid={0}", id );
 			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt={1}, ist_werkzeug=0, anzahl=1, bildid_1=3873, name='{2}', name_interface='{2}', beschreibung='', geschlecht='m', geldwert=1, werkzeug=0, container=0, freigeschalten=1", id, klassenname == null ? 0 : 1, name );
 			if ( klassenname != null )
-				Sql( "INSERT INTO endprodukte SET end_herstellungsid={0}, klassenname='{1}', string_0='Circle300', {2}", id, klassenname, String.Join( ", ", ints.Select( ( v, i ) => "int_" + i + "=" + v ) ) );
+				Sql( "INSERT INTO endprodukte SET end_herstellungsid={0}, klassenname='{1}', string_0='Circle300'{2}", id, klassenname, String.Concat( ints.Select( ( v, i ) => ", int_" + i + "=" + v ) ) );
 		}
 
 		private static Item Make( int id )
@@ -624,6 +622,150 @@ namespace Server.Tests
 			Assert.Equal( Map.Internal, pony.Map );
 			pony.Rider = null;
 			pony.Delete();
+		}
+		#endregion
+
+		#region World fixtures and staff items
+		/// <summary>
+		/// Puts the mobiles side by side at a spot of their own (nobody else stands in their way), rested.
+		/// </summary>
+		private static void Alone( params ConsoleClient[] clients )
+		{
+			for ( int i = 0; i < clients.Length; i++ )
+			{
+				PlayerMobile pm = clients[i].State.Mobile;
+				pm.MoveToWorld( new Point3D( 3000 + ( pm.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
+				pm.Ausdauer = pm.AusdauerMax;
+			}
+		}
+
+		private static T At<T>( Map map, Point3D p ) where T : Item
+		{
+			return map.GetItemsInRange( p, 0 ).OfType<T>().Single();
+		}
+
+		[Fact]
+		public void SpawnStoneIsPlacedByCommandAndRespawnsItsNpc()
+		{
+			ConsoleClient gm = Login( 12050, "Hueter", null, AccessFlag.EGM );
+			PlayerMobile pm = gm.State.Mobile;
+			AddNpcType( 12050, "Wolf12050" );
+
+			Run( gm, "[Spawnstein", String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
+			Spawnstein stone = At<Spawnstein>( pm.Map, new Point3D( pm.X + 2, pm.Y, 0 ) );
+			stone.MonsterID = 12050;
+			stone.Spawnzeit = 2;
+			Assert.Equal( "Spawnstein Wolf12050", stone.Name );
+
+			Elapse( typeof( Spawnstein ) );
+			Assert.Null( stone.NPC );
+			Elapse( typeof( Spawnstein ) );
+			Assert.Equal( "Wolf12050", stone.NPC.Name );
+			Assert.True( stone.NPC.InRange( stone, 0 ) );
+
+			stone.NPC.Delete();
+			Elapse( typeof( Spawnstein ) );
+			Elapse( typeof( Spawnstein ) );
+			Assert.False( stone.NPC.Deleted );
+			stone.NPC.Delete();
+			stone.Delete();
+		}
+
+		[Fact]
+		public void StoryPlateTellsItsTextToWhoeverStepsOnItThenRests()
+		{
+			ConsoleClient gm = Login( 12051, "Erzaehler", null, AccessFlag.EGM );
+			ConsoleClient player = Login( 12052, "Wanderer" );
+			PlayerMobile pm = player.State.Mobile;
+			Alone( player );
+
+			Run( gm, "[Storyplatte", String.Format( "/target {0} {1} {2}", pm.X + 1, pm.Y, pm.Z ) );
+			Storyplatte plate = At<Storyplatte>( pm.Map, new Point3D( pm.X + 1, pm.Y, pm.Z ) );
+			plate.text = "Ein kalter Wind weht";
+
+			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move east" ) );
+			Assert.DoesNotContain( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
+			Elapse( typeof( Storyplatte ) );
+			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
+			plate.Delete();
+		}
+
+		[Fact]
+		public void FactoryItemSpawnerPutsANewItemOnItsSpotWhenTheLastIsTaken()
+		{
+			PlayerMobile pm = Login( 12053, "Sammlerin" ).State.Mobile;
+			AddProduct( 12053, "Pilzstelle", "ItemSpawner", 12054, 1 );
+			AddProduct( 12054, "Pilz", "SchmiedeZwischenprodukt" );
+			Item spawner = Near( pm, Make( 12053 ), 1 );
+
+			Elapse( typeof( ItemSpawner ) );
+			Item mushroom = pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Single( i => i.ManufactureID == 12054 );
+			Elapse( typeof( ItemSpawner ) );
+			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
+
+			pm.AddToBackpack( mushroom );
+			Elapse( typeof( ItemSpawner ) );
+			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
+			WaitUntil( () => !ME.Database.Database.IsEmptyResult( Query( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) ) );
+			Assert.False( ME.Database.Database.IsEmptyResult( Query( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) ) );
+			spawner.Delete();
+		}
+
+		[Fact]
+		public void TextPlateShowsItsTextToTheWalkerOrToAllAround()
+		{
+			ConsoleClient client = Login( 12054, "Leser" );
+			ConsoleClient other = Login( 12055, "Nachbar" );
+			PlayerMobile pm = client.State.Mobile;
+			Alone( client, other );
+			Textplatte plate = Near( pm, new Textplatte { Text = "Hier ruht Balin" }, 1 );
+
+			Assert.Contains( "Hier ruht Balin", Run( client, "/move east" ) );
+			Assert.DoesNotContain( "Hier ruht Balin", other.State.Output.ToString() );
+			plate.Oeffentlich = true;
+			Run( client, "/move west", "/move east" );
+			Assert.Contains( "Hier ruht Balin", other.State.Output.ToString() );
+			plate.Delete();
+		}
+
+		[Fact]
+		public void SwampAndWalkwayPlatesWearOutThePlayerWhoStepsOnThem()
+		{
+			ConsoleClient client = Login( 12056, "Pechvogel" );
+			PlayerMobile pm = client.State.Mobile;
+			Alone( client );
+			TotensumpfPlatte swamp = Near( pm, new TotensumpfPlatte { ShowMsg = true }, 1 );
+			pm.Ausdauer = 20;
+
+			Assert.Contains( "ich versinke immer weiter im Schlamm!", Run( client, "/move east" ) );
+			Assert.Equal( 19, pm.Ausdauer );
+
+			MoriaStegPlatte walkway = Near( pm, new MoriaStegPlatte(), 1 );
+			pm.Trefferpunkte = 30;
+			Assert.Contains( "wird von einer unbekannten Kreatur ins Wasser gezogen", Run( client, "/move east" ) );
+			Elapse( typeof( MoriaStegPlatte ) );
+			Assert.Equal( new Point3D( 4968, 1510, 80 ), pm.Location );
+			Assert.Equal( 1, pm.Ausdauer );
+			Assert.Equal( 22, pm.Trefferpunkte );
+			swamp.Delete();
+			walkway.Delete();
+		}
+
+		[Fact]
+		public void DreamItemVanishesWhenItLeavesItsOwnersPack()
+		{
+			ConsoleClient client = Login( 12057, "Traeumerin" );
+			PlayerMobile pm = client.State.Mobile;
+			ME.Items.Death.DeathItem first = new ME.Items.Death.DeathItem( 0 ), second = new ME.Items.Death.DeathItem( 1 );
+			pm.AddToBackpack( first );
+			pm.AddToBackpack( second );
+			Item chest = Near( pm, new Server.Items.Backpack(), 1 );
+
+			Run( client, String.Format( "/drop {0} {1} {2} {3}", Hex( first ), pm.X, pm.Y + 1, pm.Z ), "/drop " + Hex( second ) + " " + Hex( chest ) );
+
+			Assert.True( first.Deleted );
+			Assert.True( second.Deleted );
+			Assert.Equal( Config.DeathItemColors[1], second.Hue );
 		}
 		#endregion
 	}

@@ -533,7 +533,7 @@ namespace Server.Network
 			else
 			{
 				item.RecordBounce();
-				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
+				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) && item.OnDroppedToWorld( m, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) : ((Item)target).OnDragDrop( m, item );
 				item.ClearBounce();
 
 				if ( dropped && target is Point3D )
