@@ -30,13 +30,15 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// A new character (id 12000 and up) played by a new client; the SQL on its chars row ("{0}" is its id) runs before.
+		/// A new character (id 12000 and up) played by a new client; the SQL on its chars row ("{0}" is its id) runs before,
+		/// the account gets the character's access level.
 		/// </summary>
 		private ConsoleClient Login( int id, string name, string charsUpdate = null, AccessFlag flags = AccessFlag.None )
 		{
 			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)flags );
 			if ( charsUpdate != null )
 				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
+			Sql( "UPDATE accounts SET gs_AccessLevel=(SELECT accesslevel FROM chars WHERE charid={0}) WHERE accountID={0}", id );
 			ConsoleClient client = m_Server.NewClient();
 			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
 			return client;
@@ -634,7 +636,7 @@ namespace Server.Tests
 			for ( int i = 0; i < clients.Length; i++ )
 			{
 				PlayerMobile pm = clients[i].State.Mobile;
-				pm.MoveToWorld( new Point3D( 3000 + ( pm.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
+				pm.MoveToWorld( new Point3D( 3000 + ( clients[0].State.Mobile.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
 				pm.Ausdauer = pm.AusdauerMax;
 			}
 		}
@@ -766,6 +768,118 @@ namespace Server.Tests
 			Assert.True( first.Deleted );
 			Assert.True( second.Deleted );
 			Assert.Equal( Config.DeathItemColors[1], second.Hue );
+		}
+
+		[Fact]
+		public void DrawbridgeIsBuiltByTheGameMasterAndLoweredAndRaisedByItsTrigger()
+		{
+			ConsoleClient gm = Login( 12058, "Brueckenwart", "accesslevel='GameMaster'", AccessFlag.DEV );
+			PlayerMobile pm = gm.State.Mobile;
+			Alone( gm );
+			Point3D master = new Point3D( pm.X, pm.Y - 5, 0 );
+			Run( gm, "[RTile 0 EsgarothBridge", String.Format( "/target {0} {1} 0", master.X, master.Y ), String.Format( "/target {0} {1} 0", master.X, master.Y ) );
+			EsgarothBridge bridge = At<EsgarothBridge>( pm.Map, master );
+
+			Run( gm, "/use " + Hex( bridge ) );
+			EsgarothBridgeTrigger trigger = At<EsgarothBridgeTrigger>( pm.Map, new Point3D( master.X - 2, master.Y + 8, 40 ) );
+			EsgarothBridgeMulti raised = At<EsgarothBridgeMulti>( pm.Map, new Point3D( master.X - 6, master.Y + 4, 0 ) );
+
+			Run( gm, "/use " + Hex( trigger ) );
+			Assert.True( raised.Deleted );
+			EsgarothBridgeItem lowering = At<EsgarothBridgeItem>( pm.Map, new Point3D( master.X - 3, master.Y + 6, 20 ) );
+			for ( int i = 0; i < 4; i++ )
+				Elapse( typeof( EsgarothBridgeItem ) );
+			Assert.Equal( new Point3D( master.X - 3, master.Y + 5, 15 ), lowering.Location );
+			Assert.Equal( 10993, lowering.ItemID );
+
+			Run( gm, "/use " + Hex( trigger ) );
+			for ( int i = 0; i < 4; i++ )
+				Elapse( typeof( EsgarothBridgeItem ) );
+			Assert.True( lowering.Deleted );
+			At<EsgarothBridgeMulti>( pm.Map, new Point3D( master.X - 6, master.Y + 4, 0 ) );
+			bridge.Delete();
+		}
+
+		[Fact]
+		public void ToggleTilesChangeColourUnderfootAndTheLinkerResetsAnArea()
+		{
+			ConsoleClient gm = Login( 12059, "Fliesenleger", "accesslevel='GameMaster'" );
+			ConsoleClient player = Login( 12060, "Huepfer" );
+			PlayerMobile pm = player.State.Mobile;
+			Alone( player, gm );
+			ToggleNeighborTile step = Near( pm, new ToggleNeighborTile(), 1 );
+			ToggleSelfTile side = Near( pm, new ToggleSelfTile { Hue = 7 }, 2 ), far = Near( pm, new ToggleSelfTile(), 3 );
+
+			Run( player, "/move east" );
+			Assert.Equal( 33, step.Hue );
+			Assert.Equal( 33, side.Hue );
+			Assert.Equal( 0, far.Hue );
+			Run( gm, "/use " + Hex( far ) );
+			Assert.Equal( 33, far.Hue );
+
+			ToggleTileLinker linker = new ToggleTileLinker();
+			gm.State.Mobile.AddToBackpack( linker );
+			Assert.Contains( "[gump ToggleTileLinkerGump]", Run( gm, "/use " + Hex( linker ) ) );
+			Run( gm, "/gump 1", String.Format( "/target {0} {1} 0", pm.X, pm.Y ), String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
+			Assert.Equal( 0, step.Hue );
+			Assert.Equal( 7, side.Hue );
+			Assert.Equal( 0, far.Hue );
+			step.Delete(); side.Delete(); far.Delete();
+		}
+
+		[Fact]
+		public void StorageWorkerOpensThePlayersOwnChestWhichOnlyHeFills()
+		{
+			ConsoleClient client = Login( 12061, "Einlagerer" );
+			ConsoleClient other = Login( 12062, "Langfinger" );
+			PlayerMobile pm = client.State.Mobile;
+			Alone( client, other );
+			AddNpcType( 12061, "Lagerarbeiter" );
+			Sql( "UPDATE npc_type SET kis_id=4 WHERE id=12061" );
+			Sql( "DELETE FROM vendoren WHERE id=12061" );
+			Sql( "INSERT INTO vendoren SET id=12061, serial=0, name='Lagerist', titel='', profil='', startx={0}, starty={1}, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=12061, kis_override_id=4", pm.X + 1, pm.Y + 1 );
+			MEVendor worker = new MEVendor( 12061 );
+			Item sack = new Item( 3873 ), stone = new Item( 4963 );
+			pm.AddToBackpack( sack );
+			other.State.Mobile.AddToBackpack( stone );
+
+			Assert.Contains( "[container]", Run( client, "ich brauche mein lager" ) );
+			LagerarbeiterKiste chest = pm.OpenedLagerarbeiterKiste;
+			Assert.Contains( "[drop]", Run( client, "/drop " + Hex( sack ) + " " + Hex( chest ) ) );
+			Assert.Contains( "[bounce]", Run( other, "/drop " + Hex( stone ) + " " + Hex( chest ) ) );
+			Run( client, "/move north" );
+			Assert.Equal( Map.Internal, chest.Map );
+			Assert.Equal( chest, sack.Parent );
+			worker.Delete();
+		}
+
+		[Fact]
+		public void PlateTakesOnlyFood()
+		{
+			ConsoleClient client = Login( 12063, "Koch" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 12063, "Teller", "Teller" );
+			AddProduct( 12064, "Brot", "Nahrung", 1, 20, 0, 0 );
+			Item plate = Near( pm, Make( 12063 ), 1 ), bread = Make( 12064 ), spoon = new Item( 2552 );
+			pm.AddToBackpack( bread );
+			pm.AddToBackpack( spoon );
+
+			Assert.Contains( "[drop]", Run( client, "/drop " + Hex( bread ) + " " + Hex( plate ) ) );
+			Assert.Contains( "[bounce]", Run( client, "/drop " + Hex( spoon ) + " " + Hex( plate ) ) );
+			Assert.Equal( plate, bread.Parent );
+			plate.Delete();
+		}
+
+		[Fact]
+		public void StaffPlacesTestItemsByTypeName()
+		{
+			ConsoleClient dev = Login( 12064, "Tueftler", null, AccessFlag.DEV );
+			PlayerMobile pm = dev.State.Mobile;
+			Alone( dev );
+
+			Run( dev, "[RTile 0 DummyWerkzeug", String.Format( "/target {0} {1} 0", pm.X + 1, pm.Y ), String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
+
+			Assert.Equal( 2, pm.Map.GetItemsInRange( pm.Location, 2 ).OfType<ME.Items.Testing.DummyWerkzeug>().Count( t => t.IsTool && t.ManufactureID == 50000 ) );
 		}
 		#endregion
 	}

@@ -15,6 +15,13 @@ namespace Server.ME.Items
 			get{ return m_GumpBounds; }
 		}
 
+		/// <summary>
+		/// Made by the item factory, which gives it its graphic.
+		/// </summary>
+		public Teller( string[] strings, int[] ints, float[] floats ) : base( -1 )
+		{
+		}
+
 		public Teller( Serial s ) : base( s )
 		{
 		}

@@ -164,7 +164,6 @@ namespace Server.ME.Items
 			{
 				if(m.Player)
 				{
-					this.ToggleOwn();
 					this.ToggleNeighbors();
 					return true;
 				}
