@@ -218,6 +218,117 @@ namespace Server.Tests
 			Assert.Equal( pm.Backpack, wood.Parent );
 		}
 
+		/// <summary>
+		/// A gathering tool (werkzeuge type = its id) for the resource class, and what a region of its own around x y yields
+		/// of that class: the product with that chance and amounts (a herstellung row any Mensch of profession 1 may gather).
+		/// </summary>
+		private static Item GatheringTool( int id, int resourceClass, int x, int y, int product, int chance, int min, int max )
+		{
+			Sql( "DELETE FROM werkzeuge WHERE wer_herstellungsid={0}", id );
+			Sql( "INSERT INTO werkzeuge SET wer_herstellungsid={0}, typ={0}", id );
+			Sql( "DELETE FROM rohstoffklassen_werkzeug_typen WHERE werkzeug_typ={0}", id );
+			Sql( "INSERT INTO rohstoffklassen_werkzeug_typen SET rohstoffklasse={1}, werkzeug_typ={0}", id, resourceClass );
+			if ( chance > 0 && Region.FindByUId( id ) == null )
+				new Region( "Abbau" + id, Map.Mittelerde, id, new Rectangle2D( x - 5, y - 5, 10, 10 ) );
+			Sql( "DELETE FROM regionen_herstellung WHERE region_id={0}", id );
+			Sql( "INSERT INTO regionen_herstellung SET region_id={0}, rohstoffklasse={1}, herstellungsid={2}, chance={3}, min_menge={4}, max_menge={5}", id, resourceClass, product, chance, min, max );
+			Sql( "INSERT IGNORE INTO xp_klassen SET id=1, min_xp=0, max_xp=0, einmalbonus_min=0, einmalbonus_max=0" );
+			AddProduct( product, "Rohstoff" + product, null );
+			Sql( "UPDATE herstellung SET xp_klasse=1, dauer=1, gewicht=1, volumen=1 WHERE her_herstellungsid={0}", product );
+			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", product );
+			Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", product );
+			Sql( "DELETE FROM herstellung_voelker WHERE hv_herstellungsid={0}", product );
+			Sql( "INSERT INTO herstellung_voelker SET hv_herstellungsid={0}, hv_volkid=0", product );
+			Sql( "DELETE FROM rohstoffabbau WHERE herstellungsid={0}", product );
+			return new Item( 3718 ) { ManufactureID = (ushort)id, IsTool = true, Name = "Werkzeug" + id };
+		}
+
+		/// <summary>
+		/// Puts a land tile of that graphic into the map file of Mittelerde (Data/map0.mul).
+		/// </summary>
+		private static void LandTile( int x, int y, int graphic )
+		{
+			System.IO.Directory.CreateDirectory( "Data" );
+			using ( System.IO.FileStream map = new System.IO.FileStream( "Data/map0.mul", System.IO.FileMode.OpenOrCreate ) )
+			{
+				map.Seek( ( (long)( x >> 3 ) * ( Map.Mittelerde.Height >> 3 ) + ( y >> 3 ) ) * 196 + 4 + ( ( y & 7 ) * 8 + ( x & 7 ) ) * 3, System.IO.SeekOrigin.Begin );
+				map.Write( new byte[]{ (byte)graphic, (byte)( graphic >> 8 ), 0 }, 0, 3 );
+			}
+		}
+
+		/// <summary>
+		/// Lets the gathering timer of the player run to its end.
+		/// </summary>
+		private static void Gathered( PlayerMobile pm )
+		{
+			for ( int i = 0; i < 10 && ME.Engines.Manufacture.ItemDropTimer.Instances.Contains( pm ); i++ )
+				Elapse( typeof( ME.Engines.Manufacture.ItemDropTimer ) );
+		}
+
+		private static int Lying( PlayerMobile pm, int product )
+		{
+			return pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == product && !i.Deleted ).Sum( i => i.Amount );
+		}
+
+		[Fact]
+		public void ToolGathersOreFromMineableLandAndWoodFromATreeOnce()
+		{
+			ConsoleClient client = Login( 12014, "Bergmann" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.MoveToWorld( new Point3D( 40, 40, 0 ), Map.Mittelerde );
+			Item pick = GatheringTool( 12014, 3, 40, 40, 12015, 10000, 3, 6 ), axe = GatheringTool( 12016, 1, 40, 40, 174, 0, 1, 1 );
+			pm.AddToBackpack( pick );
+			pm.AddToBackpack( axe );
+			LandTile( 41, 40, 44 );
+
+			Assert.Contains( "Hier koennt ihr nicht minen", Run( client, "/use " + Hex( pick ), "/target 39 40 0" ) );
+			Assert.Contains( "Ihr habt Rohstoff12015 gefunden", Run( client, "/use " + Hex( pick ), "/target 41 40 0" ) );
+			Gathered( pm );
+			Assert.Contains( "Ihr habt Erz gewonnen", client.State.Output.ToString() );
+			int ore = Lying( pm, 12015 );
+			Assert.InRange( ore, 1, 4 );
+			Assert.InRange( ore + (ushort)Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x=41 AND y=40 AND herstellungsid=12015" )[0][0], 3, 5 );
+
+			Assert.Contains( "Ihr beginnt mit dem Schlagen des Rohstoff174", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
+			Gathered( pm );
+			Assert.Contains( "Ihr habt den Baum gefaellt", client.State.Output.ToString() );
+			Assert.Equal( 1, Lying( pm, 174 ) );
+			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
+		}
+
+		[Fact]
+		public void GatheringPicksByTheSummedChancesAndLeavesAtLeastOnePieceBehind()
+		{
+			ConsoleClient client = Login( 12015, "Kraeuterfrau" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.MoveToWorld( new Point3D( 60, 40, 0 ), Map.Mittelerde );
+			Item sickle = GatheringTool( 12017, 4, 60, 40, 12018, 6000, 2, 6 );
+			Sql( "INSERT INTO regionen_herstellung SET region_id=12017, rohstoffklasse=4, herstellungsid=12019, chance=1, min_menge=2, max_menge=6" );
+			pm.AddToBackpack( sickle );
+			int found = 0, none = 0;
+
+			for ( int x = 56; x < 64; x++ )
+			{
+				LandTile( x, 41, 41 );
+				pm.MoveToWorld( new Point3D( x, 40, 0 ), Map.Mittelerde );
+				Run( client, "/use " + Hex( sickle ), String.Format( "/target {0} 41 0", x ) );
+				Gathered( pm );
+				object[][] left = Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x={0} AND y=41", x );
+				if ( ME.Database.Database.IsEmptyResult( left ) )
+					none++;
+				else
+				{
+					found++;
+					Assert.InRange( (ushort)left[0][0], 1, 4 );
+				}
+			}
+
+			Assert.Equal( 8, found + none );
+			Assert.Equal( found, Regex.Matches( client.State.Output.ToString(), "Ihr habt Kraeuter gesammelt" ).Count );
+			Assert.Equal( none, Regex.Matches( client.State.Output.ToString(), "Ihr konntet keine Rohstoffe finden" ).Count );
+			Assert.InRange( World.Items.Values.Cast<Item>().Count( i => i.ManufactureID == 12018 ), found, found * 4 );
+		}
+
 		[Fact]
 		public void InstructionIsIdentifiedBySkillAndCopiedOntoBlankPaper()
 		{
