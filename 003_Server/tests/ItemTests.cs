@@ -218,6 +218,32 @@ namespace Server.Tests
 			Assert.Equal( pm.Backpack, wood.Parent );
 		}
 
+		[Fact]
+		public void CraftingContainerIsReleasedWhenItsLeaseRunsOut()
+		{
+			ConsoleClient client = Login( 12016, "Saeumiger" );
+			PlayerMobile pm = client.State.Mobile;
+			ME.Items.Testing.DummyContainer bench = Near( pm, new ME.Items.Testing.DummyContainer(), 1 );
+			Item board = new Item( 7127 );
+			pm.AddToBackpack( board );
+			RunUntil( client, "[H", "CategorizedManufactureGump" );
+			Run( client, "/gump 11" );
+			RunUntil( client, "/target " + Hex( bench ), "CategorizedManufactureGump" );
+			Run( client, "/drop " + Hex( board ) + " " + Hex( bench ) );
+			Assert.Equal( bench, board.Parent );
+
+			Hashtable leases = (Hashtable)typeof( BaseManufactureContainer ).GetField( "m_UsedInstances", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
+			leases[bench] = DateTime.Now;
+			Elapse( typeof( BaseManufactureContainer ) );
+
+			Assert.False( bench.InUse );
+			Assert.Null( bench.ManufactureHandler );
+			Assert.False( pm.IsBusy );
+			Assert.Equal( pm.Backpack, board.Parent );
+			Assert.Contains( "Um hier etwas Herstellen zu koennen", Run( client, "/use " + Hex( bench ) ) );
+			bench.Delete();
+		}
+
 		/// <summary>
 		/// A gathering tool (werkzeuge type = its id) for the resource class, and what a region of its own around x y yields
 		/// of that class: the product with that chance and amounts (a herstellung row any Mensch of profession 1 may gather).
@@ -271,7 +297,7 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void ToolGathersOreFromMineableLandAndWoodFromATreeOnce()
+		public void ToolGathersOreAndWoodOnceAndStartsCraftingOnAnItem()
 		{
 			ConsoleClient client = Login( 12014, "Bergmann" );
 			PlayerMobile pm = client.State.Mobile;
@@ -294,6 +320,11 @@ namespace Server.Tests
 			Assert.Contains( "Ihr habt den Baum gefaellt", client.State.Output.ToString() );
 			Assert.Equal( 1, Lying( pm, 174 ) );
 			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
+
+			Item log = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 174 );
+			Run( client, "/use " + Hex( pick ) );
+			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff174", RunUntil( client, "/target " + Hex( log ), "CategorizedManufactureGump" ) );
+			Run( client, "[HStop" );
 		}
 
 		[Fact]
@@ -452,6 +483,14 @@ namespace Server.Tests
 			Run( client, "/use " + Hex( mail ) );
 			Assert.Equal( mail, pm.FindItemOnLayer( Layer.Shirt ) );
 			Assert.Equal( pm.Backpack, shirt.Parent );
+
+			AddProduct( 12027, "Zopf", "Haare" );
+			AddProduct( 12028, "Vollbart", "Bart" );
+			Item hair = Make( 12027 ), beard = Make( 12028 );
+			Assert.True( pm.EquipItem( hair ) && pm.EquipItem( beard ) );
+			Assert.Equal( hair, pm.FindItemOnLayer( Layer.Hair ) );
+			Assert.Equal( beard, pm.FindItemOnLayer( Layer.FacialHair ) );
+			Assert.Contains( "#500169", Run( client, "/drop " + Hex( beard ) + " " + Hex( pm.Backpack ) ) );
 		}
 		#endregion
 
@@ -733,6 +772,7 @@ namespace Server.Tests
 			Assert.Equal( 16031, mount.ItemID );
 			Assert.Equal( "MountItem", mount.GetType().Name );
 			Assert.Equal( Map.Internal, pony.Map );
+			Assert.Contains( "animates 29", Menu( client, pm, "Animationen > Pferd anspornen" ) );
 			pony.Rider = null;
 			pony.Delete();
 		}
