@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using ME.Stubs;
@@ -433,7 +436,7 @@ namespace Server.Tests
 			Sql( "DELETE FROM calls WHERE charid=14078" );
 			Sql( "INSERT INTO calls SET charid=14078, charid_accusator=14077, call_type='B', call_time=NOW(), message='Er hat gedraengelt', visible=1" );
 
-			Assert.Contains( "[browser] http://board.example/search.php", ServerFixture.Run( staff, "[Hilfe", "/gump 3" ) );
+			Assert.Contains( "[browser] http://board.example/search.php", ServerFixture.Run( staff, "/help", "/gump 3" ) );
 			string detail = OpenRow( staff, "/gump 2", "[gump CasePG]", @"\(14077\) \| [^|]*\(14078\) \| " );
 			Assert.Contains( "Geschaedigter beschwerte sich über Draengler", detail );
 			Assert.Contains( "Er hat gedraengelt", detail );
@@ -748,6 +751,113 @@ namespace Server.Tests
 			Assert.Contains( "[say Postmeister] Danke fuer den Brief", ServerFixture.Run( player, "hier ist der brief" ) );
 			Assert.Equal( 0, Count( 14150, pm ) );
 			vendor.Delete();
+		}
+		#endregion
+
+		#region World save and load
+		/// <summary>
+		/// Server.exe started in a working directory of its own, played through its console client.
+		/// </summary>
+		private class ServerProcess
+		{
+			private Process m_Process;
+			private StringBuilder m_Output = new StringBuilder();
+
+			public ServerProcess( string dir )
+			{
+				ProcessStartInfo info = new ProcessStartInfo( "mono", Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Server.exe" ) );
+				info.WorkingDirectory = dir;
+				info.UseShellExecute = false;
+				info.RedirectStandardInput = info.RedirectStandardOutput = info.RedirectStandardError = true;
+				info.StandardOutputEncoding = Encoding.UTF8;
+				m_Process = Process.Start( info );
+				m_Process.OutputDataReceived += delegate( object sender, DataReceivedEventArgs e ) { lock ( m_Output ) m_Output.AppendLine( e.Data ); };
+				m_Process.ErrorDataReceived += delegate( object sender, DataReceivedEventArgs e ) { lock ( m_Output ) m_Output.AppendLine( e.Data ); };
+				m_Process.BeginOutputReadLine();
+				m_Process.BeginErrorReadLine();
+			}
+
+			/// <summary>
+			/// Sends the line and returns what the client was shown until the text appeared (at most 30 s).
+			/// </summary>
+			public string Send( string line, string waitFor )
+			{
+				int start;
+				lock ( m_Output )
+					start = m_Output.Length;
+				m_Process.StandardInput.WriteLine( line );
+				m_Process.StandardInput.Flush();
+				for ( int i = 0; i < 300; ++i, Thread.Sleep( 100 ) )
+				{
+					lock ( m_Output )
+						if ( m_Output.ToString().IndexOf( waitFor, start ) >= 0 )
+							return m_Output.ToString().Substring( start );
+				}
+				lock ( m_Output )
+					return m_Output.ToString().Substring( start );
+			}
+
+			public static string Serial( string shown, string name )
+			{
+				return Regex.Match( shown, @"(0x[0-9A-F]+):? " + name ).Groups[1].Value;
+			}
+
+			/// <summary>
+			/// Stops the server at once, as a crash would: nobody logs out and nothing is saved.
+			/// </summary>
+			public void Kill()
+			{
+				m_Process.Kill();
+				m_Process.WaitForExit( 30000 );
+			}
+
+			public void Quit()
+			{
+				Send( "/quit", "[disconnected]" );
+				m_Process.WaitForExit( 30000 );
+			}
+		}
+
+		[Fact]
+		public void WorldSaveKeepsTheDreamWorldAndTheStartEndsUnfinishedCrafting()
+		{
+			string dir = Path.Combine( Path.GetTempPath(), "server-save-" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
+			Directory.CreateDirectory( Path.Combine( dir, "e:/www/staff" ) );
+			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
+				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
+			Workshop( Login( 14190, "Wiedergaenger" ), 600 );
+			m_Server.AddCharacter( 14191, "acct14191", "Werkler", (int)PeopleID.Mensch, 0 );
+			Sql( "UPDATE chars SET accessflags={0}, serial=0, accountid=14190 WHERE charid IN (14190, 14191)", (ulong)AccessFlag.TechAdmin );
+			Sql( "DELETE FROM logdb.me_logs WHERE charid=14191" );
+
+			ServerProcess server = new ServerProcess( dir );
+			string shown = server.Send( "/login acct14190 geheim", "B.Z." );
+			Assert.Contains( "[gump DeathPlayerGump]", server.Send( "[Traumwelt", "[target]" ) + server.Send( "/target " + ServerProcess.Serial( shown, "Wiedergaenger" ), "DeathPlayerGump" ) );
+			server.Send( "/play Werkler", "B.Z." );
+			for ( int i = 0; i < 3; i++ )
+				server.Send( "[MEAddT 14130", "Backpack gedroppt" );
+			server.Send( "[MEAddT 14132", "Backpack gedroppt" );
+			string tool = ServerProcess.Serial( server.Send( "/look", "Schnitzmesser" ), "Schnitzmesser" );
+			server.Send( "[H Birkenloeffel", "(btn 9514 " );
+			server.Send( "/gump 9514", "(btn 24131 " );
+			server.Send( "/gump 24131", "OOCInfoGump" );
+			server.Send( "/gump 14", "[target]" );
+			server.Send( "/target " + tool, "OOCInfoGump" );
+			server.Send( "/gump 13 0=1", "[target]" );
+			server.Send( "/target " + ServerProcess.Serial( shown, "Werkler" ), "Die Herstellung ist vorbereitet" );
+			Assert.Contains( "Ihr beginnt mit der Herstellung.", server.Send( "/gump 11 0=1", "Herstellung." ) );
+			server.Send( "[Save", "gespeichert" );
+			server.Send( "/look", "Schnitzmesser" );
+			server.Kill();
+
+			server = new ServerProcess( dir );
+			Assert.Contains( "[gump DeathPlayerGump] Folgendes ist Eure Aufgabe:", server.Send( "/login acct14190 geheim", "B.Z." ) );
+			server.Send( "/play Werkler", "B.Z." );
+			Assert.Equal( 3, Regex.Matches( server.Send( "/look", "Schnitzmesser" ), "Birkenholz" ).Count );
+			server.Quit();
+			Assert.True( Logged( 14191, CharLogType.HerstellungAbbruch ) );
+			Sql( "DELETE FROM chars WHERE charid=14191" );
 		}
 		#endregion
 	}

@@ -134,6 +134,8 @@ namespace Server.Network
 					m_State.Print( "error", "no character: /login <account> <password>" );
 				else if ( a[0] == "/use" && a.Length == 2 )
 					Use( m, Find( a[1] ) );
+				else if ( a[0] == "/help" )
+					EventSink.InvokeHelpRequest( new HelpRequestEventArgs( m ) );
 				else if ( a[0] == "/move" && a.Length == 2 )
 				{
 					if ( !m.Move( (Direction)Enum.Parse( typeof( Direction ), a[1], true ) ) )

@@ -468,7 +468,11 @@ namespace Server.ME.Engines.Manufacture
 			int version = reader.ReadInt();
 			ManufactureHandler res = new ManufactureHandler(reader.ReadMobile() as PlayerMobile);
 			if (reader.ReadBool())
+			{
+				// a container is kept only while a run is under way: Initialize ends that run
 				res.m_Container = reader.ReadItem() as BaseManufactureContainer;
+				res.m_State = ManufactureState.Prepare;
+			}
 			return res;
 		}
 		#endregion Serialize/Deserialize
