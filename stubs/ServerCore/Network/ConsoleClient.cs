@@ -153,15 +153,13 @@ namespace Server.Network
 					Use( m, Find( a[1] ) );
 				else if ( a[0] == "/help" )
 					EventSink.InvokeHelpRequest( new HelpRequestEventArgs( m ) );
+				else if ( a[0] == "/click" && a.Length == 2 )
+					Click( m, Find( a[1] ) );
 				else if ( a[0] == "/move" && a.Length == 2 )
 				{
 					if ( !m.Move( (Direction)Enum.Parse( typeof( Direction ), a[1], true ) ) )
 						m_State.Print( "error", "blocked" );
 				}
-				else if ( a[0] == "/click" && a.Length == 2 )
-					Click( m, Find( a[1] ) );
-				else if ( a[0] == "/walk" && a.Length == 2 )
-					Walk( m, (Direction)Enum.Parse( typeof( Direction ), a[1], true ) );
 				else if ( a[0] == "/target" && (a.Length == 2 || a.Length == 4 || a.Length == 5) )
 					Target( m, a );
 				else if ( a[0] == "/cancel" )
@@ -343,14 +341,6 @@ namespace Server.Network
 				((Item)o).OnSingleClick( m );
 			else
 				m_State.Print( "error", "no such object" );
-		}
-
-		/// <summary>
-		/// One step: "[move] (x, y, z)", or "[move] blocked".
-		/// </summary>
-		private void Walk( PlayerMobile m, Direction d )
-		{
-			m_State.Print( "move", m.Move( d ) ? m.Location.ToString() : "blocked" );
 		}
 
 		/// <summary>
