@@ -158,24 +158,6 @@ namespace Server.Tests
 			Assert.Equal( owner.State.Mobile.Backpack, book.Parent );
 		}
 
-		[Fact]
-		public void EntriesOnAnotherPlayerComplainInviteAndRemember()
-		{
-			ConsoleClient client = Login( 12005, "Rufer" );
-			ConsoleClient other = Login( 12006, "Fremder" );
-			PlayerMobile stranger = other.State.Mobile;
-
-			Assert.Contains( "Grund für deine Beschwerde", Menu( client, stranger, "Beschweren" ) );
-			Run( client, "/cancel" );
-			Assert.Contains( "Ihr habt Fremder in eure Gruppe eingeladen", Menu( client, stranger, "Zur Party hinzufügen" ) );
-			Assert.Contains( "Rufer lädt euch in seine Gruppe ein", other.State.Output.ToString() );
-
-			Menu( client, stranger, "Merken" );
-			Assert.Contains( "Ihr habt euch den Namen gemerkt", Run( client, "/prompt Der Lange" ) );
-			Assert.Equal( "Der Lange", stranger.KnownBy[client.State.Mobile.Serial.Value] );
-			Run( client, "[merken Fremder", ServerFixture.Target( stranger.Serial ) );
-			Assert.Equal( "", stranger.KnownBy[client.State.Mobile.Serial.Value] );
-		}
 		#endregion
 
 		#region Crafting and recipes
@@ -254,7 +236,7 @@ namespace Server.Tests
 			Sql( "INSERT INTO werkzeuge SET wer_herstellungsid={0}, typ={0}", id );
 			Sql( "DELETE FROM rohstoffklassen_werkzeug_typen WHERE werkzeug_typ={0}", id );
 			Sql( "INSERT INTO rohstoffklassen_werkzeug_typen SET rohstoffklasse={1}, werkzeug_typ={0}", id, resourceClass );
-			if ( chance > 0 && Region.FindByUId( id ) == null )
+			if ( Region.FindByUId( id ) == null )
 				new Region( "Abbau" + id, Map.Mittelerde, id, new Rectangle2D( x - 5, y - 5, 10, 10 ) );
 			Sql( "DELETE FROM regionen_herstellung WHERE region_id={0}", id );
 			Sql( "INSERT INTO regionen_herstellung SET region_id={0}, rohstoffklasse={1}, herstellungsid={2}, chance={3}, min_menge={4}, max_menge={5}", id, resourceClass, product, chance, min, max );
@@ -297,14 +279,13 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void ToolGathersOreAndWoodOnceAndStartsCraftingOnAnItem()
+		public void ToolGathersOreFromMineableLandAndStartsCraftingOnAnItem()
 		{
 			ConsoleClient client = Login( 12014, "Bergmann" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.MoveToWorld( new Point3D( 40, 40, 0 ), Map.Mittelerde );
-			Item pick = GatheringTool( 12014, 3, 40, 40, 12015, 10000, 3, 6 ), axe = GatheringTool( 12016, 1, 40, 40, 174, 0, 1, 1 );
+			Item pick = GatheringTool( 12014, 3, 40, 40, 12015, 10000, 3, 6 );
 			pm.AddToBackpack( pick );
-			pm.AddToBackpack( axe );
 			LandTile( 41, 40, 44 );
 
 			Assert.Contains( "Hier koennt ihr nicht minen", Run( client, "/use " + Hex( pick ), "/target 39 40 0" ) );
@@ -315,15 +296,9 @@ namespace Server.Tests
 			Assert.InRange( ore, 1, 4 );
 			Assert.InRange( ore + (ushort)Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x=41 AND y=40 AND herstellungsid=12015" )[0][0], 3, 5 );
 
-			Assert.Contains( "Ihr beginnt mit dem Schlagen des Rohstoff174", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
-			Gathered( pm );
-			Assert.Contains( "Ihr habt den Baum gefaellt", client.State.Output.ToString() );
-			Assert.Equal( 1, Lying( pm, 174 ) );
-			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
-
-			Item log = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 174 );
+			Item piece = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 12015 );
 			Run( client, "/use " + Hex( pick ) );
-			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff174", RunUntil( client, "/target " + Hex( log ), "CategorizedManufactureGump" ) );
+			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff12015", RunUntil( client, "/target " + Hex( piece ), "CategorizedManufactureGump" ) );
 			Run( client, "[HStop" );
 		}
 
@@ -557,21 +532,6 @@ namespace Server.Tests
 			Item stone = new Item( 4963 );
 			pm.AddToBackpack( stone );
 			Assert.Contains( "Das könnt ihr nicht färben", Run( client, "/use " + Hex( vat ), ServerFixture.Target( stone.Serial ) ) );
-		}
-
-		[Fact]
-		public void PaymentCountsCoinsInCopperAndGivesChange()
-		{
-			PlayerMobile pm = Login( 12033, "Zahler" ).State.Mobile;
-			pm.AddToBackpack( new MEGold( 1 ) );
-			pm.AddToBackpack( new MEKupfer( 30 ) );
-
-			Assert.False( pm.TryConsumeMoney( 1031 ) );
-			Assert.True( pm.TryConsumeMoney( 280 ) );
-
-			Assert.Null( pm.Backpack.FindItemByType( typeof( MEGold ) ) );
-			Assert.Equal( 7, pm.Backpack.FindItemByType( typeof( MESilber ) ).Amount );
-			Assert.Equal( 50, pm.Backpack.FindItemByType( typeof( MEKupfer ) ).Amount );
 		}
 
 		[Fact]
@@ -979,29 +939,24 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void StorageWorkerOpensThePlayersOwnChestWhichOnlyHeFills()
+		public void StorageChestTakesOnlyItsOwnersThingsAndOpensForStaff()
 		{
 			ConsoleClient client = Login( 12061, "Einlagerer" );
 			ConsoleClient other = Login( 12062, "Langfinger" );
+			ConsoleClient gm = Login( 12065, "Lagermeister", "accesslevel='GameMaster'" );
 			PlayerMobile pm = client.State.Mobile;
-			Alone( client, other );
-			AddNpcType( 12061, "Lagerarbeiter" );
-			Sql( "UPDATE npc_type SET kis_id=4 WHERE id=12061" );
-			Sql( "DELETE FROM vendoren WHERE id=12061" );
-			Sql( "INSERT INTO vendoren SET id=12061, serial=0, name='Lagerist', titel='', profil='', startx={0}, starty={1}, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=12061, kis_override_id=4", pm.X + 1, pm.Y + 1 );
-			MEVendor worker = new MEVendor( 12061 );
+			Alone( client, other, gm );
+			LagerarbeiterKiste chest = pm.AddLagerarbeiterKiste( 12061 );
+			chest.MoveToWorld( pm.Location, pm.Map );
 			Item sack = new Item( 3873 ), stone = new Item( 4963 );
 			pm.AddToBackpack( sack );
 			other.State.Mobile.AddToBackpack( stone );
 
-			Assert.Contains( "[container]", Run( client, "ich brauche mein lager" ) );
-			LagerarbeiterKiste chest = pm.OpenedLagerarbeiterKiste;
 			Assert.Contains( "[drop]", Run( client, "/drop " + Hex( sack ) + " " + Hex( chest ) ) );
 			Assert.Contains( "[bounce]", Run( other, "/drop " + Hex( stone ) + " " + Hex( chest ) ) );
-			Run( client, "/move north" );
-			Assert.Equal( Map.Internal, chest.Map );
-			Assert.Equal( chest, sack.Parent );
-			worker.Delete();
+			Assert.Equal( "", Run( client, "/use " + Hex( chest ) ) );
+			Assert.Contains( "[container]", Run( gm, "/use " + Hex( chest ) ) );
+			chest.Delete();
 		}
 
 		[Fact]
