@@ -151,6 +151,8 @@ namespace Server.Network
 					m_State.Print( "error", "no character: /login <account> <password>" );
 				else if ( a[0] == "/use" && a.Length == 2 )
 					Use( m, Find( a[1] ) );
+				else if ( a[0] == "/help" )
+					EventSink.InvokeHelpRequest( new HelpRequestEventArgs( m ) );
 				else if ( a[0] == "/click" && a.Length == 2 )
 					Click( m, Find( a[1] ) );
 				else if ( a[0] == "/move" && a.Length == 2 )
@@ -532,7 +534,7 @@ namespace Server.Network
 			else
 			{
 				item.RecordBounce();
-				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) :
+				bool dropped = target is Point3D ? m.OnDroppedItemToWorld( item, targetLoc ) && item.OnDroppedToWorld( m, targetLoc ) : target is Mobile ? ((Mobile)target).OnDragDrop( m, item ) :
 					(!(targetRoot is Mobile) || ((Mobile)targetRoot).CheckNonlocalDrop( m, item, (Item)target )) && ((Item)target).OnDragDrop( m, item );
 				item.ClearBounce();
 
