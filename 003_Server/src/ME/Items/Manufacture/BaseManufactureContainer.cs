@@ -129,8 +129,8 @@ namespace Server.ME.Items.Manufacture
         #region resource utility methods
         /// <summary>
         /// Builds a LIKE filter of the form "%)id(%" for each resource ID. The second pattern drops
-        /// the leading "%)", so it also matches from the start. It iterates the unsorted keys, even
-        /// though a sorted list is built.
+        /// the leading "%)", so it also matches from the start. The IDs go in ascending order, as
+        /// the resource strings hold them.
         /// </summary>
         public string GetResourceStringForCategoryQuery()
         {
@@ -139,7 +139,7 @@ namespace Server.ME.Items.Manufacture
             ArrayList al = new ArrayList(ht.Keys);
             al.Sort();
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            foreach (ushort r in ht.Keys)
+            foreach (ushort r in al)
                 sb.AppendFormat("%){0}(%", r);
             return String.Format(" (ressourcen LIKE '{0}' OR ressourcen LIKE '{1}') ", sb.ToString(), sb.ToString().Substring(2));
         }
