@@ -46,31 +46,58 @@ namespace Server.ME.KI
 
 		private void Haar_Request_YesCB( NetState sender, object userData )
 		{
-			HairChangeGump gump = new HairChangeGump(sender.Mobile, sender.Mobile);
-			sender.Mobile.SendGump( gump );
+			sender.Mobile.SendGump( new FriseurHaarGump( this, sender.Mobile ) );
+		}
 
-			// The 10 copper are taken only when the gump reports a change. If payment fails, the
-			// customer only hears a refusal.
-			if( gump.HairChanged )
+		private void Bart_Request_YesCB( NetState sender, object userData )
+		{
+			sender.Mobile.SendGump( new FriseurBartGump( this, sender.Mobile ) );
+		}
+
+		/// <summary>
+		/// The selection gumps report a change only once they are answered, so the 10 copper are
+		/// taken then. If payment fails, the customer only hears a refusal.
+		/// </summary>
+		private void Bezahlen( Server.Mobiles.PlayerMobile from, bool changed, string emote )
+		{
+			if( changed )
 			{
-				if( sender.Mobile.TryConsumeMoney(10) )
-					Mobile.Emote("*macht sich fachmännisch an Euren Haaren zu schaffen*");
+				if( from.TryConsumeMoney(10) )
+					Mobile.Emote( emote );
 				else
 					Mobile.Say("Ihr habt leider nicht genug Geld bei euch.");
 			}
 		}
 
-		private void Bart_Request_YesCB( NetState sender, object userData )
+		private class FriseurHaarGump : HairChangeGump
 		{
-			BartChangeGump gump = new BartChangeGump(sender.Mobile, sender.Mobile);
-			sender.Mobile.SendGump( gump );
+			private FriseurKI m_KI;
 
-			if( gump.BartChanged )
+			public FriseurHaarGump( FriseurKI ki, Mobile m ) : base( m, m )
 			{
-				if( sender.Mobile.TryConsumeMoney(10) )
-					Mobile.Emote("*macht sich fachmännisch an Eurem Bart zu schaffen*");
-				else
-					Mobile.Say("Ihr habt leider nicht genug Geld bei euch.");
+				m_KI = ki;
+			}
+
+			public override void OnResponse( NetState state, Server.Gumps.RelayInfo info )
+			{
+				base.OnResponse( state, info );
+				m_KI.Bezahlen( state.Mobile, HairChanged, "*macht sich fachmännisch an Euren Haaren zu schaffen*" );
+			}
+		}
+
+		private class FriseurBartGump : BartChangeGump
+		{
+			private FriseurKI m_KI;
+
+			public FriseurBartGump( FriseurKI ki, Mobile m ) : base( m, m )
+			{
+				m_KI = ki;
+			}
+
+			public override void OnResponse( NetState state, Server.Gumps.RelayInfo info )
+			{
+				base.OnResponse( state, info );
+				m_KI.Bezahlen( state.Mobile, BartChanged, "*macht sich fachmännisch an Eurem Bart zu schaffen*" );
 			}
 		}
 
