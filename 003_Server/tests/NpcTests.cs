@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Server.ME;
 using Server.ME.Items;
 using Server.ME.KI;
@@ -49,12 +51,13 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// An NPC type of that KI; further columns as "col=value, ..." in extra.
+		/// An NPC type of that KI; other or further columns as "col=value, ..." in set.
 		/// </summary>
-		private static void AddNpcType( int id, int ki, string name, string extra = "bodyid=400" )
+		private static void AddNpcType( int id, int ki, string name, string set = "bodyid=400" )
 		{
 			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}{0}', freigeschalten=1, xp_klassen=1, kis_id={2}, name='{1}', skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200, {3}", id, name, ki, extra );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}{0}', freigeschalten=1, xp_klassen=1, kis_id={2}, name='{1}', skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200, bodyid=400", id, name, ki );
+			Sql( "UPDATE npc_type SET {1} WHERE id={0}", id, set );
 		}
 
 		private static BaseNPC NpcAt( Mobile near, ushort type )
@@ -201,6 +204,211 @@ namespace Server.Tests
 			keeper.Delete();
 			pony.Delete();
 			Sql( "DELETE FROM vendoren WHERE id=13014" );
+		}
+
+		/// <summary>
+		/// Runs Server.exe in that folder with the lines on its console and returns what it printed.
+		/// </summary>
+		private static string RunServer( string dir, params string[] lines )
+		{
+			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
+			ProcessStartInfo info = new ProcessStartInfo( "mono", Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Server.exe" ) );
+			info.WorkingDirectory = dir;
+			info.UseShellExecute = false;
+			info.RedirectStandardInput = true;
+			info.RedirectStandardOutput = true;
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+
+			using ( Process server = Process.Start( info ) )
+			{
+				foreach ( string line in lines )
+					server.StandardInput.WriteLine( line );
+				server.StandardInput.Close();
+				string output = server.StandardOutput.ReadToEnd();
+				server.WaitForExit();
+				return output;
+			}
+		}
+
+		[Fact]
+		public void VendorsArePlacedAtTheStartAndDroppedAtLoadWithoutTheirRow()
+		{
+			string dir = Path.Combine( Path.GetTempPath(), "i10-vendors-" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( dir );
+			m_Server.AddCharacter( 13020, "acct13020", "Marktgaenger", (int)PeopleID.Mensch, 0 );
+			AddNpcType( 13020, (int)KIType.Haendler, "Krämerin" );
+			Sql( "DELETE FROM vendoren WHERE id=13020" );
+			Sql( "INSERT INTO vendoren SET id=13020, serial=0, name='Krämerin', titel='die Krämerin', profil='', startx=1497, starty=1628, startz=10, startmap=0, max_distanz_zu_start=5, npc_type_id=13020, kis_override_id=6" );
+
+			Assert.Matches( @"\[look\] 0x\w+ Krämerin MEVendor 1497 1628 10", RunServer( dir, "/login acct13020 geheim", "/look", "/quit" ) );
+			Sql( "DELETE FROM vendoren WHERE id=13020" );
+			Assert.DoesNotContain( "Krämerin", RunServer( dir, "/login acct13020 geheim", "/look", "/quit" ) );
+		}
+
+		[Fact]
+		public void VendorResetSavesAndPlacesTheVendorsAgain()
+		{
+			ConsoleClient client = Login( 13021, "Vogt", "Administrator" );
+			AddVendor( 13021, (int)KIType.Haendler, "Fischhaendler", client.State.Mobile );
+
+			Assert.Contains( "Vendoren werden neu gesetzt", ServerFixture.Run( client, "[VendorReset" ) );
+			Assert.Contains( "Setzen der Vendoren beendet.", CraftingGumpTests.RunUntil( client, "Setzen der Vendoren beendet." ) );
+			MEVendor vendor = (MEVendor)Array.Find( new System.Collections.ArrayList( World.Mobiles.Values ).ToArray(), m => m is MEVendor && ((MEVendor)m).VendorID == 13021 );
+			Assert.Equal( "Fischhaendler", vendor.Name );
+			Assert.Equal( new Point3D( client.State.Mobile.X + 1, client.State.Mobile.Y, client.State.Mobile.Z ), vendor.Home );
+			vendor.Delete();
+			Sql( "DELETE FROM vendoren WHERE id=13021" );
+		}
+
+		[Fact]
+		public void AddedNpcTakesItsTypeAndItsCacheIsCleared()
+		{
+			ConsoleClient client = Login( 13022, "Schoepfer", "Administrator" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 13022, 0, "Wolf", "bodyid=225, farbe=1109, beschreibung='Ein grauer Wolf'" );
+
+			Assert.Contains( "[target] AddNPCTarget", ServerFixture.Run( client, "[AddNPC Wolf13022" ) );
+			ServerFixture.Run( client, String.Format( "/target {0} {1} {2}", pm.X + 2, pm.Y, pm.Z ) );
+			BaseNPC wolf = Array.Find( pm.GetMobilesInRange( 3 ).Cast<Mobile>().ToArray(), m => m is BaseNPC && ((BaseNPC)m).NPCId == 13022 ) as BaseNPC;
+			Assert.Equal( new object[]{ "Wolf", 225, 1109, "Ein grauer Wolf" }, new object[]{ wolf.Name, (int)wolf.Body, wolf.Hue, wolf.Profile } );
+
+			Sql( "UPDATE npc_type SET name='Grauwolf' WHERE id=13022" );
+			Assert.Equal( "Wolf", new BaseNPC( 13022 ).Name );
+			Assert.Contains( "Die Chaches wurden geleert", ServerFixture.Run( client, "[ClearNPCCache" ) );
+			Assert.Equal( "Grauwolf", new BaseNPC( 13022 ).Name );
+			wolf.Delete();
+		}
+
+		[Fact]
+		public void OwnerRidesThePetAndStaffLooksIntoAnAnimalsPack()
+		{
+			ConsoleClient client = Login( 13023, "Reiter" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 13023, 0, "Pferd", "bodyid=200, reitbar=1, reit_itemid=16031, delay_gehen=300, delay_rennen=100" );
+			BaseNPC horse = NpcAt( pm, 13023 );
+			horse.ControlMaster = pm;
+			horse.AddItem( new Server.Items.Backpack() );
+
+			ServerFixture.Run( client, "/use " + Hex( horse ) );
+			Assert.Same( horse, pm.Mount );
+			Assert.Equal( new int[]{ 300, 100 }, new int[]{ pm.MovementWalkingDelay, pm.MovementRunningDelay } );
+			Assert.Equal( Map.Internal, horse.Map );
+			horse.Rider = null;
+
+			ConsoleClient staff = Login( 13024, "Stallwache", "GameMaster" );
+			staff.State.Mobile.MoveToWorld( pm.Location, pm.Map );
+			horse.MoveToWorld( new Point3D( pm.X + 5, pm.Y, pm.Z ), pm.Map );
+			Assert.Contains( "[container] " + Hex( horse.Backpack ), ServerFixture.Run( staff, "/use " + Hex( horse ) ) );
+			horse.Delete();
+		}
+
+		[Fact]
+		public void PetStaysAndIsHandedOverOnItsMastersWord()
+		{
+			ConsoleClient client = Login( 13025, "Hundefreund" );
+			ConsoleClient friend = Login( 13026, "Nachbarin" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 13025, 0, "Bello", "bodyid=217" );
+			BaseNPC dog = NpcAt( pm, 13025 );
+			dog.ControlMaster = pm;
+			dog.ControlOrder = NPCOrderType.Follow;
+
+			ServerFixture.Run( client, "Bello bleib" );
+			Assert.Equal( NPCOrderType.Stay, dog.ControlOrder );
+			Assert.Contains( "Wem wollt ihr die Besitzrechte", ServerFixture.Run( client, "Bello übertrage dich" ) );
+			ServerFixture.Run( client, "/target " + Hex( friend.State.Mobile ) );
+
+			Assert.Same( friend.State.Mobile, dog.ControlMaster );
+			Assert.Contains( "Bello gehorcht nun Euch", friend.State.Output.ToString() );
+			dog.Delete();
+		}
+
+		[Fact]
+		public void SpawnedNpcComesFromItsSpawnRowAndLeavesItsRegionAtDeath()
+		{
+			AddNpcType( 13027, 0, "Wegelagerer" );
+			Sql( "REPLACE INTO spawn_npc SET id=13027, kis_override_id=1, npc_type=13027, profil='Ein finsterer Geselle'" );
+			Region region = Map.Mittelerde.DefaultRegion;
+
+			SpawnedNPC npc = SpawnedNPC.Create( 13027, region );
+			npc.MoveToWorld( new Point3D( 100, 100, 0 ), Map.Mittelerde );
+			Assert.Equal( new object[]{ "Wegelagerer", "Ein finsterer Geselle", KIType.Banker, region }, new object[]{ npc.Name, npc.Profile, npc.KI.KIType, npc.SpawnedRegion } );
+			npc.Kill();
+			Assert.False( npc.Alive );
+		}
+
+		[Fact]
+		public void ShopPricesAndAmountsAreScaledWithinTheirMultipliers()
+		{
+			Sql( "DELETE FROM herstellung WHERE her_herstellungsid IN (13028,13029)" );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid=13028, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, bildid_1=3873, name='Kessel', beschreibung='', geschlecht='m', geldwert=200, werkzeug=0, container=0, freigeschalten=1" );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid=13029, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, bildid_1=3873, name='Nagel', beschreibung='', geschlecht='m', geldwert=1, werkzeug=0, container=0, freigeschalten=1" );
+			Sql( "REPLACE INTO vendoren SET id=13028, serial=0, name='Kesselflicker', titel='', profil='', startx=0, starty=0, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=13028, kis_override_id=6" );
+			Sql( "DELETE FROM vendoren_sellbuy_lists WHERE vendoren_id=13028" );
+			Sql( "INSERT INTO vendoren_sellbuy_lists SET vendoren_id=13028, sellbuy_lists_id=13028, ist_verkaufsliste=1, min_preis_multiplikator=0.80, max_preis_multiplikator=1.20, min_mengen_multiplikator=1.50, max_mengen_multiplikator=1.50" );
+			Sql( "INSERT INTO vendoren_sellbuy_lists SET vendoren_id=13028, sellbuy_lists_id=13029, ist_verkaufsliste=0, min_preis_multiplikator=0.50, max_preis_multiplikator=0.50, min_mengen_multiplikator=1, max_mengen_multiplikator=1" );
+			Sql( "REPLACE INTO sellbuy_lists SET id=13028" );
+			Sql( "REPLACE INTO sellbuy_lists SET id=13029" );
+			Sql( "DELETE FROM sellbuy_list_herstellung WHERE sellbuy_lists_id IN (13028,13029)" );
+			Sql( "INSERT INTO sellbuy_list_herstellung SET sellbuy_lists_id=13028, herstellung_her_herstellungsid=13028, menge=10" );
+			Sql( "INSERT INTO sellbuy_list_herstellung SET sellbuy_lists_id=13029, herstellung_her_herstellungsid=13029, menge=10" );
+
+			for ( int i = 0; i < 20; i++ )
+			{
+				MESBBase shop = new MESBBase( 13028 );
+				GenericBuyInfo buy = (GenericBuyInfo)shop.BuyInfo[0];
+				Assert.InRange( buy.Price, 160, 240 );
+				Assert.Equal( 15, buy.Amount );
+				Assert.Equal( 1, shop.SellInfo.GetSellPriceFor( new Item( 3873 ) { ManufactureID = 13029 } ) );
+			}
+			Sql( "DELETE FROM vendoren WHERE id=13028" );
+		}
+
+		[Fact]
+		public void NpcStatsAndSkillsAreRolledWithinTheirColumns()
+		{
+			AddNpcType( 13030, 0, "Ork", "bodyid=400, kl_min=20, kl_max=30, kk_min=90, skill_rest=10, skill_0_id=4, skill_0_min=50, skill_0_max=55" );
+
+			for ( int i = 0; i < 20; i++ )
+			{
+				BaseNPC ork = new BaseNPC( 13030 );
+				Assert.InRange( ork.OrigKlugheit, 20, 30 );
+				Assert.InRange( ork.OrigKoerperkraft, 90, 100 );
+				Assert.InRange( ork.TrefferpunkteMax, 40, 50 );
+				Assert.InRange( ork.Skills[SkillName.Taktik].Base, 50, 55 );
+				Assert.InRange( ork.Skills[SkillName.Parieren].Base, 8, 12 );
+				ork.Delete();
+			}
+		}
+
+		[Fact]
+		public void KiFightsWhenAttackedFleesWhenHurtAndLetsGoOfAGoneCustomer()
+		{
+			ConsoleClient client = Login( 13031, "Angreifer" );
+			PlayerMobile pm = client.State.Mobile;
+			AddNpcType( 13031, 0, "Keiler", "bodyid=290" );
+			BaseNPC boar = NpcAt( pm, 13031 );
+			BasisKI ki = boar.KI;
+
+			ki.OnAttacked( pm );
+			ki.Think();
+			Assert.Equal( ActionType.Combat, ki.Action );
+			Assert.Equal( 200, boar.CurrentSpeedMillis );
+			boar.Trefferpunkte = 1;
+			ki.Think();
+			Assert.Equal( ActionType.Flee, ki.Action );
+			boar.StopFlee();
+			boar.FightingHandler.Opponent = null;
+			ki.Think();
+			Assert.Equal( new object[]{ ActionType.Wander, 400.0 }, new object[]{ ki.Action, boar.CurrentSpeedMillis } );
+
+			boar.FocusMob = pm;
+			ki.Action = ActionType.Interact;
+			pm.MoveToWorld( new Point3D( pm.X + 30, pm.Y, pm.Z ), pm.Map );
+			ki.Think();
+			Assert.Equal( ActionType.Wander, ki.Action );
+			Assert.Null( boar.FocusMob );
+			boar.Delete();
 		}
 	}
 }

@@ -56,6 +56,8 @@ namespace Server.ME.Mobiles
 			m_SpawnNPCId = spawnnpcid;
 			m_SpawnedRegion = spawnregion;
 			Profile = profile;
+			// The spawn row's KI replaces the type's, as kis_override_id does for a vendor.
+			KI = Server.ME.KI.BasisKI.GetKI( kioverride, this );
 		}
 		#endregion
 
