@@ -62,15 +62,16 @@ namespace Server
 	}
 
 	/// <summary>
-	/// Klugheit, Intuition, Fingerfertigkeit, Gewandtheit, Konstitution, Koerperkraft.
+	/// Klugheit, Intuition, Fingerfertigkeit, Gewandtheit, Konstitution, Koerperkraft, as the bits
+	/// that the weapon check cache builds (1 &lt;&lt; 1 for KL up to 1 &lt;&lt; 6 for KK).
 	/// </summary>
 	public enum StatType
 	{
-		KL,
-		IN,
-		FF,
-		GE,
-		KO,
-		KK
+		KL = 0x02,
+		IN = 0x04,
+		FF = 0x08,
+		GE = 0x10,
+		KO = 0x20,
+		KK = 0x40
 	}
 }

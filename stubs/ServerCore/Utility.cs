@@ -99,7 +99,7 @@ namespace Server
 		/// </summary>
 		public static StatType GetStatTypeFromDBID( byte id )
 		{
-			return (StatType)( id - 1 );
+			return (StatType)( 1 << id );
 		}
 
 		/// <summary>

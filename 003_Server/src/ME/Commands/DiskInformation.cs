@@ -17,9 +17,7 @@ namespace Server.ME.Commands
                 args.Mobile.SendUnicodeMessage("Letter: " + disk.Letter);
                 args.Mobile.SendUnicodeMessage("Name: " + disk.Name);
                 args.Mobile.SendUnicodeMessage("Size: " + disk.SizeInMB + "MB");
-                // The label says MB but the value comes from FreeSpaceInByte, so the unit shown
-                // differs from the field's name.
-                args.Mobile.SendUnicodeMessage("Free: " + disk.FreeSpaceInByte + "MB");
+                args.Mobile.SendUnicodeMessage("Free: " + disk.FreeSpaceInMB + "MB");
                 args.Mobile.SendUnicodeMessage("----------");
             }
         }

@@ -34,12 +34,12 @@ namespace Server.ME.Misc
 			int i = 0;
 			foreach(String Letter in driveArr)
 			{
-                // Root paths such as "C:\" are three characters long; any other form throws and
-                // stops the whole listing.
-                if (Letter.Length == 3) 
+                // Root paths such as "C:\" are three characters long, a Unix root starts with "/";
+                // any other form throws and stops the whole listing.
+                if (Letter.Length == 3 || Letter.StartsWith("/")) 
 				{
                     // Cuts "C:\" down to "C:", the form that DeviceID expects.
-                    string DriveLetter = Letter.Substring(0, 2);
+                    string DriveLetter = Letter.TrimEnd('\\');
                     ManagementObject selectedDrive = new ManagementObject("Win32_LogicalDisk.DeviceID=\"" + DriveLetter + "\"");
                     selectedDrive.Get(); 
 					Drive tmp = new Drive();
