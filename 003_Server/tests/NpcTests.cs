@@ -231,7 +231,7 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void VendorsArePlacedAtTheStartAndDroppedAtLoadWithoutTheirRow()
+		public void VendorsArePlacedAtTheStartAndDroppedAtLoadWithoutTheirRowWhileNpcsAreReloaded()
 		{
 			string dir = Path.Combine( Path.GetTempPath(), "i10-vendors-" + Guid.NewGuid().ToString( "N" ) );
 			Directory.CreateDirectory( dir );
@@ -240,9 +240,35 @@ namespace Server.Tests
 			Sql( "DELETE FROM vendoren WHERE id=13020" );
 			Sql( "INSERT INTO vendoren SET id=13020, serial=0, name='Krämerin', titel='die Krämerin', profil='', startx=1497, starty=1628, startz=10, startmap=0, max_distanz_zu_start=5, npc_type_id=13020, kis_override_id=6" );
 
-			Assert.Matches( @"\[look\] 0x\w+ Krämerin MEVendor 1497 1628 10", RunServer( dir, "/login acct13020 geheim", "/look", "/quit" ) );
+			AddNpcType( 13034, 0, "Esel" );
+			Sql( "UPDATE chars SET accesslevel='Administrator', accessflags={0} WHERE charid=13020", (ulong)AccessFlag.TechAdmin );
+			Sql( "UPDATE accounts SET gs_AccessLevel='Administrator' WHERE accountID=13020" );
+
+			Assert.Matches( @"\[look\] 0x\w+ Krämerin MEVendor 1497 1628 10", RunServer( dir, "/login acct13020 geheim", "[AddNPC Esel13034", "/target 1499 1628 10", "/look", "/quit" ) );
 			Sql( "DELETE FROM vendoren WHERE id=13020" );
-			Assert.DoesNotContain( "Krämerin", RunServer( dir, "/login acct13020 geheim", "/look", "/quit" ) );
+			Sql( "UPDATE npc_type SET name='Grauesel' WHERE id=13034" );
+			string loaded = RunServer( dir, "/login acct13020 geheim", "/look", "/quit" );
+			Assert.DoesNotContain( "Krämerin", loaded );
+			Assert.Matches( @"\[look\] 0x\w+ Grauesel BaseNPC 1499 1628 ", loaded );
+		}
+
+		[Fact]
+		public void NearestOfTwoVendorsAnswersFirst()
+		{
+			ConsoleClient client = Login( 13032, "Kundschaft" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.MoveToWorld( new Point3D( 3000, 3000, 0 ), pm.Map );
+			AddVendor( 13032, (int)KIType.Haendler, "Ferner", pm );
+			AddVendor( 13033, (int)KIType.Haendler, "Naher", pm );
+			Sql( "UPDATE vendoren SET startx={0} WHERE id=13032", pm.X - 3 );
+			MEVendor near = new MEVendor( 13033 ), far = new MEVendor( 13032 );
+			Sql( "DELETE FROM vendoren WHERE id IN (13032,13033)" );
+
+			string answer = ServerFixture.Run( client, "ich will verkaufen" );
+			Assert.Contains( "[say Naher]", answer );
+			Assert.DoesNotContain( "[say Ferner]", answer );
+			far.Delete();
+			near.Delete();
 		}
 
 		[Fact]
@@ -312,7 +338,12 @@ namespace Server.Tests
 			BaseNPC dog = NpcAt( pm, 13025 );
 			dog.ControlMaster = pm;
 			dog.ControlOrder = NPCOrderType.Follow;
+			Point3D away = new Point3D( pm.X + 40, pm.Y, pm.Z );
+			ME.Items.Misc.Teleport_Hebel lever = new ME.Items.Misc.Teleport_Hebel( away, pm.Map, 4245, TimeSpan.FromSeconds( 5 ), 1, 0x225, "", 5, "Der Boden gibt nach" );
+			lever.MoveToWorld( pm.Location, pm.Map );
 
+			ServerFixture.Run( client, "/use " + Hex( lever ) );
+			Assert.Equal( new Point3D[]{ away, away }, new Point3D[]{ pm.Location, dog.Location } );
 			ServerFixture.Run( client, "Bello bleib" );
 			Assert.Equal( NPCOrderType.Stay, dog.ControlOrder );
 			Assert.Contains( "Wem wollt ihr die Besitzrechte", ServerFixture.Run( client, "Bello übertrage dich" ) );
@@ -321,6 +352,7 @@ namespace Server.Tests
 			Assert.Same( friend.State.Mobile, dog.ControlMaster );
 			Assert.Contains( "Bello gehorcht nun Euch", friend.State.Output.ToString() );
 			dog.Delete();
+			lever.Delete();
 		}
 
 		[Fact]
