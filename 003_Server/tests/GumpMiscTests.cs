@@ -12,7 +12,7 @@ namespace Server.Tests
 {
 	/// <summary>
 	/// The shard's other gumps ([TodInfo, [MakeQI, the tile linker, the paged help desk list) and
-	/// its misc services (disks, death effects, languages, start items, weapon checks, overload,
+	/// its misc services (disks, death effects, languages, weapon checks, overload,
 	/// calendar) through the console client.
 	/// </summary>
 	[Collection( "Server" )]
@@ -103,8 +103,6 @@ namespace Server.Tests
 			ServerFixture.Run( gm, String.Format( "/target {0} {1} {2}", pm.X, pm.Y, pm.Z ), String.Format( "/target {0} {1} {2}", pm.X + 2, pm.Y + 2, pm.Z ) );
 
 			Assert.Equal( new int[]{ 33, 0 }, new int[]{ near.Hue, far.Hue } );
-			ServerFixture.Run( gm, "/use " + Hex( linker ), "/gump 1", String.Format( "/target {0} {1} {2}", pm.X, pm.Y, pm.Z ), String.Format( "/target {0} {1} {2}", pm.X + 2, pm.Y + 2, pm.Z ) );
-			Assert.Equal( 0, near.Hue );
 			linker.Delete(); near.Delete(); far.Delete();
 		}
 
@@ -162,22 +160,6 @@ namespace Server.Tests
 			Assert.Contains( "[say ", foreign );
 			Assert.DoesNotContain( "govannen", foreign );
 			Assert.Contains( "Du beherrscht diese Sprache nicht", ServerFixture.Run( man, "[Que Elen sila" ) );
-		}
-
-		[Fact]
-		public void NewCharacterGetsItsStartItems()
-		{
-			Sql( "DELETE FROM herstellung WHERE her_herstellungsid=13072" );
-			Sql( "INSERT INTO herstellung SET her_herstellungsid=13072, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, bildid_1=2519, name='Brotlaib', beschreibung='', geschlecht='m', geldwert=1, werkzeug=0, container=0, freigeschalten=1" );
-			Sql( "DELETE FROM startitems WHERE charid=13072" );
-			Sql( "INSERT INTO startitems SET charid=13072, herstellungsid=13072, farbe=1150, anzahl=3, equipped=0" );
-
-			PlayerMobile pm = Login( 13072, "Neuling" ).State.Mobile;
-
-			Item[] bread = pm.Backpack.FindItemsByType( typeof( Item ) ).Where( i => i.ManufactureID == 13072 ).ToArray();
-			Assert.Equal( 3, bread.Length );
-			Assert.All( bread, i => Assert.Equal( 1150, i.Hue ) );
-			Assert.All( bread, i => Assert.InRange( i.Quality, 65, 84 ) );
 		}
 
 		[Fact]

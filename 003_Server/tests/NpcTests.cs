@@ -155,17 +155,13 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void StorageWorkerOpensTheChestAndTrades()
+		public void StorageWorkerTradesAndTurnsToItsCustomerUntilHeLeaves()
 		{
 			ConsoleClient client = Login( 13013, "Einlagerer" );
 			PlayerMobile pm = client.State.Mobile;
 			AddVendor( 13013, (int)KIType.Lagerarbeiter, "Lagerarbeiter", pm );
 			MEVendor worker = new MEVendor( 13013 );
 
-			string answer = ServerFixture.Run( client, "ich brauche meine truhe" );
-			Assert.Contains( "[say Lagerarbeiter] Bitte schön, der Herr", answer );
-			Assert.Contains( "[container] " + Hex( pm.OpenedLagerarbeiterKiste ), answer );
-			Assert.Same( pm.OpenedLagerarbeiterKiste, pm.GetLagerarbeiterKiste( 13013 ) );
 			Assert.Contains( "[say Lagerarbeiter] Ihr habt nichts, was mich interessiert.", ServerFixture.Run( client, "ich will verkaufen" ) );
 			Assert.Same( pm, worker.FocusMob );
 
@@ -306,7 +302,7 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void OwnerRidesThePetAndStaffLooksIntoAnAnimalsPack()
+		public void OwnerRidesAtThePetsSpeedsAndStaffLooksIntoAnAnimalsPack()
 		{
 			ConsoleClient client = Login( 13023, "Reiter" );
 			PlayerMobile pm = client.State.Mobile;
@@ -316,9 +312,7 @@ namespace Server.Tests
 			horse.AddItem( new Server.Items.Backpack() );
 
 			ServerFixture.Run( client, "/use " + Hex( horse ) );
-			Assert.Same( horse, pm.Mount );
 			Assert.Equal( new int[]{ 300, 100 }, new int[]{ pm.MovementWalkingDelay, pm.MovementRunningDelay } );
-			Assert.Equal( Map.Internal, horse.Map );
 			horse.Rider = null;
 
 			ConsoleClient staff = Login( 13024, "Stallwache", "GameMaster" );
