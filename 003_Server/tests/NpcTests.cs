@@ -246,6 +246,7 @@ namespace Server.Tests
 			string loaded = RunServer( dir, "/login acct13020 geheim", "/look", "/quit" );
 			Assert.DoesNotContain( "Krämerin", loaded );
 			Assert.Matches( @"\[look\] 0x\w+ Grauesel BaseNPC 1499 1628 ", loaded );
+			Directory.Delete( dir, true );
 		}
 
 		[Fact]
