@@ -42,6 +42,20 @@ namespace Server.Tests
 			return client.State.Output.ToString().Substring( start );
 		}
 
+		/// <summary>
+		/// A character of that people, played by a new client; staff of that AccessLevel gets all
+		/// command flags.
+		/// </summary>
+		public static ConsoleClient Login( ServerFixture server, int id, string name, string level = "Player", PeopleID people = PeopleID.Mensch )
+		{
+			server.AddCharacter( id, "acct" + id, name, (int)people, level == "Player" ? 0 : (ulong)AccessFlag.TechAdmin );
+			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, level );
+			Sql( "UPDATE chars SET accesslevel='{1}' WHERE charid={0}", id, level );
+			ConsoleClient client = server.NewClient();
+			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
+			return client;
+		}
+
 		public static void Sql( string format, params object[] args )
 		{
 			ME.Database.Database.ExecuteNonQuery( format, args );
@@ -104,7 +118,7 @@ namespace Server.Tests
 		public void BrowserWalksTheCategoriesWithToolSearchAndReloadedNames()
 		{
 			AddRecipe();
-			ConsoleClient client = m_Server.Login( 13001, "Tischler", PeopleID.Mensch, (ulong)AccessFlag.TechAdmin );
+			ConsoleClient client = Login( m_Server, 13001, "Tischler", "Administrator" );
 			PlayerMobile pm = client.State.Mobile;
 			BaseManufactureContainer bench = Workshop( pm, true );
 
@@ -132,7 +146,7 @@ namespace Server.Tests
 		public void RecipeIsPreparedAtTheWorkbenchAndMade()
 		{
 			AddRecipe();
-			ConsoleClient client = m_Server.Login( 13002, "Schreiner", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( m_Server, 13002, "Schreiner" );
 			PlayerMobile pm = client.State.Mobile;
 			BaseManufactureContainer bench = Workshop( pm, false );
 			foreach ( string line in new string[]{ "[H", "/gump 1400", "/gump 1401" } )

@@ -7,6 +7,7 @@ using Server.ME.Misc;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.CraftingGumpTests;
 
 namespace Server.Tests
 {
@@ -25,32 +26,9 @@ namespace Server.Tests
 			m_Server = server;
 		}
 
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
 		private static bool Has( string format, params object[] args )
 		{
 			return !ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( format, args ) );
-		}
-
-		private static string Hex( IEntity e )
-		{
-			return CraftingGumpTests.Hex( e );
-		}
-
-		/// <summary>
-		/// A character of that people; staff of that AccessLevel with all command flags.
-		/// </summary>
-		private ConsoleClient Login( int id, string name, PeopleID people = PeopleID.Mensch, string level = "Player" )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)people, level == "Player" ? 0 : (ulong)AccessFlag.TechAdmin );
-			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, level );
-			Sql( "UPDATE chars SET accesslevel='{1}' WHERE charid={0}", id, level );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
 		}
 
 		[Fact]
@@ -58,7 +36,7 @@ namespace Server.Tests
 		{
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
-			ConsoleClient client = Login( 13060, "Schlaefer" );
+			ConsoleClient client = Login( m_Server, 13060, "Schlaefer" );
 
 			Assert.Contains( "[message] Ihr seid am Leben", ServerFixture.Run( client, "[TodInfo" ) );
 			client.State.Mobile.Kill();
@@ -71,8 +49,8 @@ namespace Server.Tests
 		[Fact]
 		public void MakeQIRegistersTheItemForItsReceiver()
 		{
-			ConsoleClient gm = Login( 13061, "Questleiterin", PeopleID.Mensch, "GameMaster" );
-			ConsoleClient player = Login( 13062, "Held" );
+			ConsoleClient gm = Login( m_Server, 13061, "Questleiterin", "GameMaster" );
+			ConsoleClient player = Login( m_Server, 13062, "Held" );
 			Sql( "UPDATE accounts SET rank=2 WHERE accountID=13061" );
 			Sql( "DELETE FROM quest_items WHERE gm=13061" );
 			Item ring = new Item( 0x108A ) { Name = "Siegelring" };
@@ -90,7 +68,7 @@ namespace Server.Tests
 		[Fact]
 		public void TileLinkerTogglesTheTilesOfThePickedArea()
 		{
-			ConsoleClient gm = Login( 13063, "Baumeister", PeopleID.Mensch, "GameMaster" );
+			ConsoleClient gm = Login( m_Server, 13063, "Baumeister", "GameMaster" );
 			PlayerMobile pm = gm.State.Mobile;
 			ToggleTileLinker linker = new ToggleTileLinker();
 			linker.MoveToWorld( pm.Location, pm.Map );
@@ -109,14 +87,14 @@ namespace Server.Tests
 		[Fact]
 		public void HelpDeskListIsPagedAndRoutesTheReplyToItsRow()
 		{
-			ConsoleClient caller = Login( 13064, "Rufer" );
-			ConsoleClient egm = Login( 13065, "Aufseher", PeopleID.Mensch, "Administrator" );
+			ConsoleClient caller = Login( m_Server, 13064, "Rufer" );
+			ConsoleClient egm = Login( m_Server, 13065, "Aufseher", "Administrator" );
 			Sql( "DELETE FROM calls WHERE charid=13064" );
 			Sql( "UPDATE chars SET serial={0} WHERE charid=13064", caller.State.Mobile.Serial.Value );
 			for ( int i = 0; i < 17; i++ )
 				Sql( "INSERT INTO calls SET charid=13064, call_type='A', call_time='2099-01-01 00:00:{0:00}', message='Ruf {0}', visible=1", 59 - i );
 
-			string list = CraftingGumpTests.RunUntil( egm, "[gump GMPG]", "[rl" );
+			string list = RunUntil( egm, "[gump GMPG]", "[rl" );
 			Assert.Contains( "(page 2)", list );
 			Assert.Contains( "(btn 803)", list );
 			Assert.Contains( "[gump GMPageDetail]", ServerFixture.Run( egm, "/gump 803" ) );
@@ -126,7 +104,7 @@ namespace Server.Tests
 		[Fact]
 		public void DiskInformationReportsThisMachinesDrives()
 		{
-			ConsoleClient admin = Login( 13066, "Techniker", PeopleID.Mensch, "Administrator" );
+			ConsoleClient admin = Login( m_Server, 13066, "Techniker", "Administrator" );
 			System.IO.DriveInfo root = new System.IO.DriveInfo( System.IO.Directory.GetLogicalDrives()[0] );
 
 			string report = ServerFixture.Run( admin, "[DiskInformation" );
@@ -137,8 +115,8 @@ namespace Server.Tests
 		[Fact]
 		public void DeathEffectWeakensTheTargetedPlayer()
 		{
-			ConsoleClient gm = Login( 13067, "Heilerin", PeopleID.Mensch, "GameMaster" );
-			PlayerMobile victim = Login( 13068, "Patient" ).State.Mobile;
+			ConsoleClient gm = Login( m_Server, 13067, "Heilerin", "GameMaster" );
+			PlayerMobile victim = Login( m_Server, 13068, "Patient" ).State.Mobile;
 
 			Assert.Contains( "Wer soll die Auswirkungen ertragen?", ServerFixture.Run( gm, "[TodEffekt traum" ) );
 			ServerFixture.Run( gm, "/target " + Hex( victim ) );
@@ -149,9 +127,9 @@ namespace Server.Tests
 		[Fact]
 		public void RaceSpeechIsUnderstoodOnlyByThoseWhoKnowTheLanguage()
 		{
-			ConsoleClient elf = Login( 13069, "Elrohir", PeopleID.Sinda );
-			ConsoleClient sister = Login( 13070, "Arwen", PeopleID.Sinda );
-			ConsoleClient man = Login( 13071, "Barliman" );
+			ConsoleClient elf = Login( m_Server, 13069, "Elrohir", "Player", PeopleID.Sinda );
+			ConsoleClient sister = Login( m_Server, 13070, "Arwen", "Player", PeopleID.Sinda );
+			ConsoleClient man = Login( m_Server, 13071, "Barliman" );
 			int heard = man.State.Output.ToString().Length;
 
 			ServerFixture.Run( elf, "[Sin Mae govannen" );
@@ -165,7 +143,7 @@ namespace Server.Tests
 		[Fact]
 		public void WeaponCheckCacheIsReloadedFromTheTable()
 		{
-			ConsoleClient admin = Login( 13073, "Waffenmeister", PeopleID.Mensch, "Administrator" );
+			ConsoleClient admin = Login( m_Server, 13073, "Waffenmeister", "Administrator" );
 			Sql( "REPLACE INTO waffengattungen SET id=13073, waffenklasse=0, at_skill_1=7, at_skill_1_hoehe=40, at_skill_1_gewichtung=50, pa_kk_hoehe=30, pa_kk_gewichtung=100" );
 
 			Assert.Contains( "Caches aktualisiert", ServerFixture.Run( admin, "[UpdateWeaponCheckCache" ) );
@@ -179,7 +157,7 @@ namespace Server.Tests
 		[Fact]
 		public void OverloadedOrExhaustedPlayerCannotMoveAndRunningCostsStamina()
 		{
-			ConsoleClient client = Login( 13074, "Packesel" );
+			ConsoleClient client = Login( m_Server, 13074, "Packesel" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.Ausdauer = 10;
 
@@ -202,7 +180,7 @@ namespace Server.Tests
 		[Fact]
 		public void CalendarCountsTenRealHoursAsOneGameDay()
 		{
-			ConsoleClient client = Login( 13075, "Chronist" );
+			ConsoleClient client = Login( m_Server, 13075, "Chronist" );
 			DateTime start = Config.RLStartTime;
 			try
 			{

@@ -9,6 +9,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.CraftingGumpTests;
 
 namespace Server.Tests
 {
@@ -25,29 +26,6 @@ namespace Server.Tests
 		public NpcTests( ServerFixture server )
 		{
 			m_Server = server;
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
-		private static string Hex( IEntity e )
-		{
-			return CraftingGumpTests.Hex( e );
-		}
-
-		/// <summary>
-		/// A player (or, with a level, a staff member of that AccessLevel) of the id.
-		/// </summary>
-		private ConsoleClient Login( int id, string name, string level = "Player" )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, level == "Player" ? 0 : (ulong)AccessFlag.TechAdmin );
-			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, level );
-			Sql( "UPDATE chars SET accesslevel='{1}' WHERE charid={0}", id, level );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
 		}
 
 		/// <summary>
@@ -93,7 +71,7 @@ namespace Server.Tests
 		[Fact]
 		public void BankerPaysOutAndTakesDepositsThroughItsGump()
 		{
-			ConsoleClient client = Login( 13010, "Kontoinhaber" );
+			ConsoleClient client = Login( m_Server, 13010, "Kontoinhaber" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13010, (int)KIType.Banker, "Bankier" );
 			BaseNPC banker = NpcAt( pm, 13010 );
@@ -120,7 +98,7 @@ namespace Server.Tests
 		[Fact]
 		public void BarberChangesTheHairForTenCopper()
 		{
-			ConsoleClient client = Login( 13011, "Struwwel" );
+			ConsoleClient client = Login( m_Server, 13011, "Struwwel" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13011, (int)KIType.Friseur, "Barbier" );
 			BaseNPC barber = NpcAt( pm, 13011 );
@@ -140,7 +118,7 @@ namespace Server.Tests
 		[Fact]
 		public void ScholarAnswersAndTakesOnlyInstructions()
 		{
-			ConsoleClient client = Login( 13012, "Schreiberling" );
+			ConsoleClient client = Login( m_Server, 13012, "Schreiberling" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13012, (int)KIType.Gelehrter, "Gelehrter" );
 			BaseNPC scholar = NpcAt( pm, 13012 );
@@ -157,7 +135,7 @@ namespace Server.Tests
 		[Fact]
 		public void StorageWorkerTradesAndTurnsToItsCustomerUntilHeLeaves()
 		{
-			ConsoleClient client = Login( 13013, "Einlagerer" );
+			ConsoleClient client = Login( m_Server, 13013, "Einlagerer" );
 			PlayerMobile pm = client.State.Mobile;
 			AddVendor( 13013, (int)KIType.Lagerarbeiter, "Lagerarbeiter", pm );
 			MEVendor worker = new MEVendor( 13013 );
@@ -177,7 +155,7 @@ namespace Server.Tests
 		[Fact]
 		public void StableKeeperKeepsThePetAcrossASaveAndGivesItBack()
 		{
-			ConsoleClient client = Login( 13014, "Pferdenarr" );
+			ConsoleClient client = Login( m_Server, 13014, "Pferdenarr" );
 			PlayerMobile pm = client.State.Mobile;
 			AddVendor( 13014, (int)KIType.Stallmeister, "Stallmeister", pm );
 			AddNpcType( 13015, 0, "Pony", "bodyid=200" );
@@ -252,7 +230,7 @@ namespace Server.Tests
 		[Fact]
 		public void NearestOfTwoVendorsAnswersFirst()
 		{
-			ConsoleClient client = Login( 13032, "Kundschaft" );
+			ConsoleClient client = Login( m_Server, 13032, "Kundschaft" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.MoveToWorld( new Point3D( 3000, 3000, 0 ), pm.Map );
 			AddVendor( 13032, (int)KIType.Haendler, "Ferner", pm );
@@ -271,11 +249,11 @@ namespace Server.Tests
 		[Fact]
 		public void VendorResetSavesAndPlacesTheVendorsAgain()
 		{
-			ConsoleClient client = Login( 13021, "Vogt", "Administrator" );
+			ConsoleClient client = Login( m_Server, 13021, "Vogt", "Administrator" );
 			AddVendor( 13021, (int)KIType.Haendler, "Fischhaendler", client.State.Mobile );
 
 			Assert.Contains( "Vendoren werden neu gesetzt", ServerFixture.Run( client, "[VendorReset" ) );
-			Assert.Contains( "Setzen der Vendoren beendet.", CraftingGumpTests.RunUntil( client, "Setzen der Vendoren beendet." ) );
+			Assert.Contains( "Setzen der Vendoren beendet.", RunUntil( client, "Setzen der Vendoren beendet." ) );
 			MEVendor vendor = (MEVendor)Array.Find( new System.Collections.ArrayList( World.Mobiles.Values ).ToArray(), m => m is MEVendor && ((MEVendor)m).VendorID == 13021 );
 			Assert.Equal( "Fischhaendler", vendor.Name );
 			Assert.Equal( new Point3D( client.State.Mobile.X + 1, client.State.Mobile.Y, client.State.Mobile.Z ), vendor.Home );
@@ -286,7 +264,7 @@ namespace Server.Tests
 		[Fact]
 		public void AddedNpcTakesItsTypeAndItsCacheIsCleared()
 		{
-			ConsoleClient client = Login( 13022, "Schoepfer", "Administrator" );
+			ConsoleClient client = Login( m_Server, 13022, "Schoepfer", "Administrator" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13022, 0, "Wolf", "bodyid=225, farbe=1109, beschreibung='Ein grauer Wolf'" );
 
@@ -305,7 +283,7 @@ namespace Server.Tests
 		[Fact]
 		public void OwnerRidesAtThePetsSpeedsAndStaffLooksIntoAnAnimalsPack()
 		{
-			ConsoleClient client = Login( 13023, "Reiter" );
+			ConsoleClient client = Login( m_Server, 13023, "Reiter" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13023, 0, "Pferd", "bodyid=200, reitbar=1, reit_itemid=16031, delay_gehen=300, delay_rennen=100" );
 			BaseNPC horse = NpcAt( pm, 13023 );
@@ -316,7 +294,7 @@ namespace Server.Tests
 			Assert.Equal( new int[]{ 300, 100 }, new int[]{ pm.MovementWalkingDelay, pm.MovementRunningDelay } );
 			horse.Rider = null;
 
-			ConsoleClient staff = Login( 13024, "Stallwache", "GameMaster" );
+			ConsoleClient staff = Login( m_Server, 13024, "Stallwache", "GameMaster" );
 			staff.State.Mobile.MoveToWorld( pm.Location, pm.Map );
 			horse.MoveToWorld( new Point3D( pm.X + 5, pm.Y, pm.Z ), pm.Map );
 			Assert.Contains( "[container] " + Hex( horse.Backpack ), ServerFixture.Run( staff, "/use " + Hex( horse ) ) );
@@ -326,8 +304,8 @@ namespace Server.Tests
 		[Fact]
 		public void PetStaysAndIsHandedOverOnItsMastersWord()
 		{
-			ConsoleClient client = Login( 13025, "Hundefreund" );
-			ConsoleClient friend = Login( 13026, "Nachbarin" );
+			ConsoleClient client = Login( m_Server, 13025, "Hundefreund" );
+			ConsoleClient friend = Login( m_Server, 13026, "Nachbarin" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13025, 0, "Bello", "bodyid=217" );
 			BaseNPC dog = NpcAt( pm, 13025 );
@@ -411,7 +389,7 @@ namespace Server.Tests
 		[Fact]
 		public void KiFightsWhenAttackedFleesWhenHurtAndLetsGoOfAGoneCustomer()
 		{
-			ConsoleClient client = Login( 13031, "Angreifer" );
+			ConsoleClient client = Login( m_Server, 13031, "Angreifer" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13031, 0, "Keiler", "bodyid=290" );
 			BaseNPC boar = NpcAt( pm, 13031 );
