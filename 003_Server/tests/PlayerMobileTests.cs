@@ -139,6 +139,11 @@ namespace Server.Tests
 
 			Assert.Contains( "Dein Char ist nun bei allen unbekannt", Run( rosie, "[MerkenLöschen" ) );
 			Assert.Contains( "[say Unbekannt] Unbekannt\n", Run( sam, "/click " + rosieSerial ) );
+
+			Sql( "DELETE FROM logdb.me_logs WHERE charid=10106" );
+			rosie.State.Mobile.EquipItem( new Item( 0x1540 ) { Name = "Kapuze", Layer = Layer.Helm, VermummtBenutzer = true } );
+			Assert.Contains( "[say Unbekannt] [- vermummt -]\n", Run( sam, "/click " + rosieSerial ) );
+			Assert.NotNull( AccountTests.Rows( "SELECT typ FROM logdb.me_logs WHERE charid=10106 AND typ={0}", (int)CharLogType.vermummen ) );
 		}
 
 		[Fact]
@@ -336,6 +341,14 @@ namespace Server.Tests
 
 			Assert.Contains( "] #1019045", Run( client, "/use " + Hex( kiste ) ) );
 			Assert.Contains( "(50/50 freies Volumen)", Run( staff, "/click " + Hex( kiste ) ) );
+			Item ballen = new Item( 0x1078 ) { Volume = 4000 };
+			kiste.DropItem( ballen );
+			Assert.Contains( "(10/50 freies Volumen)", Run( staff, "/click " + Hex( kiste ) ) );
+
+			kiste.Location = pm.Location;
+			Item truhe = new Item( 0xE40 ) { Volume = 2000 };
+			pm.AddToBackpack( truhe );
+			Assert.Contains( "Dafür ist im Behälter nicht genug Platz.", Run( client, "/drop " + Hex( truhe ) + " " + Hex( kiste ) ) );
 			kiste.Delete();
 		}
 
@@ -439,6 +452,33 @@ namespace Server.Tests
 			}
 			stein.Delete();
 			holz.Delete();
+		}
+
+		public class Falle : TrapableContainer
+		{
+			public Falle() : base( 0xE43 )
+			{
+			}
+
+			public Falle( Serial serial ) : base( serial )
+			{
+			}
+		}
+
+		[Fact]
+		public void TrappedContainerHurtsTheOpenerOnceAndIsNotTraded()
+		{
+			ConsoleClient client = Login( 10128, "Neugier" ), other = Login( 10129, "Haendlerin" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.Trefferpunkte = pm.TrefferpunkteMax;
+			Falle falle = new Falle() { TrapType = TrapType.MagicTrap, TrapPower = 7 };
+			pm.AddToBackpack( falle );
+
+			Assert.Contains( "#1004044", Run( client, "/drop " + Hex( falle ) + " " + Hex( other.State.Mobile ) ) );
+			Run( client, "/use " + Hex( falle ) );
+			Assert.Equal( pm.TrefferpunkteMax - 7, pm.Trefferpunkte );
+			Assert.Contains( "[container] " + Hex( falle ), Run( client, "/use " + Hex( falle ) ) );
+			Assert.Equal( pm.TrefferpunkteMax - 7, pm.Trefferpunkte );
 		}
 	}
 }
