@@ -136,15 +136,17 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void MoreThanTenClientsFromOneAddressAreRefusedWhenTheLoginChecksIt()
+		public void MoreThanTenClientsFromOneAddressAreRefusedByTheSocketsOrAtLogin()
 		{
 			m_Server.AddCharacter( 10004, "acct10004", "Zehnte", (int)PeopleID.Mensch, 0 );
 			IPAddress address = IPAddress.Parse( "10.0.2.2" );
 			NetState[] others = new NetState[10];
 			for ( int i = 0; i < others.Length; i++ )
 				others[i] = new NetState( TextWriter.Null ) { Address = address };
-			ConsoleClient client = m_Server.NewClient();
-			client.State.Address = address;
+
+			ConsoleClient client = new ConsoleClient( new StringReader( "" ), new StringWriter(), address );
+			Assert.Contains( "[iplimit] 10.0.2.2 has too many connections", client.State.Output.ToString() );
+			Assert.False( client.State.Running );
 
 			IPLimiter.SocketBlock = false;
 			try

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using Server.Network;
 using Xunit;
 
@@ -25,12 +26,15 @@ namespace Server.Tests
 			ScriptCompiler.Invoke( typeof( Core ).Assembly, "Initialize" );
 		}
 
+		private static int m_Clients;
+
 		/// <summary>
-		/// A client that is shown its output in Output.
+		/// A client that is shown its output in Output, connected from an address of its own (127.0.x.y).
 		/// </summary>
 		public ConsoleClient NewClient()
 		{
-			return new ConsoleClient( new StringReader( "" ), new StringWriter() );
+			++m_Clients;
+			return new ConsoleClient( new StringReader( "" ), new StringWriter(), new IPAddress( new byte[]{ 127, 0, (byte)(m_Clients >> 8), (byte)m_Clients } ) );
 		}
 
 		/// <summary>

@@ -11,6 +11,7 @@ using Server.Accounting;
 using Server.ContextMenus;
 using Server.Gumps;
 using Server.Items;
+using Server.Misc;
 using Server.Mobiles;
 using Server.Prompts;
 using Server.Targeting;
@@ -25,29 +26,42 @@ namespace Server.Network
 		private bool m_InputEnded;
 		private NetState m_State;
 		private ContextMenu m_Menu;
+		private IPAddress m_Address;
 
 		public NetState State{ get{ return m_State; } }
 
-		public ConsoleClient( TextReader input, TextWriter output )
+		public ConsoleClient( TextReader input, TextWriter output ) : this( input, output, IPAddress.Loopback )
+		{
+		}
+
+		/// <summary>
+		/// A client that connects from that address.
+		/// </summary>
+		public ConsoleClient( TextReader input, TextWriter output, IPAddress address )
 		{
 			m_Input = input;
 			m_Output = output;
+			m_Address = address;
 			m_State = Connect();
 		}
 
 		/// <summary>
-		/// The listener's accept: a connection from an address that the firewall lists is dropped at once.
+		/// The listener's accept: a connection from an address that the firewall lists, or (while the IP limiter
+		/// works on the sockets) one past the connections an address may have, is dropped at once.
 		/// </summary>
 		private NetState Connect()
 		{
 			NetState ns = new NetState( m_Output );
+			ns.Address = m_Address;
 
 			if ( Firewall.IsBlocked( ns.Address ) )
-			{
 				ns.Print( "firewall", ns.Address + " blocked" );
-				ns.Dispose();
-			}
+			else if ( IPLimiter.SocketBlock && !IPLimiter.Verify( ns.Address ) )
+				ns.Print( "iplimit", ns.Address + " has too many connections" );
+			else
+				return ns;
 
+			ns.Dispose();
 			return ns;
 		}
 
