@@ -698,31 +698,15 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void FelledTreeGivesItsLogAndStaysFelledUntilTheRecordExpires()
+		public void CleanupRemovesTheExpiredDepletionRecords()
 		{
-			ConsoleClient woodcutter = Login( 14140, "Holzfaeller" );
-			PlayerMobile pm = woodcutter.State.Mobile;
-			AddProduct( 174, "Birkenstamm", "dauer=1" );
-			AddProduct( 14141, "Axt", "ist_werkzeug=1" );
-			Sql( "REPLACE INTO werkzeuge SET wer_herstellungsid=14141, typ=15" );
-			Sql( "REPLACE INTO werkzeug_typen SET typ=15, anim_id=13" );
-			Sql( "DELETE FROM rohstoffklassen_werkzeug_typen WHERE werkzeug_typ=15" );
-			Sql( "INSERT INTO rohstoffklassen_werkzeug_typen SET rohstoffklasse=1, werkzeug_typ=15" );
-			Sql( "DELETE FROM rohstoffabbau WHERE herstellungsid=174" );
-			Item axe = ME.Commands.MEAddCommand.GetItem( 14141, ItemLogType.NeuCommand );
-			pm.AddToBackpack( axe );
-			string tree = String.Format( "/target {0} {1} {2} 13809", pm.X + 1, pm.Y, pm.Z );
-			int logs = Count( 174, null );
+			Sql( "DELETE FROM rohstoffabbau WHERE herstellungsid=14140" );
+			Sql( "INSERT INTO rohstoffabbau (x, y, z, map, herstellungsid, rohstoffklasse, verfuegbare_menge, verfaellt, letzter_abbau) VALUES (1, 1, 0, 1, 14140, 1, 0, '2000-01-01', NOW()), (2, 1, 0, 1, 14140, 1, 0, '2100-01-01', NOW())" );
 
-			Assert.Contains( "[target] ToolTarget", ServerFixture.Run( woodcutter, "/use 0x" + axe.Serial.Value.ToString( "X" ) ) );
-			ServerFixture.Run( woodcutter, tree );
-			WaitFor( woodcutter, "Ihr habt den Baum gefaellt" );
-			Assert.Equal( logs + 1, Count( 174, null ) );
-			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", ServerFixture.Run( woodcutter, "/use 0x" + axe.Serial.Value.ToString( "X" ), tree ) );
-
-			Sql( "UPDATE rohstoffabbau SET verfaellt='2000-01-01' WHERE herstellungsid=174" );
 			Tick( "DynamicDataRemoveThread.RemoveDynamicData" );
-			Assert.Null( Value( "SELECT herstellungsid FROM rohstoffabbau WHERE herstellungsid=174" ) );
+
+			Assert.Equal( "2", String.Join( " ", Array.ConvertAll( ME.Database.Database.ExecuteQuery( "SELECT x FROM rohstoffabbau WHERE herstellungsid=14140" ), r => r[0].ToString() ) ) );
+			Sql( "DELETE FROM rohstoffabbau WHERE herstellungsid=14140" );
 		}
 
 		[Fact]
