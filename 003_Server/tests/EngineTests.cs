@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using ME.Stubs;
 using Server.ME;
-using Server.ME.Engines;
 using Server.ME.Engines.Death;
 using Server.ME.Engines.Fighting;
 using Server.ME.Engines.XP;
@@ -19,8 +18,9 @@ using Xunit;
 namespace Server.Tests
 {
 	/// <summary>
-	/// The shard's engines through the console client: death and dream world, lessons, fighting,
-	/// hunger, XP and the homepage link, with their timers, database rows and logs.
+	/// The shard's engines through the console client: death and dream world, lessons, fighting, the
+	/// help desk, the homepage link, hunger, crafting, quests and XP, with their timers, database rows
+	/// and logs, and their state over a world save and a new start.
 	/// </summary>
 	[Collection( "Server" )]
 	public class EngineTests
@@ -36,7 +36,7 @@ namespace Server.Tests
 		/// <summary>
 		/// Logs in a new character of that people; the SQL (on chars, "{0}" is its id) is run before.
 		/// </summary>
-		public ConsoleClient Login( int id, string name, string charsUpdate = null, PeopleID people = PeopleID.Mensch )
+		private ConsoleClient Login( int id, string name, string charsUpdate = null, PeopleID people = PeopleID.Mensch )
 		{
 			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
 			Sql( "DELETE FROM logdb.me_logs WHERE charid={0}", id );
@@ -50,7 +50,7 @@ namespace Server.Tests
 		/// <summary>
 		/// A game master with all staff commands.
 		/// </summary>
-		public ConsoleClient Staff( int id, string name )
+		private ConsoleClient Staff( int id, string name )
 		{
 			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)AccessFlag.TechAdmin );
 			Sql( "UPDATE accounts SET gs_AccessLevel='Administrator' WHERE accountID={0}", id );
@@ -60,17 +60,17 @@ namespace Server.Tests
 			return client;
 		}
 
-		public static string Target( ConsoleClient client )
+		private static string Target( ConsoleClient client )
 		{
 			return ServerFixture.Target( client.State.Mobile.Serial );
 		}
 
-		public static void Sql( string format, params object[] args )
+		private static void Sql( string format, params object[] args )
 		{
 			ME.Database.Database.ExecuteNonQuery( format, args );
 		}
 
-		public static object Value( string format, params object[] args )
+		private static object Value( string format, params object[] args )
 		{
 			object[][] res = ME.Database.Database.ExecuteQuery( format, args );
 			return ME.Database.Database.IsEmptyResult( res ) ? null : res[0][0];
@@ -79,7 +79,7 @@ namespace Server.Tests
 		/// <summary>
 		/// Whether the character's log holds that entry (the logs are written delayed: waits up to 2 s).
 		/// </summary>
-		public static bool Logged( int charid, CharLogType type )
+		private static bool Logged( int charid, CharLogType type )
 		{
 			for ( int i = 0; i < 40; ++i, Thread.Sleep( 50 ) )
 			{
@@ -92,7 +92,7 @@ namespace Server.Tests
 		/// <summary>
 		/// Runs the timers until the client was shown the text (at most about 5 s); what it was shown.
 		/// </summary>
-		public static string WaitFor( ConsoleClient client, string text, int from = 0 )
+		private static string WaitFor( ConsoleClient client, string text, int from = 0 )
 		{
 			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text, from ) < 0; ++i )
 			{
@@ -106,7 +106,7 @@ namespace Server.Tests
 		/// Lets the running timers of that type or callback ("Class.Method") fire now, as the engine would once
 		/// their time has come.
 		/// </summary>
-		public static void Tick( string timer )
+		private static void Tick( string timer )
 		{
 			foreach ( Timer t in Timer.GetRunningTimers() )
 			{
@@ -122,7 +122,7 @@ namespace Server.Tests
 		/// <summary>
 		/// The item of that type lying on the dream world's map at p.
 		/// </summary>
-		public static T ItemAt<T>( Point3D p ) where T : Item
+		private static T ItemAt<T>( Point3D p ) where T : Item
 		{
 			foreach ( Item item in World.Items.Values )
 				if ( item is T && !item.Deleted && item.Parent == null && item.Location == p )
@@ -358,7 +358,7 @@ namespace Server.Tests
 
 			Assert.Contains( "[browser] http://www.shard.example/faq.php", ServerFixture.Run( player, "[Hilfe", "/gump 1" ) );
 			ServerFixture.Run( player, "/gump 3 12 5=Noch eine Frage" );
-			Assert.Contains( "(entry 7 \"Frage 0\")", WaitFor( player, "Du darfst nicht mehr als 3 Rufe gleichzeitig aktiv haben" ) );
+			Assert.Contains( "Du darfst nicht mehr als 3 Rufe gleichzeitig aktiv haben", WaitFor( player, "(entry 7 \"Frage 0\")" ) );
 
 			Assert.Contains( "(entry 7 \"Frage 9\")", ServerFixture.Run( player, "/gump 2 7=Frage 9" ) );
 			Assert.Equal( 3L, Value( "SELECT COUNT(*) FROM calls WHERE charid=14070 AND message LIKE 'Frage %'" ) );
