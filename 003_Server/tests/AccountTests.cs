@@ -203,6 +203,7 @@ namespace Server.Tests
 				Assert.Null( Database.ExecuteQuery( "SELECT 1" ) );
 				Assert.False( Database.Alive );
 				Assert.True( DatabaseAliveThread.Active );
+				Assert.Contains( "rejected: DatabaseDown", ServerFixture.Run( m_Server.NewClient(), "/login acct10005 geheim" ) );
 			}
 			finally
 			{
