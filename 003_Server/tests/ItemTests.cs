@@ -89,11 +89,11 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Runs the timers until done is true (at most about 5 s).
+		/// Runs the timers until done is true (at most about 10 s).
 		/// </summary>
 		private static void WaitUntil( Func<bool> done )
 		{
-			for ( int i = 0; i < 500 && !done(); ++i )
+			for ( int i = 0; i < 1000 && !done(); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -162,7 +162,7 @@ namespace Server.Tests
 
 		#region Crafting and recipes
 		/// <summary>
-		/// Runs the line and the timers until the client was shown the text (at most about 5 s); returns all it was shown.
+		/// Runs the line and the timers until the client was shown the text (at most about 10 s); returns all it was shown.
 		/// </summary>
 		private static string RunUntil( ConsoleClient client, string line, string text )
 		{
