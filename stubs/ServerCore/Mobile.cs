@@ -278,6 +278,8 @@ namespace Server
 				m_Map = value;
 				UpdateRegion();
 				OnMapChange( oldMap );
+				// a mobile that comes into the world (a new or logged-in character) regains what it lacks
+				CheckRegeneration();
 			}
 		}
 
