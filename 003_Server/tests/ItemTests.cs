@@ -79,10 +79,15 @@ namespace Server.Tests
 		/// </summary>
 		private static void Elapse( Type owner )
 		{
+			Elapse( owner.FullName );
+		}
+
+		private static void Elapse( string owner )
+		{
 			FieldInfo next = typeof( Timer ).GetField( "m_Next", BindingFlags.Instance | BindingFlags.NonPublic );
 
 			foreach ( Timer t in Timer.GetRunningTimers() )
-				if ( t.ToString().IndexOf( owner.FullName ) >= 0 )
+				if ( t.ToString().IndexOf( owner ) >= 0 )
 					next.SetValue( t, DateTime.Now );
 
 			Timer.Slice();
@@ -740,16 +745,15 @@ namespace Server.Tests
 
 		#region World fixtures and staff items
 		/// <summary>
-		/// Puts the mobiles side by side at a spot of their own (nobody else stands in their way), rested.
+		/// Puts the mobiles side by side at a spot of their own (nobody else stands in their way), once the new
+		/// characters have regained some stamina.
 		/// </summary>
 		private static void Alone( params ConsoleClient[] clients )
 		{
 			for ( int i = 0; i < clients.Length; i++ )
-			{
-				PlayerMobile pm = clients[i].State.Mobile;
-				pm.MoveToWorld( new Point3D( 3000 + ( clients[0].State.Mobile.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
-				pm.Ausdauer = pm.AusdauerMax;
-			}
+				clients[i].State.Mobile.MoveToWorld( new Point3D( 3000 + ( clients[0].State.Mobile.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
+
+			Elapse( "Server.Mobile.Regenerate" );
 		}
 
 		private static T At<T>( Map map, Point3D p ) where T : Item
