@@ -3,6 +3,7 @@ using System.Threading;
 using Server.Items;
 using Server.ME;
 using Server.ME.Items;
+using Server.ME.Items.Manufacture;
 using Server.ME.Items.Misc;
 using Server.ME.Logging;
 using Server.ME.Mobiles;
@@ -138,6 +139,11 @@ namespace Server.Tests
 
 			Assert.Contains( "Dein Char ist nun bei allen unbekannt", Run( rosie, "[MerkenLöschen" ) );
 			Assert.Contains( "[say Unbekannt] Unbekannt\n", Run( sam, "/click " + rosieSerial ) );
+
+			Sql( "DELETE FROM logdb.me_logs WHERE charid=10106" );
+			rosie.State.Mobile.EquipItem( new Item( 0x1540 ) { Name = "Kapuze", Layer = Layer.Helm, VermummtBenutzer = true } );
+			Assert.Contains( "[say Unbekannt] [- vermummt -]\n", Run( sam, "/click " + rosieSerial ) );
+			Assert.NotNull( AccountTests.Rows( "SELECT typ FROM logdb.me_logs WHERE charid=10106 AND typ={0}", (int)CharLogType.vermummen ) );
 		}
 
 		[Fact]
@@ -335,6 +341,14 @@ namespace Server.Tests
 
 			Assert.Contains( "] #1019045", Run( client, "/use " + Hex( kiste ) ) );
 			Assert.Contains( "(50/50 freies Volumen)", Run( staff, "/click " + Hex( kiste ) ) );
+			Item ballen = new Item( 0x1078 ) { Volume = 4000 };
+			kiste.DropItem( ballen );
+			Assert.Contains( "(10/50 freies Volumen)", Run( staff, "/click " + Hex( kiste ) ) );
+
+			kiste.Location = pm.Location;
+			Item truhe = new Item( 0xE40 ) { Volume = 2000 };
+			pm.AddToBackpack( truhe );
+			Assert.Contains( "Dafür ist im Behälter nicht genug Platz.", Run( client, "/drop " + Hex( truhe ) + " " + Hex( kiste ) ) );
 			kiste.Delete();
 		}
 
@@ -349,6 +363,122 @@ namespace Server.Tests
 			Assert.Matches( "\\[packet 0x1A\\] \\d+ bytes: " + String.Format( "{0:X2} {1:X2} {2:X2} {3:X2}", 0x80 | (fass.Serial.Value >> 24), (fass.Serial.Value >> 16) & 0xFF, (fass.Serial.Value >> 8) & 0xFF, fass.Serial.Value & 0xFF ) + " 0F AE .* 00 9C", Run( client, "[ShowGMItems 1" ) );
 			Assert.DoesNotContain( "[packet 0x1A]", Run( client, "[ShowGMItems 0" ) );
 			fass.Delete();
+		}
+
+		[Fact]
+		public void TradeIsRefusedToOneWhoTradesAndKeepsTheOwnPackClosedUntilAccepted()
+		{
+			ConsoleClient anna = Login( 10123, "Anna" ), bert = Login( 10124, "Bert" ), carl = Login( 10125, "Carl" );
+			PlayerMobile a = anna.State.Mobile, b = bert.State.Mobile, c = carl.State.Mobile;
+			Item apfel = new Item( 0x9D0 ) { Name = "Apfel" }, birne = new Item( 0x994 ) { Name = "Birne" }, stein = new Item( 0x1363 ) { Name = "Stein" };
+			a.AddToBackpack( apfel );
+			c.AddToBackpack( birne );
+			stein.MoveToWorld( a.Location, a.Map );
+
+			Assert.Contains( "[trade] Anna: " + Hex( apfel ) + " Apfel | Bert: ", Run( anna, "/drop " + Hex( apfel ) + " " + Hex( b ) ) );
+			Assert.Contains( "#1062779", Run( carl, "/drop " + Hex( birne ) + " " + Hex( b ) ) );
+			Assert.Contains( "#1004041", Run( anna, "/drop " + Hex( stein ) + " " + Hex( a.Backpack ) ) );
+			Assert.Null( stein.Parent );
+
+			Run( anna, "/trade accept" );
+			Assert.Contains( "(done)", Run( bert, "/trade accept" ) );
+			Assert.Equal( b.Backpack, apfel.Parent );
+			Assert.False( a.HasTrade );
+			Assert.Contains( "[drop]", Run( anna, "/drop " + Hex( stein ) + " " + Hex( a.Backpack ) ) );
+		}
+
+		[Fact]
+		public void BackpackHoldsWhatTheStrengthOfItsCarrierAllowsAndTakesTheColourOfTheVat()
+		{
+			ConsoleClient client = Login( 10122, "Traeger" );
+			PlayerMobile pm = client.State.Mobile;
+			Item amboss = new Item( 0xFAF ) { Weight = 60000 };
+			amboss.MoveToWorld( pm.Location, pm.Map );
+			Faerbebottich vat = new Faerbebottich() { FaerbFarbe = 1153 };
+			vat.MoveToWorld( pm.Location, pm.Map );
+
+			Assert.Contains( "Der Behälter kann nicht mehr Gewicht fassen.", Run( client, "/drop " + Hex( amboss ) + " " + Hex( pm.Backpack ) ) );
+			Assert.Contains( "Ihr habt den Gegenstand gefärbt", Run( client, "/use " + Hex( vat ), "/target " + Hex( pm.Backpack ) ) );
+			Assert.Equal( 1153, pm.Backpack.Hue );
+			amboss.Delete();
+			vat.Delete();
+		}
+
+		[Fact]
+		public void EachUseOfARecipeIsCountedForTheSpecialXPOfTheFirst()
+		{
+			ConsoleClient client = Login( 10126, "Erstling" );
+			PlayerMobile pm = client.State.Mobile;
+			Sql( "REPLACE INTO xp_klassen SET id=126, min_xp=0, max_xp=0, einmalbonus_min=40, einmalbonus_max=40" );
+			foreach ( int id in new int[]{ 10126, 10127 } )
+			{
+				Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
+				Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", id );
+				Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, rezeptid={0}, bildid_1=3873, name='Loeffel', beschreibung='', geschlecht='m', geldwert=1, dauer=1, xp_klasse=126, werkzeug=4, container=4, freigeschalten=1, ressourcen='{1}'", id, id == 10126 ? "10127(1)" : "" );
+				Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", id );
+			}
+			Sql( "DELETE FROM chars_rezepte WHERE charid=10126" );
+			Sql( "INSERT INTO chars_rezepte SET charid=10126, rezeptid=10126, benutzt=0" );
+			for ( int round = 1; round <= 2; round++ )
+			{
+				pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 10127 } );
+				pm.ManufactureHandler.SetToolNoGumpUpdate( VirtualTool.Instance );
+				pm.ManufactureHandler.CategorizedGumpItemSelected( 10126 );
+				Run( client, "/gump 13 0=1", "/target " + Hex( pm ), "/gump 11 0=1" );
+				WaitUntil( () => client.State.Output.ToString().Split( new string[]{ "Die Herstellung verlief erfolgreich" }, StringSplitOptions.None ).Length > round );
+			}
+
+			Assert.Equal( 2u, ME.Database.Database.ExecuteQuery( "SELECT benutzt FROM chars_rezepte WHERE charid=10126" )[0][0] );
+			Assert.Equal( 0u, pm.XP ); // the daily and weekly XP limits of XPHandler are 0
+		}
+
+		[Fact]
+		public void AntiMacroCountsThreeUsesOnOneObjectUntilTheyExpire()
+		{
+			PlayerMobile pm = Login( 10127, "Makro" ).State.Mobile;
+			Skill skill = pm.Skills[SkillName.Identifizieren];
+			Item stein = new Item( 0x1363 ), holz = new Item( 0x1BDD );
+
+			Assert.Equal( "True True True False True", String.Join( " ", pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, stein ), pm.AntiMacroCheck( skill, holz ) ) );
+			TimeSpan expire = Server.Misc.SkillCheck.AntiMacroExpire;
+			Server.Misc.SkillCheck.AntiMacroExpire = TimeSpan.Zero;
+			try
+			{
+				Assert.True( pm.AntiMacroCheck( skill, stein ) );
+			}
+			finally
+			{
+				Server.Misc.SkillCheck.AntiMacroExpire = expire;
+			}
+			stein.Delete();
+			holz.Delete();
+		}
+
+		public class Falle : TrapableContainer
+		{
+			public Falle() : base( 0xE43 )
+			{
+			}
+
+			public Falle( Serial serial ) : base( serial )
+			{
+			}
+		}
+
+		[Fact]
+		public void TrappedContainerHurtsTheOpenerOnceAndIsNotTraded()
+		{
+			ConsoleClient client = Login( 10128, "Neugier" ), other = Login( 10129, "Haendlerin" );
+			PlayerMobile pm = client.State.Mobile;
+			pm.Trefferpunkte = pm.TrefferpunkteMax;
+			Falle falle = new Falle() { TrapType = TrapType.MagicTrap, TrapPower = 7 };
+			pm.AddToBackpack( falle );
+
+			Assert.Contains( "#1004044", Run( client, "/drop " + Hex( falle ) + " " + Hex( other.State.Mobile ) ) );
+			Run( client, "/use " + Hex( falle ) );
+			Assert.Equal( pm.TrefferpunkteMax - 7, pm.Trefferpunkte );
+			Assert.Contains( "[container] " + Hex( falle ), Run( client, "/use " + Hex( falle ) ) );
+			Assert.Equal( pm.TrefferpunkteMax - 7, pm.Trefferpunkte );
 		}
 	}
 }
