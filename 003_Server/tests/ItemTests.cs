@@ -241,7 +241,7 @@ namespace Server.Tests
 			Sql( "INSERT INTO werkzeuge SET wer_herstellungsid={0}, typ={0}", id );
 			Sql( "DELETE FROM rohstoffklassen_werkzeug_typen WHERE werkzeug_typ={0}", id );
 			Sql( "INSERT INTO rohstoffklassen_werkzeug_typen SET rohstoffklasse={1}, werkzeug_typ={0}", id, resourceClass );
-			if ( Region.FindByUId( id ) == null )
+			if ( chance > 0 && Region.FindByUId( id ) == null )
 				new Region( "Abbau" + id, Map.Mittelerde, id, new Rectangle2D( x - 5, y - 5, 10, 10 ) );
 			Sql( "DELETE FROM regionen_herstellung WHERE region_id={0}", id );
 			Sql( "INSERT INTO regionen_herstellung SET region_id={0}, rohstoffklasse={1}, herstellungsid={2}, chance={3}, min_menge={4}, max_menge={5}", id, resourceClass, product, chance, min, max );
@@ -284,13 +284,14 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void ToolGathersOreFromMineableLandAndStartsCraftingOnAnItem()
+		public void ToolGathersOreAndWoodOnceAndStartsCraftingOnAnItem()
 		{
 			ConsoleClient client = Login( 12014, "Bergmann" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.MoveToWorld( new Point3D( 40, 40, 0 ), Map.Mittelerde );
-			Item pick = GatheringTool( 12014, 3, 40, 40, 12015, 10000, 3, 6 );
+			Item pick = GatheringTool( 12014, 3, 40, 40, 12015, 10000, 3, 6 ), axe = GatheringTool( 12016, 1, 40, 40, 174, 0, 1, 1 );
 			pm.AddToBackpack( pick );
+			pm.AddToBackpack( axe );
 			LandTile( 41, 40, 44 );
 
 			Assert.Contains( "Hier koennt ihr nicht minen", Run( client, "/use " + Hex( pick ), "/target 39 40 0" ) );
@@ -300,6 +301,12 @@ namespace Server.Tests
 			int ore = Lying( pm, 12015 );
 			Assert.InRange( ore, 1, 4 );
 			Assert.InRange( ore + (ushort)Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x=41 AND y=40 AND herstellungsid=12015" )[0][0], 3, 5 );
+
+			Assert.Contains( "Ihr beginnt mit dem Schlagen des Rohstoff174", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
+			Gathered( pm );
+			Assert.Contains( "Ihr habt den Baum gefaellt", client.State.Output.ToString() );
+			Assert.Equal( 1, Lying( pm, 174 ) );
+			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
 
 			Item piece = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 12015 );
 			Run( client, "/use " + Hex( pick ) );
