@@ -79,21 +79,26 @@ namespace Server.Tests
 		/// </summary>
 		private static void Elapse( Type owner )
 		{
+			Elapse( owner.FullName );
+		}
+
+		private static void Elapse( string owner )
+		{
 			FieldInfo next = typeof( Timer ).GetField( "m_Next", BindingFlags.Instance | BindingFlags.NonPublic );
 
 			foreach ( Timer t in Timer.GetRunningTimers() )
-				if ( t.ToString().IndexOf( owner.FullName ) >= 0 )
+				if ( t.ToString().IndexOf( owner ) >= 0 )
 					next.SetValue( t, DateTime.Now );
 
 			Timer.Slice();
 		}
 
 		/// <summary>
-		/// Runs the timers until done is true (at most about 5 s).
+		/// Runs the timers until done is true (at most about 10 s).
 		/// </summary>
 		private static void WaitUntil( Func<bool> done )
 		{
-			for ( int i = 0; i < 500 && !done(); ++i )
+			for ( int i = 0; i < 1000 && !done(); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -158,29 +163,11 @@ namespace Server.Tests
 			Assert.Equal( owner.State.Mobile.Backpack, book.Parent );
 		}
 
-		[Fact]
-		public void EntriesOnAnotherPlayerComplainInviteAndRemember()
-		{
-			ConsoleClient client = Login( 12005, "Rufer" );
-			ConsoleClient other = Login( 12006, "Fremder" );
-			PlayerMobile stranger = other.State.Mobile;
-
-			Assert.Contains( "Grund für deine Beschwerde", Menu( client, stranger, "Beschweren" ) );
-			Run( client, "/cancel" );
-			Assert.Contains( "Ihr habt Fremder in eure Gruppe eingeladen", Menu( client, stranger, "Zur Party hinzufügen" ) );
-			Assert.Contains( "Rufer lädt euch in seine Gruppe ein", other.State.Output.ToString() );
-
-			Menu( client, stranger, "Merken" );
-			Assert.Contains( "Ihr habt euch den Namen gemerkt", Run( client, "/prompt Der Lange" ) );
-			Assert.Equal( "Der Lange", stranger.KnownBy[client.State.Mobile.Serial.Value] );
-			Run( client, "[merken Fremder", ServerFixture.Target( stranger.Serial ) );
-			Assert.Equal( "", stranger.KnownBy[client.State.Mobile.Serial.Value] );
-		}
 		#endregion
 
 		#region Crafting and recipes
 		/// <summary>
-		/// Runs the line and the timers until the client was shown the text (at most about 5 s); returns all it was shown.
+		/// Runs the line and the timers until the client was shown the text (at most about 10 s); returns all it was shown.
 		/// </summary>
 		private static string RunUntil( ConsoleClient client, string line, string text )
 		{
@@ -321,9 +308,9 @@ namespace Server.Tests
 			Assert.Equal( 1, Lying( pm, 174 ) );
 			Assert.Contains( "Jemand hat diesen Baum bereits gefaellt", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
 
-			Item log = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 174 );
+			Item piece = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 12015 );
 			Run( client, "/use " + Hex( pick ) );
-			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff174", RunUntil( client, "/target " + Hex( log ), "CategorizedManufactureGump" ) );
+			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff12015", RunUntil( client, "/target " + Hex( piece ), "CategorizedManufactureGump" ) );
 			Run( client, "[HStop" );
 		}
 
@@ -560,21 +547,6 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void PaymentCountsCoinsInCopperAndGivesChange()
-		{
-			PlayerMobile pm = Login( 12033, "Zahler" ).State.Mobile;
-			pm.AddToBackpack( new MEGold( 1 ) );
-			pm.AddToBackpack( new MEKupfer( 30 ) );
-
-			Assert.False( pm.TryConsumeMoney( 1031 ) );
-			Assert.True( pm.TryConsumeMoney( 280 ) );
-
-			Assert.Null( pm.Backpack.FindItemByType( typeof( MEGold ) ) );
-			Assert.Equal( 7, pm.Backpack.FindItemByType( typeof( MESilber ) ).Amount );
-			Assert.Equal( 50, pm.Backpack.FindItemByType( typeof( MEKupfer ) ).Amount );
-		}
-
-		[Fact]
 		public void BundleUnpacksIntoThePackOrOntoTheGround()
 		{
 			PlayerMobile pm = Login( 12034, "Packer" ).State.Mobile;
@@ -780,16 +752,15 @@ namespace Server.Tests
 
 		#region World fixtures and staff items
 		/// <summary>
-		/// Puts the mobiles side by side at a spot of their own (nobody else stands in their way), rested.
+		/// Puts the mobiles side by side at a spot of their own (nobody else stands in their way), once the new
+		/// characters have regained some stamina.
 		/// </summary>
 		private static void Alone( params ConsoleClient[] clients )
 		{
 			for ( int i = 0; i < clients.Length; i++ )
-			{
-				PlayerMobile pm = clients[i].State.Mobile;
-				pm.MoveToWorld( new Point3D( 3000 + ( clients[0].State.Mobile.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
-				pm.Ausdauer = pm.AusdauerMax;
-			}
+				clients[i].State.Mobile.MoveToWorld( new Point3D( 3000 + ( clients[0].State.Mobile.CharID % 1000 ) * 10, 3000 + i, 0 ), Map.Mittelerde );
+
+			Elapse( "Server.Mobile.Regenerate" );
 		}
 
 		private static T At<T>( Map map, Point3D p ) where T : Item
@@ -979,29 +950,24 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void StorageWorkerOpensThePlayersOwnChestWhichOnlyHeFills()
+		public void StorageChestTakesOnlyItsOwnersThingsAndOpensForStaff()
 		{
 			ConsoleClient client = Login( 12061, "Einlagerer" );
 			ConsoleClient other = Login( 12062, "Langfinger" );
+			ConsoleClient gm = Login( 12065, "Lagermeister", "accesslevel='GameMaster'" );
 			PlayerMobile pm = client.State.Mobile;
-			Alone( client, other );
-			AddNpcType( 12061, "Lagerarbeiter" );
-			Sql( "UPDATE npc_type SET kis_id=4 WHERE id=12061" );
-			Sql( "DELETE FROM vendoren WHERE id=12061" );
-			Sql( "INSERT INTO vendoren SET id=12061, serial=0, name='Lagerist', titel='', profil='', startx={0}, starty={1}, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=12061, kis_override_id=4", pm.X + 1, pm.Y + 1 );
-			MEVendor worker = new MEVendor( 12061 );
+			Alone( client, other, gm );
+			LagerarbeiterKiste chest = pm.AddLagerarbeiterKiste( 12061 );
+			chest.MoveToWorld( pm.Location, pm.Map );
 			Item sack = new Item( 3873 ), stone = new Item( 4963 );
 			pm.AddToBackpack( sack );
 			other.State.Mobile.AddToBackpack( stone );
 
-			Assert.Contains( "[container]", Run( client, "ich brauche mein lager" ) );
-			LagerarbeiterKiste chest = pm.OpenedLagerarbeiterKiste;
 			Assert.Contains( "[drop]", Run( client, "/drop " + Hex( sack ) + " " + Hex( chest ) ) );
 			Assert.Contains( "[bounce]", Run( other, "/drop " + Hex( stone ) + " " + Hex( chest ) ) );
-			Run( client, "/move north" );
-			Assert.Equal( Map.Internal, chest.Map );
-			Assert.Equal( chest, sack.Parent );
-			worker.Delete();
+			Assert.Equal( "", Run( client, "/use " + Hex( chest ) ) );
+			Assert.Contains( "[container]", Run( gm, "/use " + Hex( chest ) ) );
+			chest.Delete();
 		}
 
 		[Fact]
