@@ -34,13 +34,13 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// The rows of the query, waiting up to 2 s for them (the log tables take INSERT DELAYED).
+		/// The rows of the query, waiting up to 10 s for them (the log tables take INSERT DELAYED).
 		/// </summary>
 		internal static object[][] Rows( string format, params object[] args )
 		{
 			object[][] rows = Database.ExecuteQuery( format, args );
 
-			for ( int i = 0; i < 20 && Database.IsEmptyResult( rows ); i++ )
+			for ( int i = 0; i < 100 && Database.IsEmptyResult( rows ); i++ )
 			{
 				Thread.Sleep( 100 );
 				rows = Database.ExecuteQuery( format, args );

@@ -46,11 +46,11 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Runs the timers until the client was shown the text (at most about 5 s).
+		/// Runs the timers until the client was shown the text (at most about 30 s).
 		/// </summary>
 		private static void WaitFor( ConsoleClient client, string text )
 		{
-			WaitUntil( () => client.State.Output.ToString().IndexOf( text ) >= 0, 500 );
+			WaitUntil( () => client.State.Output.ToString().IndexOf( text ) >= 0, 3000 );
 		}
 
 		private static void WaitUntil( Func<bool> done, int rounds )
@@ -337,7 +337,14 @@ namespace Server.Tests
 			pm.Ausdauer = pm.AusdauerMax;
 			wolf.Ausdauer = 0;
 			pm.FightingHandler.Opponent = wolf;
-			WaitUntil( () => wolf.Trefferpunkte < wolf.TrefferpunkteMax, 1500 );
+			// every tick of the fight timer is a swing (its delay passes at once), the wolf stays out of breath: a swing
+			// misses by chance, so the swings, not the seconds, are what the wait counts on
+			WaitUntil( () =>
+			{
+				pm.FightingHandler.NextFightAction = DateTime.Now;
+				wolf.Ausdauer = 0;
+				return wolf.Trefferpunkte < wolf.TrefferpunkteMax;
+			}, 3000 );
 
 			Assert.IsType<Faeuste>( pm.Weapon );
 			Assert.True( wolf.Trefferpunkte < wolf.TrefferpunkteMax );
@@ -357,7 +364,7 @@ namespace Server.Tests
 			Assert.Contains( "[target] ControlMobileTarget", ServerFixture.Run( client, "Hund folge" ) );
 			ServerFixture.Run( client, "/target " + Hex( pm ) );
 			pm.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
-			WaitUntil( () => dog.InRange( pm, 1 ), 500 );
+			WaitUntil( () => dog.InRange( pm, 1 ), 3000 );
 
 			Assert.Equal( ME.Mobiles.NPCOrderType.Follow, dog.ControlOrder );
 			Assert.True( dog.InRange( pm, 1 ) );

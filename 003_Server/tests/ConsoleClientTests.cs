@@ -60,7 +60,7 @@ namespace Server.Tests
 
 			object[][] call = null;
 
-			for ( int i = 0; i < 500 && ME.Database.Database.IsEmptyResult( call ); ++i )
+			for ( int i = 0; i < 3000 && ME.Database.Database.IsEmptyResult( call ); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );

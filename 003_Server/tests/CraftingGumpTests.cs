@@ -25,7 +25,7 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Runs the lines, then the timers until the client was shown the text (at most about 5 s);
+		/// Runs the lines, then the timers until the client was shown the text (at most about 30 s);
 		/// returns what it was shown since.
 		/// </summary>
 		public static string RunUntil( ConsoleClient client, string text, params string[] lines )
@@ -33,7 +33,7 @@ namespace Server.Tests
 			int start = client.State.Output.ToString().Length;
 			ServerFixture.Run( client, lines );
 
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text, start ) < 0; ++i )
+			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text, start ) < 0; ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );

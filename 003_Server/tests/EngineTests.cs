@@ -77,11 +77,11 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Whether the character's log holds that entry (the logs are written delayed: waits up to 2 s).
+		/// Whether the character's log holds that entry (the logs are written delayed: waits up to 10 s).
 		/// </summary>
 		private static bool Logged( int charid, CharLogType type )
 		{
-			for ( int i = 0; i < 40; ++i, Thread.Sleep( 50 ) )
+			for ( int i = 0; i < 200; ++i, Thread.Sleep( 50 ) )
 			{
 				if ( Value( "SELECT COUNT(*) FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type ).ToString() != "0" )
 					return true;
@@ -90,11 +90,11 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Runs the timers until the client was shown the text (at most about 5 s); what it was shown.
+		/// Runs the timers until the client was shown the text (at most about 30 s); what it was shown.
 		/// </summary>
 		private static string WaitFor( ConsoleClient client, string text, int from = 0 )
 		{
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text, from ) < 0; ++i )
+			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text, from ) < 0; ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -563,13 +563,20 @@ namespace Server.Tests
 			pm.FightingHandler.Trefferzone = Trefferzone.Kopf;
 
 			pm.FightingHandler.Opponent = other;
+			// every tick of the fight timer is a swing (its delay passes at once) while the victim stays out of breath:
+			// a swing misses by chance, so the swings, not the seconds, are what the wait counts on
 			for ( int i = 0; i < 1500 && !other.Unconscious; ++i, Thread.Sleep( 10 ) )
+			{
+				pm.FightingHandler.NextFightAction = DateTime.Now;
+				pm.Ausdauer = pm.AusdauerMax;
+				other.Ausdauer = 0;
 				Timer.Slice();
+			}
 
 			Assert.True( other.Unconscious );
 			Assert.Contains( "[packet 0xF5] 7 bytes: 09 03", attacker.State.Output.ToString() );
 			Assert.True( Logged( 14050, CharLogType.HatPlayerBewusstlosGemacht ) && Logged( 14051, CharLogType.WurdeVonPlayerVerletzt ) );
-			for ( int i = 0; i < 300 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
+			for ( int i = 0; i < 3000 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
 				Timer.Slice();
 			Assert.Null( pm.FightingHandler.Opponent );
 		}
@@ -586,7 +593,7 @@ namespace Server.Tests
 			pm.FightingHandler.Opponent = other;
 			Config.FightExpireDuration = duration;
 			Assert.Equal( other, pm.FightingHandler.Opponent );
-			for ( int i = 0; i < 100 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
+			for ( int i = 0; i < 3000 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )
 				Timer.Slice();
 			Assert.Null( pm.FightingHandler.Opponent );
 

@@ -26,9 +26,12 @@ namespace Server.Tests
 			m_Server = server;
 		}
 
+		/// <summary>
+		/// Whether the query finds a row (waiting for it: the logs are written delayed).
+		/// </summary>
 		private static bool Has( string format, params object[] args )
 		{
-			return !ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( format, args ) );
+			return !ME.Database.Database.IsEmptyResult( AccountTests.Rows( format, args ) );
 		}
 
 		[Fact]
@@ -136,7 +139,8 @@ namespace Server.Tests
 			Assert.Contains( "(Sindarin) Mae govannen", sister.State.Output.ToString() );
 			string foreign = man.State.Output.ToString().Substring( heard );
 			Assert.Contains( "[say ", foreign );
-			Assert.DoesNotContain( "govannen", foreign );
+			// what the others hear is a sentence of the language's samples, one of which holds "govannen" too
+			Assert.DoesNotContain( "Mae govannen", foreign );
 			Assert.Contains( "Du beherrscht diese Sprache nicht", ServerFixture.Run( man, "[Que Elen sila" ) );
 		}
 

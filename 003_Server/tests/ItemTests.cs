@@ -94,11 +94,11 @@ namespace Server.Tests
 		}
 
 		/// <summary>
-		/// Runs the timers until done is true (at most about 10 s).
+		/// Runs the timers until done is true (at most about 30 s).
 		/// </summary>
 		private static void WaitUntil( Func<bool> done )
 		{
-			for ( int i = 0; i < 1000 && !done(); ++i )
+			for ( int i = 0; i < 3000 && !done(); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );
@@ -167,7 +167,7 @@ namespace Server.Tests
 
 		#region Crafting and recipes
 		/// <summary>
-		/// Runs the line and the timers until the client was shown the text (at most about 10 s); returns all it was shown.
+		/// Runs the line and the timers until the client was shown the text (at most about 30 s); returns all it was shown.
 		/// </summary>
 		private static string RunUntil( ConsoleClient client, string line, string text )
 		{

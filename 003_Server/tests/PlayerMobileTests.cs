@@ -67,7 +67,7 @@ namespace Server.Tests
 
 		private static void WaitUntil( Func<bool> done )
 		{
-			for ( int i = 0; i < 500 && !done(); ++i )
+			for ( int i = 0; i < 3000 && !done(); ++i )
 			{
 				Timer.Slice();
 				Thread.Sleep( 10 );

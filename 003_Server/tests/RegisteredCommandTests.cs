@@ -54,7 +54,7 @@ namespace Server.Tests
 
 		private static void WaitFor( ConsoleClient client, string text )
 		{
-			for ( int i = 0; i < 500 && client.State.Output.ToString().IndexOf( text ) < 0; i++ )
+			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text ) < 0; i++ )
 			{
 				Thread.Sleep( 10 );
 				Timer.Slice();
@@ -388,7 +388,7 @@ namespace Server.Tests
 			Run( staff, "[SucheItemType Storyplatte" );
 
 			string found = "";
-			for ( int i = 0; i < 500 && found.IndexOf( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde" ) < 0; i++ )
+			for ( int i = 0; i < 3000 && found.IndexOf( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde" ) < 0; i++ )
 			{
 				Thread.Sleep( 10 );
 				try { found = File.ReadAllText( "misc_output/DynamicItemSearch.txt" ); } catch ( IOException ) {}

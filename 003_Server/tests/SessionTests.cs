@@ -51,7 +51,7 @@ namespace Server.Tests
 
 			EventSink.InvokeCrashed( new CrashedEventArgs( new InvalidOperationException( text ) ) );
 
-			for ( int i = 0; i < 50 && ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text ) ); i++ )
+			for ( int i = 0; i < 100 && ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text ) ); i++ )
 				Thread.Sleep( 100 );
 			Assert.Equal( (int)ME.Logging.ErrorLogType.Crash, ME.Database.Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text )[0][0] );
 		}

@@ -51,13 +51,14 @@ namespace LORVITRA.Stubs
 			Print("CodeSite dispatcher listening on port " + port);
 		}
 
+		/// <summary>
+		/// Serves one connection after the other, so that the messages are printed in the order
+		/// in which they came (a registration is not answered: the client goes on at once).
+		/// </summary>
 		private static void Accept(object listener)
 		{
 			while (true)
-			{
-				TcpClient client = ((TcpListener)listener).AcceptTcpClient();
-				new Thread(Serve).Start(client);
-			}
+				Serve(((TcpListener)listener).AcceptTcpClient());
 		}
 
 		/// <summary>
