@@ -29,12 +29,25 @@ namespace Server.Tests
 		private static int m_Clients;
 
 		/// <summary>
+		/// What a client is shown. The shard prints to it from the threads of its database callbacks too, under a lock
+		/// on it (NetState.Print), so it is read under that lock.
+		/// </summary>
+		private class Shown : StringWriter
+		{
+			public override string ToString()
+			{
+				lock ( this )
+					return base.ToString();
+			}
+		}
+
+		/// <summary>
 		/// A client that is shown its output in Output, connected from an address of its own (127.0.x.y).
 		/// </summary>
 		public ConsoleClient NewClient()
 		{
 			++m_Clients;
-			return new ConsoleClient( new StringReader( "" ), new StringWriter(), new IPAddress( new byte[]{ 127, 0, (byte)(m_Clients >> 8), (byte)m_Clients } ) );
+			return new ConsoleClient( new StringReader( "" ), new Shown(), new IPAddress( new byte[]{ 127, 0, (byte)(m_Clients >> 8), (byte)m_Clients } ) );
 		}
 
 		/// <summary>

@@ -48,12 +48,16 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// Prints one line "[tag] text".
+		/// Prints one line "[tag] text". The shard sends from other threads too (its database callbacks), so the line
+		/// is written under a lock on the output, which whoever reads the output takes as well.
 		/// </summary>
 		public void Print( string tag, string text )
 		{
-			m_Output.WriteLine( "[{0}] {1}", tag, text );
-			m_Output.Flush();
+			lock ( m_Output )
+			{
+				m_Output.WriteLine( "[{0}] {1}", tag, text );
+				m_Output.Flush();
+			}
 		}
 
 		public void Send( Packet p )
