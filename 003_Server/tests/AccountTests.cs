@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using Server.Accounting;
 using Server.Misc;
@@ -12,6 +10,7 @@ using Server.ME.Database;
 using Server.ME.Logging;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -21,87 +20,28 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class AccountTests
 	{
-		private ServerFixture m_Server;
-
-		public AccountTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			Database.ExecuteNonQuery( format, args );
-		}
-
-		/// <summary>
-		/// The rows of the query, waiting up to 10 s for them (the log tables take INSERT DELAYED).
-		/// </summary>
-		internal static object[][] Rows( string format, params object[] args )
-		{
-			object[][] rows = Database.ExecuteQuery( format, args );
-
-			for ( int i = 0; i < 100 && Database.IsEmptyResult( rows ); i++ )
-			{
-				Thread.Sleep( 100 );
-				rows = Database.ExecuteQuery( format, args );
-			}
-
-			return rows;
-		}
-
-		/// <summary>
-		/// Runs Server.exe in that folder with the lines as its console input and returns its output.
-		/// </summary>
-		private static string RunServer( string dir, params string[] lines )
-		{
-			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
-			Directory.CreateDirectory( Path.Combine( dir, "e:/www/staff" ) );
-			ProcessStartInfo info = new ProcessStartInfo( "mono", "\"" + new Uri( typeof( Core ).Assembly.CodeBase ).LocalPath + "\"" );
-			info.WorkingDirectory = dir;
-			info.UseShellExecute = false;
-			info.RedirectStandardInput = info.RedirectStandardOutput = true;
-			info.StandardOutputEncoding = Encoding.UTF8;
-			info.EnvironmentVariables["MONO_IOMAP"] = "all";
-
-			using ( Process server = Process.Start( info ) )
-			{
-				server.StandardInput.Write( String.Join( "\n", lines ) + "\n" );
-				server.StandardInput.Close();
-				string output = server.StandardOutput.ReadToEnd();
-				server.WaitForExit();
-				return output;
-			}
-		}
-
-		private static string NewFolder()
-		{
-			string dir = Path.Combine( Path.GetTempPath(), "server-run-" + Guid.NewGuid().ToString( "N" ) );
-			Directory.CreateDirectory( dir );
-			return dir;
-		}
-
 		[Fact]
 		public void ServerStartsPlaysRefusesAndLoadsTheSavedItemsOnTheNextStart()
 		{
-			m_Server.AddCharacter( 10001, "acct10001", "Wanderer", (int)PeopleID.Mensch, 0 );
+			AddCharacter( 10001, "acct10001", "Wanderer", (int)PeopleID.Mensch, 0 );
 			Sql( "DELETE FROM herstellung WHERE her_herstellungsid=10001" );
 			Sql( "INSERT INTO herstellung SET her_herstellungsid=10001, ist_endprodukt=0, ist_werkzeug=0, bildid_1=5112, name='Wanderstab', beschreibung='', geschlecht='m', geldwert=0, freigeschalten=1" );
 			Sql( "DELETE FROM startitems WHERE charid=10001" );
 			Sql( "INSERT INTO startitems SET charid=10001, herstellungsid=10001, farbe=0, anzahl=1, equipped=0" );
-			string dir = NewFolder();
+			string dir = NewFolder( "server-run" );
 
-			string first = RunServer( dir, "/login acct10001 falsch", "/login acct10001 geheim", "[Version", "[Zeit", "[Zeit Gondor", "[Zeit ?", "[Bank", "/quit" );
+			string first = RunServer( dir, null, "/login acct10001 falsch", "/login acct10001 geheim", "[Version", "[Zeit", "[Zeit Gondor", "[Zeit ?", "[Bank", "/quit" );
 			Assert.InRange( first.IndexOf( "\nServer-Version: 0.4.5-1-devel\n" ), 0, first.IndexOf( "[login] rejected: BadPass" ) );
 			Assert.Contains( "[play] ", first );
 			Assert.Matches( @"\[message\] Server-Version: 0\.4\.5-1-devel\n\[message\] \w+, \d+\. \w+ \d+ \w\.Z\. - [\d:]+\n\[message\] \w+, \d+\. \w+ 3\d\d\d D\.Z\. - [\d:]+\n\[message\] Syntax: Zeit <.*>\n\[message\] Unbekannter Befehl: Bank\n", first );
 
-			string second = RunServer( dir, "/login acct10001 geheim", "/look", "/quit" );
+			string second = RunServer( dir, null, "/login acct10001 geheim", "/look", "/quit" );
 			Assert.Contains( "World: loaded", second );
 			Assert.Matches( @"\[look\] 0x\w+ Wanderstab Item ", second );
 			Assert.DoesNotContain( "Create Char", second );
 
 			File.WriteAllText( Path.Combine( dir, "firewall.cfg" ), "127.0.0.*\n" );
-			string blocked = RunServer( dir, "/login acct10001 geheim", "/quit" );
+			string blocked = RunServer( dir, null, "/login acct10001 geheim", "/quit" );
 			Assert.Contains( "[firewall] 127.0.0.1 blocked", blocked );
 			Assert.DoesNotContain( "[play]", blocked );
 		}
@@ -109,11 +49,11 @@ namespace Server.Tests
 		[Fact]
 		public void LoginsAreCheckedCachedAndLoggedAndWrongPasswordsAreToldAtTheNextLogin()
 		{
-			m_Server.AddCharacter( 10002, "acct10002", "Gerda", (int)PeopleID.Mensch, 0 );
+			AddCharacter( 10002, "acct10002", "Gerda", (int)PeopleID.Mensch, 0 );
 			Sql( "DELETE FROM logdb.me_logs WHERE accountid=10002 OR meldung IN ('nobody10002', '10.0.2.2')" );
 			Sql( "UPDATE accounts SET password=MD5('mellon') WHERE accountID=10002" );
 			Sql( "UPDATE chars SET aktiviert=0 WHERE charid=10002" );
-			ConsoleClient client = m_Server.NewClient();
+			ConsoleClient client = NewClient();
 
 			Assert.Contains( "rejected: NoChars", ServerFixture.Run( client, "/login acct10002 mellon" ) );
 			Sql( "UPDATE chars SET aktiviert=1 WHERE charid=10002" );
@@ -131,14 +71,14 @@ namespace Server.Tests
 			Assert.Equal( "0 3 5 6", String.Join( " ", Array.ConvertAll( Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE accountid=10002 AND charid IS NULL ORDER BY typ" ), r => r[0].ToString() ) ) );
 
 			Sql( "UPDATE accounts SET gs_Block=1 WHERE accountID=10002" );
-			Assert.Contains( "rejected: Blocked", ServerFixture.Run( m_Server.NewClient(), "/login acct10002 mellon" ) );
+			Assert.Contains( "rejected: Blocked", ServerFixture.Run( NewClient(), "/login acct10002 mellon" ) );
 			Assert.Equal( 4, Rows( "SELECT typ FROM logdb.me_logs WHERE accountid=10002 AND typ=4" )[0][0] );
 		}
 
 		[Fact]
 		public void MoreThanTenClientsFromOneAddressAreRefusedByTheSocketsOrAtLogin()
 		{
-			m_Server.AddCharacter( 10004, "acct10004", "Zehnte", (int)PeopleID.Mensch, 0 );
+			AddCharacter( 10004, "acct10004", "Zehnte", (int)PeopleID.Mensch, 0 );
 			IPAddress address = IPAddress.Parse( "10.0.2.2" );
 			NetState[] others = new NetState[10];
 			for ( int i = 0; i < others.Length; i++ )
@@ -169,7 +109,7 @@ namespace Server.Tests
 		[Fact]
 		public void PlayTimeIsSavedOnTheLiveServerAndTheWeekOnTheBuildingServer()
 		{
-			ConsoleClient client = m_Server.Login( 10003, "Stundenglas", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( 10003, "Stundenglas" );
 			Thread.Sleep( 1100 );
 			client.State.Dispose();
 			Assert.True( (long)Database.ExecuteQuery( "SELECT gs_TotalGameTime FROM accounts WHERE accountID=10003" )[0][0] >= 1 );
@@ -192,7 +132,7 @@ namespace Server.Tests
 		[Fact]
 		public void LostDatabaseDropsTheClientsSavesTheWorldAndTheWatchdogWaitsForIt()
 		{
-			ConsoleClient client = m_Server.Login( 10005, "Zeuge", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( 10005, "Zeuge" );
 			FieldInfo connection = typeof( Database ).GetField( "m_ConnectionString", BindingFlags.NonPublic | BindingFlags.Static );
 			string reachable = (string)connection.GetValue( null );
 			File.Delete( World.SavePath );
@@ -203,7 +143,7 @@ namespace Server.Tests
 				Assert.Null( Database.ExecuteQuery( "SELECT 1" ) );
 				Assert.False( Database.Alive );
 				Assert.True( DatabaseAliveThread.Active );
-				Assert.Contains( "rejected: DatabaseDown", ServerFixture.Run( m_Server.NewClient(), "/login acct10005 geheim" ) );
+				Assert.Contains( "rejected: DatabaseDown", ServerFixture.Run( NewClient(), "/login acct10005 geheim" ) );
 			}
 			finally
 			{

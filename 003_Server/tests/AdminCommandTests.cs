@@ -4,6 +4,7 @@ using Server.ME.Commands;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -13,23 +14,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class AdminCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public AdminCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, AccessFlag flags )
-		{
-			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)flags );
-		}
-
-		private static string Target( ConsoleClient client )
-		{
-			return ServerFixture.Target( client.State.Mobile.Serial );
-		}
-
 		[Fact]
 		public void ProfessionSetsTheSlotInGameAndInTheDatabase()
 		{
@@ -99,9 +83,9 @@ namespace Server.Tests
 			try
 			{
 				HandlerDefinition.Initialize();
-				m_Server.AddCharacter( 9179, "acct9179", "Baumeisterin", (int)PeopleID.Mensch, (ulong)AccessFlag.DEV );
+				AddCharacter( 9179, "acct9179", "Baumeisterin", (int)PeopleID.Mensch, (ulong)AccessFlag.DEV );
 				ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_AccessLevel='Counselor', gs_OTWeek=7200 WHERE accountID=9179" );
-				ConsoleClient client = m_Server.NewClient();
+				ConsoleClient client = NewClient();
 				ServerFixture.Run( client, "/login acct9179 geheim" );
 
 				Assert.Contains( "[message] 02:00:00", ServerFixture.Run( client, "[OnlineTime" ) );

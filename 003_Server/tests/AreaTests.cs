@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Server.Items;
 using Server.ME;
 using Server.ME.Items;
@@ -10,6 +9,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -20,54 +20,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class AreaTests
 	{
-		private ServerFixture m_Server;
-
-		public AreaTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		/// <summary>
-		/// Logs in a new character; the SQL (on chars, "{0}" is its id) is run before.
-		/// </summary>
-		private ConsoleClient Login( int id, string name, string charsUpdate = null )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
-			if ( charsUpdate != null )
-				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
-		private static string Hex( IEntity e )
-		{
-			return String.Format( "0x{0:X}", e.Serial.Value );
-		}
-
-		/// <summary>
-		/// Runs the timers until the client was shown the text (at most about 30 s).
-		/// </summary>
-		private static void WaitFor( ConsoleClient client, string text )
-		{
-			WaitUntil( () => client.State.Output.ToString().IndexOf( text ) >= 0, 3000 );
-		}
-
-		private static void WaitUntil( Func<bool> done, int rounds )
-		{
-			for ( int i = 0; i < rounds && !done(); ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
-		}
-
-		private static string Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-			return null;
-		}
-
 		/// <summary>
 		/// An NPC type of that KI, clothing set and loot (a spawn_npc_lootlisten row with the same id).
 		/// </summary>
@@ -83,13 +35,6 @@ namespace Server.Tests
 			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid={0}", id );
 			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt=0, ist_werkzeug=0, anzahl=1, rezeptid={1}, bildid_1=3873, name='{2}', beschreibung='{2} zum Testen', geschlecht='m', geldwert=1, dauer=1, xp_klasse=1, werkzeug=4, container=4, freigeschalten=1, ressourcen='{3}'", id, rezept, name, ressourcen );
 			Sql( "INSERT INTO herstellung_profession SET herstellungsid={0}, profession=1, stufe=0", id );
-		}
-
-		private static BaseNPC NpcAt( Mobile near, ushort type )
-		{
-			BaseNPC npc = new BaseNPC( type );
-			npc.MoveToWorld( new Point3D( near.X + 1, near.Y, near.Z ), near.Map );
-			return npc;
 		}
 
 		/// <summary>
@@ -281,8 +226,8 @@ namespace Server.Tests
 		[Fact]
 		public void TeacherInvitesAStudentWhoJoinsTheLesson()
 		{
-			ConsoleClient teacher = Login( 9510, "Meisterin", "professionsstufe_1=2, verfuegbare_ausbilderpunkte=1" );
-			ConsoleClient student = Login( 9511, "Schueler", "letzter_ausbildungszeitpunkt='2000-01-01'" );
+			ConsoleClient teacher = Login( 9510, "Meisterin", charsUpdate: "professionsstufe_1=2, verfuegbare_ausbilderpunkte=1" );
+			ConsoleClient student = Login( 9511, "Schueler", charsUpdate: "letzter_ausbildungszeitpunkt='2000-01-01'" );
 			PlayerMobile pm = teacher.State.Mobile;
 
 			Assert.Contains( "(btn 1 Schüler einladen)", ServerFixture.Run( teacher, "[Ausbildung" ) );
@@ -303,7 +248,7 @@ namespace Server.Tests
 		{
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
-			ConsoleClient client = Login( 9512, "Traeumer", "leben=3" );
+			ConsoleClient client = Login( 9512, "Traeumer", charsUpdate: "leben=3" );
 			PlayerMobile pm = client.State.Mobile;
 			Point3D home = pm.Location;
 
@@ -344,7 +289,7 @@ namespace Server.Tests
 				pm.FightingHandler.NextFightAction = DateTime.Now;
 				wolf.Ausdauer = 0;
 				return wolf.Trefferpunkte < wolf.TrefferpunkteMax;
-			}, 3000 );
+			} );
 
 			Assert.IsType<Faeuste>( pm.Weapon );
 			Assert.True( wolf.Trefferpunkte < wolf.TrefferpunkteMax );
@@ -364,7 +309,7 @@ namespace Server.Tests
 			Assert.Contains( "[target] ControlMobileTarget", ServerFixture.Run( client, "Hund folge" ) );
 			ServerFixture.Run( client, "/target " + Hex( pm ) );
 			pm.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
-			WaitUntil( () => dog.InRange( pm, 1 ), 3000 );
+			WaitUntil( () => dog.InRange( pm, 1 ) );
 
 			Assert.Equal( ME.Mobiles.NPCOrderType.Follow, dog.ControlOrder );
 			Assert.True( dog.InRange( pm, 1 ) );

@@ -5,6 +5,7 @@ using Server.ME.Misc;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,23 +15,11 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class CommandTests
 	{
-		private ServerFixture m_Server;
-
-		public CommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, PeopleID people, ulong accessFlags )
-		{
-			return m_Server.Login( id, name, people, accessFlags );
-		}
-
 		[Fact]
 		public void AccountLoginChecksPasswordAndBlockThenPlaysTheCharacterFromTheDatabase()
 		{
-			m_Server.AddCharacter( 9101, "acct9101", "Hilda", (int)PeopleID.Zwerg, 0 );
-			ConsoleClient client = m_Server.NewClient();
+			AddCharacter( 9101, "acct9101", "Hilda", (int)PeopleID.Zwerg, 0 );
+			ConsoleClient client = NewClient();
 
 			Assert.Contains( "rejected: Invalid", ServerFixture.Run( client, "/login niemand geheim" ) );
 			Assert.Contains( "rejected: BadPass", ServerFixture.Run( client, "/login acct9101 falsch" ) );
@@ -46,13 +35,13 @@ namespace Server.Tests
 
 			ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_Block=1 WHERE accountID=9101" );
 			Accounting.Accounts.Unload( "acct9101" );
-			Assert.Contains( "rejected: Blocked", ServerFixture.Run( m_Server.NewClient(), "/login acct9101 geheim" ) );
+			Assert.Contains( "rejected: Blocked", ServerFixture.Run( NewClient(), "/login acct9101 geheim" ) );
 		}
 
 		[Fact]
 		public void CommandRunsOnlyWithABitOfItsFlagAndNeverWhenDeactivated()
 		{
-			ConsoleClient client = Login( 9102, "Gunter", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( 9102, "Gunter" );
 			PlayerMobile pm = client.State.Mobile;
 
 			Assert.Contains( "Unbekannter Befehl: Bank", ServerFixture.Run( client, "[Bank" ) );
@@ -69,7 +58,7 @@ namespace Server.Tests
 		[Fact]
 		public void BefehleListsTheCommandsTheCharacterMayUse()
 		{
-			string shown = ServerFixture.Run( Login( 9103, "Wulf", PeopleID.Mensch, 0 ), "[Befehle" );
+			string shown = ServerFixture.Run( Login( 9103, "Wulf" ), "[Befehle" );
 
 			Assert.Contains( "[message] [Zeit - ", shown );
 			Assert.DoesNotContain( "[Bank", shown );
@@ -78,7 +67,7 @@ namespace Server.Tests
 		[Fact]
 		public void ZeitShowsTheDateInTheCalendarOfThePeopleOrTheOneAskedFor()
 		{
-			ConsoleClient client = Login( 9104, "Fredegar", PeopleID.Hobbit, 0 );
+			ConsoleClient client = Login( 9104, "Fredegar", people: PeopleID.Hobbit );
 
 			Assert.Matches( @"\[message\] \w+, \d+\. \w+ \d+ A\.Z\. - \d\d:\d\d:\d\d", ServerFixture.Run( client, "[Zeit" ) );
 			Assert.Matches( @"\[message\] \w+, \d+\. \w+ 3\d\d\d D\.Z\. - ", ServerFixture.Run( client, "[Zeit gondor" ) );
@@ -88,7 +77,7 @@ namespace Server.Tests
 		[Fact]
 		public void RaceLanguageIsSpokenOnlyWhenKnown()
 		{
-			ConsoleClient client = Login( 9105, "Eomer", PeopleID.Rohirrim, 0 );
+			ConsoleClient client = Login( 9105, "Eomer", people: PeopleID.Rohirrim );
 
 			Assert.Contains( "[say Eomer] (Rohirrim) Westu hal", ServerFixture.Run( client, "[roh Westu hal" ) );
 			Assert.Contains( "Du beherrscht diese Sprache nicht", ServerFixture.Run( client, "[sin Mae govannen" ) );
@@ -97,7 +86,7 @@ namespace Server.Tests
 		[Fact]
 		public void TestServerCommandsAreRegisteredOnlyOnTheTestServer()
 		{
-			ConsoleClient client = Login( 9106, "Tessa", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( 9106, "Tessa" );
 			Assert.Contains( "Unbekannter Befehl: AccessLevel", ServerFixture.Run( client, "[AccessLevel GameMaster" ) );
 
 			Config.ServerType = ServerType.Test;

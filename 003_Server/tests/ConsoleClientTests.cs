@@ -1,10 +1,10 @@
 using System;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Server.ME;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,27 +14,12 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class ConsoleClientTests
 	{
-		private ServerFixture m_Server;
-
-		public ConsoleClientTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
 		[Fact]
 		public void TargetsMenusAndPromptsAreShownAndAnswered()
 		{
 			ConsoleClient client = Login( 9201, "Frodo" );
 			PlayerMobile pm = client.State.Mobile;
-			string serial = String.Format( "0x{0:X}", pm.Serial.Value );
+			string serial = Hex( pm );
 
 			Assert.Contains( "[target] InternalTarget", ServerFixture.Run( client, "[i" ) );
 			Assert.Contains( "[message] Ihr koennt nur Gegenstaende identifizieren", ServerFixture.Run( client, "/target " + serial ) );
@@ -59,13 +44,7 @@ namespace Server.Tests
 			ServerFixture.Run( client, "/gump 3 10 5=Mein Pferd steckt fest" );
 
 			object[][] call = null;
-
-			for ( int i = 0; i < 3000 && ME.Database.Database.IsEmptyResult( call ); ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-				call = ME.Database.Database.ExecuteQuery( "SELECT call_type, message FROM calls WHERE charid=9202" );
-			}
+			WaitUntil( () => !ME.Database.Database.IsEmptyResult( call = ME.Database.Database.ExecuteQuery( "SELECT call_type, message FROM calls WHERE charid=9202" ) ) );
 
 			Assert.Equal( "T", call[0][0] );
 			Assert.Equal( "Mein Pferd steckt fest", call[0][1] );

@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Server.ME;
 using Server.ME.Engines.Manufacture;
 using Server.ME.Items.Manufacture;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -17,55 +17,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class CraftingGumpTests
 	{
-		private ServerFixture m_Server;
-
-		public CraftingGumpTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		/// <summary>
-		/// Runs the lines, then the timers until the client was shown the text (at most about 30 s);
-		/// returns what it was shown since.
-		/// </summary>
-		public static string RunUntil( ConsoleClient client, string text, params string[] lines )
-		{
-			int start = client.State.Output.ToString().Length;
-			ServerFixture.Run( client, lines );
-
-			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text, start ) < 0; ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
-
-			return client.State.Output.ToString().Substring( start );
-		}
-
-		/// <summary>
-		/// A character of that people, played by a new client; staff of that AccessLevel gets all
-		/// command flags.
-		/// </summary>
-		public static ConsoleClient Login( ServerFixture server, int id, string name, string level = "Player", PeopleID people = PeopleID.Mensch )
-		{
-			server.AddCharacter( id, "acct" + id, name, (int)people, level == "Player" ? 0 : (ulong)AccessFlag.TechAdmin );
-			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, level );
-			Sql( "UPDATE chars SET accesslevel='{1}' WHERE charid={0}", id, level );
-			ConsoleClient client = server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
-		public static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
-		public static string Hex( IEntity e )
-		{
-			return String.Format( "0x{0:X}", e.Serial.Value );
-		}
-
 		/// <summary>
 		/// A chair (13000) in the category Holzarbeiten > Moebel, made with a plane (13003, tool type
 		/// 13000) at a workbench (13004, container type 13000) from two boards (13002) and glue
@@ -118,7 +69,7 @@ namespace Server.Tests
 		public void BrowserWalksTheCategoriesWithToolSearchAndReloadedNames()
 		{
 			AddRecipe();
-			ConsoleClient client = Login( m_Server, 13001, "Tischler", "Administrator" );
+			ConsoleClient client = Login( 13001, "Tischler", AccessFlag.TechAdmin, level: "Administrator" );
 			PlayerMobile pm = client.State.Mobile;
 			BaseManufactureContainer bench = Workshop( pm, true );
 
@@ -146,7 +97,7 @@ namespace Server.Tests
 		public void RecipeIsPreparedAtTheWorkbenchAndMade()
 		{
 			AddRecipe();
-			ConsoleClient client = Login( m_Server, 13002, "Schreiner" );
+			ConsoleClient client = Login( 13002, "Schreiner" );
 			PlayerMobile pm = client.State.Mobile;
 			BaseManufactureContainer bench = Workshop( pm, false );
 			foreach ( string line in new string[]{ "[H", "/gump 1400", "/gump 1401" } )

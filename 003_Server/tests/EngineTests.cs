@@ -14,6 +14,7 @@ using Server.ME.Logging;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -25,81 +26,21 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class EngineTests
 	{
-		private ServerFixture m_Server;
-
-		public EngineTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
 		#region Helpers
 		/// <summary>
-		/// Logs in a new character of that people; the SQL (on chars, "{0}" is its id) is run before.
+		/// A game master (of an administrator's account) with all staff commands.
 		/// </summary>
-		private ConsoleClient Login( int id, string name, string charsUpdate = null, PeopleID people = PeopleID.Mensch )
+		private static ConsoleClient Staff( int id, string name )
 		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
-			Sql( "DELETE FROM logdb.me_logs WHERE charid={0}", id );
-			if ( charsUpdate != null )
-				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
+			return Login( id, name, AccessFlag.TechAdmin, level: "Administrator", charsUpdate: "accesslevel='GameMaster'" );
 		}
 
 		/// <summary>
-		/// A game master with all staff commands.
-		/// </summary>
-		private ConsoleClient Staff( int id, string name )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)AccessFlag.TechAdmin );
-			Sql( "UPDATE accounts SET gs_AccessLevel='Administrator' WHERE accountID={0}", id );
-			Sql( "UPDATE chars SET accesslevel='GameMaster' WHERE charid={0}", id );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
-		private static string Target( ConsoleClient client )
-		{
-			return ServerFixture.Target( client.State.Mobile.Serial );
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
-		private static object Value( string format, params object[] args )
-		{
-			object[][] res = ME.Database.Database.ExecuteQuery( format, args );
-			return ME.Database.Database.IsEmptyResult( res ) ? null : res[0][0];
-		}
-
-		/// <summary>
-		/// Whether the character's log holds that entry (the logs are written delayed: waits up to 10 s).
+		/// Whether the character's log holds that entry (waiting for it).
 		/// </summary>
 		private static bool Logged( int charid, CharLogType type )
 		{
-			for ( int i = 0; i < 200; ++i, Thread.Sleep( 50 ) )
-			{
-				if ( Value( "SELECT COUNT(*) FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type ).ToString() != "0" )
-					return true;
-			}
-			return false;
-		}
-
-		/// <summary>
-		/// Runs the timers until the client was shown the text (at most about 30 s); what it was shown.
-		/// </summary>
-		private static string WaitFor( ConsoleClient client, string text, int from = 0 )
-		{
-			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text, from ) < 0; ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
-			return client.State.Output.ToString();
+			return Has( "SELECT 1 FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type );
 		}
 
 		/// <summary>
@@ -118,16 +59,6 @@ namespace Server.Tests
 				}
 			}
 			Timer.Slice();
-		}
-		/// <summary>
-		/// The item of that type lying on the dream world's map at p.
-		/// </summary>
-		private static T ItemAt<T>( Point3D p ) where T : Item
-		{
-			foreach ( Item item in World.Items.Values )
-				if ( item is T && !item.Deleted && item.Parent == null && item.Location == p )
-					return (T)item;
-			return null;
 		}
 		#endregion
 
@@ -156,7 +87,7 @@ namespace Server.Tests
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
 			ConsoleClient gm = Staff( 14012, "Sensenmann" );
-			ConsoleClient player = Login( 14013, "Traeumer", "leben=3" );
+			ConsoleClient player = Login( 14013, "Traeumer", charsUpdate: "leben=3" );
 			PlayerMobile pm = player.State.Mobile;
 			Point3D home = pm.Location;
 
@@ -205,7 +136,7 @@ namespace Server.Tests
 		public void PlayerWithoutLivesGoesToJail()
 		{
 			ConsoleClient gm = Staff( 14016, "Henker" );
-			ConsoleClient player = Login( 14017, "Pechvogel", "leben=0" );
+			ConsoleClient player = Login( 14017, "Pechvogel", charsUpdate: "leben=0" );
 
 			ServerFixture.Run( gm, "[Traumwelt", Target( player ) );
 
@@ -226,7 +157,7 @@ namespace Server.Tests
 			player.State.Dispose();
 			Assert.Null( pm.DeathHandler.Order );
 
-			ConsoleClient again = m_Server.NewClient();
+			ConsoleClient again = NewClient();
 			Assert.Contains( "[gump DeathPlayerGump] Folgendes ist Eure Aufgabe:", ServerFixture.Run( again, "/login acct14019 geheim" ) );
 			Assert.Equal( Map.Auslagerungen, pm.Map );
 			Assert.Equal( "2", Value( "SELECT leben FROM chars WHERE charid=14019" ).ToString() );
@@ -261,7 +192,7 @@ namespace Server.Tests
 		private ConsoleClient[] TeacherAndStudent( int id )
 		{
 			Sql( "DELETE FROM ausbildungseinheiten WHERE charid={0}", id + 1 );
-			return new ConsoleClient[] { Login( id, "Lehrer" + id, "profession_1=2, professionsstufe_1=2, verfuegbare_ausbilderpunkte=1, vergebene_ausbilderpunkte=0" ), Login( id + 1, "Schueler" + id, "letzter_ausbildungszeitpunkt='2000-01-01'" ) };
+			return new ConsoleClient[] { Login( id, "Lehrer" + id, charsUpdate: "profession_1=2, professionsstufe_1=2, verfuegbare_ausbilderpunkte=1, vergebene_ausbilderpunkte=0" ), Login( id + 1, "Schueler" + id, charsUpdate: "letzter_ausbildungszeitpunkt='2000-01-01'" ) };
 		}
 
 		private static void Invite( ConsoleClient teacher, ConsoleClient student )
@@ -296,9 +227,9 @@ namespace Server.Tests
 		public void InvitationIsRefusedToTheRecentlyTaughtTheEqualAndOneself()
 		{
 			ConsoleClient[] c = TeacherAndStudent( 14032 );
-			ConsoleClient equal = Login( 14034, "Kollege", "profession_1=2, professionsstufe_1=2, letzter_ausbildungszeitpunkt='2000-01-01'" );
-			ConsoleClient recent = Login( 14035, "Streber", "letzter_ausbildungszeitpunkt=NOW()" );
-			ConsoleClient poor = Login( 14036, "Habenichts", "verfuegbare_ausbilderpunkte=0" );
+			ConsoleClient equal = Login( 14034, "Kollege", charsUpdate: "profession_1=2, professionsstufe_1=2, letzter_ausbildungszeitpunkt='2000-01-01'" );
+			ConsoleClient recent = Login( 14035, "Streber", charsUpdate: "letzter_ausbildungszeitpunkt=NOW()" );
+			ConsoleClient poor = Login( 14036, "Habenichts", charsUpdate: "verfuegbare_ausbilderpunkte=0" );
 
 			Assert.Contains( "Ihr könnt derzeit keine Ausbildung geben", ServerFixture.Run( poor, "[Ausbildung" ) );
 			ServerFixture.Run( c[0], "[Ausbildung" );
@@ -313,7 +244,7 @@ namespace Server.Tests
 		public void StudentWhoWalksAwayOrLogsOutEndsTheLesson()
 		{
 			ConsoleClient[] c = TeacherAndStudent( 14037 );
-			ConsoleClient other = Login( 14039, "Zweiter", "letzter_ausbildungszeitpunkt='2000-01-01'" );
+			ConsoleClient other = Login( 14039, "Zweiter", charsUpdate: "letzter_ausbildungszeitpunkt='2000-01-01'" );
 			Invite( c[0], c[1] );
 			Invite( c[0], other );
 			ServerFixture.Run( c[0], "/gump 2" );
@@ -478,7 +409,7 @@ namespace Server.Tests
 		[Fact]
 		public void HomepageCommandsRunFromTheQueue()
 		{
-			ConsoleClient player = Login( 14101, "Abgeglichener", "verfuegbare_ausbilderpunkte=0" );
+			ConsoleClient player = Login( 14101, "Abgeglichener", charsUpdate: "verfuegbare_ausbilderpunkte=0" );
 			Sql( "DELETE FROM calls WHERE charid=14101" );
 			Homepage.Run( "ruf", "14101", "Mein Passwort geht nicht" );
 			Sql( "UPDATE calls SET visible=0 WHERE charid=14101" );
@@ -509,8 +440,8 @@ namespace Server.Tests
 		[Fact]
 		public void HungerGrowsPerTickByPeople()
 		{
-			PlayerMobile hobbit = Login( 14120, "Vielfrass", null, PeopleID.Hobbit ).State.Mobile;
-			PlayerMobile elf = Login( 14121, "Genuegsam", null, PeopleID.Noldo ).State.Mobile;
+			PlayerMobile hobbit = Login( 14120, "Vielfrass", people: PeopleID.Hobbit ).State.Mobile;
+			PlayerMobile elf = Login( 14121, "Genuegsam", people: PeopleID.Noldo ).State.Mobile;
 			PlayerMobile human = Login( 14122, "Normalo" ).State.Mobile;
 			PlayerMobile staff = Staff( 14123, "Fastender" ).State.Mobile;
 			int[] before = { hobbit.Hunger, elf.Hunger, human.Hunger, staff.Hunger };
@@ -542,9 +473,9 @@ namespace Server.Tests
 		[Fact]
 		public void CharacterWithEnoughXPIsToldItCanRiseALevelOnce()
 		{
-			Assert.Contains( "Ihr koennt Euren Charakter nun auf Level 3 steigern", Login( 14173, "Aufsteiger", "xp=2600, level=2" ).State.Output.ToString() );
+			Assert.Contains( "Ihr koennt Euren Charakter nun auf Level 3 steigern", Login( 14173, "Aufsteiger", charsUpdate: "xp=2600, level=2" ).State.Output.ToString() );
 			Assert.True( Logged( 14173, CharLogType.xp_levelgain ) );
-			Assert.DoesNotContain( "Level 2 steigern", Login( 14174, "Stehenbleiber", "xp=999, level=1" ).State.Output.ToString() );
+			Assert.DoesNotContain( "Level 2 steigern", Login( 14174, "Stehenbleiber", charsUpdate: "xp=999, level=1" ).State.Output.ToString() );
 		}
 		#endregion
 
@@ -812,13 +743,13 @@ namespace Server.Tests
 		[Fact]
 		public void WorldSaveKeepsTheDreamWorldAndTheStartEndsUnfinishedCrafting()
 		{
-			string dir = Path.Combine( Path.GetTempPath(), "server-save-" + Guid.NewGuid().ToString( "N" ) );
+			string dir = NewFolder( "server-save" );
 			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
 			Directory.CreateDirectory( Path.Combine( dir, "e:/www/staff" ) );
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
 			Workshop( Login( 14190, "Wiedergaenger" ), 600 );
-			m_Server.AddCharacter( 14191, "acct14191", "Werkler", (int)PeopleID.Mensch, 0 );
+			AddCharacter( 14191, "acct14191", "Werkler", (int)PeopleID.Mensch, 0 );
 			Sql( "UPDATE chars SET accessflags={0}, serial=0, accountid=14190 WHERE charid IN (14190, 14191)", (ulong)AccessFlag.TechAdmin );
 			Sql( "DELETE FROM logdb.me_logs WHERE charid=14191" );
 

@@ -7,7 +7,7 @@ using Server.ME.Misc;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
-using static Server.Tests.CraftingGumpTests;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -19,27 +19,12 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class GumpMiscTests
 	{
-		private ServerFixture m_Server;
-
-		public GumpMiscTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		/// <summary>
-		/// Whether the query finds a row (waiting for it: the logs are written delayed).
-		/// </summary>
-		private static bool Has( string format, params object[] args )
-		{
-			return !ME.Database.Database.IsEmptyResult( AccountTests.Rows( format, args ) );
-		}
-
 		[Fact]
 		public void TodInfoShowsTheDreamTaskOnlyToTheDead()
 		{
 			for ( int id = 1; id <= Config.DeathItemPositionCount; id++ )
 				Sql( "INSERT IGNORE INTO tod_item_positionen SET id={0}, x=100, y=100, z=0", id );
-			ConsoleClient client = Login( m_Server, 13060, "Schlaefer" );
+			ConsoleClient client = Login( 13060, "Schlaefer" );
 
 			Assert.Contains( "[message] Ihr seid am Leben", ServerFixture.Run( client, "[TodInfo" ) );
 			client.State.Mobile.Kill();
@@ -52,8 +37,8 @@ namespace Server.Tests
 		[Fact]
 		public void MakeQIRegistersTheItemForItsReceiver()
 		{
-			ConsoleClient gm = Login( m_Server, 13061, "Questleiterin", "GameMaster" );
-			ConsoleClient player = Login( m_Server, 13062, "Held" );
+			ConsoleClient gm = Login( 13061, "Questleiterin", AccessFlag.TechAdmin, level: "GameMaster" );
+			ConsoleClient player = Login( 13062, "Held" );
 			Sql( "UPDATE accounts SET rank=2 WHERE accountID=13061" );
 			Sql( "DELETE FROM quest_items WHERE gm=13061" );
 			Item ring = new Item( 0x108A ) { Name = "Siegelring" };
@@ -71,7 +56,7 @@ namespace Server.Tests
 		[Fact]
 		public void TileLinkerTogglesTheTilesOfThePickedArea()
 		{
-			ConsoleClient gm = Login( m_Server, 13063, "Baumeister", "GameMaster" );
+			ConsoleClient gm = Login( 13063, "Baumeister", AccessFlag.TechAdmin, level: "GameMaster" );
 			PlayerMobile pm = gm.State.Mobile;
 			ToggleTileLinker linker = new ToggleTileLinker();
 			linker.MoveToWorld( pm.Location, pm.Map );
@@ -90,8 +75,8 @@ namespace Server.Tests
 		[Fact]
 		public void HelpDeskListIsPagedAndRoutesTheReplyToItsRow()
 		{
-			ConsoleClient caller = Login( m_Server, 13064, "Rufer" );
-			ConsoleClient egm = Login( m_Server, 13065, "Aufseher", "Administrator" );
+			ConsoleClient caller = Login( 13064, "Rufer" );
+			ConsoleClient egm = Login( 13065, "Aufseher", AccessFlag.TechAdmin, level: "Administrator" );
 			Sql( "DELETE FROM calls WHERE charid=13064" );
 			Sql( "UPDATE chars SET serial={0} WHERE charid=13064", caller.State.Mobile.Serial.Value );
 			for ( int i = 0; i < 17; i++ )
@@ -107,7 +92,7 @@ namespace Server.Tests
 		[Fact]
 		public void DiskInformationReportsThisMachinesDrives()
 		{
-			ConsoleClient admin = Login( m_Server, 13066, "Techniker", "Administrator" );
+			ConsoleClient admin = Login( 13066, "Techniker", AccessFlag.TechAdmin, level: "Administrator" );
 			System.IO.DriveInfo root = new System.IO.DriveInfo( System.IO.Directory.GetLogicalDrives()[0] );
 
 			string report = ServerFixture.Run( admin, "[DiskInformation" );
@@ -118,8 +103,8 @@ namespace Server.Tests
 		[Fact]
 		public void DeathEffectWeakensTheTargetedPlayer()
 		{
-			ConsoleClient gm = Login( m_Server, 13067, "Heilerin", "GameMaster" );
-			PlayerMobile victim = Login( m_Server, 13068, "Patient" ).State.Mobile;
+			ConsoleClient gm = Login( 13067, "Heilerin", AccessFlag.TechAdmin, level: "GameMaster" );
+			PlayerMobile victim = Login( 13068, "Patient" ).State.Mobile;
 
 			Assert.Contains( "Wer soll die Auswirkungen ertragen?", ServerFixture.Run( gm, "[TodEffekt traum" ) );
 			ServerFixture.Run( gm, "/target " + Hex( victim ) );
@@ -130,9 +115,9 @@ namespace Server.Tests
 		[Fact]
 		public void RaceSpeechIsUnderstoodOnlyByThoseWhoKnowTheLanguage()
 		{
-			ConsoleClient elf = Login( m_Server, 13069, "Elrohir", "Player", PeopleID.Sinda );
-			ConsoleClient sister = Login( m_Server, 13070, "Arwen", "Player", PeopleID.Sinda );
-			ConsoleClient man = Login( m_Server, 13071, "Barliman" );
+			ConsoleClient elf = Login( 13069, "Elrohir", people: PeopleID.Sinda );
+			ConsoleClient sister = Login( 13070, "Arwen", people: PeopleID.Sinda );
+			ConsoleClient man = Login( 13071, "Barliman" );
 			int heard = man.State.Output.ToString().Length;
 
 			ServerFixture.Run( elf, "[Sin Mae govannen" );
@@ -147,7 +132,7 @@ namespace Server.Tests
 		[Fact]
 		public void WeaponCheckCacheIsReloadedFromTheTable()
 		{
-			ConsoleClient admin = Login( m_Server, 13073, "Waffenmeister", "Administrator" );
+			ConsoleClient admin = Login( 13073, "Waffenmeister", AccessFlag.TechAdmin, level: "Administrator" );
 			Sql( "REPLACE INTO waffengattungen SET id=13073, waffenklasse=0, at_skill_1=7, at_skill_1_hoehe=40, at_skill_1_gewichtung=50, pa_kk_hoehe=30, pa_kk_gewichtung=100" );
 
 			Assert.Contains( "Caches aktualisiert", ServerFixture.Run( admin, "[UpdateWeaponCheckCache" ) );
@@ -161,7 +146,7 @@ namespace Server.Tests
 		[Fact]
 		public void OverloadedOrExhaustedPlayerCannotMoveAndRunningCostsStamina()
 		{
-			ConsoleClient client = Login( m_Server, 13074, "Packesel" );
+			ConsoleClient client = Login( 13074, "Packesel" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.Ausdauer = 10;
 
@@ -184,7 +169,7 @@ namespace Server.Tests
 		[Fact]
 		public void CalendarCountsTenRealHoursAsOneGameDay()
 		{
-			ConsoleClient client = Login( m_Server, 13075, "Chronist" );
+			ConsoleClient client = Login( 13075, "Chronist" );
 			DateTime start = Config.RLStartTime;
 			try
 			{

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Server.ME;
 using Server.ME.Items;
 using Server.ME.Items.Manufacture;
@@ -12,6 +11,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -22,46 +22,9 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class ItemTests
 	{
-		private ServerFixture m_Server;
-
-		public ItemTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		/// <summary>
-		/// A new character (id 12000 and up) played by a new client; the SQL on its chars row ("{0}" is its id) runs before,
-		/// the account gets the character's access level.
-		/// </summary>
-		private ConsoleClient Login( int id, string name, string charsUpdate = null, AccessFlag flags = AccessFlag.None )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, (ulong)flags );
-			if ( charsUpdate != null )
-				Sql( "UPDATE chars SET " + charsUpdate + " WHERE charid={0}", id );
-			Sql( "UPDATE accounts SET gs_AccessLevel=(SELECT accesslevel FROM chars WHERE charid={0}) WHERE accountID={0}", id );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
 		private static object[][] Query( string format, params object[] args )
 		{
 			return ME.Database.Database.ExecuteQuery( format, args );
-		}
-
-		private static string Hex( IEntity e )
-		{
-			return String.Format( "0x{0:X}", e.Serial.Value );
-		}
-
-		private static string Run( ConsoleClient client, params string[] lines )
-		{
-			return ServerFixture.Run( client, lines );
 		}
 
 		/// <summary>
@@ -91,18 +54,6 @@ namespace Server.Tests
 					next.SetValue( t, DateTime.Now );
 
 			Timer.Slice();
-		}
-
-		/// <summary>
-		/// Runs the timers until done is true (at most about 30 s).
-		/// </summary>
-		private static void WaitUntil( Func<bool> done )
-		{
-			for ( int i = 0; i < 3000 && !done(); ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
 		}
 
 		/// <summary>
@@ -142,7 +93,7 @@ namespace Server.Tests
 		[Fact]
 		public void LanguageEntrySwitchesThePermanentLanguage()
 		{
-			ConsoleClient client = Login( 12002, "Reiter", "volk=1" );
+			ConsoleClient client = Login( 12002, "Reiter", charsUpdate: "volk=1" );
 			PlayerMobile pm = client.State.Mobile;
 
 			Assert.Contains( "Ihr sprecht nun Rohirrim", Menu( client, pm, "Sprache ändern > Rohirrim" ) );
@@ -166,17 +117,6 @@ namespace Server.Tests
 		#endregion
 
 		#region Crafting and recipes
-		/// <summary>
-		/// Runs the line and the timers until the client was shown the text (at most about 30 s); returns all it was shown.
-		/// </summary>
-		private static string RunUntil( ConsoleClient client, string line, string text )
-		{
-			int start = client.State.Output.ToString().Length;
-			Run( client, line );
-			WaitUntil( () => client.State.Output.ToString().IndexOf( text, start ) >= 0 );
-			return client.State.Output.ToString().Substring( start );
-		}
-
 		[Fact]
 		public void CraftingGumpWrapsTheChosenItemTakesTheToolAndTheMenuStopsIt()
 		{
@@ -187,12 +127,12 @@ namespace Server.Tests
 			pm.AddToBackpack( tool );
 			Item wood = Near( pm, new Item( 7127 ) { Name = "Brett" }, 1 );
 
-			Assert.Contains( "Kein Container ausgewählt", RunUntil( client, "[H", "CategorizedManufactureGump" ) );
+			Assert.Contains( "Kein Container ausgewählt", RunUntil( client, "CategorizedManufactureGump", "[H" ) );
 			Run( client, "/gump 11" );
-			Assert.Contains( "[Herstellung] Brett", RunUntil( client, "/target " + Hex( wood ), "CategorizedManufactureGump" ) );
+			Assert.Contains( "[Herstellung] Brett", RunUntil( client, "CategorizedManufactureGump", "/target " + Hex( wood ) ) );
 			VirtualManufactureContainer container = (VirtualManufactureContainer)wood.Parent;
 			Run( client, "/gump 10" );
-			Assert.Contains( "Werkzeug:) | Hobel", RunUntil( client, "/target " + Hex( tool ), "CategorizedManufactureGump" ) );
+			Assert.Contains( "Werkzeug:) | Hobel", RunUntil( client, "CategorizedManufactureGump", "/target " + Hex( tool ) ) );
 
 			Assert.Contains( "Dies ist der Herstellungscontainer eines anderen Spielers", Run( other, "/use " + Hex( container ) ) );
 			Item nail = Near( other.State.Mobile, new Item( 3873 ), 0 );
@@ -213,9 +153,9 @@ namespace Server.Tests
 			ME.Items.Testing.DummyContainer bench = Near( pm, new ME.Items.Testing.DummyContainer(), 1 );
 			Item board = new Item( 7127 );
 			pm.AddToBackpack( board );
-			RunUntil( client, "[H", "CategorizedManufactureGump" );
+			RunUntil( client, "CategorizedManufactureGump", "[H" );
 			Run( client, "/gump 11" );
-			RunUntil( client, "/target " + Hex( bench ), "CategorizedManufactureGump" );
+			RunUntil( client, "CategorizedManufactureGump", "/target " + Hex( bench ) );
 			Run( client, "/drop " + Hex( board ) + " " + Hex( bench ) );
 			Assert.Equal( bench, board.Parent );
 
@@ -310,7 +250,7 @@ namespace Server.Tests
 
 			Item piece = pm.Map.GetItemsInRange( pm.Location, 0 ).Cast<Item>().First( i => i.ManufactureID == 12015 );
 			Run( client, "/use " + Hex( pick ) );
-			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff12015", RunUntil( client, "/target " + Hex( piece ), "CategorizedManufactureGump" ) );
+			Assert.Contains( "Werkzeug:) | Werkzeug12014 | Container: | [Herstellung] Rohstoff12015", RunUntil( client, "CategorizedManufactureGump", "/target " + Hex( piece ) ) );
 			Run( client, "[HStop" );
 		}
 
@@ -771,7 +711,7 @@ namespace Server.Tests
 		[Fact]
 		public void SpawnStoneIsPlacedByCommandAndRespawnsItsNpc()
 		{
-			ConsoleClient gm = Login( 12050, "Hueter", null, AccessFlag.EGM );
+			ConsoleClient gm = Login( 12050, "Hueter", AccessFlag.EGM );
 			PlayerMobile pm = gm.State.Mobile;
 			AddNpcType( 12050, "Wolf12050" );
 
@@ -798,7 +738,7 @@ namespace Server.Tests
 		[Fact]
 		public void StoryPlateTellsItsTextToWhoeverStepsOnItThenRests()
 		{
-			ConsoleClient gm = Login( 12051, "Erzaehler", null, AccessFlag.EGM );
+			ConsoleClient gm = Login( 12051, "Erzaehler", AccessFlag.EGM );
 			ConsoleClient player = Login( 12052, "Wanderer" );
 			PlayerMobile pm = player.State.Mobile;
 			Alone( player );
@@ -895,7 +835,7 @@ namespace Server.Tests
 		[Fact]
 		public void DrawbridgeIsBuiltByTheGameMasterAndLoweredAndRaisedByItsTrigger()
 		{
-			ConsoleClient gm = Login( 12058, "Brueckenwart", "accesslevel='GameMaster'", AccessFlag.DEV );
+			ConsoleClient gm = Login( 12058, "Brueckenwart", AccessFlag.DEV, level: "GameMaster" );
 			PlayerMobile pm = gm.State.Mobile;
 			Alone( gm );
 			Point3D master = new Point3D( pm.X, pm.Y - 5, 0 );
@@ -925,7 +865,7 @@ namespace Server.Tests
 		[Fact]
 		public void ToggleTilesChangeColourUnderfootAndTheLinkerResetsAnArea()
 		{
-			ConsoleClient gm = Login( 12059, "Fliesenleger", "accesslevel='GameMaster'" );
+			ConsoleClient gm = Login( 12059, "Fliesenleger", level: "GameMaster" );
 			ConsoleClient player = Login( 12060, "Huepfer" );
 			PlayerMobile pm = player.State.Mobile;
 			Alone( player, gm );
@@ -954,7 +894,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 12061, "Einlagerer" );
 			ConsoleClient other = Login( 12062, "Langfinger" );
-			ConsoleClient gm = Login( 12065, "Lagermeister", "accesslevel='GameMaster'" );
+			ConsoleClient gm = Login( 12065, "Lagermeister", level: "GameMaster" );
 			PlayerMobile pm = client.State.Mobile;
 			Alone( client, other, gm );
 			LagerarbeiterKiste chest = pm.AddLagerarbeiterKiste( 12061 );
@@ -990,7 +930,7 @@ namespace Server.Tests
 		[Fact]
 		public void StaffPlacesTestItemsByTypeName()
 		{
-			ConsoleClient dev = Login( 12064, "Tueftler", null, AccessFlag.DEV );
+			ConsoleClient dev = Login( 12064, "Tueftler", AccessFlag.DEV );
 			PlayerMobile pm = dev.State.Mobile;
 			Alone( dev );
 

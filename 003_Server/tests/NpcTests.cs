@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Server.ME;
@@ -9,7 +8,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
-using static Server.Tests.CraftingGumpTests;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -21,13 +20,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class NpcTests
 	{
-		private ServerFixture m_Server;
-
-		public NpcTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
 		/// <summary>
 		/// An NPC type of that KI; other or further columns as "col=value, ..." in set.
 		/// </summary>
@@ -36,13 +28,6 @@ namespace Server.Tests
 			Sql( "DELETE FROM npc_type WHERE id={0}", id );
 			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}{0}', freigeschalten=1, xp_klassen=1, kis_id={2}, name='{1}', skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200, bodyid=400", id, name, ki );
 			Sql( "UPDATE npc_type SET {1} WHERE id={0}", id, set );
-		}
-
-		private static BaseNPC NpcAt( Mobile near, ushort type )
-		{
-			BaseNPC npc = new BaseNPC( type );
-			npc.MoveToWorld( new Point3D( near.X + 1, near.Y, near.Z ), near.Map );
-			return npc;
 		}
 
 		/// <summary>
@@ -60,18 +45,10 @@ namespace Server.Tests
 			Sql( "INSERT INTO vendoren SET id={0}, serial=0, name='{1}', titel='', profil='', startx={2}, starty={3}, startz={4}, startmap=0, max_distanz_zu_start=5, npc_type_id={0}, kis_override_id={5}", id, name, near.X + 1, near.Y, near.Z, ki );
 		}
 
-		private static int Coins( Mobile m, Type type )
-		{
-			int amount = 0;
-			foreach ( Item coins in m.Backpack.FindItemsByType( type ) )
-				amount += coins.Amount;
-			return amount;
-		}
-
 		[Fact]
 		public void BankerPaysOutAndTakesDepositsThroughItsGump()
 		{
-			ConsoleClient client = Login( m_Server, 13010, "Kontoinhaber" );
+			ConsoleClient client = Login( 13010, "Kontoinhaber" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13010, (int)KIType.Banker, "Bankier" );
 			BaseNPC banker = NpcAt( pm, 13010 );
@@ -98,7 +75,7 @@ namespace Server.Tests
 		[Fact]
 		public void BarberChangesTheHairForTenCopper()
 		{
-			ConsoleClient client = Login( m_Server, 13011, "Struwwel" );
+			ConsoleClient client = Login( 13011, "Struwwel" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13011, (int)KIType.Friseur, "Barbier" );
 			BaseNPC barber = NpcAt( pm, 13011 );
@@ -118,7 +95,7 @@ namespace Server.Tests
 		[Fact]
 		public void ScholarAnswersAndTakesOnlyInstructions()
 		{
-			ConsoleClient client = Login( m_Server, 13012, "Schreiberling" );
+			ConsoleClient client = Login( 13012, "Schreiberling" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13012, (int)KIType.Gelehrter, "Gelehrter" );
 			BaseNPC scholar = NpcAt( pm, 13012 );
@@ -135,7 +112,7 @@ namespace Server.Tests
 		[Fact]
 		public void StorageWorkerTradesAndTurnsToItsCustomerUntilHeLeaves()
 		{
-			ConsoleClient client = Login( m_Server, 13013, "Einlagerer" );
+			ConsoleClient client = Login( 13013, "Einlagerer" );
 			PlayerMobile pm = client.State.Mobile;
 			AddVendor( 13013, (int)KIType.Lagerarbeiter, "Lagerarbeiter", pm );
 			MEVendor worker = new MEVendor( 13013 );
@@ -155,7 +132,7 @@ namespace Server.Tests
 		[Fact]
 		public void StableKeeperKeepsThePetAcrossASaveAndGivesItBack()
 		{
-			ConsoleClient client = Login( m_Server, 13014, "Pferdenarr" );
+			ConsoleClient client = Login( 13014, "Pferdenarr" );
 			PlayerMobile pm = client.State.Mobile;
 			AddVendor( 13014, (int)KIType.Stallmeister, "Stallmeister", pm );
 			AddNpcType( 13015, 0, "Pony", "bodyid=200" );
@@ -180,36 +157,11 @@ namespace Server.Tests
 			Sql( "DELETE FROM vendoren WHERE id=13014" );
 		}
 
-		/// <summary>
-		/// Runs Server.exe in that folder with the lines on its console and returns what it printed.
-		/// </summary>
-		private static string RunServer( string dir, params string[] lines )
-		{
-			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
-			ProcessStartInfo info = new ProcessStartInfo( "mono", Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Server.exe" ) );
-			info.WorkingDirectory = dir;
-			info.UseShellExecute = false;
-			info.RedirectStandardInput = true;
-			info.RedirectStandardOutput = true;
-			info.EnvironmentVariables["MONO_IOMAP"] = "all";
-
-			using ( Process server = Process.Start( info ) )
-			{
-				foreach ( string line in lines )
-					server.StandardInput.WriteLine( line );
-				server.StandardInput.Close();
-				string output = server.StandardOutput.ReadToEnd();
-				server.WaitForExit();
-				return output;
-			}
-		}
-
 		[Fact]
 		public void VendorsArePlacedAtTheStartAndDroppedAtLoadWithoutTheirRowWhileNpcsAreReloaded()
 		{
-			string dir = Path.Combine( Path.GetTempPath(), "i10-vendors-" + Guid.NewGuid().ToString( "N" ) );
-			Directory.CreateDirectory( dir );
-			m_Server.AddCharacter( 13020, "acct13020", "Marktgaenger", (int)PeopleID.Mensch, 0 );
+			string dir = NewFolder( "i10-vendors" );
+			AddCharacter( 13020, "acct13020", "Marktgaenger", (int)PeopleID.Mensch, 0 );
 			AddNpcType( 13020, (int)KIType.Haendler, "Krämerin" );
 			Sql( "DELETE FROM vendoren WHERE id=13020" );
 			Sql( "INSERT INTO vendoren SET id=13020, serial=0, name='Krämerin', titel='die Krämerin', profil='', startx=1497, starty=1628, startz=10, startmap=0, max_distanz_zu_start=5, npc_type_id=13020, kis_override_id=6" );
@@ -218,10 +170,10 @@ namespace Server.Tests
 			Sql( "UPDATE chars SET accesslevel='Administrator', accessflags={0} WHERE charid=13020", (ulong)AccessFlag.TechAdmin );
 			Sql( "UPDATE accounts SET gs_AccessLevel='Administrator' WHERE accountID=13020" );
 
-			Assert.Matches( @"\[look\] 0x\w+ Krämerin MEVendor 1497 1628 10", RunServer( dir, "/login acct13020 geheim", "[AddNPC Esel13034", "/target 1499 1628 10", "/look", "/quit" ) );
+			Assert.Matches( @"\[look\] 0x\w+ Krämerin MEVendor 1497 1628 10", RunServer( dir, null, "/login acct13020 geheim", "[AddNPC Esel13034", "/target 1499 1628 10", "/look", "/quit" ) );
 			Sql( "DELETE FROM vendoren WHERE id=13020" );
 			Sql( "UPDATE npc_type SET name='Grauesel' WHERE id=13034" );
-			string loaded = RunServer( dir, "/login acct13020 geheim", "/look", "/quit" );
+			string loaded = RunServer( dir, null, "/login acct13020 geheim", "/look", "/quit" );
 			Assert.DoesNotContain( "Krämerin", loaded );
 			Assert.Matches( @"\[look\] 0x\w+ Grauesel BaseNPC 1499 1628 ", loaded );
 			Directory.Delete( dir, true );
@@ -230,7 +182,7 @@ namespace Server.Tests
 		[Fact]
 		public void NearestOfTwoVendorsAnswersFirst()
 		{
-			ConsoleClient client = Login( m_Server, 13032, "Kundschaft" );
+			ConsoleClient client = Login( 13032, "Kundschaft" );
 			PlayerMobile pm = client.State.Mobile;
 			pm.MoveToWorld( new Point3D( 3000, 3000, 0 ), pm.Map );
 			AddVendor( 13032, (int)KIType.Haendler, "Ferner", pm );
@@ -249,7 +201,7 @@ namespace Server.Tests
 		[Fact]
 		public void VendorResetSavesAndPlacesTheVendorsAgain()
 		{
-			ConsoleClient client = Login( m_Server, 13021, "Vogt", "Administrator" );
+			ConsoleClient client = Login( 13021, "Vogt", AccessFlag.TechAdmin, level: "Administrator" );
 			AddVendor( 13021, (int)KIType.Haendler, "Fischhaendler", client.State.Mobile );
 
 			Assert.Contains( "Vendoren werden neu gesetzt", ServerFixture.Run( client, "[VendorReset" ) );
@@ -264,7 +216,7 @@ namespace Server.Tests
 		[Fact]
 		public void AddedNpcTakesItsTypeAndItsCacheIsCleared()
 		{
-			ConsoleClient client = Login( m_Server, 13022, "Schoepfer", "Administrator" );
+			ConsoleClient client = Login( 13022, "Schoepfer", AccessFlag.TechAdmin, level: "Administrator" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13022, 0, "Wolf", "bodyid=225, farbe=1109, beschreibung='Ein grauer Wolf'" );
 
@@ -283,7 +235,7 @@ namespace Server.Tests
 		[Fact]
 		public void OwnerRidesAtThePetsSpeedsAndStaffLooksIntoAnAnimalsPack()
 		{
-			ConsoleClient client = Login( m_Server, 13023, "Reiter" );
+			ConsoleClient client = Login( 13023, "Reiter" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13023, 0, "Pferd", "bodyid=200, reitbar=1, reit_itemid=16031, delay_gehen=300, delay_rennen=100" );
 			BaseNPC horse = NpcAt( pm, 13023 );
@@ -294,7 +246,7 @@ namespace Server.Tests
 			Assert.Equal( new int[]{ 300, 100 }, new int[]{ pm.MovementWalkingDelay, pm.MovementRunningDelay } );
 			horse.Rider = null;
 
-			ConsoleClient staff = Login( m_Server, 13024, "Stallwache", "GameMaster" );
+			ConsoleClient staff = Login( 13024, "Stallwache", AccessFlag.TechAdmin, level: "GameMaster" );
 			staff.State.Mobile.MoveToWorld( pm.Location, pm.Map );
 			horse.MoveToWorld( new Point3D( pm.X + 5, pm.Y, pm.Z ), pm.Map );
 			Assert.Contains( "[container] " + Hex( horse.Backpack ), ServerFixture.Run( staff, "/use " + Hex( horse ) ) );
@@ -304,8 +256,8 @@ namespace Server.Tests
 		[Fact]
 		public void PetStaysAndIsHandedOverOnItsMastersWord()
 		{
-			ConsoleClient client = Login( m_Server, 13025, "Hundefreund" );
-			ConsoleClient friend = Login( m_Server, 13026, "Nachbarin" );
+			ConsoleClient client = Login( 13025, "Hundefreund" );
+			ConsoleClient friend = Login( 13026, "Nachbarin" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13025, 0, "Bello", "bodyid=217" );
 			BaseNPC dog = NpcAt( pm, 13025 );
@@ -389,7 +341,7 @@ namespace Server.Tests
 		[Fact]
 		public void KiFightsWhenAttackedFleesWhenHurtAndLetsGoOfAGoneCustomer()
 		{
-			ConsoleClient client = Login( m_Server, 13031, "Angreifer" );
+			ConsoleClient client = Login( 13031, "Angreifer" );
 			PlayerMobile pm = client.State.Mobile;
 			AddNpcType( 13031, 0, "Keiler", "bodyid=290" );
 			BaseNPC boar = NpcAt( pm, 13031 );

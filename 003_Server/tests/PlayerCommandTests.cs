@@ -3,6 +3,7 @@ using Server.ME;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -12,28 +13,11 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class PlayerCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public PlayerCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, PeopleID people )
-		{
-			return m_Server.Login( id, name, people, 0 );
-		}
-
-		private static string Target( ConsoleClient client )
-		{
-			return ServerFixture.Target( client.State.Mobile.Serial );
-		}
-
 		[Fact]
 		public void MerkenGivesTheOtherANameAndDisguiseHidesIt()
 		{
-			ConsoleClient sam = Login( 9161, "Samweis", PeopleID.Hobbit );
-			ConsoleClient rosie = Login( 9162, "Rosie", PeopleID.Hobbit );
+			ConsoleClient sam = Login( 9161, "Samweis", people: PeopleID.Hobbit );
+			ConsoleClient rosie = Login( 9162, "Rosie", people: PeopleID.Hobbit );
 			PlayerMobile sm = sam.State.Mobile, rm = rosie.State.Mobile;
 
 			Assert.Equal( "Unbekannt", rm.GetNameFor( sm ) );
@@ -49,7 +33,7 @@ namespace Server.Tests
 		[Fact]
 		public void PermanentLanguageIsUsedForAllSpeechUntilSwitchedBack()
 		{
-			ConsoleClient client = Login( 9163, "Dwalin", PeopleID.Zwerg );
+			ConsoleClient client = Login( 9163, "Dwalin", people: PeopleID.Zwerg );
 
 			Assert.Contains( "[say Dwalin] (Khuzdul) Ho", ServerFixture.Run( client, "[khup", "Ho" ) );
 			Assert.Contains( "[say Dwalin] Ho", ServerFixture.Run( client, "[khup", "Ho" ) );
@@ -58,7 +42,7 @@ namespace Server.Tests
 		[Fact]
 		public void StripmeMovesWornItemsIntoThePack()
 		{
-			ConsoleClient client = Login( 9164, "Nackedei", PeopleID.Mensch );
+			ConsoleClient client = Login( 9164, "Nackedei", people: PeopleID.Mensch );
 			PlayerMobile pm = client.State.Mobile;
 			Item shirt = new Item( 0x1517 );
 			shirt.Layer = Layer.Shirt;
@@ -73,7 +57,7 @@ namespace Server.Tests
 		[Fact]
 		public void CharUpdateReadsTheCharacterAgain()
 		{
-			ConsoleClient client = Login( 9165, "Wechsler", PeopleID.Mensch );
+			ConsoleClient client = Login( 9165, "Wechsler", people: PeopleID.Mensch );
 			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET klugheit=77 WHERE charid=9165" );
 
 			Assert.Contains( "Dein Charakter wurde upgedated", ServerFixture.Run( client, "[CharUpdate" ) );
@@ -83,7 +67,7 @@ namespace Server.Tests
 		[Fact]
 		public void CharacterSheetAndProfessionsShowTheCharacter()
 		{
-			ConsoleClient client = Login( 9166, "Tharkun", PeopleID.Zwerg );
+			ConsoleClient client = Login( 9166, "Tharkun", people: PeopleID.Zwerg );
 
 			Assert.Contains( "[gump CharSheet] Tharkun | Zwerg, männlich, 40 Jahre | Level 1, 0 XP", ServerFixture.Run( client, "[Charbogen" ) );
 			Assert.Contains( "1. Bergmann (Lehrling) | 2. Keine", ServerFixture.Run( client, "[Professionen" ) );
@@ -92,12 +76,12 @@ namespace Server.Tests
 		[Fact]
 		public void StartpunktSendsTheArrowPacket()
 		{
-			Assert.Contains( "[packet 0xF5]", ServerFixture.Run( Login( 9167, "Pfadfinder", PeopleID.Mensch ), "[Startpunkt" ) );
+			Assert.Contains( "[packet 0xF5]", ServerFixture.Run( Login( 9167, "Pfadfinder", people: PeopleID.Mensch ), "[Startpunkt" ) );
 		}
 		[Fact]
 		public void AktionPlaysTheNamedAnimation()
 		{
-			ConsoleClient client = Login( 9168, "Taenzer", PeopleID.Mensch );
+			ConsoleClient client = Login( 9168, "Taenzer", people: PeopleID.Mensch );
 
 			Assert.Contains( " animates 32", ServerFixture.Run( client, "[Aktion verbeugen" ) );
 			Assert.Contains( "Ungültiger Aktionsnamen!", ServerFixture.Run( client, "[Aktion fliegen" ) );

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Server.Items;
 using Server.ME;
 using Server.ME.Items;
@@ -10,6 +9,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -20,58 +20,13 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class PlayerMobileTests
 	{
-		private ServerFixture m_Server;
-
-		public PlayerMobileTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
-		/// <summary>
-		/// Logs in a new character of that people and access level (for its account too); the SQL (on chars,
-		/// "{0}" is its id) is run before.
-		/// </summary>
-		private ConsoleClient Login( int id, string name, PeopleID people = PeopleID.Mensch, string charsUpdate = null, string accessLevel = "Player" )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)people, 0 );
-			Sql( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, accessLevel );
-			Sql( "UPDATE chars SET accesslevel='{1}'" + (charsUpdate != null ? ", " + charsUpdate : "") + " WHERE charid={0}", id, accessLevel );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
-		private static string Hex( IEntity e )
-		{
-			return String.Format( "0x{0:X}", e.Serial.Value );
-		}
-
-		private static string Run( ConsoleClient client, params string[] lines )
-		{
-			return ServerFixture.Run( client, lines );
-		}
-
 		/// <summary>
 		/// Text and special of the character's first row of that type in logdb.me_logs (waiting for it).
 		/// </summary>
 		private static string Logged( int charid, CharLogType type )
 		{
-			object[] row = AccountTests.Rows( "SELECT meldung, spezial FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type )[0];
+			object[] row = Rows( "SELECT meldung, spezial FROM logdb.me_logs WHERE charid={0} AND typ={1}", charid, (int)type )[0];
 			return row[0] + " " + row[1];
-		}
-
-		private static void WaitUntil( Func<bool> done )
-		{
-			for ( int i = 0; i < 3000 && !done(); ++i )
-			{
-				Timer.Slice();
-				Thread.Sleep( 10 );
-			}
 		}
 
 		[Fact]
@@ -80,7 +35,7 @@ namespace Server.Tests
 			Sql( "DELETE FROM chars_rezepte WHERE charid=10101" );
 			Sql( "DELETE FROM startitems WHERE charid=10101" );
 			Sql( "INSERT INTO startitems SET charid=10101, herstellungsid=10001, farbe=33, anzahl=2, equipped=0" );
-			ConsoleClient client = Login( 10101, "Neuling", PeopleID.Zwerg );
+			ConsoleClient client = Login( 10101, "Neuling", people: PeopleID.Zwerg );
 			PlayerMobile pm = client.State.Mobile;
 
 			Assert.Equal( People.GetInstance( PeopleID.Zwerg ).StartingLanguages, pm.KnownLanguages );
@@ -99,7 +54,7 @@ namespace Server.Tests
 		public void LoginWelcomesWithWeatherAndTimeAndHidesStaff()
 		{
 			ConsoleClient player = Login( 10102, "Ankoemmling" );
-			ConsoleClient staff = Login( 10121, "Aufseher", PeopleID.Mensch, null, "Counselor" );
+			ConsoleClient staff = Login( 10121, "Aufseher", level: "Counselor" );
 
 			Assert.False( player.State.Mobile.Hidden );
 			Assert.True( staff.State.Mobile.Hidden );
@@ -109,7 +64,7 @@ namespace Server.Tests
 		[Fact]
 		public void EmotesAreHeardByAllAndLoggedAsEmotes()
 		{
-			ConsoleClient zwerg = Login( 10103, "Bombur", PeopleID.Zwerg );
+			ConsoleClient zwerg = Login( 10103, "Bombur", people: PeopleID.Zwerg );
 			ConsoleClient mensch = Login( 10104, "Hannes" );
 			Sql( "DELETE FROM logdb.me_logs WHERE charid=10103" );
 
@@ -125,8 +80,8 @@ namespace Server.Tests
 		[Fact]
 		public void ClickShowsThePeopleAndTheNameTheMenuLetsRememberAndStaffCanMakeUnknownAgain()
 		{
-			ConsoleClient sam = Login( 10105, "Samweis", PeopleID.Hobbit );
-			ConsoleClient rosie = Login( 10106, "Rosie", PeopleID.Hobbit, "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
+			ConsoleClient sam = Login( 10105, "Samweis", people: PeopleID.Hobbit );
+			ConsoleClient rosie = Login( 10106, "Rosie", people: PeopleID.Hobbit, charsUpdate: "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
 			string rosieSerial = Hex( rosie.State.Mobile );
 
 			Assert.Contains( "[say Unbekannt] [- Hobbit, männlich -]\n[say Unbekannt] Unbekannt\n", Run( sam, "/click " + rosieSerial ) );
@@ -143,7 +98,7 @@ namespace Server.Tests
 			Sql( "DELETE FROM logdb.me_logs WHERE charid=10106" );
 			rosie.State.Mobile.EquipItem( new Item( 0x1540 ) { Name = "Kapuze", Layer = Layer.Helm, VermummtBenutzer = true } );
 			Assert.Contains( "[say Unbekannt] [- vermummt -]\n", Run( sam, "/click " + rosieSerial ) );
-			Assert.NotNull( AccountTests.Rows( "SELECT typ FROM logdb.me_logs WHERE charid=10106 AND typ={0}", (int)CharLogType.vermummen ) );
+			Assert.NotNull( Rows( "SELECT typ FROM logdb.me_logs WHERE charid=10106 AND typ={0}", (int)CharLogType.vermummen ) );
 		}
 
 		[Fact]
@@ -220,7 +175,7 @@ namespace Server.Tests
 		public void PlayerHitByPlayerIsLoggedFallsUnconsciousAndWakesWithItsItems()
 		{
 			ConsoleClient opfer = Login( 10111, "Opfer" );
-			ConsoleClient taeter = Login( 10112, "Taeter", PeopleID.Mensch, "accessflags=" + (ulong)AccessFlag.AccessibleForGM );
+			ConsoleClient taeter = Login( 10112, "Taeter", charsUpdate: "accessflags=" + (ulong)AccessFlag.AccessibleForGM );
 			PlayerMobile pm = opfer.State.Mobile;
 			Item ring = new Item( 0x1088 ) { Name = "Kette", Layer = Layer.Neck };
 			pm.EquipItem( ring );
@@ -298,8 +253,8 @@ namespace Server.Tests
 		{
 			Sql( "INSERT INTO professionen SET id=9, 0_max=3, 0_mw=1 ON DUPLICATE KEY UPDATE 0_max=3, 0_mw=1" );
 			Sql( "DELETE FROM ausbildungseinheiten WHERE charid=10116" );
-			ConsoleClient teacher = Login( 10115, "Jaegerin", PeopleID.Mensch, "profession_1=9, professionsstufe_1=3, verfuegbare_ausbilderpunkte=1" );
-			ConsoleClient student = Login( 10116, "Jungjaeger", PeopleID.Mensch, "profession_1=9, professionsstufe_1=1, letzter_ausbildungszeitpunkt='2000-01-01'" );
+			ConsoleClient teacher = Login( 10115, "Jaegerin", charsUpdate: "profession_1=9, professionsstufe_1=3, verfuegbare_ausbilderpunkte=1" );
+			ConsoleClient student = Login( 10116, "Jungjaeger", charsUpdate: "profession_1=9, professionsstufe_1=1, letzter_ausbildungszeitpunkt='2000-01-01'" );
 			PlayerMobile pm = student.State.Mobile;
 			TimeSpan interval = Config.EducationIntervalCheckTime;
 			Config.EducationIntervalCheckTime = TimeSpan.FromMilliseconds( 1 );
@@ -333,7 +288,7 @@ namespace Server.Tests
 		public void ContainerOpensOnlyWithinReachAndShowsStaffItsFreeVolume()
 		{
 			ConsoleClient client = Login( 10118, "Packer" );
-			ConsoleClient staff = Login( 10119, "Aufsicht", PeopleID.Mensch, null, "GameMaster" );
+			ConsoleClient staff = Login( 10119, "Aufsicht", level: "GameMaster" );
 			PlayerMobile pm = client.State.Mobile;
 			Backpack kiste = new Backpack();
 			kiste.MaxVolume = 5000;
@@ -355,7 +310,7 @@ namespace Server.Tests
 		[Fact]
 		public void StaffSeesTheItemsItAddedInTheColourOfItsTeam()
 		{
-			ConsoleClient client = Login( 10120, "Farbseher", PeopleID.Mensch, "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
+			ConsoleClient client = Login( 10120, "Farbseher", charsUpdate: "accessflags=" + (ulong)AccessFlag.AccessibleForCounsi );
 			PlayerMobile pm = client.State.Mobile;
 			Item fass = new Item( 0xFAE ) { IsAddedByQuest = true };
 			fass.MoveToWorld( new Point3D( pm.X + 1, pm.Y, pm.Z ), pm.Map );

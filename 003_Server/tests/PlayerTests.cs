@@ -5,6 +5,7 @@ using Server.ME.Items;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,24 +15,12 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class PlayerTests
 	{
-		private ServerFixture m_Server;
-
-		public PlayerTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, PeopleID people )
-		{
-			return m_Server.Login( id, name, people, 0 );
-		}
-
 		[Fact]
 		public void ListenersWithoutTheLanguageHearASentenceOfItAndUnknownSpeakersHaveNoName()
 		{
-			ConsoleClient zwerg = Login( 9121, "Gimli", PeopleID.Zwerg );
-			ConsoleClient zwerg2 = Login( 9122, "Gloin", PeopleID.Zwerg );
-			ConsoleClient mensch = Login( 9123, "Barliman", PeopleID.Mensch );
+			ConsoleClient zwerg = Login( 9121, "Gimli", people: PeopleID.Zwerg );
+			ConsoleClient zwerg2 = Login( 9122, "Gloin", people: PeopleID.Zwerg );
+			ConsoleClient mensch = Login( 9123, "Barliman", people: PeopleID.Mensch );
 
 			ServerFixture.Run( zwerg, "[khu Baruk Khazad" );
 
@@ -44,7 +33,7 @@ namespace Server.Tests
 		[Fact]
 		public void PropertiesOfTheCharacterAreWrittenToItsRow()
 		{
-			PlayerMobile pm = Login( 9124, "Rosie", PeopleID.Hobbit ).State.Mobile;
+			PlayerMobile pm = Login( 9124, "Rosie", people: PeopleID.Hobbit ).State.Mobile;
 
 			pm.RPAlter = 33;
 
@@ -54,7 +43,7 @@ namespace Server.Tests
 		[Fact]
 		public void HungerCapsStaminaAndHitPoints()
 		{
-			PlayerMobile pm = Login( 9125, "Bilbo", PeopleID.Hobbit ).State.Mobile;
+			PlayerMobile pm = Login( 9125, "Bilbo", people: PeopleID.Hobbit ).State.Mobile;
 
 			pm.Hunger = 50;
 			pm.Ausdauer = short.MaxValue;
@@ -67,7 +56,7 @@ namespace Server.Tests
 		[Fact]
 		public void PayingTakesCoinsAndGivesChange()
 		{
-			PlayerMobile pm = Login( 9126, "Butterblume", PeopleID.Mensch ).State.Mobile;
+			PlayerMobile pm = Login( 9126, "Butterblume", people: PeopleID.Mensch ).State.Mobile;
 			pm.Backpack.DropItem( new MEGold( 1 ) );
 
 			Assert.False( pm.TryConsumeMoney( 1001 ) );
@@ -90,7 +79,7 @@ namespace Server.Tests
 			ME.Database.Database.ExecuteNonQuery( "DELETE FROM herstellung_profession WHERE herstellungsid=9127" );
 			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung SET her_herstellungsid=9127, beschreibung='Eine Spitzhacke aus Zwergenstahl'" );
 			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung_profession SET herstellungsid=9127, profession={0}, stufe={1}", (int)ProfessionID.Bergmann, (int)ProfessionsStufe.Meister );
-			ConsoleClient client = Login( 9127, "Kundiger", PeopleID.Zwerg );
+			ConsoleClient client = Login( 9127, "Kundiger", people: PeopleID.Zwerg );
 			Item hacke = new Item( 0xE86 );
 			hacke.ManufactureID = 9127;
 			client.State.Mobile.Backpack.DropItem( hacke );

@@ -10,6 +10,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -19,57 +20,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class RegisteredCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public RegisteredCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, AccessFlag flags )
-		{
-			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)flags );
-		}
-
-		private static string Run( ConsoleClient client, params string[] lines )
-		{
-			return ServerFixture.Run( client, lines );
-		}
-
-		private static string Target( IEntity entity )
-		{
-			return ServerFixture.Target( entity.Serial );
-		}
-
-		private static void Sql( string sql, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( sql, args );
-		}
-
-		private static object Cell( string sql, params object[] args )
-		{
-			object[][] rows = ME.Database.Database.ExecuteQuery( sql, args );
-			return ME.Database.Database.IsEmptyResult( rows ) ? null : rows[0][0];
-		}
-
-		private static void WaitFor( ConsoleClient client, string text )
-		{
-			for ( int i = 0; i < 3000 && client.State.Output.ToString().IndexOf( text ) < 0; i++ )
-			{
-				Thread.Sleep( 10 );
-				Timer.Slice();
-			}
-		}
-
-		private static T Find<T>( Point3D at ) where T : Item
-		{
-			foreach ( Item item in World.Items.Values )
-				if ( item is T && !item.Deleted && item.Location == at && item.Parent == null )
-					return (T)item;
-
-			return null;
-		}
-
 		private static void AddProduct( int id, string name, string nameInterface, int rezept, int bild, int endprodukt )
 		{
 			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
@@ -115,7 +65,7 @@ namespace Server.Tests
 			Assert.Contains( "Hilfesucher(11003) | Technik", staff.State.Output.ToString() );
 			Assert.Contains( "[gump CharSheet] Hilfesucher | CharID 11003", staff.State.Output.ToString() );
 			Assert.Contains( "[gump CasePG]", staff.State.Output.ToString() );
-			Assert.Equal( "Er war frech", Cell( "SELECT message FROM calls WHERE charid=11004 AND charid_accusator=11003 AND call_type='B'" ) );
+			Assert.Equal( "Er war frech", Value( "SELECT message FROM calls WHERE charid=11004 AND charid_accusator=11003 AND call_type='B'" ) );
 		}
 
 		[Fact]
@@ -209,7 +159,7 @@ namespace Server.Tests
 			WaitFor( staff, "[gump AnleitungCommandGump]" );
 			Run( staff, "/gump 10" );
 
-			Assert.NotNull( Cell( "SELECT charid FROM chars_rezepte WHERE charid=11015 AND rezeptid=11001" ) );
+			Assert.NotNull( Value( "SELECT charid FROM chars_rezepte WHERE charid=11015 AND rezeptid=11001" ) );
 			Assert.Equal( "Zwiebelkuchenrezept", staff.State.Mobile.Backpack.FindItemByType( typeof( Instruction ) ).Name );
 		}
 
@@ -222,7 +172,7 @@ namespace Server.Tests
 			Run( staff, "[Bart", Target( player.State.Mobile ), "/gump 8256" );
 
 			Assert.Equal( 8256, player.State.Mobile.FindItemOnLayer( Layer.FacialHair ).ItemID );
-			Assert.Equal( 8256, Cell( "SELECT bart FROM chars WHERE charid=11017" ) );
+			Assert.Equal( 8256, Value( "SELECT bart FROM chars WHERE charid=11017" ) );
 		}
 
 		[Fact]
@@ -374,8 +324,8 @@ namespace Server.Tests
 
 			Run( staff, "[Spawnstein", "/target 3310 3310 0", "[Storyplatte", "/target 3311 3310 0" );
 
-			Assert.NotNull( Find<Spawnstein>( new Point3D( 3310, 3310, 0 ) ) );
-			Assert.NotNull( Find<Storyplatte>( new Point3D( 3311, 3310, 0 ) ) );
+			Assert.NotNull( ItemAt<Spawnstein>( new Point3D( 3310, 3310, 0 ) ) );
+			Assert.NotNull( ItemAt<Storyplatte>( new Point3D( 3311, 3310, 0 ) ) );
 		}
 
 		[Fact]
@@ -418,8 +368,8 @@ namespace Server.Tests
 			Assert.Contains( "2 Items gelöscht", Run( staff, "[Nuke if:x=3320", "/target 3320 3320 0", "/target 3321 3321 0" ) );
 			Run( staff, "[Nuke move:0,5", "/target 3321 3321 0", "/target 3321 3321 0" );
 
-			Assert.Equal( 33, Find<Static>( new Point3D( 3321, 3326, 5 ) ).Hue );
-			Assert.Null( Find<Static>( new Point3D( 3320, 3321, 5 ) ) );
+			Assert.Equal( 33, ItemAt<Static>( new Point3D( 3321, 3326, 5 ) ).Hue );
+			Assert.Null( ItemAt<Static>( new Point3D( 3320, 3321, 5 ) ) );
 		}
 
 		[Fact]
@@ -453,9 +403,9 @@ namespace Server.Tests
 
 			Run( staff, "[ItemFix 0x3A11 11005", "[TempContainerFix", "[CleanItems" );
 
-			Assert.Equal( 11005, Find<Item>( new Point3D( 3330, 3330, 0 ) ).ManufactureID );
+			Assert.Equal( 11005, ItemAt<Item>( new Point3D( 3330, 3330, 0 ) ).ManufactureID );
 			Assert.True( temp.Deleted );
-			Assert.Equal( 11004, Find<Item>( new Point3D( 3331, 3330, 0 ) ).ManufactureID );
+			Assert.Equal( 11004, ItemAt<Item>( new Point3D( 3331, 3330, 0 ) ).ManufactureID );
 			Assert.True( wiped.Deleted );
 			Assert.False( kept.Deleted );
 		}

@@ -1,10 +1,10 @@
 using System;
 using System.Net;
-using System.Threading;
 using Server.ME;
 using Server.ME.Network;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,28 +14,11 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class SessionTests
 	{
-		private ServerFixture m_Server;
-
-		public SessionTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, string accessLevel )
-		{
-			m_Server.AddCharacter( id, "acct" + id, name, (int)PeopleID.Mensch, 0 );
-			ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_AccessLevel='{1}' WHERE accountID={0}", id, accessLevel );
-			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET accesslevel='{1}' WHERE charid={0}", id, accessLevel );
-			ConsoleClient client = m_Server.NewClient();
-			ServerFixture.Run( client, String.Format( "/login acct{0} geheim", id ) );
-			return client;
-		}
-
 		[Fact]
 		public void StaffIsToldWhoLogsInAndOut()
 		{
-			ConsoleClient staff = Login( 9185, "Pfoertner", "Counselor" );
-			ConsoleClient player = Login( 9186, "Gast", "Player" );
+			ConsoleClient staff = Login( 9185, "Pfoertner", level: "Counselor" );
+			ConsoleClient player = Login( 9186, "Gast" );
 			player.State.Dispose();
 
 			string shown = staff.State.Output.ToString();
@@ -51,9 +34,7 @@ namespace Server.Tests
 
 			EventSink.InvokeCrashed( new CrashedEventArgs( new InvalidOperationException( text ) ) );
 
-			for ( int i = 0; i < 100 && ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text ) ); i++ )
-				Thread.Sleep( 100 );
-			Assert.Equal( (int)ME.Logging.ErrorLogType.Crash, ME.Database.Database.ExecuteQuery( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text )[0][0] );
+			Assert.Equal( (int)ME.Logging.ErrorLogType.Crash, Rows( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", text )[0][0] );
 		}
 
 		[Fact]

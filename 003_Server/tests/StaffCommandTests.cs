@@ -3,6 +3,7 @@ using Server.ME;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -13,23 +14,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class StaffCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public StaffCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name, AccessFlag flags )
-		{
-			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)flags );
-		}
-
-		private static string Target( ConsoleClient client )
-		{
-			return ServerFixture.Target( client.State.Mobile.Serial );
-		}
-
 		[Fact]
 		public void JailMovesThePlayerToTheCellAndReleaseBringsHimBack()
 		{

@@ -1,9 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Server.ME;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,20 +14,13 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class StockCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public StockCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
 		/// <summary>
 		/// Each command runs (its handler answers without an error) for a character with these flags
 		/// and is refused to one without flags.
 		/// </summary>
 		private void RunsOnlyWith( int id, AccessFlag flags, params string[] commands )
 		{
-			ConsoleClient client = m_Server.Login( id, "Stab" + id, PeopleID.Mensch, (ulong)flags );
+			ConsoleClient client = Login( id, "Stab" + id, flags );
 
 			foreach ( string command in commands )
 			{
@@ -48,15 +41,15 @@ namespace Server.Tests
 			RunsOnlyWith( 11102, AccessFlag.SupportCounsiI, "Move", "NudgeSelfDown", "NudgeSelfUp" );
 			RunsOnlyWith( 11103, AccessFlag.AccessibleForEGM, "GetFollowers" );
 
-			ConsoleClient player = m_Server.Login( 11104, "Wanderer", PeopleID.Mensch, 0 );
+			ConsoleClient player = Login( 11104, "Wanderer" );
 			Assert.Contains( String.Format( "[message] Ihr seid bei {0} {1} {2} in Mittelerde.", player.State.Mobile.X, player.State.Mobile.Y, player.State.Mobile.Z ), ServerFixture.Run( player, "[Where" ) );
 		}
 
 		[Fact]
 		public void EngineMessagesReachTheirReadersAndWhoListsTheOnline()
 		{
-			ConsoleClient staff = m_Server.Login( 11105, "Sprecher", PeopleID.Mensch, (ulong)( AccessFlag.SupportCounsiI | AccessFlag.AccessibleForGM ) );
-			ConsoleClient player = m_Server.Login( 11106, "Hoerer", PeopleID.Mensch, 0 );
+			ConsoleClient staff = Login( 11105, "Sprecher", AccessFlag.SupportCounsiI | AccessFlag.AccessibleForGM );
+			ConsoleClient player = Login( 11106, "Hoerer" );
 			staff.State.Mobile.AccessLevel = AccessLevel.Counselor;
 
 			ServerFixture.Run( staff, "[SMsg Teamtreffen", "[S Jetzt", "[BCast Neustart" );
@@ -84,7 +77,7 @@ namespace Server.Tests
 		{
 			RunsOnlyWith( 11111, AccessFlag.SupportCounsiI, "Vis", "VisList", "VisClear", "Light", "Sound" );
 
-			ConsoleClient dev = m_Server.Login( 11112, "Lichtmeister", PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			ConsoleClient dev = Login( 11112, "Lichtmeister", AccessFlag.AccessibleForDEV );
 			Assert.Contains( "[packet 0x4F] 2 bytes: global light 5", ServerFixture.Run( dev, "[GlobalLight 5" ) );
 			Assert.Contains( "folgt wieder der Tageszeit", ServerFixture.Run( dev, "[GlobalLight" ) );
 		}
@@ -104,7 +97,7 @@ namespace Server.Tests
 			RunsOnlyWith( 11117, AccessFlag.AccessibleForAdmin, "Admin", "ClearFacet", "ExportWSC" );
 			RunsOnlyWith( 11118, AccessFlag.AccessibleForDEV, "Restart" );
 
-			ConsoleClient dev = m_Server.Login( 11119, "Archivar", PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			ConsoleClient dev = Login( 11119, "Archivar", AccessFlag.AccessibleForDEV );
 			File.Delete( "Saves/World.bin" );
 			Assert.Contains( "Die Welt wurde gespeichert", ServerFixture.Run( dev, "[Save" ) );
 			Assert.True( File.Exists( "Saves/World.bin" ) );
@@ -113,7 +106,7 @@ namespace Server.Tests
 		[Fact]
 		public void DeactivatedCommandsStayRegisteredAndRefuseEveryone()
 		{
-			ConsoleClient client = m_Server.Login( 11120, "Allmacht", PeopleID.Mensch, (ulong)AccessFlag.TechAdmin );
+			ConsoleClient client = Login( 11120, "Allmacht", AccessFlag.TechAdmin );
 			string[] deactivated = { "AddDeathGate", "AddDeathItem", "AddMenu", "ConvertPlayers", "FixTimer", "FolgenStop", "Path", "ShaveBeard", "ShaveHair", "StartItemFixer", "TownCriers", "WayPointSeq" };
 
 			foreach ( string command in deactivated )
@@ -123,39 +116,16 @@ namespace Server.Tests
 			}
 		}
 
-		/// <summary>
-		/// Server.exe started as that server type in a folder of its own; the lines are its console input.
-		/// </summary>
-		private static string RunServer( string serverType, params string[] lines )
-		{
-			string dir = Path.Combine( Path.GetTempPath(), "server-" + serverType + "-" + Guid.NewGuid().ToString( "N" ) );
-			Directory.CreateDirectory( Path.Combine( dir, "misc_output" ) );
-			ProcessStartInfo start = new ProcessStartInfo( "mono", "\"" + new Uri( typeof( Core ).Assembly.CodeBase ).LocalPath + "\" " + serverType );
-			start.WorkingDirectory = dir;
-			start.UseShellExecute = false;
-			start.RedirectStandardInput = true;
-			start.RedirectStandardOutput = true;
-
-			using ( Process server = Process.Start( start ) )
-			{
-				server.StandardInput.Write( String.Join( "\n", lines ) + "\n/quit\n" );
-				server.StandardInput.Close();
-				string output = server.StandardOutput.ReadToEnd();
-				server.WaitForExit();
-				return output;
-			}
-		}
-
 		[Fact]
 		public void BauAndTestCommandsAreRegisteredOnlyOnTheirServerType()
 		{
-			m_Server.AddCharacter( 11121, "acct11121", "Baumeister", (int)PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
-			m_Server.AddCharacter( 11122, "acct11122", "Tester", (int)PeopleID.Mensch, 0 );
+			AddCharacter( 11121, "acct11121", "Baumeister", (int)PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
+			AddCharacter( 11122, "acct11122", "Tester", (int)PeopleID.Mensch, 0 );
 			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET testserver=charid-11120 WHERE charid IN (11121,11122)" );
 			ME.Database.Database.ExecuteNonQuery( "DELETE FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" );
 
-			string bau = RunServer( "Bau", "/login acct11121 geheim", "[OnlineTime", "[ResetOTs", "[AccessLevel" );
-			string test = RunServer( "Test", "/login acct11122 geheim", "[AccessLevel GameMaster", "[Sprache Quenya", "[SpawnPunkt 2", "/target 3350 3351 0", "[OnlineTime" );
+			string bau = RunServer( NewFolder( "server-Bau" ), "Bau", "/login acct11121 geheim", "[OnlineTime", "[ResetOTs", "[AccessLevel", "/quit" );
+			string test = RunServer( NewFolder( "server-Test" ), "Test", "/login acct11122 geheim", "[AccessLevel GameMaster", "[Sprache Quenya", "[SpawnPunkt 2", "/target 3350 3351 0", "[OnlineTime", "/quit" );
 
 			Assert.Contains( "[message] 00:00:00", bau );
 			Assert.DoesNotContain( "Unbekannter Befehl: ResetOTs", bau );

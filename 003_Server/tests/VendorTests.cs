@@ -5,6 +5,7 @@ using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -14,18 +15,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class VendorTests
 	{
-		private ServerFixture m_Server;
-
-		public VendorTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private static void Sql( string format, params object[] args )
-		{
-			ME.Database.Database.ExecuteNonQuery( format, args );
-		}
-
 		private static void AddProduct( int id, string name, int price )
 		{
 			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
@@ -44,18 +33,10 @@ namespace Server.Tests
 			Sql( "INSERT INTO vendoren_sellbuy_lists SET vendoren_id={0}, sellbuy_lists_id={1}, ist_verkaufsliste={2}, min_preis_multiplikator={3}, max_preis_multiplikator={3}, min_mengen_multiplikator=1, max_mengen_multiplikator=1", vendor, list, sells, priceFactor );
 		}
 
-		private static int Copper( PlayerMobile pm )
-		{
-			int copper = 0;
-			foreach ( Item coins in pm.Backpack.FindItemsByType( typeof( MEKupfer ) ) )
-				copper += coins.Amount;
-			return copper;
-		}
-
 		[Fact]
 		public void VendorSellsItsStockAndBuysWhatItsListTakes()
 		{
-			ConsoleClient client = m_Server.Login( 9301, "Kundin", PeopleID.Mensch, 0 );
+			ConsoleClient client = Login( 9301, "Kundin" );
 			PlayerMobile pm = client.State.Mobile;
 			AddProduct( 9301, "Brotlaib", 12 );
 			AddProduct( 9302, "Kiste", 40 );
@@ -74,17 +55,17 @@ namespace Server.Tests
 
 			Assert.Contains( "(btn 1 1x Kiste: 20 Kupfer)", ServerFixture.Run( client, "ich will verkaufen" ) );
 			Assert.Contains( "[say Brothaendlerin] Dafür gebe ich Euch 20 Kupfer.", ServerFixture.Run( client, "/gump 1" ) );
-			Assert.Equal( 50, Copper( pm ) );
+			Assert.Equal( 50, Coins( pm, typeof( MEKupfer ) ) );
 			Assert.Contains( "Ihr habt nichts, was mich interessiert.", ServerFixture.Run( client, "ich will verkaufen" ) );
 
 			Assert.Contains( "(btn 1 Brotlaib: 12 Kupfer (5 vorrätig))", ServerFixture.Run( client, "ich will kaufen" ) );
 			Assert.Contains( "2 Brotlaib für 24 Kupfer", ServerFixture.Run( client, "/gump 1 1=2" ) );
-			Assert.Equal( 26, Copper( pm ) );
+			Assert.Equal( 26, Coins( pm, typeof( MEKupfer ) ) );
 			Assert.Equal( 2, Array.FindAll( pm.Backpack.FindItemsByType( typeof( Item ) ), i => i.ManufactureID == 9301 ).Length );
 
 			ServerFixture.Run( client, "ich will kaufen" );
 			Assert.Contains( "Das könnt Ihr Euch nicht leisten.", ServerFixture.Run( client, "/gump 1 1=3" ) );
-			Assert.Equal( 26, Copper( pm ) );
+			Assert.Equal( 26, Coins( pm, typeof( MEKupfer ) ) );
 			vendor.Delete();
 		}
 	}

@@ -3,6 +3,7 @@ using Server.Items;
 using Server.ME;
 using Server.Network;
 using Xunit;
+using static Server.Tests.ServerFixture;
 
 namespace Server.Tests
 {
@@ -12,27 +13,10 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class WorldCommandTests
 	{
-		private ServerFixture m_Server;
-
-		public WorldCommandTests( ServerFixture server )
-		{
-			m_Server = server;
-		}
-
-		private ConsoleClient Login( int id, string name )
-		{
-			return m_Server.Login( id, name, PeopleID.Mensch, (ulong)AccessFlag.Admin );
-		}
-
-		private static string Target( Item item )
-		{
-			return ServerFixture.Target( item.Serial );
-		}
-
 		[Fact]
 		public void AddStaticPlacesTheTileWhereTargeted()
 		{
-			ConsoleClient client = Login( 9181, "Baumeister" );
+			ConsoleClient client = Login( 9181, "Baumeister", AccessFlag.Admin );
 
 			ServerFixture.Run( client, "[AddStatic 0x1A2B", "/target 1470 1610 0" );
 
@@ -47,7 +31,7 @@ namespace Server.Tests
 		[Fact]
 		public void ItemTweaksMoveRecolourAndUnflag()
 		{
-			ConsoleClient client = Login( 9182, "Dekorateur" );
+			ConsoleClient client = Login( 9182, "Dekorateur", AccessFlag.Admin );
 			Item vase = new Item( 0xB45 ), tuch = new Item( 0x175D );
 			vase.MoveToWorld( new Point3D( 1480, 1620, 0 ), Map.Mittelerde );
 			tuch.MoveToWorld( new Point3D( 1481, 1620, 0 ), Map.Mittelerde );
@@ -65,7 +49,7 @@ namespace Server.Tests
 		[Fact]
 		public void TeleporterSyncExportsAndImportsTheTeleporters()
 		{
-			ConsoleClient client = Login( 9183, "Torwaechter" );
+			ConsoleClient client = Login( 9183, "Torwaechter", AccessFlag.Admin );
 			client.State.Mobile.AccessFlags = (ulong)AccessFlag.TechAdmin;
 			Teleporter tele = new Teleporter();
 			tele.MoveToWorld( new Point3D( 1490, 1630, 0 ), Map.Mittelerde );
@@ -89,7 +73,7 @@ namespace Server.Tests
 		[Fact]
 		public void DynamicCompileLoadsAScriptThatRegistersItsCommand()
 		{
-			ConsoleClient client = Login( 9184, "Skripter" );
+			ConsoleClient client = Login( 9184, "Skripter", AccessFlag.Admin );
 			client.State.Mobile.AccessFlags = (ulong)AccessFlag.TechAdmin;
 			System.IO.File.WriteAllText( "Probe.cs", "namespace Probe { public class ProbeCommand { public static void Initialize() { Server.Commands.Register( \"Probe\", Server.AccessFlag.None, new Server.CommandEventHandler( Probe_OnCommand ) ); } public static void Probe_OnCommand( Server.CommandEventArgs e ) { e.Mobile.SendMessage( \"Probe geladen\" ); } } }" );
 
