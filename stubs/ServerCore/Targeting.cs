@@ -15,22 +15,14 @@ namespace Server.Targeting
 
 	public abstract class Target
 	{
-		private static int m_NextTargetID;
-
-		private int m_TargetID;
 		private int m_Range;
 		private bool m_AllowGround;
-
-		public int TargetID{ get{ return m_TargetID; } }
-		public int Range{ get{ return m_Range; } set{ m_Range = value; } }
-		public bool AllowGround{ get{ return m_AllowGround; } set{ m_AllowGround = value; } }
 
 		/// <summary>
 		/// range -1: any distance.
 		/// </summary>
 		protected Target( int range, bool allowGround )
 		{
-			m_TargetID = ++m_NextTargetID;
 			m_Range = range;
 			m_AllowGround = allowGround;
 		}

@@ -12,8 +12,6 @@ namespace Server.Network
 	{
 		private MemoryStream m_Stream = new MemoryStream();
 
-		public long Length{ get{ return m_Stream.Length; } }
-
 		public void Write( bool value ){ m_Stream.WriteByte( (byte)(value ? 1 : 0) ); }
 		public void Write( byte value ){ m_Stream.WriteByte( value ); }
 		public void Write( sbyte value ){ m_Stream.WriteByte( (byte)value ); }
@@ -61,8 +59,6 @@ namespace Server.Network
 		private int m_PacketID;
 		private bool m_Dynamic;
 		private string m_Info;
-
-		public int PacketID{ get{ return m_PacketID; } }
 
 		/// <summary>
 		/// Readable fields that the console line shows instead of the raw bytes.
@@ -152,15 +148,7 @@ namespace Server.Network
 			m_Serial = serial;
 			m_Type = type;
 			m_Name = name;
-			m_Text = text = (text == null ? "" : text);
-
-			EnsureCapacity( 50 + text.Length * 2 );
-			m_Stream.Write( (int)serial );
-			m_Stream.Write( (short)graphic );
-			m_Stream.Write( (byte)type );
-			m_Stream.Write( (short)hue );
-			m_Stream.Write( (short)font );
-			m_Stream.WriteBigUniFixed( text, text.Length );
+			m_Text = text == null ? "" : text;
 		}
 
 		public override void PrintTo( NetState state )
@@ -202,10 +190,6 @@ namespace Server.Network
 
 			if ( args != null && args != "" )
 				m_Text += " " + args;
-
-			EnsureCapacity( 20 );
-			m_Stream.Write( (int)serial );
-			m_Stream.Write( (int)number );
 		}
 
 		public override void PrintTo( NetState state )
@@ -285,8 +269,6 @@ namespace Server.Network
 		public TargetReq( Target t ) : base( 0x6C, 19 )
 		{
 			m_Target = t;
-			m_Stream.Write( (bool)t.AllowGround );
-			m_Stream.Write( t.TargetID );
 		}
 
 		public override void PrintTo( NetState state )
@@ -299,7 +281,6 @@ namespace Server.Network
 	{
 		public MultiTargetReq( MultiTarget t ) : base( t )
 		{
-			m_Stream.Write( (short)t.MultiID );
 		}
 	}
 }
