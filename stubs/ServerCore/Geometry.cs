@@ -66,16 +66,6 @@ namespace Server
 			return ( o is Serial ) && ((Serial)o).m_Serial == m_Serial;
 		}
 
-		public static bool operator ==( Serial l, Serial r )
-		{
-			return l.m_Serial == r.m_Serial;
-		}
-
-		public static bool operator !=( Serial l, Serial r )
-		{
-			return l.m_Serial != r.m_Serial;
-		}
-
 		public override string ToString()
 		{
 			return String.Format( "0x{0:X8}", m_Serial );
@@ -97,16 +87,10 @@ namespace Server
 		public int m_X;
 		public int m_Y;
 
-		public static readonly Point2D Zero = new Point2D( 0, 0 );
-
 		public Point2D( int x, int y )
 		{
 			m_X = x;
 			m_Y = y;
-		}
-
-		public Point2D( IPoint2D p ) : this( p.X, p.Y )
-		{
 		}
 
 		public int X{ get{ return m_X; } set{ m_X = value; } }
@@ -154,10 +138,6 @@ namespace Server
 		}
 
 		public Point3D( IPoint3D p ) : this( p.X, p.Y, p.Z )
-		{
-		}
-
-		public Point3D( IPoint2D p, int z ) : this( p.X, p.Y, z )
 		{
 		}
 
@@ -210,14 +190,7 @@ namespace Server
 			m_End = new Point2D( x + width, y + height );
 		}
 
-		public Rectangle2D( IPoint2D start, IPoint2D end )
-		{
-			m_Start = new Point2D( start );
-			m_End = new Point2D( end );
-		}
-
 		public Point2D Start{ get{ return m_Start; } set{ m_Start = value; } }
-		public Point2D End{ get{ return m_End; } set{ m_End = value; } }
 		public int X{ get{ return m_Start.X; } }
 		public int Y{ get{ return m_Start.Y; } }
 		public int Width{ get{ return m_End.X - m_Start.X; } }

@@ -190,14 +190,6 @@ namespace Server
 			return from.AccessLevel >= AccessLevel.GameMaster && from.AccessLevel > m_AccessLevel;
 		}
 
-		/// <summary>
-		/// True when the speech starts with the mobile's name.
-		/// </summary>
-		public bool WasNamed( string speech )
-		{
-			return m_Name != null && speech != null && speech.Trim().StartsWith( m_Name, StringComparison.OrdinalIgnoreCase );
-		}
-
 		public override string ToString()
 		{
 			return String.Format( "{0} \"{1}\"", m_Serial, m_Name );
@@ -475,11 +467,6 @@ namespace Server
 			return Utility.GetDirection( this, p );
 		}
 
-		public Direction GetDirectionTo( int x, int y )
-		{
-			return Utility.GetDirection( this, new Point2D( x, y ) );
-		}
-
 		public virtual bool CanSee( Mobile m )
 		{
 			if ( m == this )
@@ -517,11 +504,6 @@ namespace Server
 		public IPooledEnumerable GetMobilesInRange( int range )
 		{
 			return ( m_Map == null ? Map.Internal : m_Map ).GetMobilesInRange( m_Location, range );
-		}
-
-		public IPooledEnumerable GetItemsInRange( int range )
-		{
-			return ( m_Map == null ? Map.Internal : m_Map ).GetItemsInRange( m_Location, range );
 		}
 		#endregion
 
@@ -761,11 +743,6 @@ namespace Server
 		public bool UseSkill( SkillName name )
 		{
 			return Skills.UseSkill( this, name );
-		}
-
-		public bool UseSkill( int skillID )
-		{
-			return Skills.UseSkill( this, skillID );
 		}
 
 		public virtual void SendSkillMessage()
@@ -1490,16 +1467,6 @@ namespace Server
 			PrivateOverheadMessage( type, hue, number, m_NetState );
 		}
 
-		public void LocalOverheadMessage( MessageType type, int hue, int number, string args )
-		{
-			PrivateOverheadMessage( type, hue, number, args, m_NetState );
-		}
-
-		public void LocalOverheadMessage( MessageType type, int hue, string text )
-		{
-			PrivateOverheadMessage( type, hue, text, m_NetState );
-		}
-
 		private ArrayList ClientsSeeing( bool noLineOfSight )
 		{
 			ArrayList list = new ArrayList();
@@ -1533,11 +1500,6 @@ namespace Server
 			PublicOverheadMessage( MessageType.Regular, m_SpeechHue, number, "", false );
 		}
 
-		public void Say( int number, string args )
-		{
-			PublicOverheadMessage( MessageType.Regular, m_SpeechHue, number, args, false );
-		}
-
 		public void Emote( string text )
 		{
 			PublicOverheadMessage( MessageType.Emote, m_EmoteHue, text, false );
@@ -1556,11 +1518,6 @@ namespace Server
 		public void SayTo( Mobile to, string format, params object[] args )
 		{
 			SayTo( to, String.Format( format, args ) );
-		}
-
-		public void SayTo( Mobile to, int number )
-		{
-			PrivateOverheadMessage( MessageType.Regular, m_SpeechHue, number, to.NetState );
 		}
 
 		/// <summary>

@@ -15,7 +15,6 @@ namespace Server
 		public abstract DateTime ReadDateTime();
 		public abstract DateTime ReadDeltaTime();
 		public abstract TimeSpan ReadTimeSpan();
-		public abstract long ReadLong();
 		public abstract ulong ReadULong();
 		public abstract int ReadInt();
 		public abstract uint ReadUInt();
@@ -24,7 +23,6 @@ namespace Server
 		public abstract double ReadDouble();
 		public abstract float ReadFloat();
 		public abstract byte ReadByte();
-		public abstract sbyte ReadSByte();
 		public abstract bool ReadBool();
 		public abstract Point3D ReadPoint3D();
 		public abstract Map ReadMap();
@@ -42,7 +40,6 @@ namespace Server
 		public abstract void Write( DateTime value );
 		public abstract void WriteDeltaTime( DateTime value );
 		public abstract void Write( TimeSpan value );
-		public abstract void Write( long value );
 		public abstract void Write( ulong value );
 		public abstract void Write( int value );
 		public abstract void Write( uint value );
@@ -51,7 +48,6 @@ namespace Server
 		public abstract void Write( double value );
 		public abstract void Write( float value );
 		public abstract void Write( byte value );
-		public abstract void Write( sbyte value );
 		public abstract void Write( bool value );
 		public abstract void Write( Point3D value );
 		public abstract void Write( Map value );
@@ -92,7 +88,6 @@ namespace Server
 		public override void Write( DateTime value ){ m_Writer.Write( value.Ticks ); }
 		public override void WriteDeltaTime( DateTime value ){ m_Writer.Write( ( value - DateTime.Now ).Ticks ); }
 		public override void Write( TimeSpan value ){ m_Writer.Write( value.Ticks ); }
-		public override void Write( long value ){ m_Writer.Write( value ); }
 		public override void Write( ulong value ){ m_Writer.Write( value ); }
 		public override void Write( int value ){ m_Writer.Write( value ); }
 		public override void Write( uint value ){ m_Writer.Write( value ); }
@@ -101,7 +96,6 @@ namespace Server
 		public override void Write( double value ){ m_Writer.Write( value ); }
 		public override void Write( float value ){ m_Writer.Write( value ); }
 		public override void Write( byte value ){ m_Writer.Write( value ); }
-		public override void Write( sbyte value ){ m_Writer.Write( value ); }
 		public override void Write( bool value ){ m_Writer.Write( value ); }
 
 		public override void Write( Point3D value )
@@ -167,7 +161,6 @@ namespace Server
 		public override DateTime ReadDateTime(){ return new DateTime( m_Reader.ReadInt64() ); }
 		public override DateTime ReadDeltaTime(){ return DateTime.Now + new TimeSpan( m_Reader.ReadInt64() ); }
 		public override TimeSpan ReadTimeSpan(){ return new TimeSpan( m_Reader.ReadInt64() ); }
-		public override long ReadLong(){ return m_Reader.ReadInt64(); }
 		public override ulong ReadULong(){ return m_Reader.ReadUInt64(); }
 		public override int ReadInt(){ return m_Reader.ReadInt32(); }
 		public override uint ReadUInt(){ return m_Reader.ReadUInt32(); }
@@ -176,7 +169,6 @@ namespace Server
 		public override double ReadDouble(){ return m_Reader.ReadDouble(); }
 		public override float ReadFloat(){ return m_Reader.ReadSingle(); }
 		public override byte ReadByte(){ return m_Reader.ReadByte(); }
-		public override sbyte ReadSByte(){ return m_Reader.ReadSByte(); }
 		public override bool ReadBool(){ return m_Reader.ReadBoolean(); }
 
 		public override Point3D ReadPoint3D()

@@ -54,7 +54,6 @@ namespace Server
 		public TimerPriority Priority{ get{ return m_Priority; } set{ m_Priority = value; } }
 		public TimeSpan Delay{ get{ return m_Delay; } set{ m_Delay = value; } }
 		public TimeSpan Interval{ get{ return m_Interval; } set{ m_Interval = value; } }
-		public DateTime Next{ get{ return m_Next; } }
 
 		public bool Running
 		{
@@ -169,11 +168,6 @@ namespace Server
 		public static Timer DelayCall( TimeSpan delay, TimerStateCallback callback, object state )
 		{
 			return DelayCall( delay, TimeSpan.Zero, 1, callback, state );
-		}
-
-		public static Timer DelayCall( TimeSpan delay, TimeSpan interval, TimerStateCallback callback, object state )
-		{
-			return DelayCall( delay, interval, 0, callback, state );
 		}
 
 		public static Timer DelayCall( TimeSpan delay, TimeSpan interval, int count, TimerStateCallback callback, object state )

@@ -29,7 +29,6 @@ namespace Server
 		public static Hashtable Items{ get{ return m_Items; } }
 		public static Hashtable Mobiles{ get{ return m_Mobiles; } }
 		public static bool Loading{ get{ return m_Loading; } }
-		public static bool Saving{ get{ return m_Saving; } }
 
 		#region Registry
 		public static Item FindItem( Serial serial )

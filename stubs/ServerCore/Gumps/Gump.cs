@@ -10,14 +10,11 @@ namespace Server.Gumps
 {
 	public class Gump
 	{
-		private static int m_NextSerial;
-
 		private ArrayList m_Entries = new ArrayList();
-		private int m_X, m_Y, m_Serial;
+		private int m_X, m_Y;
 		private bool m_Closable = true, m_Disposable = true, m_Dragable = true, m_Resizable = true;
 
 		public ArrayList Entries{ get{ return m_Entries; } }
-		public int Serial{ get{ return m_Serial; } }
 		public int X{ get{ return m_X; } set{ m_X = value; } }
 		public int Y{ get{ return m_Y; } set{ m_Y = value; } }
 		public bool Closable{ get{ return m_Closable; } set{ m_Closable = value; } }
@@ -29,7 +26,6 @@ namespace Server.Gumps
 		{
 			m_X = x;
 			m_Y = y;
-			m_Serial = ++m_NextSerial;
 		}
 
 		public void Add( GumpEntry e )
@@ -43,7 +39,6 @@ namespace Server.Gumps
 		public void AddImage( int x, int y, int gumpID ){ AddImage( x, y, gumpID, 0 ); }
 		public void AddImage( int x, int y, int gumpID, int hue ){ Add( new GumpImage( x, y, gumpID, hue ) ); }
 		public void AddImageTiled( int x, int y, int width, int height, int gumpID ){ Add( new GumpImageTiled( x, y, width, height, gumpID ) ); }
-		public void AddItem( int x, int y, int itemID ){ AddItem( x, y, itemID, 0 ); }
 		public void AddItem( int x, int y, int itemID, int hue ){ Add( new GumpItem( x, y, itemID, hue ) ); }
 		public void AddLabel( int x, int y, int hue, string text ){ Add( new GumpLabel( x, y, hue, text ) ); }
 		public void AddLabelCropped( int x, int y, int width, int height, int hue, string text ){ Add( new GumpLabelCropped( x, y, width, height, hue, text ) ); }
