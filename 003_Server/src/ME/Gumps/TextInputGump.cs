@@ -40,13 +40,9 @@ namespace Server.ME.Gumps
 			if ( info.ButtonID != 1 || m_Callback == null )
 				return;
 
-			string text = "";
+			TextRelay entry = info.GetTextEntry( 0 );
 
-			foreach ( TextRelay entry in info.TextEntries )
-				if ( entry.EntryID == 0 )
-					text = entry.Text;
-
-			m_Callback( text, m_Args );
+			m_Callback( entry != null ? entry.Text : "", m_Args );
 		}
 	}
 }

@@ -197,10 +197,10 @@ namespace Server.ME.KI
 			{
 				case ActionType.Wander:		m_Mobile.OnActionWander(); DoActionWander(); break;
 				case ActionType.Combat:		m_Mobile.OnActionCombat(); DoActionCombat(); break;
-				case ActionType.Guard:		m_Mobile.OnActionGuard(); DoActionGuard(); break;
+				case ActionType.Guard:		m_Mobile.OnActionGuard(); break;
 				case ActionType.Flee:		m_Mobile.OnActionFlee(); DoActionFlee(); break;
 				case ActionType.Interact:	m_Mobile.OnActionInteract(); DoActionInteract(); break;
-				case ActionType.Backoff:	m_Mobile.OnActionBackoff(); DoActionBackoff(); break;
+				case ActionType.Backoff:	m_Mobile.OnActionBackoff(); break;
 			}
 		}
 
@@ -277,19 +277,6 @@ namespace Server.ME.KI
 		}
 
 		/// <summary>
-		/// Guarding fights attackers and otherwise stays near Home.
-		/// </summary>
-		public virtual bool DoActionGuard()
-		{
-			if ( m_Mobile.FightingHandler.Opponent != null )
-				Action = ActionType.Combat;
-			else if ( m_Mobile.Home != Point3D.Zero && !Utility.InRange( m_Mobile.Location, m_Mobile.Home, m_Mobile.RangeHome ) )
-				WalkTowards( m_Mobile.Home );
-
-			return true;
-		}
-
-		/// <summary>
 		/// Runs away from the opponent for ten seconds (or the time BeginFlee set).
 		/// </summary>
 		public virtual bool DoActionFlee()
@@ -324,18 +311,6 @@ namespace Server.ME.KI
 			else
 				m_Mobile.Direction = m_Mobile.GetDirectionTo( m );
 
-			return true;
-		}
-
-		/// <summary>
-		/// Steps back from the focused mobile once, then wanders again.
-		/// </summary>
-		public virtual bool DoActionBackoff()
-		{
-			if ( m_Mobile.FocusMob != null )
-				WalkAway( m_Mobile.FocusMob );
-
-			Action = ActionType.Wander;
 			return true;
 		}
 

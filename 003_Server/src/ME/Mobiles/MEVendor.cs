@@ -78,16 +78,15 @@ namespace Server.ME.Mobiles
 		/// </summary>
 		private static void SaveKIs( WorldSaveEventArgs e )
 		{
-			ArrayList vendors = new ArrayList();
-
-			foreach ( Mobile m in World.Mobiles.Values )
-				if ( m is MEVendor && !m.Deleted && ((MEVendor)m).KI != null )
-					vendors.Add( m );
-
 			Directory.CreateDirectory( World.kiDirPath );
 
-			foreach ( MEVendor vendor in vendors )
+			foreach ( Mobile m in World.Mobiles.Values )
 			{
+				MEVendor vendor = m as MEVendor;
+
+				if ( vendor == null || vendor.Deleted || vendor.KI == null )
+					continue;
+
 				BinaryFileWriter writer = new BinaryFileWriter( new FileStream( Path.Combine( World.kiDirPath, string.Format( "{0}.ki", vendor.VendorID ) ), FileMode.Create, FileAccess.Write ), true );
 				vendor.KI.Serialize( writer );
 				writer.Close();

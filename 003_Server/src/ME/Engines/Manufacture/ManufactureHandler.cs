@@ -452,8 +452,8 @@ namespace Server.ME.Engines.Manufacture
 		}
 		#region Serialize/Deserialize
 		/// <summary>
-		/// Only the owner and container are written. Deserialize restores these and leaves all
-		/// other state at its constructor defaults.
+		/// Only the owner and container are written. Deserialize restores these, a container as a
+		/// run in Prepare that Initialize ends, and leaves all other state at its constructor defaults.
 		/// </summary>
 		public void Serialize(GenericWriter writer)
 		{
@@ -469,7 +469,6 @@ namespace Server.ME.Engines.Manufacture
 			ManufactureHandler res = new ManufactureHandler(reader.ReadMobile() as PlayerMobile);
 			if (reader.ReadBool())
 			{
-				// a container is kept only while a run is under way: Initialize ends that run
 				res.m_Container = reader.ReadItem() as BaseManufactureContainer;
 				res.m_State = ManufactureState.Prepare;
 			}

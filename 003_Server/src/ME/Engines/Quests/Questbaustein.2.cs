@@ -36,16 +36,9 @@ namespace Server.ME.Engines.Quests
 					if ( items[i].Deleted || items[i].ManufactureID != id )
 						continue;
 
-					if ( items[i].Amount <= needed )
-					{
-						needed -= items[i].Amount;
-						items[i].Delete();
-					}
-					else
-					{
-						items[i].Amount -= needed;
-						needed = 0;
-					}
+					int take = Math.Min( needed, items[i].Amount );
+					items[i].Consume( take );
+					needed -= take;
 				}
 			}
 

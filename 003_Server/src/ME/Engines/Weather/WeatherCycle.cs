@@ -30,8 +30,6 @@ namespace Server.ME.Engines.Weather
 		private static byte m_Intensity;
 		private static byte m_Wind;
 
-		public static WeatherType Type{ get{ return m_Type; } }
-
 		public static void Initialize()
 		{
 			Timer.DelayCall( Interval, Interval, new TimerCallback( Change ) );
