@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using LORVITRA.Data;
 using LORVITRA.IO.ImportExport;
 using LORVITRA.Text;
@@ -68,10 +69,10 @@ namespace LORVITRA.Tests
 			string text = "SELECT 'GO' AS [GO]\r\nGO\r\n-- GO\r\n/* GO */ SELECT \"go\"\r\n  go  \r\ngo1\r\nGO\r\nGO\r\n";
 
 			SqlBatch batch = SqlBatch.FromString(text);
-			Assert.Equal(new string[] { "SELECT 'GO' AS [GO]", "-- GO\r\n/* GO */ SELECT \"go\"\r\n  ", "  \r\ngo1" }, ToArray(batch));
+			Assert.Equal(new string[] { "SELECT 'GO' AS [GO]", "-- GO\r\n/* GO */ SELECT \"go\"\r\n  ", "  \r\ngo1" }, batch.Statements.Cast<string>().ToArray());
 
 			SqlBatch caseSensitive = SqlBatch.FromString("SELECT 1\ngo\nSELECT 2\nGO\nSELECT 3", "GO", SqlBatchOptions.None);
-			Assert.Equal(new string[] { "SELECT 1\ngo\nSELECT 2", "SELECT 3" }, ToArray(caseSensitive));
+			Assert.Equal(new string[] { "SELECT 1\ngo\nSELECT 2", "SELECT 3" }, caseSensitive.Statements.Cast<string>().ToArray());
 		}
 
 		[Fact]
@@ -79,13 +80,6 @@ namespace LORVITRA.Tests
 		{
 			ArgumentException e = Assert.Throws<ArgumentException>(() => SqlBatch.FromResource(typeof(DataTests), "missing.sql"));
 			Assert.Equal("The resource \"missing.sql\" was not found beside the type LORVITRA.Tests.DataTests.", e.Message);
-		}
-
-		private static string[] ToArray(SqlBatch batch)
-		{
-			string[] result = new string[batch.Statements.Count];
-			batch.Statements.CopyTo(result, 0);
-			return result;
 		}
 
 		[Fact]

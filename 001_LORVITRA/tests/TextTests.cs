@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LORVITRA.Text;
 using Xunit;
 
@@ -44,16 +45,9 @@ namespace LORVITRA.Tests
 		[Fact]
 		public void SplitLinesTakesEveryLineBreakStyle()
 		{
-			Assert.Equal(new string[] { "a", "b", "c", "d", "" }, ToArray(StringHelper.SplitLines("a\r\nb\nc\n\rd\n")));
-			Assert.Equal(new string[] { "a", "", "b" }, ToArray(StringHelper.SplitLines("a\n\nb")));
+			Assert.Equal(new string[] { "a", "b", "c", "d", "" }, StringHelper.SplitLines("a\r\nb\nc\n\rd\n").Cast<string>().ToArray());
+			Assert.Equal(new string[] { "a", "", "b" }, StringHelper.SplitLines("a\n\nb").Cast<string>().ToArray());
 			Assert.Empty(StringHelper.SplitLines(""));
-		}
-
-		private static string[] ToArray(System.Collections.Specialized.StringCollection lines)
-		{
-			string[] result = new string[lines.Count];
-			lines.CopyTo(result, 0);
-			return result;
 		}
 	}
 }

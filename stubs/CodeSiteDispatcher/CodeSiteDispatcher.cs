@@ -53,29 +53,27 @@ namespace LORVITRA.Stubs
 
 		/// <summary>
 		/// Serves one connection after the other, so that the messages are printed in the order
-		/// in which they came (a registration is not answered: the client goes on at once).
+		/// in which they came (a registration is not answered: the client goes on at once). A
+		/// connection cut short is dropped.
 		/// </summary>
 		private static void Accept(object listener)
 		{
 			while (true)
-				Serve(((TcpListener)listener).AcceptTcpClient());
+			{
+				try
+				{
+					Receive(((TcpListener)listener).AcceptTcpClient());
+				}
+				catch (IOException)
+				{
+				}
+			}
 		}
 
 		/// <summary>
 		/// A connection carries one registration (two lines, then the client closes) or one
-		/// message, which is answered with one line. A connection cut short is dropped.
+		/// message, which is answered with one line.
 		/// </summary>
-		private static void Serve(object peer)
-		{
-			try
-			{
-				Receive((TcpClient)peer);
-			}
-			catch (IOException)
-			{
-			}
-		}
-
 		private static void Receive(TcpClient peer)
 		{
 			using (TcpClient client = peer)

@@ -14,9 +14,7 @@
 #include <strings.h>
 #include "wstr.h"
 
-#define ERROR_INVALID_PARAMETER 87
 #define ERROR_INVALID_WINDOW_HANDLE 1400
-#define SW_SHOWNORMAL 1
 
 typedef struct {
 	int x, y;
@@ -85,16 +83,12 @@ BOOL GetWindowRect(void *hwnd, RECT *rect)
 	return leave(TRUE, 0);
 }
 
-/* X keeps no restore position apart, so the normal position is where the window is now. */
+/* Only the normal position is filled in, the one part the library reads. X keeps no restore
+   position apart, so it is where the window is now. */
 BOOL GetWindowPlacement(void *hwnd, WINDOWPLACEMENT *placement)
 {
 	if (!enter() || !window_rect((Window)hwnd, &placement->rcNormalPosition))
 		return leave(FALSE, ERROR_INVALID_WINDOW_HANDLE);
-	placement->length = sizeof(WINDOWPLACEMENT);
-	placement->flags = 0;
-	placement->showCmd = SW_SHOWNORMAL;
-	placement->ptMinPosition.x = placement->ptMinPosition.y = -1;
-	placement->ptMaxPosition.x = placement->ptMaxPosition.y = -1;
 	return leave(TRUE, 0);
 }
 
@@ -125,20 +119,12 @@ int GetClassNameW(void *hwnd, WCHAR *name, int max)
 	return leave(max > 0 && n >= (size_t)max ? max - 1 : (long)n, 0);
 }
 
-static int matches(Window w, const char *cls, const char *title)
+static int has_class(Window w, const char *cls)
 {
 	XClassHint hint = { 0 };
-	char *name = NULL;
-	int ok = 1;
-	if (cls) {
-		ok = XGetClassHint(dpy, w, &hint) && hint.res_class && !strcmp(hint.res_class, cls);
-		XFree(hint.res_name);
-		XFree(hint.res_class);
-	}
-	if (ok && title) {
-		ok = XFetchName(dpy, w, &name) && name && !strcmp(name, title);
-		XFree(name);
-	}
+	int ok = XGetClassHint(dpy, w, &hint) && hint.res_class && !strcmp(hint.res_class, cls);
+	XFree(hint.res_name);
+	XFree(hint.res_class);
 	return ok;
 }
 
@@ -158,19 +144,19 @@ static void collect(Window w, Window **list, unsigned *count)
 		XFree(children);
 }
 
+/* The library looks windows up by class only (windowName is NULL). */
 void *FindWindowW(const WCHAR *className, const WCHAR *windowName)
 {
 	Window *list = NULL, found = 0;
 	unsigned count = 0;
-	char *cls = u8(className), *title = u8(windowName);
+	char *cls = u8(className);
 	if (enter())
 		collect(DefaultRootWindow(dpy), &list, &count);
 	for (unsigned i = 0; i < count && !found; i++)
-		if (matches(list[i], cls, title))
+		if (has_class(list[i], cls))
 			found = list[i];
 	free(list);
 	free(cls);
-	free(title);
 	return (void *)leave((long)found, 0);
 }
 
@@ -180,7 +166,7 @@ BOOL EnumChildWindows(void *parent, BOOL (*callback)(void *, void *), void *lPar
 	Window *list = NULL;
 	unsigned count = 0;
 	if (enter())
-		collect(parent ? (Window)parent : DefaultRootWindow(dpy), &list, &count);
+		collect((Window)parent, &list, &count);
 	leave(0, 0);
 	for (unsigned i = 0; i < count && callback((void *)list[i], lParam); i++)
 		;
@@ -193,10 +179,6 @@ static unsigned name_count;
 
 unsigned RegisterWindowMessageW(const WCHAR *name)
 {
-	if (!name || !name[0]) {
-		errno = ERROR_INVALID_PARAMETER;
-		return 0;
-	}
 	char *s = u8(name);
 	pthread_mutex_lock(&lock);
 	unsigned i = 0;

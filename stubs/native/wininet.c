@@ -21,8 +21,6 @@
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_INVALID_HANDLE 6
 #define ERROR_NO_MORE_FILES 18
-#define ERROR_FILE_EXISTS 80
-#define ERROR_INVALID_PARAMETER 87
 #define ERROR_INSUFFICIENT_BUFFER 122
 #define ERROR_INTERNET_TIMEOUT 12002
 #define ERROR_INTERNET_EXTENDED_ERROR 12003
@@ -33,9 +31,7 @@
 #define ERROR_INTERNET_CANNOT_CONNECT 12029
 #define ERROR_HTTP_HEADER_NOT_FOUND 12150
 
-#define INTERNET_OPEN_TYPE_PROXY 3
 #define INTERNET_SERVICE_FTP 1
-#define INTERNET_SERVICE_HTTP 3
 #define INTERNET_FLAG_PASSIVE 0x08000000
 #define INTERNET_FLAG_NO_AUTO_REDIRECT 0x00200000
 #define FTP_TRANSFER_TYPE_ASCII 1
@@ -43,7 +39,6 @@
 #define GENERIC_WRITE 0x40000000u
 #define HTTP_QUERY_CONTENT_LENGTH 5
 #define HTTP_QUERY_STATUS_CODE 19
-#define HTTP_QUERY_FLAG_NUMBER 0x20000000
 
 typedef struct {
 	DWORD dwFileAttributes;
@@ -62,7 +57,7 @@ enum { H_SESSION = 1, H_FTP, H_HTTP, H_FIND, H_FILE, H_REQUEST };
 typedef struct handle {
 	int type;
 	struct handle *parent;
-	char *agent, *proxy;                                  /* session */
+	char *agent;                                          /* session */
 	char *host, *user, *pass, *cwd, *pwd;                 /* connection */
 	unsigned port;
 	int passive;
@@ -190,13 +185,6 @@ static int perform(CURL *curl, handle_t *owner)
 	}
 }
 
-static handle_t *session_of(handle_t *h)
-{
-	while (h->parent)
-		h = h->parent;
-	return h;
-}
-
 /* Prepares the connection's curl handle for one FTP command on path (NULL: the login root). */
 static void ftp_setup(handle_t *c, const char *path)
 {
@@ -234,8 +222,8 @@ static BOOL ftp_commands(void *h, const char *cmd1, const WCHAR *name1, const ch
 {
 	ENTER;
 	handle_t *c = get(h, H_FTP, 0);
-	if (!c || !name1)
-		return done(FALSE, c ? ERROR_INVALID_PARAMETER : ERROR_INVALID_HANDLE);
+	if (!c)
+		return done(FALSE, ERROR_INVALID_HANDLE);
 	char *p1 = ftp_path(c, name1), *p2 = name2 ? ftp_path(c, name2) : NULL;
 	char line1[4200], line2[4200];
 	snprintf(line1, sizeof(line1), "%s %s", cmd1, p1);
@@ -263,8 +251,6 @@ void *InternetOpenW(const WCHAR *agent, DWORD accessType, const WCHAR *proxy, co
 	void *r = new_handle(H_SESSION, NULL);
 	handle_t *s = get(r, H_SESSION, 0);
 	s->agent = u8(agent);
-	if (accessType == INTERNET_OPEN_TYPE_PROXY)
-		s->proxy = u8(proxy);
 	return (void *)done((long)r, 0);
 }
 
@@ -274,8 +260,6 @@ void *InternetConnectW(void *session, const WCHAR *server, uint16_t port, const 
 	handle_t *s = get(session, H_SESSION, 0);
 	if (!s)
 		return (void *)done(0, ERROR_INVALID_HANDLE);
-	if (!server || (service != INTERNET_SERVICE_FTP && service != INTERNET_SERVICE_HTTP))
-		return (void *)done(0, ERROR_INVALID_PARAMETER);
 	void *r = new_handle(service == INTERNET_SERVICE_FTP ? H_FTP : H_HTTP, s);
 	handle_t *c = get(r, H_FTP, H_HTTP);
 	c->host = u8(server);
@@ -310,7 +294,7 @@ static void close_handle(handle_t *h)
 			table[i] = NULL;
 	if (h->curl)
 		curl_easy_cleanup(h->curl);
-	free(h->agent); free(h->proxy); free(h->host); free(h->user); free(h->pass); free(h->cwd); free(h->pwd);
+	free(h->agent); free(h->host); free(h->user); free(h->pass); free(h->cwd); free(h->pwd);
 	free(h->items); free(h->path); free(h->buf.data);
 	free(h->verb); free(h->object); free(h->referrer); free(h->accept);
 	free(h);
@@ -352,10 +336,6 @@ BOOL FtpRemoveDirectoryW(void *h, const WCHAR *dir)
 
 BOOL FtpRenameFileW(void *h, const WCHAR *from, const WCHAR *to)
 {
-	if (!to) {
-		errno = ERROR_INVALID_PARAMETER;
-		return FALSE;
-	}
 	return ftp_commands(h, "RNFR", from, "RNTO", to);
 }
 
@@ -446,9 +426,9 @@ void *FtpFindFirstFileW(void *h, const WCHAR *search, WIN32_FIND_DATAW *fd, DWOR
 	handle_t *c = get(h, H_FTP, 0);
 	if (!c)
 		return (void *)done(0, ERROR_INVALID_HANDLE);
-	char *path = search && search[0] ? ftp_path(c, search) : NULL;
-	char *cmd = malloc((path ? strlen(path) : 0) + 6);
-	sprintf(cmd, path ? "LIST %s" : "LIST", path);
+	char *path = ftp_path(c, search);
+	char *cmd = malloc(strlen(path) + 6);
+	sprintf(cmd, "LIST %s", path);
 	buf_t reply = { 0 };
 	ftp_setup(c, NULL);
 	curl_easy_setopt(c->curl, CURLOPT_CUSTOMREQUEST, cmd);
@@ -503,22 +483,18 @@ static int ftp_download(handle_t *c, const char *path, int ascii, buf_t *buf)
 	return perform(c->curl, c);
 }
 
+/* The library passes failIfExists false: the local file is overwritten. */
 BOOL FtpGetFileW(void *h, const WCHAR *remote, const WCHAR *local, BOOL failIfExists, DWORD attributes, DWORD flags, uintptr_t context)
 {
 	ENTER;
 	handle_t *c = get(h, H_FTP, 0);
 	if (!c)
 		return done(FALSE, ERROR_INVALID_HANDLE);
-	if (!remote || !local)
-		return done(FALSE, ERROR_INVALID_PARAMETER);
 	char *path = ftp_path(c, remote), *file = u8(local);
 	buf_t data = { 0 };
-	FILE *out = NULL;
-	int error = 0;
-	if (failIfExists && (out = fopen(file, "r"))) {
-		fclose(out);
-		error = ERROR_FILE_EXISTS;
-	} else if (!(error = ftp_download(c, path, (flags & 3) == FTP_TRANSFER_TYPE_ASCII, &data))) {
+	FILE *out;
+	int error = ftp_download(c, path, (flags & 3) == FTP_TRANSFER_TYPE_ASCII, &data);
+	if (!error) {
 		if ((out = fopen(file, "wb"))) {
 			fwrite(data.data, 1, data.len, out);
 			fclose(out);
@@ -537,8 +513,6 @@ BOOL FtpPutFileW(void *h, const WCHAR *local, const WCHAR *remote, DWORD flags, 
 	handle_t *c = get(h, H_FTP, 0);
 	if (!c)
 		return done(FALSE, ERROR_INVALID_HANDLE);
-	if (!remote || !local)
-		return done(FALSE, ERROR_INVALID_PARAMETER);
 	char *file = u8(local);
 	FILE *in = fopen(file, "rb");
 	free(file);
@@ -561,8 +535,6 @@ void *FtpOpenFileW(void *h, const WCHAR *name, DWORD access, DWORD flags, uintpt
 	handle_t *c = get(h, H_FTP, 0);
 	if (!c)
 		return (void *)done(0, ERROR_INVALID_HANDLE);
-	if (!name || (access != GENERIC_READ && access != GENERIC_WRITE))
-		return (void *)done(0, ERROR_INVALID_PARAMETER);
 	buf_t data = { 0 };
 	char *path = ftp_path(c, name);
 	int ascii = (flags & 3) == FTP_TRANSFER_TYPE_ASCII, error = 0;
@@ -619,7 +591,7 @@ void *HttpOpenRequestW(void *h, const WCHAR *verb, const WCHAR *object, const WC
 		return (void *)done(0, ERROR_INVALID_HANDLE);
 	void *r = new_handle(H_REQUEST, c);
 	handle_t *q = get(r, H_REQUEST, 0);
-	q->verb = verb && verb[0] ? u8(verb) : strdup("GET");
+	q->verb = u8(verb);
 	q->object = object && object[0] ? u8(object) : strdup("/");
 	char *v = u8(version);
 	q->http10 = v && strstr(v, "1.0");
@@ -643,12 +615,12 @@ BOOL HttpSendRequestW(void *h, const WCHAR *headers, DWORD headersLength, const 
 	handle_t *q = get(h, H_REQUEST, 0);
 	if (!q)
 		return done(FALSE, ERROR_INVALID_HANDLE);
-	handle_t *c = q->parent, *s = session_of(q);
+	handle_t *c = q->parent, *s = c->parent;
 	CURL *curl = curl_easy_init();
 	char url[4096], line[4200];
 	snprintf(url, sizeof(url), "http://%s:%u%s%s", c->host, c->port, q->object[0] == '/' ? "" : "/", q->object);
 	curl_easy_setopt(curl, CURLOPT_URL, url);
-	curl_easy_setopt(curl, CURLOPT_PROXY, s->proxy ? s->proxy : "");
+	curl_easy_setopt(curl, CURLOPT_PROXY, "");
 	if (s->agent)
 		curl_easy_setopt(curl, CURLOPT_USERAGENT, s->agent);
 	if (c->user) {
@@ -668,9 +640,8 @@ BOOL HttpSendRequestW(void *h, const WCHAR *headers, DWORD headersLength, const 
 	int typed = 0;
 	char *all = NULL;
 	if (headers) {
-		size_t n = headersLength == (DWORD)-1 ? wlen(headers) : headersLength;
-		WCHAR *part = calloc(n + 1, sizeof(WCHAR));
-		memcpy(part, headers, n * sizeof(WCHAR));
+		WCHAR *part = calloc(headersLength + 1, sizeof(WCHAR));
+		memcpy(part, headers, headersLength * sizeof(WCHAR));
 		all = u8(part);
 		free(part);
 		for (char *l = strtok(all, "\r\n"); l; l = strtok(NULL, "\r\n")) {
@@ -685,10 +656,6 @@ BOOL HttpSendRequestW(void *h, const WCHAR *headers, DWORD headersLength, const 
 		curl_easy_setopt(curl, CURLOPT_POSTFIELDS, optional ? optional : "");
 		curl_easy_setopt(curl, CURLOPT_POSTFIELDSIZE, (long)optionalLength);
 	}
-	if (!strcmp(q->verb, "HEAD"))
-		curl_easy_setopt(curl, CURLOPT_NOBODY, 1L);
-	else if (strcmp(q->verb, "GET") && strcmp(q->verb, "POST"))
-		curl_easy_setopt(curl, CURLOPT_CUSTOMREQUEST, q->verb);
 	free(q->buf.data);
 	memset(&q->buf, 0, sizeof(q->buf));
 	curl_easy_setopt(curl, CURLOPT_WRITEFUNCTION, to_buf);
@@ -705,7 +672,7 @@ BOOL HttpSendRequestW(void *h, const WCHAR *headers, DWORD headersLength, const 
 	return done(!error, error);
 }
 
-/* The status code and the Content-Length, as a number or as text. */
+/* The status code and the Content-Length, as a number (the library asks for nothing else). */
 BOOL HttpQueryInfoW(void *h, DWORD level, void *buffer, DWORD *length, DWORD *index)
 {
 	ENTER;
@@ -721,23 +688,12 @@ BOOL HttpQueryInfoW(void *h, DWORD level, void *buffer, DWORD *length, DWORD *in
 		value = q->length;
 	else
 		return done(FALSE, ERROR_HTTP_HEADER_NOT_FOUND);
-	if (level & HTTP_QUERY_FLAG_NUMBER) {
-		if (!buffer || *length < sizeof(DWORD)) {
-			*length = sizeof(DWORD);
-			return done(FALSE, ERROR_INSUFFICIENT_BUFFER);
-		}
-		*(DWORD *)buffer = (DWORD)value;
+	if (!buffer || *length < sizeof(DWORD)) {
 		*length = sizeof(DWORD);
-		return done(TRUE, 0);
-	}
-	char text[24];
-	size_t n = snprintf(text, sizeof(text), "%lld", value);
-	if (!buffer || *length < (n + 1) * sizeof(WCHAR)) {
-		*length = (n + 1) * sizeof(WCHAR);
 		return done(FALSE, ERROR_INSUFFICIENT_BUFFER);
 	}
-	w16(text, buffer, n + 1);
-	*length = n * sizeof(WCHAR);
+	*(DWORD *)buffer = (DWORD)value;
+	*length = sizeof(DWORD);
 	return done(TRUE, 0);
 }
 
