@@ -60,7 +60,7 @@ namespace Server.Tests
 			Assert.Contains( "rejected: Invalid", ServerFixture.Run( client, "/login nobody10002 geheim" ) );
 			Assert.Contains( "rejected: BadPass", ServerFixture.Run( client, "/login acct10002 geheim" ) );
 			Assert.Matches( @"\[packet 0x8C\] 11 bytes: 7F 00 00 01 0A 21 FF FF FF FF\n(.*\n)*\[message\] Login-Versuche mit falschen Passwort seit letztem Login\([^)]+\): 1\n", ServerFixture.Run( client, "/login acct10002 mellon" ) );
-			Assert.Equal( (byte)0, Database.ExecuteQuery( "SELECT gs_BadLogins FROM accounts WHERE accountID=10002" )[0][0] );
+			Assert.Equal( (byte)0, Value( "SELECT gs_BadLogins FROM accounts WHERE accountID=10002" ) );
 			Assert.Same( Accounts.Table["acct10002"], client.State.Account );
 			Assert.Same( client.State.Mobile, client.State.Account[0] );
 
@@ -112,8 +112,8 @@ namespace Server.Tests
 			ConsoleClient client = Login( 10003, "Stundenglas" );
 			Thread.Sleep( 1100 );
 			client.State.Dispose();
-			Assert.True( (long)Database.ExecuteQuery( "SELECT gs_TotalGameTime FROM accounts WHERE accountID=10003" )[0][0] >= 1 );
-			Assert.Equal( 0u, Database.ExecuteQuery( "SELECT gs_OTWeek FROM accounts WHERE accountID=10003" )[0][0] );
+			Assert.True( (long)Value( "SELECT gs_TotalGameTime FROM accounts WHERE accountID=10003" ) >= 1 );
+			Assert.Equal( 0u, Value( "SELECT gs_OTWeek FROM accounts WHERE accountID=10003" ) );
 
 			ServerFixture.Run( client, "/login acct10003 geheim" );
 			Thread.Sleep( 1100 );
@@ -126,7 +126,7 @@ namespace Server.Tests
 			{
 				Config.ServerType = ServerType.OT;
 			}
-			Assert.True( (uint)Database.ExecuteQuery( "SELECT gs_OTWeek FROM accounts WHERE accountID=10003" )[0][0] >= 1 );
+			Assert.True( (uint)Value( "SELECT gs_OTWeek FROM accounts WHERE accountID=10003" ) >= 1 );
 		}
 
 		[Fact]
@@ -165,10 +165,10 @@ namespace Server.Tests
 		public void WorldSaveAndErrorsAreLogged()
 		{
 			string marker = "Fehlerprobe" + Guid.NewGuid().ToString( "N" );
-			int saves = Convert.ToInt32( Database.ExecuteQuery( "SELECT COUNT(*) FROM logdb.me_logs WHERE service='server' AND typ=0 AND accountid IS NULL AND meldung IS NULL" )[0][0] );
+			int saves = Convert.ToInt32( Value( "SELECT COUNT(*) FROM logdb.me_logs WHERE service='server' AND typ=0 AND accountid IS NULL AND meldung IS NULL" ) );
 
 			World.Save();
-			Database.ExecuteNonQuery( "SELECT nichts FROM {0}", marker );
+			Sql( "SELECT nichts FROM {0}", marker );
 
 			Assert.NotNull( Rows( "SELECT COUNT(*) FROM logdb.me_logs WHERE service='server' AND typ=0 AND accountid IS NULL AND meldung IS NULL HAVING COUNT(*)>{0}", saves ) );
 			Assert.Equal( (int)ErrorLogType.SQLQuery, Rows( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", marker )[0][0] );

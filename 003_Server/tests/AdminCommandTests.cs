@@ -63,7 +63,7 @@ namespace Server.Tests
 			ServerFixture.Run( client, "[SelfHaar", "/gump 8252" );
 
 			Assert.Equal( 8252, client.State.Mobile.FindItemOnLayer( Layer.Hair ).ItemID );
-			Assert.Equal( 8252, ME.Database.Database.ExecuteQuery( "SELECT haare FROM chars WHERE charid=9177" )[0][0] );
+			Assert.Equal( 8252, Value( "SELECT haare FROM chars WHERE charid=9177" ) );
 		}
 
 		[Fact]
@@ -84,13 +84,13 @@ namespace Server.Tests
 			{
 				HandlerDefinition.Initialize();
 				AddCharacter( 9179, "acct9179", "Baumeisterin", (int)PeopleID.Mensch, (ulong)AccessFlag.DEV );
-				ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_AccessLevel='Counselor', gs_OTWeek=7200 WHERE accountID=9179" );
+				Sql( "UPDATE accounts SET gs_AccessLevel='Counselor', gs_OTWeek=7200 WHERE accountID=9179" );
 				ConsoleClient client = NewClient();
 				ServerFixture.Run( client, "/login acct9179 geheim" );
 
 				Assert.Contains( "[message] 02:00:00", ServerFixture.Run( client, "[OnlineTime" ) );
 				Assert.Contains( "Datei mit Online-Zeiten wurde erstellt", ServerFixture.Run( client, "[ResetOTs" ) );
-				Assert.Equal( (uint)0, ME.Database.Database.ExecuteQuery( "SELECT gs_OTWeek FROM accounts WHERE accountID=9179" )[0][0] );
+				Assert.Equal( (uint)0, Value( "SELECT gs_OTWeek FROM accounts WHERE accountID=9179" ) );
 			}
 			finally
 			{

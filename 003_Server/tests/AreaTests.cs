@@ -20,15 +20,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class AreaTests
 	{
-		/// <summary>
-		/// An NPC type of that KI, clothing set and loot (a spawn_npc_lootlisten row with the same id).
-		/// </summary>
-		private static void AddNpcType( int id, int ki, string name, int kleidungsset )
-		{
-			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, kleidungsset={2}, xp_klassen=1, kis_id={3}, name='{1}', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200", id, name, kleidungsset > 0 ? kleidungsset.ToString() : "NULL", ki );
-		}
-
 		private static void AddProduct( int id, string name, int rezept, string ressourcen )
 		{
 			Sql( "DELETE FROM herstellung WHERE her_herstellungsid={0}", id );
@@ -94,7 +85,7 @@ namespace Server.Tests
 			ServerFixture.Run( client, "/gump 1" );
 			WaitFor( client, "erfolgreich gelernt" );
 
-			Assert.False( ME.Database.Database.IsEmptyResult( ME.Database.Database.ExecuteQuery( "SELECT 1 FROM chars_rezepte WHERE charid=9503 AND rezeptid=9503" ) ) );
+			Assert.NotNull( Value( "SELECT 1 FROM chars_rezepte WHERE charid=9503 AND rezeptid=9503" ) );
 			Assert.True( instruction.Deleted );
 			Assert.DoesNotContain( "Lernen", ServerFixture.Run( client, "/use " + Hex( new Instruction( 9503 ) { } ) ) );
 		}
@@ -118,7 +109,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 9505, "Sparer" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 9505, 1, "Bankier", 0 );
+			AddNpcType( 9505, 1, "Bankier" );
 			BaseNPC banker = NpcAt( pm, 9505 );
 			MEGold gold = new MEGold( 2 );
 			pm.AddToBackpack( gold );
@@ -136,7 +127,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 9506, "Kopist" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 9506, 3, "Gelehrter", 0 );
+			AddNpcType( 9506, 3, "Gelehrter" );
 			BaseNPC scholar = NpcAt( pm, 9506 );
 			Instruction instruction = new Instruction( 9503 );
 			pm.AddToBackpack( instruction );
@@ -159,7 +150,7 @@ namespace Server.Tests
 			Sql( "INSERT INTO spawn_npc_lootlisten SET spawn_npc_id=9507, lootlisten=9508, wkeit=10000" );
 			AddProduct( 9507, "Wams", 0, "" );
 			AddProduct( 9508, "Wolfszahn", 0, "" );
-			AddNpcType( 9507, 0, "Raeuber", 9507 );
+			AddNpcType( 9507, 0, "Raeuber", "kleidungsset=9507" );
 
 			int loot = Count( 9508 );
 			BaseNPC npc = NpcAt( Login( 9507, "Zeuge" ).State.Mobile, 9507 );
@@ -201,7 +192,7 @@ namespace Server.Tests
 			ConsoleClient client = Login( 9509, "Sammler" );
 			PlayerMobile pm = client.State.Mobile;
 			AddProduct( 9509, "Knochen", 0, "" );
-			AddNpcType( 9509, 6, "Haendler", 0 );
+			AddNpcType( 9509, 6, "Haendler" );
 			Sql( "DELETE FROM vendoren WHERE id=9509" );
 			Sql( "INSERT INTO vendoren SET id=9509, serial=0, name='Knochenhaendler', titel='', profil='', startx={0}, starty={1}, startz={2}, startmap=0, max_distanz_zu_start=5, npc_type_id=9509, kis_override_id=6", pm.X + 1, pm.Y, pm.Z );
 			Sql( "DELETE FROM questbausteine WHERE id=9509" );
@@ -275,7 +266,7 @@ namespace Server.Tests
 			PlayerMobile pm = client.State.Mobile;
 			Sql( "INSERT IGNORE INTO waffengattungen SET id=0, waffenklasse=0" );
 			ME.Misc.WeaponSkillStatCache.UpdateCache();
-			AddNpcType( 9513, 0, "Wolf", 0 );
+			AddNpcType( 9513, 0, "Wolf" );
 			BaseNPC wolf = NpcAt( pm, 9513 );
 
 			// Without stamina the wolf can neither dodge nor parry (nor strike back).
@@ -302,7 +293,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 9514, "Hirte" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 9514, 0, "Hund", 0 );
+			AddNpcType( 9514, 0, "Hund" );
 			BaseNPC dog = NpcAt( pm, 9514 );
 			dog.ControlMaster = pm;
 

@@ -1,6 +1,5 @@
 using System;
 using Server.ME;
-using Server.ME.Commands;
 using Server.ME.Misc;
 using Server.Mobiles;
 using Server.Network;
@@ -23,7 +22,7 @@ namespace Server.Tests
 
 			Assert.Contains( "rejected: Invalid", ServerFixture.Run( client, "/login niemand geheim" ) );
 			Assert.Contains( "rejected: BadPass", ServerFixture.Run( client, "/login acct9101 falsch" ) );
-			Assert.Equal( (byte)1, ME.Database.Database.ExecuteQuery( "SELECT gs_BadLogins FROM accounts WHERE accountID=9101" )[0][0] );
+			Assert.Equal( (byte)1, Value( "SELECT gs_BadLogins FROM accounts WHERE accountID=9101" ) );
 
 			Assert.Contains( "[play]", ServerFixture.Run( client, "/login acct9101 geheim" ) );
 			PlayerMobile pm = client.State.Mobile;
@@ -31,9 +30,9 @@ namespace Server.Tests
 			Assert.Equal( PeopleID.Zwerg, pm.People.ID );
 			Assert.Equal( ProfessionID.Bergmann, pm.FirstProfession.ID );
 			Assert.True( LanguageUtility.UnderstandsLanguage( Languages.Khuzdul, pm ) );
-			Assert.Equal( pm.Serial.Value, ME.Database.Database.ExecuteQuery( "SELECT serial FROM chars WHERE charid=9101" )[0][0] );
+			Assert.Equal( pm.Serial.Value, Value( "SELECT serial FROM chars WHERE charid=9101" ) );
 
-			ME.Database.Database.ExecuteNonQuery( "UPDATE accounts SET gs_Block=1 WHERE accountID=9101" );
+			Sql( "UPDATE accounts SET gs_Block=1 WHERE accountID=9101" );
 			Accounting.Accounts.Unload( "acct9101" );
 			Assert.Contains( "rejected: Blocked", ServerFixture.Run( NewClient(), "/login acct9101 geheim" ) );
 		}
@@ -81,29 +80,6 @@ namespace Server.Tests
 
 			Assert.Contains( "[say Eomer] (Rohirrim) Westu hal", ServerFixture.Run( client, "[roh Westu hal" ) );
 			Assert.Contains( "Du beherrscht diese Sprache nicht", ServerFixture.Run( client, "[sin Mae govannen" ) );
-		}
-
-		[Fact]
-		public void TestServerCommandsAreRegisteredOnlyOnTheTestServer()
-		{
-			ConsoleClient client = Login( 9106, "Tessa" );
-			Assert.Contains( "Unbekannter Befehl: AccessLevel", ServerFixture.Run( client, "[AccessLevel GameMaster" ) );
-
-			Config.ServerType = ServerType.Test;
-			try
-			{
-				HandlerDefinition.Initialize();
-				ServerFixture.Run( client, "[AccessLevel GameMaster", "[Sprache Quenya" );
-				Assert.Equal( AccessLevel.GameMaster, client.State.Mobile.AccessLevel );
-				Assert.True( LanguageUtility.UnderstandsLanguage( Languages.Quenya, client.State.Mobile ) );
-			}
-			finally
-			{
-				Config.ServerType = ServerType.OT;
-				Server.Commands.Entries.Remove( "AccessLevel" );
-				Server.Commands.Entries.Remove( "Sprache" );
-				Server.Commands.Entries.Remove( "SpawnPunkt" );
-			}
 		}
 
 		[Fact]

@@ -38,7 +38,7 @@ namespace Server.Tests
 		public void GumpAnswerCarriesTheSwitchesAndTextEntries()
 		{
 			ConsoleClient client = Login( 9202, "Sam" );
-			ME.Database.Database.ExecuteNonQuery( "DELETE FROM calls WHERE charid=9202" );
+			Sql( "DELETE FROM calls WHERE charid=9202" );
 
 			Assert.Contains( "(btn 3 Ruf senden) | Art der Nachricht: | (radio 10 Technik)", ServerFixture.Run( client, "[Hilfe" ) );
 			ServerFixture.Run( client, "/gump 3 10 5=Mein Pferd steckt fest" );

@@ -37,7 +37,7 @@ namespace Server.Tests
 		[Fact]
 		public void MakeQIRegistersTheItemForItsReceiver()
 		{
-			ConsoleClient gm = Login( 13061, "Questleiterin", AccessFlag.TechAdmin, level: "GameMaster" );
+			ConsoleClient gm = Login( 13061, "Questleiterin", AccessFlag.QuestGM, level: "GameMaster" );
 			ConsoleClient player = Login( 13062, "Held" );
 			Sql( "UPDATE accounts SET rank=2 WHERE accountID=13061" );
 			Sql( "DELETE FROM quest_items WHERE gm=13061" );
@@ -45,7 +45,9 @@ namespace Server.Tests
 			gm.State.Mobile.AddToBackpack( ring );
 
 			ServerFixture.Run( gm, "[MakeQI", "/target " + Hex( ring ) );
-			Assert.Contains( "Held (13062)", ServerFixture.Run( gm, "/target " + Hex( player.State.Mobile ) ) );
+			string form = ServerFixture.Run( gm, "/target " + Hex( player.State.Mobile ) );
+			Assert.Contains( "[gump MakeQIGump] Quest Item Maker", form );
+			Assert.Contains( "Held (13062)", form );
 			Assert.Contains( "nicht in der Datenbank gefunden", ServerFixture.Run( gm, "/gump 1 0=niemand" ) );
 			Assert.Contains( "Daten abgesendet", ServerFixture.Run( gm, "/gump 1 0=acct13061 1=Fuer die Queste 2=Ring des Koenigs" ) );
 
@@ -103,7 +105,7 @@ namespace Server.Tests
 		[Fact]
 		public void DeathEffectWeakensTheTargetedPlayer()
 		{
-			ConsoleClient gm = Login( 13067, "Heilerin", AccessFlag.TechAdmin, level: "GameMaster" );
+			ConsoleClient gm = Login( 13067, "Heilerin", AccessFlag.QuestGM, level: "GameMaster" );
 			PlayerMobile victim = Login( 13068, "Patient" ).State.Mobile;
 
 			Assert.Contains( "Wer soll die Auswirkungen ertragen?", ServerFixture.Run( gm, "[TodEffekt traum" ) );

@@ -22,11 +22,6 @@ namespace Server.Tests
 	[Collection( "Server" )]
 	public class ItemTests
 	{
-		private static object[][] Query( string format, params object[] args )
-		{
-			return ME.Database.Database.ExecuteQuery( format, args );
-		}
-
 		/// <summary>
 		/// Lists the context menu of the object and clicks the entry with that text (sub-entries as "Parent > Entry").
 		/// </summary>
@@ -240,7 +235,7 @@ namespace Server.Tests
 			Assert.Contains( "Ihr habt Erz gewonnen", client.State.Output.ToString() );
 			int ore = Lying( pm, 12015 );
 			Assert.InRange( ore, 1, 4 );
-			Assert.InRange( ore + (ushort)Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x=41 AND y=40 AND herstellungsid=12015" )[0][0], 3, 5 );
+			Assert.InRange( ore + (ushort)Value( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x=41 AND y=40 AND herstellungsid=12015" ), 3, 5 );
 
 			Assert.Contains( "Ihr beginnt mit dem Schlagen des Rohstoff174", Run( client, "/use " + Hex( axe ), "/target 40 41 0 13809" ) );
 			Gathered( pm );
@@ -271,13 +266,13 @@ namespace Server.Tests
 				pm.MoveToWorld( new Point3D( x, 40, 0 ), Map.Mittelerde );
 				Run( client, "/use " + Hex( sickle ), String.Format( "/target {0} 41 0", x ) );
 				Gathered( pm );
-				object[][] left = Query( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x={0} AND y=41", x );
-				if ( ME.Database.Database.IsEmptyResult( left ) )
+				object left = Value( "SELECT verfuegbare_menge FROM rohstoffabbau WHERE x={0} AND y=41", x );
+				if ( left == null )
 					none++;
 				else
 				{
 					found++;
-					Assert.InRange( (ushort)left[0][0], 1, 4 );
+					Assert.InRange( (ushort)left, 1, 4 );
 				}
 			}
 
@@ -331,12 +326,6 @@ namespace Server.Tests
 			return (Kriegsgeraet)Make( id );
 		}
 
-		private static void AddNpcType( int id, string name, string more = "reitbar=0" )
-		{
-			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id=0, name='{1}', bodyid=225, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, delay_gehen=400, delay_rennen=200, {2}", id, name, more );
-		}
-
 		[Fact]
 		public void WeaponsAreEquippedByDoubleClickAndTwoHandersBlockTheOtherHand()
 		{
@@ -369,7 +358,7 @@ namespace Server.Tests
 			pm.AddToBackpack( bow );
 			pm.AddToBackpack( Make( 12024 ) );
 			Run( client, "/use " + Hex( bow ) );
-			AddNpcType( 12021, "Keiler" );
+			AddNpcType( 12021, 0, "Keiler", "bodyid=225" );
 			BaseNPC boar = new BaseNPC( 12021 );
 			boar.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
 
@@ -511,7 +500,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 12035, "Beschwoerer" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 12035, "Falke" );
+			AddNpcType( 12035, 0, "Falke", "bodyid=225" );
 			AddProduct( 12038, "Falkenpfeife", "NPCItem", 12035 );
 			Item whistle = Make( 12038 );
 			pm.AddToBackpack( whistle );
@@ -673,7 +662,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 12046, "Reiterin" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 12046, "Pony", "reitbar=1, reit_itemid=16031" );
+			AddNpcType( 12046, 0, "Pony", "bodyid=225, reitbar=1, reit_itemid=16031" );
 			BaseNPC pony = new BaseNPC( 12046 );
 			pony.MoveToWorld( new Point3D( pm.X + 1, pm.Y, pm.Z ), pm.Map );
 			pony.ControlMaster = pm;
@@ -713,7 +702,7 @@ namespace Server.Tests
 		{
 			ConsoleClient gm = Login( 12050, "Hueter", AccessFlag.EGM );
 			PlayerMobile pm = gm.State.Mobile;
-			AddNpcType( 12050, "Wolf12050" );
+			AddNpcType( 12050, 0, "Wolf12050", "bodyid=225" );
 
 			Run( gm, "[Spawnstein", String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
 			Spawnstein stone = At<Spawnstein>( pm.Map, new Point3D( pm.X + 2, pm.Y, 0 ) );
@@ -770,8 +759,8 @@ namespace Server.Tests
 			pm.AddToBackpack( mushroom );
 			Elapse( typeof( ItemSpawner ) );
 			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
-			WaitUntil( () => !ME.Database.Database.IsEmptyResult( Query( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) ) );
-			Assert.False( ME.Database.Database.IsEmptyResult( Query( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) ) );
+			WaitUntil( () => Value( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) != null );
+			Assert.NotNull( Value( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) );
 			spawner.Delete();
 		}
 

@@ -21,16 +21,6 @@ namespace Server.Tests
 	public class NpcTests
 	{
 		/// <summary>
-		/// An NPC type of that KI; other or further columns as "col=value, ..." in set.
-		/// </summary>
-		private static void AddNpcType( int id, int ki, string name, string set = "bodyid=400" )
-		{
-			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}{0}', freigeschalten=1, xp_klassen=1, kis_id={2}, name='{1}', skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200, bodyid=400", id, name, ki );
-			Sql( "UPDATE npc_type SET {1} WHERE id={0}", id, set );
-		}
-
-		/// <summary>
 		/// A vendoren row beside the mobile, with an NPC type of that KI (a vendor of an earlier
 		/// run, placed at the start from a row left behind, is taken away).
 		/// </summary>
@@ -166,7 +156,7 @@ namespace Server.Tests
 			Sql( "DELETE FROM vendoren WHERE id=13020" );
 			Sql( "INSERT INTO vendoren SET id=13020, serial=0, name='Krämerin', titel='die Krämerin', profil='', startx=1497, starty=1628, startz=10, startmap=0, max_distanz_zu_start=5, npc_type_id=13020, kis_override_id=6" );
 
-			AddNpcType( 13034, 0, "Esel" );
+			AddNpcType( 13034, 0, "Esel", "name_interface='Esel13034'" );
 			Sql( "UPDATE chars SET accesslevel='Administrator', accessflags={0} WHERE charid=13020", (ulong)AccessFlag.TechAdmin );
 			Sql( "UPDATE accounts SET gs_AccessLevel='Administrator' WHERE accountID=13020" );
 
@@ -218,7 +208,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 13022, "Schoepfer", AccessFlag.TechAdmin, level: "Administrator" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 13022, 0, "Wolf", "bodyid=225, farbe=1109, beschreibung='Ein grauer Wolf'" );
+			AddNpcType( 13022, 0, "Wolf", "name_interface='Wolf13022', bodyid=225, farbe=1109, beschreibung='Ein grauer Wolf'" );
 
 			Assert.Contains( "[target] AddNPCTarget", ServerFixture.Run( client, "[AddNPC Wolf13022" ) );
 			ServerFixture.Run( client, String.Format( "/target {0} {1} {2}", pm.X + 2, pm.Y, pm.Z ) );

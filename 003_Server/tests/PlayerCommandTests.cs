@@ -58,7 +58,7 @@ namespace Server.Tests
 		public void CharUpdateReadsTheCharacterAgain()
 		{
 			ConsoleClient client = Login( 9165, "Wechsler", people: PeopleID.Mensch );
-			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET klugheit=77 WHERE charid=9165" );
+			Sql( "UPDATE chars SET klugheit=77 WHERE charid=9165" );
 
 			Assert.Contains( "Dein Charakter wurde upgedated", ServerFixture.Run( client, "[CharUpdate" ) );
 			Assert.Equal( 77, client.State.Mobile.OrigKlugheit );

@@ -214,8 +214,7 @@ namespace Server.Tests
 		/// </summary>
 		private static MEVendor StorageWorker( PlayerMobile pm, int id )
 		{
-			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='Lagerist{0}', freigeschalten=1, xp_klassen=1, kis_id=4, name='Lagerist', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=50, ausdauer_max=50, ausdauer_min=50, geschwindigkeit_normal=400, geschwindigkeit_max=200, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=2, reitbar=0, delay_gehen=400, delay_rennen=200", id );
+			AddNpcType( id, 4, "Lagerist" );
 			Sql( "DELETE FROM vendoren WHERE id={0}", id );
 			Sql( "INSERT INTO vendoren SET id={0}, serial=0, name='Lagerist', titel='', profil='', startx={1}, starty={2}, startz={3}, startmap=0, max_distanz_zu_start=0, npc_type_id={0}, kis_override_id=4", id, pm.X, pm.Y + 1, pm.Z );
 			MEVendor worker = new MEVendor( (ushort)id );
@@ -272,7 +271,7 @@ namespace Server.Tests
 			}
 
 			Assert.Contains( "Ihr habt soeben die Profession Jaeger auf den Level Geselle gesteigert", student.State.Output.ToString() );
-			Assert.Equal( (byte)2, ME.Database.Database.ExecuteQuery( "SELECT professionsstufe_1 FROM chars WHERE charid=10116" )[0][0] );
+			Assert.Equal( (byte)2, Value( "SELECT professionsstufe_1 FROM chars WHERE charid=10116" ) );
 		}
 
 		[Fact]
@@ -383,7 +382,7 @@ namespace Server.Tests
 				WaitUntil( () => client.State.Output.ToString().Split( new string[]{ "Die Herstellung verlief erfolgreich" }, StringSplitOptions.None ).Length > round );
 			}
 
-			Assert.Equal( 2u, ME.Database.Database.ExecuteQuery( "SELECT benutzt FROM chars_rezepte WHERE charid=10126" )[0][0] );
+			Assert.Equal( 2u, Value( "SELECT benutzt FROM chars_rezepte WHERE charid=10126" ) );
 			Assert.Equal( 0u, pm.XP ); // the daily and weekly XP limits of XPHandler are 0
 		}
 

@@ -37,7 +37,7 @@ namespace Server.Tests
 
 			pm.RPAlter = 33;
 
-			Assert.Equal( (ushort)33, ME.Database.Database.ExecuteQuery( "SELECT rp_alter FROM chars WHERE charid=9124" )[0][0] );
+			Assert.Equal( (ushort)33, Value( "SELECT rp_alter FROM chars WHERE charid=9124" ) );
 		}
 
 		[Fact]
@@ -75,10 +75,10 @@ namespace Server.Tests
 		[Fact]
 		public void IdentifyNeedsSkillForTheProfessionLevelOfTheItem()
 		{
-			ME.Database.Database.ExecuteNonQuery( "DELETE FROM herstellung WHERE her_herstellungsid=9127" );
-			ME.Database.Database.ExecuteNonQuery( "DELETE FROM herstellung_profession WHERE herstellungsid=9127" );
-			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung SET her_herstellungsid=9127, beschreibung='Eine Spitzhacke aus Zwergenstahl'" );
-			ME.Database.Database.ExecuteNonQuery( "INSERT INTO herstellung_profession SET herstellungsid=9127, profession={0}, stufe={1}", (int)ProfessionID.Bergmann, (int)ProfessionsStufe.Meister );
+			Sql( "DELETE FROM herstellung WHERE her_herstellungsid=9127" );
+			Sql( "DELETE FROM herstellung_profession WHERE herstellungsid=9127" );
+			Sql( "INSERT INTO herstellung SET her_herstellungsid=9127, beschreibung='Eine Spitzhacke aus Zwergenstahl'" );
+			Sql( "INSERT INTO herstellung_profession SET herstellungsid=9127, profession={0}, stufe={1}", (int)ProfessionID.Bergmann, (int)ProfessionsStufe.Meister );
 			ConsoleClient client = Login( 9127, "Kundiger", people: PeopleID.Zwerg );
 			Item hacke = new Item( 0xE86 );
 			hacke.ManufactureID = 9127;

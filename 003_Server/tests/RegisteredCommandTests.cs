@@ -26,12 +26,6 @@ namespace Server.Tests
 			Sql( "INSERT INTO herstellung SET her_herstellungsid={0}, ist_endprodukt={5}, ist_werkzeug=0, anzahl=1, rezeptid={3}, bildid_1={4}, name='{1}', name_interface='{2}', beschreibung='{1} zum Testen', geschlecht='n', geldwert=1, dauer=1, xp_klasse=1, werkzeug=4, container=4, freigeschalten=1, ressourcen=''", id, name, nameInterface, rezept, bild, endprodukt );
 		}
 
-		private static void AddNpcType( int id, string name )
-		{
-			Sql( "DELETE FROM npc_type WHERE id={0}", id );
-			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id=0, name='{1}', bodyid=217, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200", id, name );
-		}
-
 		[Fact]
 		public void NReachesEveryOnlinePlayerInTurn()
 		{
@@ -188,18 +182,6 @@ namespace Server.Tests
 		}
 
 		[Fact]
-		public void TodEffektWeakensTheTarget()
-		{
-			ConsoleClient staff = Login( 11020, "Heiler", AccessFlag.QuestGM );
-			ConsoleClient player = Login( 11021, "Geschwaechter", AccessFlag.None );
-
-			Run( staff, "[TodEffekt bewusstlos", Target( player.State.Mobile ) );
-
-			Assert.True( player.State.Mobile.Invul );
-			Assert.Equal( 5, player.State.Mobile.Trefferpunkte );
-		}
-
-		[Fact]
 		public void EventCharRebuildsTheCallerFromTheTemplate()
 		{
 			ConsoleClient client = Login( 11022, "Spielleiter", AccessFlag.QuestGM );
@@ -237,7 +219,7 @@ namespace Server.Tests
 		public void BesitzerInfoNamesTheMasterOfTheNpc()
 		{
 			ConsoleClient staff = Login( 11025, "Hundefaenger", AccessFlag.EGM );
-			AddNpcType( 11001, "i8Hund" );
+			AddNpcType( 11001, 0, "i8Hund", "bodyid=217" );
 			BaseNPC dog = new BaseNPC( 11001 );
 			dog.MoveToWorld( staff.State.Mobile.Location, staff.State.Mobile.Map );
 			dog.ControlMaster = staff.State.Mobile;
@@ -304,7 +286,7 @@ namespace Server.Tests
 		public void AddNpcPlacesTheNpcAndKIChangeSwapsItsAi()
 		{
 			ConsoleClient staff = Login( 11032, "Zoowaerter", AccessFlag.TechAdmin );
-			AddNpcType( 11002, "i8Kater" );
+			AddNpcType( 11002, 0, "i8Kater", "bodyid=217" );
 
 			Run( staff, "[AddNPC i8Kater", "/target 3300 3300 0" );
 			BaseNPC npc = null;
@@ -344,19 +326,6 @@ namespace Server.Tests
 				try { found = File.ReadAllText( "misc_output/DynamicItemSearch.txt" ); } catch ( IOException ) {}
 			}
 			Assert.Contains( "X: 3312; Y: 3313; Z: 0; Map: Mittelerde", found );
-		}
-
-		[Fact]
-		public void MakeQIOpensTheFormForItemAndPlayer()
-		{
-			ConsoleClient staff = Login( 11035, "Questmeister", AccessFlag.QuestGM );
-			ConsoleClient player = Login( 11036, "Held", AccessFlag.None );
-			Item ring = new Item( 0x108A );
-			ring.Name = "Ring";
-			staff.State.Mobile.AddToBackpack( ring );
-
-			Assert.Contains( "[gump MakeQIGump] Quest Item Maker", Run( staff, "[MakeQI", Target( ring ), Target( player.State.Mobile ) ) );
-			Assert.Contains( "Held (11036)", staff.State.Output.ToString() );
 		}
 
 		[Fact]
@@ -422,7 +391,7 @@ namespace Server.Tests
 		public void CachesAreReloadedAndVendorsSetAgain()
 		{
 			ConsoleClient staff = Login( 11042, "Verwalter", AccessFlag.Admin | AccessFlag.TechAdmin );
-			AddNpcType( 11003, "i8Haendler" );
+			AddNpcType( 11003, 0, "i8Haendler", "bodyid=217" );
 			Sql( "DELETE FROM vendoren WHERE id=11001" );
 			Sql( "INSERT INTO vendoren SET id=11001, serial=0, name='Kraemer', titel='', profil='', startx=3340, starty=3340, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=11003, kis_override_id=6" );
 

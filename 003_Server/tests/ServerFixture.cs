@@ -217,6 +217,18 @@ namespace Server.Tests
 		}
 
 		/// <summary>
+		/// An NPC type of that KI (a human of 40 to 50 hit points and stamina, doing 1 to 3 damage); other or further
+		/// columns as "col=value, ..." in set.
+		/// </summary>
+		public static void AddNpcType( int id, int ki, string name, string set = null )
+		{
+			Sql( "DELETE FROM npc_type WHERE id={0}", id );
+			Sql( "INSERT INTO npc_type SET id={0}, name_interface='{1}', freigeschalten=1, xp_klassen=1, kis_id={2}, name='{1}', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200", id, name, ki );
+			if ( set != null )
+				Sql( "UPDATE npc_type SET {1} WHERE id={0}", id, set );
+		}
+
+		/// <summary>
 		/// An NPC of that type beside the mobile.
 		/// </summary>
 		public static BaseNPC NpcAt( Mobile near, ushort type )

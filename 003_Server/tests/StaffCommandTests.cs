@@ -51,8 +51,8 @@ namespace Server.Tests
 
 			ServerFixture.Run( staff, "[Ban", Target( player ) );
 
-			Assert.Equal( (byte)1, ME.Database.Database.ExecuteQuery( "SELECT gs_Block FROM accounts WHERE accountID=9146" )[0][0] );
-			Assert.Equal( (byte)1, ME.Database.Database.ExecuteQuery( "SELECT block FROM chars WHERE charid=9146" )[0][0] );
+			Assert.Equal( (byte)1, Value( "SELECT gs_Block FROM accounts WHERE accountID=9146" ) );
+			Assert.Equal( (byte)1, Value( "SELECT block FROM chars WHERE charid=9146" ) );
 			Assert.Contains( "[disconnected]", player.State.Output.ToString() );
 		}
 
@@ -61,7 +61,7 @@ namespace Server.Tests
 		{
 			ConsoleClient staff = Login( 9147, "Schreiber", AccessFlag.Admin );
 			ConsoleClient player = Login( 9148, "Raufbold", AccessFlag.None );
-			ME.Database.Database.ExecuteNonQuery( "DELETE FROM cases WHERE charid=9148" );
+			Sql( "DELETE FROM cases WHERE charid=9148" );
 
 			ServerFixture.Run( staff, "[AV Hat beleidigt", Target( player ) );
 

@@ -121,8 +121,8 @@ namespace Server.Tests
 		{
 			AddCharacter( 11121, "acct11121", "Baumeister", (int)PeopleID.Mensch, (ulong)AccessFlag.AccessibleForDEV );
 			AddCharacter( 11122, "acct11122", "Tester", (int)PeopleID.Mensch, 0 );
-			ME.Database.Database.ExecuteNonQuery( "UPDATE chars SET testserver=charid-11120 WHERE charid IN (11121,11122)" );
-			ME.Database.Database.ExecuteNonQuery( "DELETE FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" );
+			Sql( "UPDATE chars SET testserver=charid-11120 WHERE charid IN (11121,11122)" );
+			Sql( "DELETE FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" );
 
 			string bau = RunServer( NewFolder( "server-Bau" ), "Bau", "/login acct11121 geheim", "[OnlineTime", "[ResetOTs", "[AccessLevel", "/quit" );
 			string test = RunServer( NewFolder( "server-Test" ), "Test", "/login acct11122 geheim", "[AccessLevel GameMaster", "[Sprache Quenya", "[SpawnPunkt 2", "/target 3350 3351 0", "[OnlineTime", "/quit" );
@@ -134,7 +134,7 @@ namespace Server.Tests
 			Assert.Contains( "[message] Ihr habt Quenya gelernt", test );
 			Assert.Contains( "[message] Spawnpunkt gesetzt", test );
 			Assert.Contains( "Unbekannter Befehl: OnlineTime", test );
-			Assert.Equal( 2, ME.Database.Database.ExecuteQuery( "SELECT region_id FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" )[0][0] );
+			Assert.Equal( 2, Value( "SELECT region_id FROM regionen_spawnpunkte WHERE x=3350 AND y=3351" ) );
 		}
 	}
 }
