@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using LORVITRA.Xml;
 
 using Server.Targeting;
 using Server.Mobiles;

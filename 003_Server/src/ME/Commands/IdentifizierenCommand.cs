@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using LORVITRA.Xml;
 
 using Server.Targeting;
 using Server.Mobiles;
