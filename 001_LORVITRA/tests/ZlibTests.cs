@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
+using System.Reflection;
 using LORVITRA.IO.Compression.Zip;
 using LORVITRA.IO.Compression.Zlib;
 using Xunit;
@@ -118,30 +120,45 @@ namespace LORVITRA.Tests
 					entry.Write(data, 0, data.Length);
 				using (Stream entry = zip.CreateEntry("leer.txt").Open())
 					entry.WriteByte((byte)'x');
+				using (Stream entry = zip.CreateEntry("karten/auenland.txt").Open())
+					entry.Write(data, 0, 1000);
 			}
 
-			// The walk leaves the archive on the next directory entry, so entries are read after it.
+			// Each handler reads its entry through the archive stream, and the walk goes on.
 			ZipFileFormat format = new ZipFileFormat();
-			System.Collections.ArrayList entries = new System.Collections.ArrayList();
+			System.Collections.ArrayList names = new System.Collections.ArrayList(), contents = new System.Collections.ArrayList();
 			bool ended = false;
-			format.DirectoryEntryDecoded += delegate(object sender, ZipFileFormatDirectoryEntryEventArgs e) { entries.Add(e); };
+			format.DirectoryEntryDecoded += delegate(object sender, ZipFileFormatDirectoryEntryEventArgs e)
+			{
+				MemoryStream content = new MemoryStream();
+				using (ZipReadStream entry = new ZipReadStream(archive, e.Position, e.FileHeader.CompressedSize, e.FileHeader.UncompressedSize))
+				{
+					Assert.Equal(e.FileHeader.UncompressedSize, entry.Length);
+					entry.CopyTo(content);
+				}
+				names.Add(e.Name);
+				contents.Add(content.ToArray());
+			};
 			format.End += delegate(object sender, ZipFileFormatEventArgs e) { ended = true; };
 			format.Decode(archive);
 
-			ZipFileFormatDirectoryEntryEventArgs first = (ZipFileFormatDirectoryEntryEventArgs)entries[0];
-			MemoryStream content = new MemoryStream();
-			using (ZipReadStream entry = new ZipReadStream(archive, first.Position, first.FileHeader.CompressedSize, first.FileHeader.UncompressedSize))
-			{
-				Assert.Equal(data.Length, entry.Length);
-				entry.CopyTo(content);
-			}
-
-			Assert.Equal("karten/bree.txt", first.Name);
-			Assert.Equal("leer.txt", ((ZipFileFormatDirectoryEntryEventArgs)entries[1]).Name);
-			Assert.Equal(data, content.ToArray());
+			Assert.Equal(new object[] { "karten/bree.txt", "leer.txt", "karten/auenland.txt" }, names.ToArray());
+			Assert.Equal(data, contents[0]);
+			Assert.Equal(new byte[] { (byte)'x' }, contents[1]);
+			Assert.Equal(data.Take(1000).ToArray(), contents[2]);
 			Assert.True(ended);
 			Assert.True(archive.CanRead);
 			Assert.Throws<ZipFileFormatException>(() => format.Decode(new MemoryStream(data)));
+		}
+
+		[Fact]
+		public void StreamsLeftToTheFinalizerEndTheirNativeStreamOnce()
+		{
+			// What the finalizer thread runs for the manager of a stream that was never closed: an
+			// exception there would end the program.
+			MethodInfo finalize = typeof(object).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance);
+			finalize.Invoke(new ZlibCompressionManager(), null);
+			finalize.Invoke(new ZlibDecompressionManager(), null);
 		}
 	}
 }

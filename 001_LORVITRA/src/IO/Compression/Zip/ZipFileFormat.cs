@@ -336,14 +336,14 @@ namespace LORVITRA.IO.Compression.Zip
 
 				// Trigger decoded event
 				position = (uint) stream.Position;
-				// Restoring the saved position leaves the stream on the next central header before
-				// handlers run. The reported position is instead the first byte after the local
-				// header. Example: a local header at 1000 with a 10-byte name and no extra field
-				// gives 1000 + 30 + 10 = 1040.
-				stream.Position = oldPosition;
+				// The reported position is the first byte after the local header. Example: a local
+				// header at 1000 with a 10-byte name and no extra field gives 1000 + 30 + 10 = 1040.
 				// Sizes, method and CRC come from the central directory header, not from the local
 				// header.
 				OnDirectoryEntryDecoded(new ZipFileFormatDirectoryEntryEventArgs(stream, position, name, comment, extraField, directory));
+				// Restored after the handlers have run (they may read the entry through the same
+				// stream), so the walk goes on at the next central header.
+				stream.Position = oldPosition;
 			}
 		}
 	}

@@ -57,16 +57,6 @@ namespace LORVITRA.IO.Compression.Zlib
 			this(32768, 32768, true)
 		{}
 
-		/// <summary>
-		/// Clean up function.  Ends the zlib inflate stream.
-		/// </summary>
-		~ZlibDecompressionManager()
-		{
-			// The finalizer ends the inflate stream without checking _Initialized and lets
-			// HandleReturnCode throw on a non-OK result.
-			int result = LORVITRA.Interop.Zlib.inflateEnd(ref _ZlibStream);
-			ZlibReturnCodeHelper.HandleReturnCode("inflateEnd", result);
-		}
 		#endregion
 
 		#region Overloads

@@ -392,17 +392,6 @@ namespace LORVITRA.IO.Compression.Zlib
 		}
 
 		/// <summary>
-		///		Finalizes the instance
-		/// </summary>
-		~ZlibCompressionManager()
-		{
-			int		result;
-			
-			result = Zlib.deflateEnd(ref this._ZlibStream);
-			ZlibReturnCodeHelper.HandleReturnCode("deflateEnd", result);
-		}
-		
-		/// <summary>
 		///		Releases resources used by this instance
 		/// </summary>
 		/// <param name="disposing">
