@@ -43,6 +43,8 @@ namespace Server.Tests
 			Sql( "REPLACE INTO werkzeug_typen SET typ=13000, werkzeug_name='Hobelwerkzeug', anim_id=0" );
 			Sql( "REPLACE INTO container_typen SET container_typen_id=13000, container_typen_name='Werkbank'" );
 			Sql( "INSERT IGNORE INTO xp_klassen SET id=1, min_xp=0, max_xp=0, einmalbonus_min=0, einmalbonus_max=0" );
+			// the categories as the browser knows them (on an empty database the start loaded none)
+			ME.Gumps.CategorizedItemGump.CategoryDataCache.Initialize();
 		}
 
 		/// <summary>

@@ -601,9 +601,9 @@ namespace Server.Tests
 		[Fact]
 		public void CarvingFromTheCommandLeavesTheProductAtTheFeet()
 		{
-			ServerFixture.Run( Staff( 14133, "Archivar" ), "[ReloadCategories" );
 			ConsoleClient crafter = Login( 14130, "Loeffelschnitzer" );
 			Item[] workshop = Workshop( crafter, 1 );
+			ServerFixture.Run( Staff( 14133, "Archivar" ), "[ReloadCategories" );
 			int spoons = Count( 14131, null );
 
 			Assert.Contains( "Ihr beginnt mit der Herstellung.", StartCarving( crafter, workshop[0] ) );
@@ -617,10 +617,10 @@ namespace Server.Tests
 		[Fact]
 		public void CarvingEndsOnStopAndGivesTheWoodBackOnLogout()
 		{
-			ServerFixture.Run( Staff( 14134, "Archivarin" ), "[ReloadCategories" );
 			ConsoleClient crafter = Login( 14135, "Abbrecher" );
 			PlayerMobile pm = crafter.State.Mobile;
 			Item[] workshop = Workshop( crafter, 60 );
+			ServerFixture.Run( Staff( 14134, "Archivarin" ), "[ReloadCategories" );
 
 			StartCarving( crafter, workshop[0] );
 			Assert.Contains( "Die Herstellung wurde erfolgreich abgebrochen", ServerFixture.Run( crafter, "[HStop" ) );

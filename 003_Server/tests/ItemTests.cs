@@ -322,6 +322,7 @@ namespace Server.Tests
 		private static Kriegsgeraet Weapon( int id, int gattung, int klasse, int reichweite )
 		{
 			Sql( "INSERT IGNORE INTO waffengattungen SET id={0}, waffenklasse={1}", gattung, klasse );
+			ME.Misc.WeaponSkillStatCache.UpdateCache();
 			AddProduct( id, "Waffe" + id, "Kriegsgeraet", gattung, 0, 0, 0, -1, reichweite, 0, 0, 1, 3, 10 );
 			return (Kriegsgeraet)Make( id );
 		}
