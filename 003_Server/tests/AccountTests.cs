@@ -109,10 +109,12 @@ namespace Server.Tests
 		[Fact]
 		public void PlayTimeIsSavedOnTheLiveServerAndTheWeekOnTheBuildingServer()
 		{
+			System.Diagnostics.Stopwatch session = System.Diagnostics.Stopwatch.StartNew();
 			ConsoleClient client = Login( 10003, "Stundenglas" );
 			Thread.Sleep( 1100 );
 			client.State.Dispose();
-			Assert.True( (long)Value( "SELECT gs_TotalGameTime FROM accounts WHERE accountID=10003" ) >= 1 );
+			// the session counted once: a second counting would store at least 2 s
+			Assert.InRange( (long)Value( "SELECT gs_TotalGameTime FROM accounts WHERE accountID=10003" ), 1, (long)session.Elapsed.TotalSeconds );
 			Assert.Equal( 0u, Value( "SELECT gs_OTWeek FROM accounts WHERE accountID=10003" ) );
 
 			ServerFixture.Run( client, "/login acct10003 geheim" );

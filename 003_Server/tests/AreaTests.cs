@@ -187,6 +187,27 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void AbortedCraftingOnTheGroundGivesBackOnlyTheResources()
+		{
+			ConsoleClient client = Login( 9515, "Zauderer" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 9509, "Knochen", 0, "" );
+			AddProduct( 9510, "Knochenkamm", 0, "9509(2)" );
+			for ( int i = 0; i < 3; i++ )
+				pm.AddToBackpack( new Item( 3873 ) { ManufactureID = 9509 } );
+			int carried = pm.Backpack.Items.Count;
+
+			pm.ManufactureHandler.SetToolNoGumpUpdate( VirtualTool.Instance );
+			pm.ManufactureHandler.CategorizedGumpItemSelected( 9510 );
+			ServerFixture.Run( client, "/gump 13 0=1" );
+			Assert.Contains( "Die Herstellung ist vorbereitet", ServerFixture.Run( client, "/target " + Hex( pm ) ) );
+			Assert.Contains( "Die Herstellung wurde erfolgreich abgebrochen", ServerFixture.Run( client, "[HStop" ) );
+
+			Assert.Equal( 3, Count( 9509, pm ) );
+			Assert.Equal( carried, pm.Backpack.Items.Count );
+		}
+
+		[Fact]
 		public void VendorTakesTheQuestItemsOnlyWhenAllAreThere()
 		{
 			ConsoleClient client = Login( 9509, "Sammler" );

@@ -68,6 +68,21 @@ namespace Server.Tests
 			return ME.Commands.MEAddCommand.GetItem( (ushort)id, ME.Logging.ItemLogType.Sonstiges );
 		}
 
+		/// <summary>
+		/// The item as the next start has it: written by its Serialize, the item gone, then a new one of its type
+		/// read by its Deserialize in its place (as the world's save and load do).
+		/// </summary>
+		private static T Reloaded<T>( T item ) where T : Item
+		{
+			System.IO.MemoryStream data = new System.IO.MemoryStream();
+			item.Serialize( new BinaryFileWriter( data, true ) );
+			item.Delete();
+			T copy = (T)Activator.CreateInstance( item.GetType(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[]{ item.Serial }, null );
+			World.AddItem( copy );
+			copy.Deserialize( new BinaryFileReader( new System.IO.BinaryReader( new System.IO.MemoryStream( data.ToArray() ) ) ) );
+			return copy;
+		}
+
 		private static T Near<T>( Mobile m, T item, int dx ) where T : Item
 		{
 			item.MoveToWorld( new Point3D( m.X + dx, m.Y, m.Z ), m.Map );
@@ -434,6 +449,25 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void FoodAndDrinkMadeBeforeARestartLeaveTheirLeftovers()
+		{
+			ConsoleClient client = Login( 12066, "Zecher" );
+			PlayerMobile pm = client.State.Mobile;
+			AddProduct( 12030, "Apfel", "Nahrung", 1, 20, 0, 12031 );
+			AddProduct( 12031, "Griebs", null );
+			AddProduct( 12066, "Bier", "Fluessigkeit", 1, 5, 0, 12067 );
+			AddProduct( 12067, "Flasche", null );
+			Item apple = Make( 12030 ), beer = Make( 12066 );
+			pm.AddToBackpack( apple );
+			pm.AddToBackpack( beer );
+			pm.Hunger = 30;
+
+			Run( client, "/use " + Hex( Reloaded( apple ) ), "/use " + Hex( Reloaded( beer ) ) );
+			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12031 ) );
+			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12067 ) );
+		}
+
+		[Fact]
 		public void BandageOnATargetInReachHealsOrFails()
 		{
 			ConsoleClient client = Login( 12031, "Sanitaeter" );
@@ -569,6 +603,22 @@ namespace Server.Tests
 			Assert.True( candle.BurntOut );
 			Assert.Equal( TimeSpan.Zero, candle.Duration );
 			Assert.Equal( 2001, candle.ItemID );
+		}
+
+		[Fact]
+		public void LightSavedWhileBurningBurnsOnAfterTheRestart()
+		{
+			ConsoleClient client = Login( 12068, "Nachtwache" );
+			Lichtquelle torch = Light( 12068, 1 );
+			client.State.Mobile.AddToBackpack( torch );
+			torch.Burning = true;
+
+			torch = Reloaded( torch );
+			Assert.True( torch.Burning );
+			Assert.InRange( torch.Duration, TimeSpan.FromSeconds( 50 ), TimeSpan.FromMinutes( 1 ) );
+			Run( client, "/use " + Hex( torch ) );
+			Assert.False( torch.Burning || torch.BurntOut );
+			Assert.Contains( "entzünden oder auffüllen?", Run( client, "/use " + Hex( torch ) ) );
 		}
 
 		[Fact]
@@ -741,6 +791,22 @@ namespace Server.Tests
 			Assert.DoesNotContain( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
 			Elapse( typeof( Storyplatte ) );
 			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
+			plate.Delete();
+		}
+
+		[Fact]
+		public void StoryPlateSavedWhileRestingSpeaksAgainAfterTheRestart()
+		{
+			ConsoleClient player = Login( 12069, "Heimkehrer" );
+			PlayerMobile pm = player.State.Mobile;
+			Alone( player );
+			Storyplatte plate = Near( pm, new Storyplatte(), 1 );
+			plate.text = "Der Pfad ist alt";
+			Assert.Contains( "Der Pfad ist alt", Run( player, "/move east" ) );
+
+			plate = Reloaded( plate );
+			Elapse( typeof( Storyplatte ) );
+			Assert.Contains( "Der Pfad ist alt", Run( player, "/move west", "/move east" ) );
 			plate.Delete();
 		}
 

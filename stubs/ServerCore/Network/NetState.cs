@@ -174,7 +174,8 @@ namespace Server.Network
 		}
 
 		/// <summary>
-		/// The playing character leaves the world: Logout and Disconnected are raised and it is kept on the internal map.
+		/// The playing character leaves the world: Logout is raised, its client is gone before Disconnected is raised,
+		/// and it is kept on the internal map.
 		/// </summary>
 		public void Logout()
 		{
@@ -189,9 +190,8 @@ namespace Server.Network
 				m.Target.Cancel( m, Server.Targeting.TargetCancelType.Canceled );
 
 			EventSink.InvokeLogout( new LogoutEventArgs( m ) );
-			EventSink.InvokeDisconnected( new DisconnectedEventArgs( m ) );
-
 			m.NetState = null;
+			EventSink.InvokeDisconnected( new DisconnectedEventArgs( m ) );
 
 			if ( m.Map != null && m.Map != Map.Internal )
 			{

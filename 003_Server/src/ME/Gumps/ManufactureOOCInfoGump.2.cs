@@ -32,7 +32,8 @@ namespace Server.ME.Gumps
 
         /// <summary>
         /// Crafting on the ground (container type 4): a workplace at the spot is wrapped into a
-        /// virtual container, which is then filled like a real one.
+        /// virtual container, which is then filled like a real one. The workplace only places the
+        /// container: it is no resource and goes at once, so it never reaches a backpack.
         /// </summary>
         public void Prepare(Point3D location)
         {
@@ -50,6 +51,7 @@ namespace Server.ME.Gumps
                 return;
             }
 
+            platz.Delete();
             FillContainer(mob);
         }
 

@@ -54,9 +54,8 @@ namespace Server.ME.Items
 		{
 			base.Serialize(writer);
 
-			// The leftover ID is not saved, so after a reload it is 0 and drinking gives no
-			// leftover.
-			writer.Write((int) 0);
+			writer.Write((int) 1);
+			writer.Write((ushort) this.m_AbfallID); // Version 1
 			writer.Write((int) this.Durstwert);
 			writer.Write((DateTime) this.Created);
 			writer.Write((int) this.Alcohol);
@@ -70,6 +69,11 @@ namespace Server.ME.Items
 			int version = (int) reader.ReadInt();
 			switch (version)
 			{
+				case 1:
+				{
+					this.m_AbfallID = reader.ReadUShort();
+					goto case 0;
+				}
 				case 0:
 				{
 					this.m_Durstwert = reader.ReadInt();

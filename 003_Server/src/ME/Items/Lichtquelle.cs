@@ -430,6 +430,12 @@ namespace Server.ME.Items
 			int version = reader.ReadInt();
 			switch(version)
 			{
+				case 1:
+				{
+					// the duration tells whether a burning light wrote its end time
+					m_Duration = reader.ReadTimeSpan();
+					goto case 0;
+				}
 				case 0:
 				{
 				    m_BurntOut = reader.ReadBool();
@@ -460,7 +466,10 @@ namespace Server.ME.Items
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
-			writer.Write( (int) 0 );
+			writer.Write( (int) 1 );
+			// Version 1
+			writer.Write( m_Duration );
+			// Version 0
 			writer.Write( m_BurntOut );
 			writer.Write( m_Burning );
 			writer.Write( m_BurntOutItemID);

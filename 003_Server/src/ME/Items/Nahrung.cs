@@ -74,10 +74,10 @@ namespace Server.ME.Items
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
-			writer.Write( (int) 0 ); // Version
+			writer.Write( (int) 1 ); // Version
 			
-			// Field order here must match Deserialize exactly; m_AbfallID is not written, so it
-			// reads back as 0 and reloaded food leaves no waste.
+			// Field order here must match Deserialize exactly.
+			writer.Write( m_AbfallID ); // Version 1
 			writer.Write( m_FarbeWennVergammelt );
 			writer.Write( m_Saettigungswert );
 			writer.Write( m_VergammelZeitInTagen );
@@ -91,6 +91,11 @@ namespace Server.ME.Items
 			int version = reader.ReadInt();
 			switch( version )
 			{
+				case 1:
+				{
+					m_AbfallID = reader.ReadUShort();
+					goto case 0;
+				}
 				case 0:
 				{
 					m_FarbeWennVergammelt = reader.ReadInt();

@@ -77,9 +77,10 @@ namespace Server.ME.Items
 			text = reader.ReadString();
 			m_cooldown = reader.ReadInt();
 			m_aktiv = reader.ReadBool();
-			// A plate saved while inactive has no running timer after load and stays silent until
-			// the cooldown setter builds and runs one.
+			// A plate saved while inactive (after it spoke) rests its cooldown again.
 			m_timer = new StoryTimer( this );
+			if ( !m_aktiv )
+				m_timer.Start();
 		}
 
 		public override bool OnMoveOver( Mobile m )
