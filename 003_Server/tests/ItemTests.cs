@@ -434,10 +434,14 @@ namespace Server.Tests
 			PlayerMobile pm = client.State.Mobile;
 			AddProduct( 12030, "Apfel", "Nahrung", 1, 20, 0, 12031 );
 			AddProduct( 12031, "Griebs", null );
-			AddProduct( 12032, "Wein", "Fluessigkeit", 1, 5, 0, 0 );
+			AddProduct( 12032, "Wein", "Fluessigkeit", 1, 5, 0, 12066 );
+			AddProduct( 12066, "Flasche", null );
 			Item apple = Make( 12030 ), wine = Make( 12032 );
 			pm.AddToBackpack( apple );
 			pm.AddToBackpack( wine );
+			// made before a restart, they still leave their leftovers after it
+			apple = Reloaded( apple );
+			wine = Reloaded( wine );
 			pm.Hunger = 30;
 
 			Assert.Contains( "*Isst einen Apfel", Run( client, "/use " + Hex( apple ) ) );
@@ -446,25 +450,7 @@ namespace Server.Tests
 			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12031 ) );
 			Assert.Contains( "*Trinkt einen Wein*", Run( client, "/use " + Hex( wine ) ) );
 			Assert.True( wine.Deleted );
-		}
-
-		[Fact]
-		public void FoodAndDrinkMadeBeforeARestartLeaveTheirLeftovers()
-		{
-			ConsoleClient client = Login( 12066, "Zecher" );
-			PlayerMobile pm = client.State.Mobile;
-			AddProduct( 12030, "Apfel", "Nahrung", 1, 20, 0, 12031 );
-			AddProduct( 12031, "Griebs", null );
-			AddProduct( 12066, "Bier", "Fluessigkeit", 1, 5, 0, 12067 );
-			AddProduct( 12067, "Flasche", null );
-			Item apple = Make( 12030 ), beer = Make( 12066 );
-			pm.AddToBackpack( apple );
-			pm.AddToBackpack( beer );
-			pm.Hunger = 30;
-
-			Run( client, "/use " + Hex( Reloaded( apple ) ), "/use " + Hex( Reloaded( beer ) ) );
-			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12031 ) );
-			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12067 ) );
+			Assert.NotNull( pm.Backpack.FindItemByManufactureID( 12066 ) );
 		}
 
 		[Fact]
