@@ -293,7 +293,7 @@ namespace Server.Tests
 			// Without stamina the wolf can neither dodge nor parry (nor strike back).
 			pm.Ausdauer = pm.AusdauerMax;
 			wolf.Ausdauer = 0;
-			pm.FightingHandler.Opponent = wolf;
+			ServerFixture.Run( client, "/attack " + Hex( wolf ) );
 			// every tick of the fight timer is a swing (its delay passes at once), the wolf stays out of breath: a swing
 			// misses by chance, so the swings, not the seconds, are what the wait counts on
 			WaitUntil( () =>

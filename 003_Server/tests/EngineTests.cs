@@ -493,7 +493,10 @@ namespace Server.Tests
 			other.Trefferpunkte = 1;
 			pm.FightingHandler.Trefferzone = Trefferzone.Kopf;
 
-			pm.FightingHandler.Opponent = other;
+			// the attack request on oneself or on what is no mobile changes nothing
+			ServerFixture.Run( attacker, "/attack " + Hex( pm ), "/attack " + Hex( pm.Backpack ) );
+			Assert.False( pm.Warmode || pm.FightingHandler.Opponent != null );
+			ServerFixture.Run( attacker, "/attack " + Hex( other ) );
 			// every tick of the fight timer is a swing (its delay passes at once) while the victim stays out of breath:
 			// a swing misses by chance, so the swings, not the seconds, are what the wait counts on
 			for ( int i = 0; i < 1500 && !other.Unconscious; ++i, Thread.Sleep( 10 ) )
@@ -515,13 +518,14 @@ namespace Server.Tests
 		[Fact]
 		public void FightExpiresAfterItsDurationAndWoundsOnlyAboveTheZoneThreshold()
 		{
-			PlayerMobile pm = Login( 14052, "Drohender" ).State.Mobile;
+			ConsoleClient attacker = Login( 14052, "Drohender" );
+			PlayerMobile pm = attacker.State.Mobile;
 			PlayerMobile other = Login( 14053, "Ausweicher" ).State.Mobile;
 			other.MoveToWorld( new Point3D( pm.X + 5, pm.Y, pm.Z ), pm.Map );
 			TimeSpan duration = Config.FightExpireDuration;
 
 			Config.FightExpireDuration = TimeSpan.FromMilliseconds( 50 );
-			pm.FightingHandler.Opponent = other;
+			ServerFixture.Run( attacker, "/attack " + Hex( other ) );
 			Config.FightExpireDuration = duration;
 			Assert.Equal( other, pm.FightingHandler.Opponent );
 			for ( int i = 0; i < 3000 && pm.FightingHandler.Opponent != null; ++i, Thread.Sleep( 10 ) )

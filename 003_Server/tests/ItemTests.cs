@@ -379,7 +379,7 @@ namespace Server.Tests
 			boar.MoveToWorld( new Point3D( pm.X + 4, pm.Y, pm.Z ), pm.Map );
 
 			pm.Ausdauer = pm.AusdauerMax;
-			pm.FightingHandler.Opponent = boar;
+			Run( client, "/attack " + Hex( boar ) );
 			WaitUntil( () => client.State.Output.ToString().Contains( "Ihr koennt eure Waffe nicht mehr benutzen" ) );
 
 			Assert.Contains( "Ihr koennt eure Waffe nicht mehr benutzen", client.State.Output.ToString() );

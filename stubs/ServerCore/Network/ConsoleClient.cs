@@ -169,6 +169,8 @@ namespace Server.Network
 					EventSink.InvokeHelpRequest( new HelpRequestEventArgs( m ) );
 				else if ( a[0] == "/click" && a.Length == 2 )
 					Click( m, Find( a[1] ) );
+				else if ( a[0] == "/attack" && a.Length == 2 )
+					Attack( m, Find( a[1] ) as Mobile );
 				else if ( a[0] == "/move" && a.Length == 2 )
 				{
 					if ( !m.Move( (Direction)Enum.Parse( typeof( Direction ), a[1], true ) ) )
@@ -363,6 +365,22 @@ namespace Server.Network
 				((Item)o).OnSingleClick( m );
 			else
 				m_State.Print( "error", "no such object" );
+		}
+
+		/// <summary>
+		/// The attack request: war mode on and the mobile (one the character sees, not itself) as its opponent,
+		/// so that the shard's fighting engine takes over.
+		/// </summary>
+		private void Attack( PlayerMobile m, Mobile target )
+		{
+			if ( target == null || target == m || !m.CanSee( target ) )
+			{
+				m_State.Print( "error", "no such mobile" );
+				return;
+			}
+
+			m.Warmode = true;
+			m.FightingHandler.Opponent = target;
 		}
 
 		/// <summary>
