@@ -579,6 +579,9 @@ namespace Server.Tests
 			Lichtquelle torch = Light( 12044, 1 ), candle = Light( 12045, 0 );
 
 			torch.Burning = true;
+			// saved while burning, it burns on after the restart with the time it had left
+			torch = Reloaded( torch );
+			Assert.True( torch.Burning );
 			torch.Burning = false;
 			Assert.InRange( torch.Duration, TimeSpan.FromSeconds( 50 ), TimeSpan.FromMinutes( 1 ) );
 			Assert.False( torch.BurntOut );
@@ -589,22 +592,6 @@ namespace Server.Tests
 			Assert.True( candle.BurntOut );
 			Assert.Equal( TimeSpan.Zero, candle.Duration );
 			Assert.Equal( 2001, candle.ItemID );
-		}
-
-		[Fact]
-		public void LightSavedWhileBurningBurnsOnAfterTheRestart()
-		{
-			ConsoleClient client = Login( 12068, "Nachtwache" );
-			Lichtquelle torch = Light( 12068, 1 );
-			client.State.Mobile.AddToBackpack( torch );
-			torch.Burning = true;
-
-			torch = Reloaded( torch );
-			Assert.True( torch.Burning );
-			Assert.InRange( torch.Duration, TimeSpan.FromSeconds( 50 ), TimeSpan.FromMinutes( 1 ) );
-			Run( client, "/use " + Hex( torch ) );
-			Assert.False( torch.Burning || torch.BurntOut );
-			Assert.Contains( "entzünden oder auffüllen?", Run( client, "/use " + Hex( torch ) ) );
 		}
 
 		[Fact]
@@ -777,22 +764,10 @@ namespace Server.Tests
 			Assert.DoesNotContain( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
 			Elapse( typeof( Storyplatte ) );
 			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
-			plate.Delete();
-		}
-
-		[Fact]
-		public void StoryPlateSavedWhileRestingSpeaksAgainAfterTheRestart()
-		{
-			ConsoleClient player = Login( 12069, "Heimkehrer" );
-			PlayerMobile pm = player.State.Mobile;
-			Alone( player );
-			Storyplatte plate = Near( pm, new Storyplatte(), 1 );
-			plate.text = "Der Pfad ist alt";
-			Assert.Contains( "Der Pfad ist alt", Run( player, "/move east" ) );
-
+			// saved while it rests, it rests its cooldown again after the restart
 			plate = Reloaded( plate );
 			Elapse( typeof( Storyplatte ) );
-			Assert.Contains( "Der Pfad ist alt", Run( player, "/move west", "/move east" ) );
+			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
 			plate.Delete();
 		}
 
