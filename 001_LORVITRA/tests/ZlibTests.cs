@@ -154,10 +154,13 @@ namespace LORVITRA.Tests
 		[Fact]
 		public void StreamsLeftToTheFinalizerEndTheirNativeStreamOnce()
 		{
-			// What the finalizer thread runs for the manager of a stream that was never closed: an
-			// exception there would end the program.
+			// What the finalizer thread runs for the manager of a stream that was never closed, with
+			// its data unfinished: an exception there would end the program.
 			MethodInfo finalize = typeof(object).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance);
-			finalize.Invoke(new ZlibCompressionManager(), null);
+			ZlibCompressionManager compression = new ZlibCompressionManager();
+			compression.AddInput(Sample(), 0, 1000);
+			compression.Compress();
+			finalize.Invoke(compression, null);
 			finalize.Invoke(new ZlibDecompressionManager(), null);
 		}
 	}

@@ -407,7 +407,10 @@ namespace LORVITRA.IO.Compression.Zlib
 				int		result;
 			
 				result = Zlib.deflateEnd(ref this._ZlibStream);
-				ZlibReturnCodeHelper.HandleReturnCode("deflateEnd", result);
+				// A stream dropped with its data unfinished ends with Z_DATA_ERROR; thrown on the
+				// finalizer thread it would end the program.
+				if (disposing)
+					ZlibReturnCodeHelper.HandleReturnCode("deflateEnd", result);
 			}
 			base.Dispose(disposing);
 		}
