@@ -47,19 +47,21 @@ namespace LORVITRA.Collections
 		{
 			base.OnChildRemoved(node);
 			AVLNode aVLNode = (AVLNode)node;
-			aVLNode.CalculateDepth();
+			// Clear the stored depth so AdjustDepth recomputes it and continues up the path.
+			aVLNode.Depth = 0;
 			AdjustDepth(aVLNode);
 		}
 		protected override void OnAfterRepositioned(Node node)
 		{
 			base.OnAfterRepositioned(node);
 			AVLNode aVLNode = (AVLNode)node;
-			aVLNode.CalculateDepth();
+			// Clear the stored depth so AdjustDepth recomputes it and continues up the path.
+			aVLNode.Depth = 0;
 			AdjustDepth(aVLNode);
 		}
 		/// <summary>
-		/// Walks towards the root; it stops early once a node's stored depth already matches, since
-		/// no ancestor can then change.
+		/// Walks towards the root; it stops early once a node's stored depth already matches and
+		/// the node is balanced, since no ancestor can then change.
 		/// </summary>
 		protected void AdjustDepth(AVLNode node)
 		{
@@ -68,13 +70,13 @@ namespace LORVITRA.Collections
 				int num = DepthOf((AVLNode)node.Left);
 				int num2 = DepthOf((AVLNode)node.Right);
 				int num3 = Math.Max(num, num2) + 1;
-				if (node.Depth == num3)
+				if (node.Depth == num3 && Math.Abs(num - num2) <= 1)
 				{
 					break;
 				}
 				node.Depth = num3;
-				// A height difference of 2 triggers a rotation; the walk continues from the new
-				// subtree root the rotation returns.
+				// A height difference of 2 triggers a rotation; the walk continues from the parent
+				// of the new subtree root the rotation returns.
 				if (Math.Abs(num - num2) > 1)
 				{
 					if (num > num2)
@@ -86,10 +88,7 @@ namespace LORVITRA.Collections
 						node = RotateLeft(node);
 					}
 				}
-				else
-				{
-					node = (AVLNode)node.Parent;
-				}
+				node = (AVLNode)node.Parent;
 			}
 		}
 		// Private methods
