@@ -110,6 +110,12 @@ namespace LORVITRA.Tests
 			Assert.Equal(2, DataUtils.DataTableToCSV(table, csv, true));
 			Assert.Equal("\"Name\";\"Count\"" + Environment.NewLine + "\"Käse\";\"3\"" + Environment.NewLine + ";\"4\"" + Environment.NewLine,
 				LORVITRA.Text.Encoding.ISO_8859_1.GetString(csv.ToArray()));
+
+			// a quote inside a value is doubled, so the value stays one field
+			csv = new MemoryStream();
+			table.Rows[0][0] = "Fass \"Alt\"";
+			DataUtils.DataTableToCSV(table, csv, false);
+			Assert.StartsWith("\"Fass \"\"Alt\"\"\";\"3\"", LORVITRA.Text.Encoding.ISO_8859_1.GetString(csv.ToArray()));
 		}
 
 		[Fact]

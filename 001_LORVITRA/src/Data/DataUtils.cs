@@ -30,10 +30,9 @@ namespace LORVITRA.Data
 			if (o == null || o == DBNull.Value)
 				return "";
 
-			// The value is wrapped in double quotes but embedded quotes are not doubled, so a
-			// value holding a quote character produces a field that a CSV reader will split
-			// differently.
-			return "\"" + o.ToString() + "\"";
+			// The value is wrapped in double quotes and embedded quotes are doubled, so a
+			// value holding a quote character stays a single field for a CSV reader.
+			return "\"" + o.ToString().Replace("\"", "\"\"") + "\"";
 		}
 
 
