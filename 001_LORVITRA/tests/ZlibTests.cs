@@ -103,6 +103,8 @@ namespace LORVITRA.Tests
 				Assert.Equal(40, gz.Read(buffer, 10, 40));
 				Assert.Equal(data[100], buffer[10]);
 				Assert.Equal(140, gz.Position);
+				Assert.Equal(data.Length, gz.Length);
+				Assert.Equal(data.Length - 10, gz.Seek(-10, SeekOrigin.End));
 			}
 
 			File.Delete(path);

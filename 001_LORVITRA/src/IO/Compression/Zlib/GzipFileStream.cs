@@ -173,6 +173,8 @@ namespace LORVITRA.IO.Compression.Zlib
 					int result;
 					
 					result = Zlib.gzwrite(_GzipFile, buffer, (uint) count);
+					if (result == 0)
+						throw new IOException("gzwrite failed to write data");
 					if (result < 0)
 					{
 						ZlibReturnCodeHelper.HandleReturnCode("gzwrite", result);
@@ -208,7 +210,8 @@ namespace LORVITRA.IO.Compression.Zlib
 					whence = Zlib.SEEK_CUR;
 					break;
 				case SeekOrigin.End:
-					whence = Zlib.SEEK_END;
+					offset += this.Length;
+					whence = Zlib.SEEK_SET;
 					break;
 				default:
 					throw new SwitchFallthroughException("Don't know how to handle " + typeof(SeekOrigin).Name + "." + origin.ToString());
@@ -264,14 +267,19 @@ namespace LORVITRA.IO.Compression.Zlib
 			{
 				long	position;
 				long	length;
+				byte[]	chunk;
+				int		bytesRead;
 
 				// In write mode the length is the current gztell position. In read mode the
-				// position is saved, the stream is sought to its end, and the position is
+				// position is saved, the stream is read to its end, and the position is
 				// restored.
 				if (_WriteMode)
 					return this.Position;
 				position = this.Position;
-				length = this.Seek(0, SeekOrigin.End);
+				length = position;
+				chunk = new byte[4096];
+				while ((bytesRead = this.Read(chunk, 0, chunk.Length)) > 0)
+					length += bytesRead;
 				this.Position = position;
 				return length;
 			}
