@@ -117,7 +117,10 @@ namespace LORVITRA.Tests
 			Assert.Equal(7, slice.Seek(-3, SeekOrigin.End));
 			Assert.Equal(3, slice.Read(buffer, 0, 20));
 			Assert.Equal(97, buffer[0]);
-			Assert.Throws<ArgumentOutOfRangeException>(() => slice.Position = 10);
+			slice.Position = 10;
+			Assert.Equal(0, slice.Read(buffer, 0, 20));
+			Assert.Equal(10, slice.Seek(0, SeekOrigin.End));
+			Assert.Throws<ArgumentOutOfRangeException>(() => slice.Position = 11);
 			Assert.Throws<IOException>(() => { slice.Position = 8; slice.Write(buffer, 0, 3); });
 			Assert.Throws<ArgumentOutOfRangeException>(() => new PartialStream(inner, false, 90, 11));
 

@@ -48,7 +48,7 @@ namespace LORVITRA.IO {
 				return pos - _StartPosition;
 			}
 			set {
-				if (value < 0 || value >= _Length) {
+				if (value < 0 || value > _Length) {
 					throw new ArgumentOutOfRangeException("Position");
 				}
 
