@@ -19,7 +19,7 @@ namespace LORVITRA.Text {
 			return System.Text.Encoding.Convert(srcEncoding, dstEncoding, bytes);
 		}
 
-		public System.Text.Encoding GetEncoding(string name) {
+		public static System.Text.Encoding GetEncoding(string name) {
 			// Only HP-ROMAN8 is matched here, ignoring case. Every other name goes to the
 			// framework, which throws for unknown names. A null name throws from ToUpper.
 			if (name.ToUpper() == "HP-ROMAN8") {
@@ -29,7 +29,7 @@ namespace LORVITRA.Text {
 			}
 		}
 
-		public System.Text.Encoding GetEncoding(int codepage) {
+		public static System.Text.Encoding GetEncoding(int codepage) {
 			// Code page 1051 is served by HPRoman8Encoding instead of the framework.
 			if (codepage == 1051) {
 				return HPRoman8;
