@@ -121,7 +121,15 @@ namespace LORVITRA.Threading
 				{
 					if (_Queue.Count > 0)
 					{
-						break;
+						// Dequeue and return object
+						try
+						{
+							return _Queue.Dequeue();
+						}
+						finally
+						{
+							UpdateEvents();
+						}
 					}
 
 					UpdateEvents();
@@ -131,26 +139,6 @@ namespace LORVITRA.Threading
 					Monitor.Exit(this);
 				}
 			} while (true);
-
-			// Dequeue and return object
-			object retVal;
-			Monitor.Enter(this);
-			try
-			{
-				try
-				{
-					retVal = _Queue.Dequeue();
-				}
-				finally
-				{
-					UpdateEvents();
-				}
-			}
-			finally
-			{
-				Monitor.Exit(this);
-			}
-			return retVal;
 		}
 
 		/// <summary>
