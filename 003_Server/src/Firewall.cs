@@ -34,7 +34,7 @@ namespace Server
 						try{ toAdd = IPAddress.Parse( line ); }
 						catch{ toAdd = line; }
 
-						m_Blocked.Add( toAdd.ToString() );
+						m_Blocked.Add( toAdd );
 					}
 				}
 			}
