@@ -50,11 +50,19 @@ namespace Server.ME.Commands
             Hashtable tabelle = World.Items;
             using (StreamWriter writer = new StreamWriter(Path.Combine(@".\misc_output\", "DynamicItemSearch.txt")))
             {
-                foreach (Item item in tabelle.Values)
+                try
                 {
-                    // Exact type comparison: subclasses of the searched type are not listed.
-                    if (item.GetType() == m_SearchType)
-                        writer.WriteLine(String.Format("X: {0}; Y: {1}; Z: {2}; Map: {3}", item.X.ToString(), item.Y.ToString(), item.Z.ToString(), item.Map.ToString()));
+                    foreach (Item item in tabelle.Values)
+                    {
+                        // Exact type comparison: subclasses of the searched type are not listed.
+                        if (item.GetType() == m_SearchType)
+                            writer.WriteLine(String.Format("X: {0}; Y: {1}; Z: {2}; Map: {3}", item.X.ToString(), item.Y.ToString(), item.Z.ToString(), item.Map.ToString()));
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    CommandHandlers.BroadcastMessage(AccessLevel.Developer, 0, "Suche Dynamischer Items abgebrochen, Items wurden waehrend der Suche veraendert.");
+                    return;
                 }
             }
 
