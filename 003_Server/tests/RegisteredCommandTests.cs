@@ -189,6 +189,7 @@ namespace Server.Tests
 			Sql( "INSERT INTO eventchartemplates SET id=11001, templatename='i8Ork', body=17, farbe=33, profession_1=2, professionsstufe_1=1, profession_2=0, professionsstufe_2=0, profession_3=0, professionsstufe_3=0, titel='der Ork', defaultname='Grischnakh', fix_profil='', dyn_profil='', geschlecht='m', volk=1" );
 			Sql( "DELETE FROM eventcharitems WHERE templateid=11001" );
 			Sql( "INSERT INTO eventcharitems SET templateid=11001, herstellungsid=11002, farbe=5, menge=1, equipped=0" );
+			Sql( "INSERT INTO eventcharitems SET templateid=11001, herstellungsid=11002, farbe=5, menge=2, equipped=0" );
 			Sql( "DELETE FROM endprodukte WHERE end_herstellungsid=11002" );
 			Sql( "INSERT INTO endprodukte SET end_herstellungsid=11002, klassenname='Item'" );
 
@@ -203,6 +204,12 @@ namespace Server.Tests
 				if ( item.ManufactureID == 11002 && !item.Deleted )
 					given = item;
 			Assert.Equal( 5, given.Hue );
+			// the row of two gives two items of their own, at his feet as his pack went with the old items
+			int atFeet = 0;
+			foreach ( Item item in pm.Map.GetItemsInRange( pm.Location, 0 ) )
+				if ( item.ManufactureID == 11002 )
+					atFeet++;
+			Assert.Equal( 3, atFeet );
 		}
 
 		[Fact]

@@ -101,12 +101,21 @@ namespace Server.ME.Commands
                                 {
                                     if(!item.Stackable)
                                     {
-                                        // Adds the same instance menge times, so a menge of 0 adds
-                                        // nothing and higher counts move one item again rather
-                                        // than making copies.
-                                        for(int ii = 0; ii < menge; ii++)
-                                            pm.AddToBackpack(item);
+                                        // Adds the item and then menge - 1 new copies, so a menge
+                                        // of 0 still gives one item.
+                                        pm.AddToBackpack(item);
+                                        for(int ii = 1; ii < menge; ii++)
+                                        {
+                                            Item copy = Engines.Manufacture.EndProduct.GetItem((ushort)persitems[i][0], ItemLogType.NeuCommand);
+                                            if(copy != null)
+                                            {
+                                                copy.Hue = item.Hue;
+                                                pm.AddToBackpack(copy);
+                                            }
+                                        }
                                     }
+                                    else
+                                        pm.AddToBackpack(item);
                                 }
                             }
                         }
