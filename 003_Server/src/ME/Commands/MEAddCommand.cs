@@ -309,9 +309,8 @@ namespace Server.ME.Commands
 			{
 				String iname = m_MaterialNames[i];
 				
-				// A match counts only when it starts at index 2 or later. For example, a name
-				// found at position 0 or 1 is not recognised.
-				if( str.IndexOf( iname) > 1)
+				// A match counts wherever it starts in the text, including at position 0.
+				if( str.IndexOf( iname) >= 0)
 				{
 					return (Material)Enum.Parse( typeof( Material), iname);
 				}
