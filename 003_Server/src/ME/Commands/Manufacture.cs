@@ -60,7 +60,7 @@ namespace Server.ME.Commands
 		    {
 		    	if ( targeted is PlayerMobile )
                 {
-				    // stopedDropTimer is never set here, so this target only reports crafting.
+				    // Both crafting and the resource drop timer of the target are stopped here.
 				    bool stopedManufacture = false;
 					bool stopedDropTimer = false;
 					
@@ -76,6 +76,13 @@ namespace Server.ME.Commands
 		    		{
 		    			player.ManufactureHandler.ManufactureInterrupted();
 		    			stopedManufacture = true;
+		    		}
+		    		if ( Engines.Manufacture.ItemDropTimer.Instances.Contains( player ) )
+		    		{
+		    			Engines.Manufacture.ItemDropTimer timer = (Engines.Manufacture.ItemDropTimer) Engines.Manufacture.ItemDropTimer.Instances[player];
+		    			timer.Stop();
+		    			Engines.Manufacture.ItemDropTimer.Instances.Remove( player );
+		    			stopedDropTimer = true;
 		    		}
 		    		
 		    		if ( stopedManufacture )
