@@ -40,8 +40,14 @@ namespace Server.ME.Commands
 							// equipping fails.
 							if ((byte)w[i][3] == 0 || !pm.EquipItem(startitem)) {
 								if (!startitem.Stackable) {
-									for ( int j = 0; j < anzahl; j++)
-									pm.Backpack.DropItem(startitem);
+									for ( int j = 0; j < anzahl; j++) {
+										if (j > 0) {
+											startitem = MEAddCommand.GetItem((ushort)w[i][0], Logging.ItemLogType.NeuCommand);
+											startitem.Hue = (int)w[i][1];
+											startitem.Quality = 65 + Utility.Random(20);
+										}
+										pm.Backpack.DropItem(startitem);
+									}
 								}
 								else {
 									pm.Backpack.DropItem(startitem);
