@@ -57,6 +57,8 @@ namespace Server.ME.Commands
 				
 				Mobile mob;
 				mob = GetChar( Text1 );
+				if ( mob == null)
+					mob = World.FindMobile( Text1 );
 				if ( mob != null)
 				{
 					if (mob.Map == Map.Internal)
@@ -120,6 +122,8 @@ namespace Server.ME.Commands
 				
 				Mobile mob;
 				mob = GetChar( Text1 );
+				if ( mob == null)
+					mob = World.FindMobile( Text1 );
 				if ( mob != null)
 				{
 					mob.MoveToWorld(new Point3D(args.Mobile.X+1, args.Mobile.Y-1, args.Mobile.Z), args.Mobile.Map);
