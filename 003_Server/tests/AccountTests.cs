@@ -144,6 +144,7 @@ namespace Server.Tests
 			{
 				Assert.Null( Database.ExecuteQuery( "SELECT 1" ) );
 				Assert.False( Database.Alive );
+				Timer.Slice();
 				Assert.True( DatabaseAliveThread.Active );
 				Assert.Contains( "rejected: DatabaseDown", ServerFixture.Run( NewClient(), "/login acct10005 geheim" ) );
 			}

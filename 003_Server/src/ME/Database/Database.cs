@@ -59,19 +59,24 @@ namespace Server.ME.Database
 			{
 				Console.WriteLine("Verbindung mit DB kann nicht aufgebaut werden");
 				m_Alive = false;
-				World.Broadcast(0x21,"Datenbank-Server nicht erreichbar. Alle Clients werden disconnected");
-				for(int i = 0; i < Server.Network.NetState.Instances.Count; ++i)
-				{
-					Server.Network.NetState item = (Server.Network.NetState)Server.Network.NetState.Instances[i];
-					item.Dispose(true);
-				}
-
-				World.Save();
-
-				DatabaseAliveThread.Start();
+				Timer.DelayCall( TimeSpan.Zero, new TimerCallback( DisconnectAndSave ) );
 			}
 
 			return null;
+		}
+
+		private static void DisconnectAndSave()
+		{
+			World.Broadcast(0x21,"Datenbank-Server nicht erreichbar. Alle Clients werden disconnected");
+			for(int i = 0; i < Server.Network.NetState.Instances.Count; ++i)
+			{
+				Server.Network.NetState item = (Server.Network.NetState)Server.Network.NetState.Instances[i];
+				item.Dispose(true);
+			}
+
+			World.Save();
+
+			DatabaseAliveThread.Start();
 		}
 		#endregion
 
