@@ -30,7 +30,7 @@ namespace Server.ME.Engines.Education
 					from.SendMessage( "Dieser Spieler nimmt bereits an einer Ausbildung teil" );
 
 				// Only a player who is already teaching can make the offer.
-				if( source.TeachingHandler != null )
+				else if( source.TeachingHandler != null )
 					source.TeachingHandler.OfferEducationTo( target );
 
 				// Reopens the management gump after the offer so the teacher sees the updated
