@@ -384,6 +384,14 @@ namespace Server.Tests
 
 			Assert.Contains( "Ihr koennt eure Waffe nicht mehr benutzen", client.State.Output.ToString() );
 			Assert.Null( pm.Backpack.FindItemByType( typeof( BasisPfeil ) ) );
+			// the refused weapon waits a whole swing before it is tried again
+			int ausdauer = pm.Ausdauer;
+			for ( int i = 0; i < 30; i++ )
+			{
+				System.Threading.Thread.Sleep( 10 );
+				Timer.Slice();
+			}
+			Assert.True( pm.Ausdauer >= ausdauer );
 			pm.FightingHandler.Opponent = null;
 			boar.Delete();
 		}

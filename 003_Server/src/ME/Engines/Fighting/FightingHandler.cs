@@ -113,7 +113,7 @@ namespace Server.ME.Engines.Fighting
 			set
 			{
 				// Order matters: the new opponent is stored before the region check, so in a
-				// no-fighting region the opponent is kept but no timers start.
+				// no-fighting region the opponent is kept and any running timers are stopped.
 				if (m_Owner.Deleted)
 					return;
 
@@ -122,7 +122,13 @@ namespace Server.ME.Engines.Fighting
 					m_Opponent = value;
 
 					if (value != null && !(m_Owner.Region.AllowFighting))
+					{
+						if (m_ExpireFightingTimer != null)
+							m_ExpireFightingTimer.Stop();
+						if (m_NextFightActionTimer != null)
+							m_NextFightActionTimer.Stop();
 						return;
+					}
 
 					// Clearing the opponent, or any unconscious or dead party, stops and drops
 					// both timers; a later non-null opponent creates fresh ones.
@@ -736,10 +742,11 @@ namespace Server.ME.Engines.Fighting
 						return;
 					}
 
-					// This failure returns without setting NextFightAction, so the check repeats
-					// on every tick.
+					// This failure sets NextFightAction, so the check repeats only after a full
+					// swing.
 					if (!weapon.CanAttack(m_Owner, m_Opponent))
 					{
+						NextFightAction = GetNextAttackTime();
 						if (DebugFighting)
 							m_Owner.SendMessage("Waffe - CanAttack nicht möglich");
 						m_Owner.SendMessage("Ihr koennt eure Waffe nicht mehr benutzen");
