@@ -274,7 +274,7 @@ namespace Server.Tests
 		{
 			int start = staff.State.Output.ToString().Length;
 			ServerFixture.Run( staff, command );
-			WaitFor( staff, gump );
+			WaitFor( staff, gump, start );
 			Match m = Regex.Match( staff.State.Output.ToString().Substring( start ), row + @".*?\(btn (\d+)\)" );
 			return ServerFixture.Run( staff, "/gump " + m.Groups[1].Value );
 		}
@@ -380,6 +380,11 @@ namespace Server.Tests
 			Assert.Equal( before, pm.Location );
 			Assert.Equal( "Verwarnt", Value( "SELECT comment FROM calls WHERE charid=14078" ) );
 			Assert.True( Logged( 14078, CharLogType.BUSSjailed ) && Logged( 14078, CharLogType.BUSScaseReleased ) );
+			// closing the window lists the complaint again
+			ServerFixture.Run( staff, "/gump 0" );
+			Assert.Equal( (sbyte)1, Value( "SELECT visible FROM calls WHERE charid=14078" ) );
+			ServerFixture.Run( staff, "/help" );
+			OpenRow( staff, "/gump 2", "[gump CasePG]", @"\(14077\) \| [^|]*\(14078\) \| " );
 
 			ServerFixture.Run( staff, "/gump 13" );
 			Assert.Null( Value( "SELECT callid FROM calls WHERE charid=14078" ) );

@@ -300,10 +300,9 @@ namespace Server.ME.Engines.Help
         {
             if (i == 0)
             {
-                // FindMobile returns null for an unknown serial, and the NetState access would
-                // then throw.
+                // FindMobile returns null for an unknown serial, which counts as offline.
                 Mobile test = World.FindMobile(m_serialopfer);
-                if (test.NetState != null)
+                if (test != null && test.NetState != null)
                 {
                     return true;
                 }
@@ -317,7 +316,7 @@ namespace Server.ME.Engines.Help
             if (i == 1)
             {
                 Mobile test = World.FindMobile(m_serialtaeter);
-                if (test.NetState != null)
+                if (test != null && test.NetState != null)
                 {
                     return true;
                 }
@@ -346,9 +345,21 @@ namespace Server.ME.Engines.Help
 
             // This serial is stored as the handler when an action claims an unassigned case.
             int bearbeiter = user.Serial;
+            bool fehltKlaeger = kaeger == null && (info.ButtonID == 2 || info.ButtonID == 4 || info.ButtonID == 5 || info.ButtonID == 7 || info.ButtonID == 11);
+            bool fehltBeklagter = beklagter == null && (info.ButtonID == 1 || info.ButtonID == 3 || info.ButtonID == 4 || info.ButtonID == 6 || info.ButtonID == 7);
+            if (fehltKlaeger || fehltBeklagter)
+            {
+                user.SendMessage("Fehler. Der Spieler existiert auf dem Server nicht.");
+                user.SendGump(new GMCaseDetail(user, m_id, m_charidtaeter, m_respons, m_casetime, m_charidopfer));
+                return;
+            }
             #region switch case
             switch (info.ButtonID)
             {
+                case 0:
+                    SecureClose();
+                    break;
+
                 #region "To Beklagter" Baton(1)
                 // Goes to the accused. If the accused is logged out (null or Internal map), the
                 // logout map and location are used instead. When no usable map is found, nothing
@@ -909,8 +920,8 @@ namespace Server.ME.Engines.Help
 
                 #region "Nachricht kläger" Baton(15)
                 case 15:
-                    // Messages can only go to players who are online. Online throws if the serial
-                    // finds no mobile.
+                    // Messages can only go to players who are online. Online returns false if the
+                    // serial finds no mobile.
                     if (Online(0))
                     {
                         user.SendGump(this);
@@ -994,8 +1005,8 @@ namespace Server.ME.Engines.Help
 
         #region "Case Visible"
         /// <summary>
-        /// Makes the call visible again in the shared case list when this window is closed by
-        /// force. It reverses the constructor's visible = 0.
+        /// Makes the call visible again in the shared case list when this window is closed. It
+        /// reverses the constructor's visible = 0.
         /// </summary>
         public override void SecureClose()
         {
