@@ -44,8 +44,7 @@ namespace Server.ME.Engines.Help
 		#endregion
 
 		/// <summary>
-		/// Row count from CountPages; ReadPages loops up to this value, so it must not exceed the
-		/// length of pages.
+		/// Row count from CountPages; it only decides whether the list query is run.
 		/// </summary>
 		public static long pagecount = -1;
 
@@ -228,7 +227,7 @@ namespace Server.ME.Engines.Help
 
 				// Index i follows the ORDER BY call_time DESC order, newest first; GMPG later uses
 				// the part index to reach the same row in pages.
-				for ( int i = 0; i < pagecount; i++ )
+				for ( int i = 0; i < pages.Length; i++ )
 				{
                     object[][] playerNameandSerResult = Database.Database.ExecuteQuery("SELECT name, serial FROM chars WHERE charid={0} AND aktiviert=1 AND testserver={1}", pages[i][4].ToString(), (int)Config.ServerType);
                     if (Database.Database.IsEmptyResult(playerNameandSerResult))
