@@ -147,7 +147,7 @@ namespace Server.ME.Engines.Help
 				AddPage(2);
 				AddLabel(486, 289, 0, "Nachricht 2 von "+m_pagecount);
 				//Buttons Pages
-				if (m_pagecount == 3)
+				if (m_pagecount >= 3)
 				{
 					AddButton(558, 311, 4005, 4007, (int)Buttons.Vor, GumpButtonType.Page, 3);
 				}
@@ -164,7 +164,7 @@ namespace Server.ME.Engines.Help
 				AddTextEntry(248, 350, 342, 127, 0, (int)Buttons.PageText, msgs[1]+page[0][2]);
 			}
 			
-			if (m_pagecount == 3)
+			if (m_pagecount >= 3)
 			{
 				GetPage(m_resultpagesid[2][0]);
 				id2 = ""+m_resultpagesid[2][0];
