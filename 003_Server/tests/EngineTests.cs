@@ -366,11 +366,16 @@ namespace Server.Tests
 			Point3D before = pm.Location;
 			Sql( "DELETE FROM calls WHERE charid=14078" );
 			Sql( "INSERT INTO calls SET charid=14078, charid_accusator=14077, call_type='B', call_time=NOW(), message='Er hat gedraengelt', visible=1" );
+			// a newer complaint by a blocked character is not listed and is deleted with the list
+			Login( 14079, "Gesperrter" );
+			Sql( "UPDATE chars SET block=1 WHERE charid=14079" );
+			Sql( "INSERT INTO calls SET charid=14078, charid_accusator=14079, call_type='B', call_time=NOW() + INTERVAL 1 MINUTE, message='Er hat geschubst', visible=1" );
 
 			Assert.Contains( "[browser] http://board.example/search.php", ServerFixture.Run( staff, "/help", "/gump 3" ) );
 			string detail = OpenRow( staff, "/gump 2", "[gump CasePG]", @"\(14077\) \| [^|]*\(14078\) \| " );
 			Assert.Contains( "Geschaedigter beschwerte sich über Draengler", detail );
 			Assert.Contains( "Er hat gedraengelt", detail );
+			Assert.Null( Value( "SELECT callid FROM calls WHERE charid_accusator=14079" ) );
 
 			ServerFixture.Run( staff, "/gump 3" );
 			Assert.True( pm.Jailed );

@@ -18,8 +18,8 @@ namespace Server.ME.Engines.Help
     public class GMCaseVerwaltung : Server.ME.Gumps.DynamicPageGumpPart
     {
         /// <summary>
-        /// Static fields are shared by all game masters. A concurrent listing can overwrite pages
-        /// while another CasePG still indexes into them.
+        /// Static fields are shared by all game masters. Each listing reads its results into locals,
+        /// and each CasePG keeps its own rows.
         /// </summary>
         public static object[][] result;
         public static object[][] pages;
@@ -148,6 +148,7 @@ namespace Server.ME.Engines.Help
         public static void CountPages(IAsyncResult ares)
         {
             PlayerMobile from = ares.AsyncState as PlayerMobile;
+            object[][] result;
 
             // The IsCompleted branch reads the result straight from the AsyncThread. Otherwise the
             // query is ended explicitly.
@@ -159,9 +160,9 @@ namespace Server.ME.Engines.Help
             if (result == null || result.Length == 0 || result[0].Length == 0)
                 return;
 
-            // The count is stored statically. ReadPages loops to this value, not to the number of
-            // rows it receives.
-            pagecount = (long)result[0][0];
+            // The count only decides whether rows are read. ReadPages loops over the rows it
+            // receives.
+            long pagecount = (long)result[0][0];
 
             if (pagecount > 0)
             {
@@ -179,6 +180,8 @@ namespace Server.ME.Engines.Help
             try
             {
                 ArrayList list = new ArrayList();
+                ArrayList rows = new ArrayList();
+                object[][] pages;
 
                 PlayerMobile from = ares.AsyncState as PlayerMobile;
 
@@ -191,7 +194,7 @@ namespace Server.ME.Engines.Help
                     return;
 
                 // le mes anzahl der Cases aus, die wir von der DB zur Anzeige bekommen
-                for (int i = 0; i < pagecount; ++i)
+                for (int i = 0; i < pages.Length; ++i)
                 {
                     Mobile taeter = null;
                     Mobile opfer = null;
@@ -212,7 +215,7 @@ namespace Server.ME.Engines.Help
                     if (Database.Database.IsEmptyResult(result_characcusator))
                     {
                         ErrorLog.Log(LoggingService.core, ErrorLogType.Error, "Das Auslesen von name, serial FROM chars WHERE charid_accusator={0} AND aktiviert='1' AND testserver='{1}' AND block='0'.(Caseverwaltung, ReadPages) => Lösche Pages dieses Chars");
-                        string query_page_where_charid_is_deleted_charid_accusator = "DELETE FROM calls WHERE charid={0}";
+                        string query_page_where_charid_is_deleted_charid_accusator = "DELETE FROM calls WHERE charid_accusator={0}";
                         queryparamter_characcusator = new object[1];
                         queryparamter_characcusator[0] = pages[i][4].ToString();
                         Database.Database.ExecuteNonQuery(query_page_where_charid_is_deleted_charid_accusator, queryparamter_characcusator);
@@ -258,12 +261,17 @@ namespace Server.ME.Engines.Help
                         pages[i][2].ToString(),
                         pages[i][3].ToString(), pages[i][4].ToString(),
                         opfer, taeter, nameopfer, nametaeter));
+                        rows.Add(pages[i]);
                     }
                 }
 
                 // CasePG is built only when at least one row survived.
                 if (list.Count != 0)
-                    from.SendGump(new CasePG(list));
+                {
+                    CasePG gump = new CasePG(list);
+                    gump.m_rows = rows;
+                    from.SendGump(gump);
+                }
                 else
                     from.SendMessage("Es liege keine Rufe vor");
             }
@@ -415,6 +423,8 @@ namespace Server.ME.Engines.Help
 
     public class CasePG : Server.ME.Gumps.DynamicPageGump
     {
+        internal ArrayList m_rows;
+
         /// <summary>
         /// This fixes the layout: 16 rows per page, 10px gaps, margins 26/20/60/20, a 22px button
         /// strip, and a page label format that takes the page number and page count.
@@ -451,8 +461,8 @@ namespace Server.ME.Engines.Help
         {
             switch (info.ButtonID)
             {
-                // This is the detail button of a row. Because rows were filtered, partidx indexes
-                // the static pages array, which may not be the same row as the one shown.
+                // This is the detail button of a row. partidx indexes the rows kept with this
+                // gump, in the same order as the rows shown.
                 case 3:
                     try
                     {
@@ -464,7 +474,8 @@ namespace Server.ME.Engines.Help
                         object[][] result_open_page;
                         string query_open_page = "SELECT visible FROM calls WHERE callid={0}";
                         object[] queryparam_open_page = new object[1];
-                        queryparam_open_page[0] = GMCaseVerwaltung.pages[partidx][0].ToString();
+                        object[] row = (object[])m_rows[partidx];
+                        queryparam_open_page[0] = row[0].ToString();
                         result_open_page = Database.Database.ExecuteQuery(query_open_page, queryparam_open_page);
 
                         // Details open only while the call is still visible (1). Any other value
@@ -472,9 +483,9 @@ namespace Server.ME.Engines.Help
                         if (!Database.Database.IsEmptyResult(result_open_page) && (sbyte)result_open_page[0][0] == 1)
                         {
                             sender.Mobile.SendGump(new GMCaseDetail(sender.Mobile,
-                                GMCaseVerwaltung.pages[partidx][0].ToString(), GMCaseVerwaltung.pages[partidx][1].ToString(),
-                                GMCaseVerwaltung.pages[partidx][2].ToString(), GMCaseVerwaltung.pages[partidx][3],
-                                GMCaseVerwaltung.pages[partidx][4].ToString()));
+                                row[0].ToString(), row[1].ToString(),
+                                row[2].ToString(), row[3],
+                                row[4].ToString()));
                         }
                         else
                         {
@@ -482,7 +493,7 @@ namespace Server.ME.Engines.Help
                         }
 
                         // The read is logged even when the complaint was already being handled.
-                        CharLog.Log(LoggingService.support, CharLogType.BUSScaseRead, sender.Mobile, GMCaseVerwaltung.pages[partidx][0].ToString());
+                        CharLog.Log(LoggingService.support, CharLogType.BUSScaseRead, sender.Mobile, row[0].ToString());
                     }
                     catch
                     {
