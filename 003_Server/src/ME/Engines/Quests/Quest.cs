@@ -81,6 +81,7 @@ namespace Server.ME.Engines.Quests
                      return;
                  }
                  m_Finished[from] = DateTime.Now;
+                 return;
             }
 
             if (Players.ContainsKey(from))
