@@ -46,19 +46,23 @@ namespace Server.Tests
 
 			Assert.Contains( "Ich bewahre für euch 12 Goldmünzen, 3 Silbermünzen und 45 Kupfermünzen auf", ServerFixture.Run( client, "wie ist mein kontostand" ) );
 			Assert.Contains( "12 | Goldstücke | 3 | Silberstücke | 45 | Kupferstücke", ServerFixture.Run( client, "ich will abheben" ) );
-			Assert.Contains( "Wünsche noch einen angenehmen Tag, der Herr!", ServerFixture.Run( client, "/gump 0 5=1 4=2 3=5" ) );
+			Assert.Contains( "Wünsche noch einen angenehmen Tag, der Herr!", ServerFixture.Run( client, "/gump 1 6=1 5=2 4=5" ) );
 			Assert.Equal( 11140, pm.GetBankKupfer( banker.Region ) );
 			Assert.Equal( new int[]{ 1, 2, 5 }, new int[]{ Coins( pm, typeof( MEGold ) ), Coins( pm, typeof( MESilber ) ), Coins( pm, typeof( MEKupfer ) ) } );
 
 			ServerFixture.Run( client, "bank" );
-			Assert.Contains( "Das ist mehr als sie bei mir besitzen!", ServerFixture.Run( client, "/gump 0 5=12" ) );
+			Assert.Contains( "Das ist mehr als sie bei mir besitzen!", ServerFixture.Run( client, "/gump 1 6=12" ) );
 			ServerFixture.Run( client, "bank" );
-			Assert.Contains( "Es wurde eingezahlt: 5 Kupfermünzen, 1 Goldmünzen.", ServerFixture.Run( client, "/gump 1 5=1 3=5" ) );
+			Assert.Contains( "Es wurde eingezahlt: 5 Kupfermünzen, 1 Goldmünzen.", ServerFixture.Run( client, "/gump 2 6=1 4=5" ) );
 			Assert.Equal( 12145, pm.GetBankKupfer( banker.Region ) );
 			ServerFixture.Run( client, "bank" );
-			Assert.Contains( "Es tut mir Leid, aber sie haben nicht soviel geld", ServerFixture.Run( client, "/gump 1 4=3" ) );
+			Assert.Contains( "Es tut mir Leid, aber sie haben nicht soviel geld", ServerFixture.Run( client, "/gump 2 5=3" ) );
 			ServerFixture.Run( client, "bank" );
-			Assert.Contains( "Dann vielleicht ein nächstes mal", ServerFixture.Run( client, "/gump 2" ) );
+			Assert.Contains( "Dann vielleicht ein nächstes mal", ServerFixture.Run( client, "/gump 3" ) );
+			// closing the gump by right-click answers button 0: nothing is paid out
+			ServerFixture.Run( client, "bank" );
+			Assert.DoesNotContain( "angenehmen Tag", ServerFixture.Run( client, "/gump 0 4=5" ) );
+			Assert.Equal( 12145, pm.GetBankKupfer( banker.Region ) );
 			banker.Delete();
 		}
 

@@ -12,7 +12,7 @@ namespace Server.ME.Gumps
 	{
 		public enum Buttons
 		{
-			Button2,
+			Button2 = 1,
 			Button3,
 			Button4,
 			TextEntry1,
