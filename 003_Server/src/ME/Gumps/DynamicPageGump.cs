@@ -202,10 +202,9 @@ namespace Server.ME.Gumps
                             else if (entry[j] is GumpCheck)
                             {
                                 GumpCheck G = (GumpCheck)entry[j];
-                                // Switch IDs are not offset here, yet OnResponse divides them by
-                                // 50. Only IDs that already carry the part offset will be routed
-                                // to the right part.
-                                AddCheck(G.X + m_MarginLeft, G.Y + offset, G.InactiveID, G.ActiveID, G.InitialState, G.SwitchID);
+                                // Switch IDs are offset the same way, so OnResponse can route
+                                // them to the right part by dividing by 50.
+                                AddCheck(G.X + m_MarginLeft, G.Y + offset, G.InactiveID, G.ActiveID, G.InitialState, (G.SwitchID + i * 50));
                             }
                             else if (entry[j] is GumpHtml)
                             {
@@ -245,21 +244,21 @@ namespace Server.ME.Gumps
                             else if (entry[j] is GumpRadio)
                             {
                                 GumpRadio G = (GumpRadio)entry[j];
-                                AddRadio(G.X + m_MarginLeft, G.Y + offset, G.InactiveID, G.ActiveID, G.InitialState, G.SwitchID);
+                                AddRadio(G.X + m_MarginLeft, G.Y + offset, G.InactiveID, G.ActiveID, G.InitialState, (G.SwitchID + i * 50));
                             }
                             else if(entry[j] is GumpTextEntry)
                             {
                                 GumpTextEntry G = (GumpTextEntry)entry[j];
-                                // Text entry IDs are also left unshifted while OnResponse decodes
+                                // Text entry IDs are offset the same way, so OnResponse can decode
                                 // them with / 50.
-                                AddTextEntry(G.X + m_MarginLeft, G.Y + offset, G.Width, G.Height, G.Hue, G.EntryID, G.InitialText, G.NumbersOnly, G.HiddenText, G.FontType); 
+                                AddTextEntry(G.X + m_MarginLeft, G.Y + offset, G.Width, G.Height, G.Hue, (G.EntryID + i * 50), G.InitialText, G.NumbersOnly, G.HiddenText, G.FontType); 
                             }
                             else if(entry[j] is GumpTextButton)
                             {
                                 GumpTextButton G = (GumpTextButton)entry[j];
-                                // GumpTextButton positions are taken as they are, without the
-                                // margin or the row offset.
-                                AddTextButton(G.X, G.Y, G.Hoehe, G.Breite, G.ReturnNumber, G.Text, G.Font, G.UpHue, G.DownHue, G.MoveOverHue, G.BackgroundUpID, G.BackgroundDownID, G.BackgroundMoveOverID, G.BackgroundUpHue, G.BackgroundDownHue, G.BackgroundMoveOverHue, G.Type, G.Param);
+                                // GumpTextButton positions get the margin and the row offset, and
+                                // the return number carries the part offset like button IDs.
+                                AddTextButton(G.X + m_MarginLeft, G.Y + offset, G.Hoehe, G.Breite, (G.ReturnNumber + i * 50), G.Text, G.Font, G.UpHue, G.DownHue, G.MoveOverHue, G.BackgroundUpID, G.BackgroundDownID, G.BackgroundMoveOverID, G.BackgroundUpHue, G.BackgroundDownHue, G.BackgroundMoveOverHue, G.Type, G.Param);
                             }
                         }
                     }
