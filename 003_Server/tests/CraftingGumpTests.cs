@@ -119,6 +119,11 @@ namespace Server.Tests
 			RunUntil( client, "Die Herstellung verlief erfolgreich", "/gump 11 0=1" );
 			Assert.Contains( World.Items.Values.Cast<Item>(), i => i.ManufactureID == 13000 && !i.Deleted && i.Location == pm.Location );
 			bench.Delete();
+
+			// a product without its row in the database still shows its gump
+			foreach ( string line in new string[]{ "[H", "/gump 1400", "/gump 1401" } )
+				RunUntil( client, "[gump Categorized", line );
+			Assert.Contains( "[gump ManufactureOOCInfoGump]", ServerFixture.Run( client, "/gump 23999" ) );
 		}
 	}
 }

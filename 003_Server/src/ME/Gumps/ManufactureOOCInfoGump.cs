@@ -116,7 +116,7 @@ namespace Server.ME.Gumps
 		private string GetHtmlText()
 		{
 			// With a missing product row the description is the error text and the resource arrays
-			// were never set, so the loop below would meet null arrays.
+			// are empty, so the loop below adds no resource lines.
 			StringBuilder sb = new StringBuilder( m_Description );
 			
 			sb.AppendFormat("<br><br>Werkzeug: {0}<br>Container: {1}<br>Anleitung: {2}<br><br>", m_ToolTypeName, m_ContainerTypeName, m_InstructionID == 0 ? "Keine" : m_InstructionName );
@@ -186,6 +186,9 @@ namespace Server.ME.Gumps
 			else
 			{
 				SetErrorStrings();
+				m_ResourceIDs = new ushort[0];
+				m_ResourceAmounts = new int[0];
+				m_ResourceDescriptions = new string[0];
 			}
 			
 			return false;
