@@ -66,8 +66,8 @@ namespace Server.Tests
 			near.MoveToWorld( new Point3D( pm.X + 1, pm.Y + 1, pm.Z ), pm.Map );
 			far.MoveToWorld( new Point3D( pm.X + 5, pm.Y + 5, pm.Z ), pm.Map );
 
-			Assert.Contains( "(btn 2 Platten umschalten)", ServerFixture.Run( gm, "/use " + Hex( linker ) ) );
-			Assert.Contains( "umzuschaltenden Platten", ServerFixture.Run( gm, "/gump 2" ) );
+			Assert.Contains( "(btn 3 Platten umschalten)", ServerFixture.Run( gm, "/use " + Hex( linker ) ) );
+			Assert.Contains( "umzuschaltenden Platten", ServerFixture.Run( gm, "/gump 3" ) );
 			ServerFixture.Run( gm, String.Format( "/target {0} {1} {2}", pm.X, pm.Y, pm.Z ), String.Format( "/target {0} {1} {2}", pm.X + 2, pm.Y + 2, pm.Z ) );
 
 			Assert.Equal( new int[]{ 33, 0 }, new int[]{ near.Hue, far.Hue } );

@@ -907,7 +907,7 @@ namespace Server.Tests
 			ToggleTileLinker linker = new ToggleTileLinker();
 			gm.State.Mobile.AddToBackpack( linker );
 			Assert.Contains( "[gump ToggleTileLinkerGump]", Run( gm, "/use " + Hex( linker ) ) );
-			Run( gm, "/gump 1", String.Format( "/target {0} {1} 0", pm.X, pm.Y ), String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
+			Run( gm, "/gump 2", String.Format( "/target {0} {1} 0", pm.X, pm.Y ), String.Format( "/target {0} {1} 0", pm.X + 2, pm.Y ) );
 			Assert.Equal( 0, step.Hue );
 			Assert.Equal( 7, side.Hue );
 			Assert.Equal( 0, far.Hue );

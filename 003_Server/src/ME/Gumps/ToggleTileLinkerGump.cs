@@ -10,9 +10,9 @@ namespace Server.ME.Gumps
 	public class ToggleTileLinkerGump : Server.Gumps.Gump
 	{
 		/// <summary>
-		/// Button IDs are the enum values 0, 1 and 2 in this order.
+		/// Button IDs are the enum values 1, 2 and 3 in this order.
 		/// </summary>
-		public enum Buttons { btnLink, btnReset, btnToggle }
+		public enum Buttons { btnLink = 1, btnReset, btnToggle }
 
 		private ToggleTileLinker m_linker;
 		private Mobile m_mob;
