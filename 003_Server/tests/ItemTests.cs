@@ -855,6 +855,10 @@ namespace Server.Tests
 			Assert.True( first.Deleted );
 			Assert.True( second.Deleted );
 			Assert.Equal( Config.DeathItemColors[1], second.Hue );
+
+			// a gate read from a save keeps its serial
+			ME.Items.Death.DeathGate gate = new ME.Items.Death.DeathGate( 0 );
+			Assert.Equal( gate.Serial, Reloaded( gate ).Serial );
 		}
 
 		[Fact]

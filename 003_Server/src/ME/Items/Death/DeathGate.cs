@@ -32,7 +32,7 @@ namespace Server.ME.Items.Death
 			Delete();
 		}
 
-		public DeathGate( Serial s )
+		public DeathGate( Serial s ): base( s )
 		{
 		}
 
