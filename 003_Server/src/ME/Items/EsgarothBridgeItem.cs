@@ -82,9 +82,12 @@ namespace Server.ME.Items
 		{
 			base.Serialize( writer );
 
-			writer.Write( (int) 0 ); // version
+			writer.Write( (int) 1 ); // version
 
 			writer.Write( m_BaseObj );
+			writer.Write( m_Level );
+			writer.Write( m_Changing );
+			writer.Write( m_BridgeTimer != null );
 		}
 
 		public override void Deserialize( GenericReader reader ) //Wiederherstellen persistenter Daten
@@ -93,6 +96,18 @@ namespace Server.ME.Items
 
 			int version = reader.ReadInt();
 			m_BaseObj = reader.ReadItem() as EsgarothBridge;
+
+			if( version >= 1 )
+			{
+				m_Level = reader.ReadInt();
+				m_Changing = reader.ReadBool();
+
+				if( reader.ReadBool() )
+				{
+					m_BridgeTimer = new BridgeTimer( this, !m_Changing );
+					m_BridgeTimer.Start();
+				}
+			}
 		}
 
 		private class BridgeTimer : Timer
@@ -118,6 +133,11 @@ namespace Server.ME.Items
 				this.m_Bridge = bridge;
 
 				Priority = TimerPriority.OneSecond;
+			}
+
+			public BridgeTimer( EsgarothBridgeItem bridge, bool opening ) : this( bridge )
+			{
+				this.m_Opening = opening;
 			}
 
 			protected override void OnTick()
