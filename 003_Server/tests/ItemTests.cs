@@ -797,7 +797,12 @@ namespace Server.Tests
 			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
 			WaitUntil( () => Value( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) != null );
 			Assert.NotNull( Value( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) );
+
+			// a deleted spawner puts nothing more on its spot
 			spawner.Delete();
+			pm.AddToBackpack( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Single( i => i.ManufactureID == 12054 ) );
+			Elapse( typeof( ItemSpawner ) );
+			Assert.Empty( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
 		}
 
 		[Fact]

@@ -40,6 +40,13 @@ namespace Server.ME.Items
 		{
 		}
 
+		public override void OnDelete()
+		{
+			if(m_Timer!=null)
+				m_Timer.Stop();
+			base.OnDelete();
+		}
+
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
