@@ -579,6 +579,12 @@ namespace Server.Tests
 			Assert.Equal( 1999, torch.ItemID );
 			Assert.True( oil.Deleted );
 			Assert.Equal( TimeSpan.FromMinutes( 1 ), torch.Duration );
+
+			// a light without a burning time burns without end and can be lit
+			AddProduct( 12047, "Kerze", "Lichtquelle", 2000, 2001, 0, 0, 0, 0, 12040, 12041, 0, 1, 1 );
+			Item candle = Make( 12047 );
+			pm.AddToBackpack( candle );
+			Assert.Contains( "Womit wollt ihr diese Lichtquelle entzünden?", Run( client, "/use " + Hex( candle ) ) );
 		}
 
 		[Fact]

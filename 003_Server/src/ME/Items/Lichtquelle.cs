@@ -295,7 +295,7 @@ namespace Server.ME.Items
                     return;
                 }
 
-                bool Ignitable = (!m_BurntOut) && (m_Duration > TimeSpan.Zero);
+                bool Ignitable = (!m_BurntOut) && (m_Duration >= TimeSpan.Zero);
                 // Refilling needs a refill ID and a re-flammable light that is either burnt out or
                 // has a time limit.
                 bool Fillable = m_RefillManufactureID != 0 && m_ReFlammable && (m_BurntOut || m_Duration != TimeSpan.Zero);
