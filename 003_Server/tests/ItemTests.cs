@@ -617,6 +617,7 @@ namespace Server.Tests
 
 			Run( client, "/use " + Hex( lantern ) );
 			Assert.True( lantern.Burning );
+			Assert.Equal( 10208, lantern.ItemID );
 			Assert.Equal( LightType.Circle300, lantern.Light );
 			Run( client, "/use " + Hex( lantern ) );
 			Assert.Equal( 10213, lantern.ItemID );

@@ -22,7 +22,7 @@ namespace Server.ME.Items.Lights
 				}
 				else
 				{
-					return 1337 + 664231;
+					return 10208;
 				}
 			}
 		}
