@@ -296,9 +296,8 @@ namespace Server.ME.Items.Manufacture
             {
                 for (int i = 0; i < mob.Professions.Length; i++)
                 {
-                    // Unlike the first loop, this one does not check for null entries in
-                    // Professions.
-                    if (mob.Professions[i].ID == ProfessionID.Gelehrter)
+                    // Like the first loop, this one skips null entries in Professions.
+                    if (mob.Professions[i] != null && mob.Professions[i].ID == ProfessionID.Gelehrter)
                     {
                         rsk += 0;
                         int _mstufe = (int)m_MinimumGelehrterStufe;
