@@ -688,6 +688,8 @@ namespace Server.Tests
 			Assert.Contains( "Ihr zieht den Hebel", Run( client, "/use " + Hex( lever ) ) );
 			Assert.Equal( dest, pm.Location );
 			Assert.Equal( 4245, lever.ItemID );
+			// saved while resting, it rests on after the restart
+			lever = Reloaded( lever );
 
 			pm.MoveToWorld( start, pm.Map );
 			Run( client, "/use " + Hex( lever ) );

@@ -152,6 +152,8 @@ namespace Server.ME.Items.Misc
             m_Text = reader.ReadString();
             m_TextSelf = reader.ReadString();
 
+            if (!m_is_active)
+                Timer.DelayCall(m_Delay, new TimerCallback(set_active));
         }
 
         public bool CheckRange(Point3D loc, int range)
