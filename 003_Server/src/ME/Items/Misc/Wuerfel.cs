@@ -74,7 +74,7 @@ namespace Server.ME.Items.Misc
 
         double Throw()
         {
-            return Math.Min(Math.Max(Math.Round(Utility.RandomDouble() * 5 + 1 + m_Mittelwert - 3.5), 1), 6);
+            return Math.Min(Math.Max(Math.Floor(Utility.RandomDouble() * 6 + 1 + m_Mittelwert - 3.5), 1), 6);
         }
 
         public static void AnzahlCallback(Mobile from, Item item)
