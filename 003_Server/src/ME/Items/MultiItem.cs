@@ -85,12 +85,14 @@ namespace Server.ME.Items
 					{
 						Item item = m_Items[i] as Item;
                         item.Quality = this.Quality;
+                        if (this.Amount > 1 && item.Stackable)
+                            item.Amount *= Amount;
 						// The item drops at the bundle's location if the backpack refuses it.
 						if(!m.AddToBackpack(item))
 							item.MoveToWorld(Location, this.Map);
                         // The bundle amount multiplies the contents. At amount 3, a stackable
                         // entry of 5 becomes 15, and a non-stackable entry gains 2 copies.
-                        if (this.Amount > 1)
+                        if (this.Amount > 1 && !item.Stackable)
                         {
                             if (item.Stackable)
                                 item.Amount *= Amount;
@@ -108,7 +110,10 @@ namespace Server.ME.Items
 		
 		public override void OnMapChange()
 		{
-            // Any map change unpacks the contents onto the bundle's location.
+            // A map change to a world map, outside any container, unpacks the contents onto the
+            // bundle's location.
+            if (Parent != null || this.Map == Map.Internal)
+                return;
             for (int i = 0; i < m_Items.Count; i++)
             {
                 Item item = m_Items[i] as Item;
