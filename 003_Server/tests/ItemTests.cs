@@ -762,6 +762,9 @@ namespace Server.Tests
 			Elapse( typeof( Spawnstein ) );
 			Assert.False( stone.NPC.Deleted );
 			stone.NPC.Delete();
+			stone.Radius = 3;
+			stone = Reloaded( stone );
+			Assert.Equal( 3, stone.Radius );
 			stone.Delete();
 		}
 

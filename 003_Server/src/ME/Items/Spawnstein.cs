@@ -85,10 +85,10 @@ namespace Server.ME.Items
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
-			writer.Write( (int) 0 ); // Version
+			writer.Write( (int) 1 ); // Version
 
-			// m_Radius is not written, so after a reload it is 0 and NPCs spawn on the stone
-			// itself.
+			// Version 1 stores m_Radius first.
+			writer.Write( (int) m_Radius );
 			writer.Write( (int) m_Spawnzeit );
 			writer.Write( (int) m_SpawnIntervalMinutes );
 			writer.Write( m_MonsterID );
@@ -102,6 +102,8 @@ namespace Server.ME.Items
 
 			int version = reader.ReadInt();
 
+			if ( version >= 1 )
+				m_Radius = reader.ReadInt();
 			m_Spawnzeit = reader.ReadInt();
 			m_SpawnIntervalMinutes = reader.ReadInt();
 			m_MonsterID = reader.ReadUShort();
