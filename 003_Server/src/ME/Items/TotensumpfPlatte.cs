@@ -93,7 +93,7 @@ namespace Server.ME.Items
 		public Item GetRandomItem(Container cont)
 		{
 			ArrayList ar = cont.Items;
-			Random r = new Random(0);
+			Random r = new Random();
 
 			int i = r.Next( 0, ar.Count );
 			return (Item)ar[i];
