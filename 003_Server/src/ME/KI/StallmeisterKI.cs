@@ -118,7 +118,7 @@ namespace Server.ME.KI
 		{  
 			base.OnSpeech(e);
 			
-			if (!e.Mobile.InRange(Mobile.Location, 4, 10) && e.Handled && e.Speech.IndexOf(" ") == e.Speech.LastIndexOf(" "))
+			if (!e.Mobile.InRange(Mobile.Location, 4, 10) || e.Handled || !(e.Mobile is PlayerMobile))
 				return;
 			
 			string txt = e.Speech.ToLower();
@@ -216,7 +216,12 @@ namespace Server.ME.KI
 				ArrayList ary = new ArrayList(ary_count);
 
 				for(int i = 0; i < ary_count; i++)
-					ary.Add(reader.ReadMobile());
+				{
+					Mobile stabled = reader.ReadMobile();
+
+					if (stabled != null)
+						ary.Add(stabled);
+				}
 
 				// The animals were already read, so the stream stays in step even when the owner
 				// is gone. That owner's entry is dropped.
