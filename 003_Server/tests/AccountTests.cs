@@ -175,6 +175,12 @@ namespace Server.Tests
 
 			Assert.NotNull( Rows( "SELECT COUNT(*) FROM logdb.me_logs WHERE service='server' AND typ=0 AND accountid IS NULL AND meldung IS NULL HAVING COUNT(*)>{0}", saves ) );
 			Assert.Equal( (int)ErrorLogType.SQLQuery, Rows( "SELECT typ FROM logdb.me_logs WHERE meldung LIKE '%{0}%'", marker )[0][0] );
+
+			// a backslash in the text is written as it is
+			string folder = "Ordner" + Guid.NewGuid().ToString( "N" );
+			OtherLog.Log( OtherLogType.Debug, folder + "\\" );
+			WaitUntil( () => Value( "SELECT meldung FROM logdb.me_logs WHERE meldung LIKE '{0}%'", folder ) != null );
+			Assert.Equal( folder + "\\", Value( "SELECT meldung FROM logdb.me_logs WHERE meldung LIKE '{0}%'", folder ) );
 		}
 	}
 }

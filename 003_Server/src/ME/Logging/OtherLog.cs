@@ -9,10 +9,10 @@ namespace Server.ME.Logging
     {
         public static void Log(OtherLogType type, string message, string special)
         {
-            // Quotes are stripped because the values are placed inside the quoted '{n}'
-            // placeholders of the query text.
-            message = CoreLog.RemoveQuotes(message);
-            special = CoreLog.RemoveQuotes(special);
+            // Quotes are stripped and backslashes escaped because the values are placed inside
+            // the quoted '{n}' placeholders of the query text.
+            message = CoreLog.EscapeSql(CoreLog.RemoveQuotes(message));
+            special = CoreLog.EscapeSql(CoreLog.RemoveQuotes(special));
 
             string query = "INSERT DELAYED INTO logdb.me_logs(service, testserver, zeit, typ, meldung, spezial) VALUES " +
             "('server', '{0}', '{1}', '{2}', '{3}', '{4}')";
@@ -34,7 +34,7 @@ namespace Server.ME.Logging
         /// </summary>
         public static void Log(OtherLogType type, string message)
         {
-            message = CoreLog.RemoveQuotes(message);
+            message = CoreLog.EscapeSql(CoreLog.RemoveQuotes(message));
 
             string query = "INSERT DELAYED INTO logdb.me_logs(service, testserver, zeit, typ, meldung) VALUES " +
             "('server', '{0}', '{1}', '{2}', '{3}')";
