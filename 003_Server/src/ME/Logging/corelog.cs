@@ -35,7 +35,7 @@ namespace Server.ME.Logging
 				}
 				else
 				{
-					CoreLog.Log( type );
+					CoreLog.Log( type, message );
 				}
 			}
 			else
