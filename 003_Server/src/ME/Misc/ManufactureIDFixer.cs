@@ -66,14 +66,14 @@ namespace Server.ME.Misc
                     oldid = (ushort)data[i][0];
                     oldressources = data[i][1].ToString();
 
-                    // ID mapping: below 15000 stays the same, up to 21499 loses 19000 (20000
+                    // ID mapping: below 15000 stays the same, 19000 up to 21499 loses 19000 (20000
                     // becomes 1000), and above 64900 loses 62000 (65000 becomes 3000). Anything
                     // else is logged and kept.
                     if (oldid < 15000)
                     {
                         newid = oldid; //nix geht schief
                     }
-                    else if (oldid < 21500)
+                    else if (oldid >= 19000 && oldid < 21500)
                     {
                         newid = (ushort)(oldid - 19000);
                     }
@@ -128,11 +128,11 @@ namespace Server.ME.Misc
                 // column gets the same shifts as the main mapping.
                 for (int i = 0; i < 11; ++i)
                 {
-                    // The lower bound of 500 skips small values. Values above 64000 are handled by
+                    // Only values from 19000 to 21499 lose 19000. Values above 64000 are handled by
                     // the statement that subtracts 62000.
-                    Database.Database.ExecuteNonQuery("UPDATE item_interface.endprodukte SET int_{0} = int_{0} - 19000 WHERE klassenname='MultiItem' AND int_{0} > 500 AND int_{0} < 64000", i);
+                    Database.Database.ExecuteNonQuery("UPDATE item_interface.endprodukte SET int_{0} = int_{0} - 19000 WHERE klassenname='MultiItem' AND int_{0} >= 19000 AND int_{0} < 21500", i);
                     Database.Database.ExecuteNonQuery("UPDATE item_interface.endprodukte SET int_{0} = int_{0} - 62000 WHERE klassenname='MultiItem' AND int_{0} > 64000", i);
-                    Database.Database.ExecuteNonQuery("UPDATE server.endprodukte SET int_{0} = int_{0} - 19000 WHERE klassenname='MultiItem' AND int_{0} > 500 AND int_{0} < 64000", i);
+                    Database.Database.ExecuteNonQuery("UPDATE server.endprodukte SET int_{0} = int_{0} - 19000 WHERE klassenname='MultiItem' AND int_{0} >= 19000 AND int_{0} < 21500", i);
                     Database.Database.ExecuteNonQuery("UPDATE server.endprodukte SET int_{0} = int_{0} - 62000 WHERE klassenname='MultiItem' AND int_{0} > 64000", i);
                 }
             }
@@ -170,7 +170,7 @@ namespace Server.ME.Misc
                 {
                     newid = oldid; //nix geht schief
                 }
-                else if (oldid < 21500)
+                else if (oldid >= 19000 && oldid < 21500)
                 {
                     newid = (ushort)(oldid - 19000);
                 }
