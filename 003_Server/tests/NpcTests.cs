@@ -239,6 +239,7 @@ namespace Server.Tests
 			ServerFixture.Run( client, "/use " + Hex( horse ) );
 			Assert.Equal( new int[]{ 300, 100 }, new int[]{ pm.MovementWalkingDelay, pm.MovementRunningDelay } );
 			horse.Rider = null;
+			Assert.Null( horse.Rider );
 
 			ConsoleClient staff = Login( 13024, "Stallwache", AccessFlag.TechAdmin, level: "GameMaster" );
 			staff.State.Mobile.MoveToWorld( pm.Location, pm.Map );

@@ -702,7 +702,10 @@ namespace Server.ME.Mobiles
 
 				case 1:
 					{
-						m_ReitItem = (MountItem) reader.ReadItem();
+						MountItem reitItem = (MountItem) reader.ReadItem();
+						if (m_ReitItem != null && m_ReitItem != reitItem)
+							m_ReitItem.Delete();
+						m_ReitItem = reitItem;
 						m_ReitItemID = (int) reader.ReadInt();
 						m_Rider = (Mobile) reader.ReadMobile();
 						break;
@@ -1371,7 +1374,7 @@ namespace Server.ME.Mobiles
 
 		public override bool OnDragDrop(Mobile from, Item dropped)
 		{
-			if (m_KI.HandlesOnDragDrop)
+			if (m_KI != null && m_KI.HandlesOnDragDrop)
 				return this.KI.OnDragDrop(from, dropped);
 			return base.OnDragDrop(from, dropped);
 		}
@@ -1514,6 +1517,8 @@ namespace Server.ME.Mobiles
 
 					if (m_ReitItem != null)
 						m_ReitItem.Internalize();
+
+					m_Rider = null;
 				}
 				else
 				{
