@@ -671,19 +671,22 @@ namespace Server.Tests
 			Sql( "INSERT INTO npc_type SET id=14150, name_interface='Postmeister', freigeschalten=1, xp_klassen=1, kis_id=6, name='Postmeister', bodyid=400, skill_rest=0, kann_schwimmen=0, lebensenergie_max=50, lebensenergie_min=40, ausdauer_max=50, ausdauer_min=40, geschwindigkeit_normal=400, geschwindigkeit_max=200, sichtweite=10, hoerweite=10, virtueller_ruestungswert=0, animation_hoehe=1, animation_breite=1, schaden_min=1, schaden_max=3, reitbar=0, delay_gehen=400, delay_rennen=200" );
 			Sql( "DELETE FROM vendoren WHERE id=14150" );
 			Sql( "INSERT INTO vendoren SET id=14150, serial=0, name='Postmeister', titel='', profil='', startx={0}, starty={1}, startz={2}, startmap=0, max_distanz_zu_start=5, npc_type_id=14150, kis_override_id=6", pm.X + 1, pm.Y, pm.Z );
-			Sql( "DELETE FROM questbausteine WHERE id IN (14150, 14151)" );
+			Sql( "DELETE FROM questbausteine WHERE id IN (14149, 14150, 14151)" );
 			Sql( "INSERT INTO questbausteine SET id=14150, aktion='GibItems', `trigger`='arbeit', trigger_satz='Bringt diesen Brief zurueck'" );
-			Sql( "INSERT INTO questbausteine SET id=14151, vorgaenger=14150, aktion='NimmItems', `trigger`='brief', trigger_satz='Danke fuer den Brief', vorgaenger_nicht_erfuellt_satz='Welcher Brief?', gib_items_nicht_vorhanden_satz='Wo ist der Brief?'" );
+			// the last step follows a step of a smaller id, so the vendor reads it before its predecessor
+			Sql( "INSERT INTO questbausteine SET id=14149, vorgaenger=14150, aktion='NurSprache', `trigger`='hafen', trigger_satz='Dann zurueck mit dem Brief'" );
+			Sql( "INSERT INTO questbausteine SET id=14151, vorgaenger=14149, aktion='NimmItems', `trigger`='brief', trigger_satz='Danke fuer den Brief', vorgaenger_nicht_erfuellt_satz='Welcher Brief?', gib_items_nicht_vorhanden_satz='Wo ist der Brief?'" );
 			Sql( "DELETE FROM questbausteine_herstellung WHERE questbausteine_id IN (14150, 14151)" );
 			Sql( "INSERT INTO questbausteine_herstellung (questbausteine_id, herstellungsid, amount, nimm) VALUES (14150, 14150, 1, 0), (14151, 14150, 1, 1)" );
 			Sql( "DELETE FROM vendoren_questbausteine WHERE vendoren_ID=14150" );
-			Sql( "INSERT INTO vendoren_questbausteine (questbausteine_id, vendoren_ID) VALUES (14150, 14150), (14151, 14150)" );
+			Sql( "INSERT INTO vendoren_questbausteine (questbausteine_id, vendoren_ID) VALUES (14149, 14150), (14150, 14150), (14151, 14150)" );
 			ME.Mobiles.MEVendor vendor = new ME.Mobiles.MEVendor( 14150 );
 			Sql( "DELETE FROM vendoren WHERE id=14150" );
 
 			Assert.Contains( "[say Postmeister] Welcher Brief?", ServerFixture.Run( player, "hier ist der brief" ) );
 			Assert.Contains( "[say Postmeister] Bringt diesen Brief zurueck", ServerFixture.Run( player, "habt ihr arbeit?" ) );
 			Assert.Equal( 1, Count( 14150, pm ) );
+			Assert.Contains( "[say Postmeister] Dann zurueck mit dem Brief", ServerFixture.Run( player, "war ich am hafen?" ) );
 			Assert.Contains( "[say Postmeister] Danke fuer den Brief", ServerFixture.Run( player, "hier ist der brief" ) );
 			Assert.Equal( 0, Count( 14150, pm ) );
 			vendor.Delete();

@@ -217,7 +217,7 @@ namespace Server.ME.Mobiles
 		/// <summary>
 		/// Rebuilds m_Quests from the quest blocks of this vendor. A block whose PreviousID is
 		/// uint.MaxValue starts a new quest. Any other block joins the quest that already holds its
-		/// predecessor, and is dropped if that predecessor has not been placed yet.
+		/// predecessor, and is dropped if that predecessor is never placed.
 		/// </summary>
 		private void QuestbausteineSync()
 		{
@@ -232,21 +232,35 @@ namespace Server.ME.Mobiles
 			if( Database.Database.IsEmptyResult( res ) )
 				return;
 
+			ArrayList pending = new ArrayList();
 			for( int i = 0; i < res.Length; i++ )
+				pending.Add( new Questbaustein( res[i] ) );
+
+			bool placed = true;
+			while( placed && pending.Count > 0 )
 			{
-				Questbaustein baust = new Questbaustein( res[i] );
-				Quest quest = null;
-
-				if( baust.PreviousID == uint.MaxValue )
+				placed = false;
+				for( int i = 0; i < pending.Count; i++ )
 				{
-					quest = new Quest();
-					m_Quests.Add( quest );
-				}
-				else
-					quest = FindQuestByPreviousID( baust.PreviousID );
+					Questbaustein baust = (Questbaustein)pending[i];
+					Quest quest = null;
 
-				if( quest != null )
-					quest.Questbausteine.Add( baust );
+					if( baust.PreviousID == uint.MaxValue )
+					{
+						quest = new Quest();
+						m_Quests.Add( quest );
+					}
+					else
+						quest = FindQuestByPreviousID( baust.PreviousID );
+
+					if( quest != null )
+					{
+						quest.Questbausteine.Add( baust );
+						pending.RemoveAt( i );
+						i--;
+						placed = true;
+					}
+				}
 			}
 		}
 
