@@ -19,9 +19,9 @@ namespace Server.ME.Network
 			if (mac.Length != 6)
 				throw new Exception("This is not a MAC!");
 
-			this.mInternal = mac[0] << 8 |
-				mac[1] | mac[2] << 24 |
-				mac[3] << 16 | mac[4] << 8 | mac[5];
+			this.mInternal = (long)mac[0] << 40 |
+				(long)mac[1] << 32 | (long)mac[2] << 24 |
+				(long)mac[3] << 16 | (long)mac[4] << 8 | (long)mac[5];
 		}
 
 		public static explicit operator long(MACAddress mac)
@@ -59,8 +59,8 @@ namespace Server.ME.Network
 		public override string ToString()
 		{
 			string ret = "";
-			for (int i = 5; i > 0; i--)
-				ret += Convert.ToString((mInternal >> i * 5) & 0xff, 16) + "-";
+			for (int i = 5; i >= 0; i--)
+				ret += Convert.ToString((mInternal >> i * 8) & 0xff, 16) + "-";
 			return ret.Substring(0, ret.Length - 1);
 		}
 	}
