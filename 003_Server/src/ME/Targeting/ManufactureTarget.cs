@@ -65,8 +65,7 @@ namespace Server.ME.Targeting
             
             if (targeted is BaseManufactureContainer)
             {
-                // An owned virtual container leaves container null and ends at the "no container"
-                // message.
+                // An owned virtual container is reused as it is.
                 if (targeted is VirtualManufactureContainer)
                 {
                     if ((targeted as VirtualManufactureContainer).Owner != from)
@@ -74,6 +73,7 @@ namespace Server.ME.Targeting
                         from.SendMessage("Dies ist der virtuelle Herstellungscontainer eines anderen Spielers");
                         return;
                     }
+                    container = targeted as BaseManufactureContainer;
                 }
                 else
                 {
