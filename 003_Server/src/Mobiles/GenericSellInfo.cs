@@ -51,8 +51,8 @@ namespace Server.Mobiles
             {
                 if (m_Types == null)
                 {
-                    m_Types = new Type[m_Table.Keys.Count];
-                    m_Table.Keys.CopyTo(m_Types, 0);
+                    // Items are keyed by ManufactureID, so no item types are tracked here.
+                    m_Types = new Type[0];
                 }
 
                 return m_Types;
