@@ -131,7 +131,7 @@ namespace Server
                     if ((int)mod.Skill == m_Info.SkillID)
                     {
                         if (mod.Relative)
-                            bonus += (sbyte)init;
+                            bonus += (sbyte)mod.Value;
                         else
                             init = (sbyte)mod.Value;
                     }
