@@ -123,6 +123,7 @@ namespace LORVITRA.Tests
 		{
 			Assert.Equal("\"a\",1,\"True\",\"\"", CSVFormatter.Format(false, "a", 1, true, null));
 			Assert.Equal("'a','1'", CSVFormatter.Format(true, '\'', "a", 1));
+			Assert.Equal("\"a\"\"b\"\"\",1", CSVFormatter.Format(false, "a\"b\"", 1));
 			Assert.Equal("\"a\",1", CSVFormatter.Format("\" ", "a", 1));
 			Assert.Throws<ArgumentOutOfRangeException>(() => CSVFormatter.Format("\"", "a", 1));
 		}

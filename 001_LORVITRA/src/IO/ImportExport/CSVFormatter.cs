@@ -55,9 +55,12 @@ namespace LORVITRA.IO.ImportExport
 				if (value != null)
 					stringValue = value.ToString();
 
-				// Embedded quote characters inside a value are not escaped.
+				// Embedded quote characters inside a value are doubled.
 				if (quotes[index] != ' ')
+				{
 					result.Append(quotes[index]);
+					stringValue = stringValue.Replace(quotes[index].ToString(), new string(quotes[index], 2));
+				}
 				result.Append(stringValue);
 				if (quotes[index] != ' ')
 					result.Append(quotes[index]);
