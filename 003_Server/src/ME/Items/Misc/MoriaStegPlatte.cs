@@ -72,7 +72,7 @@ namespace Server.ME.Items.Misc
 		public Item GetRandomItem(Container cont)
 		{
 			ArrayList ar = cont.Items;
-			Random r = new Random(0);
+			Random r = new Random();
 
 			int i = r.Next( 0, ar.Count );
 			return (Item)ar[i];
