@@ -17,6 +17,8 @@ namespace Server.ME.Engines.Help
 {
 	public class GMPG : DynamicPageGump
 	{
+		internal ArrayList m_rows;
+
 		/// <summary>
 		/// Fixed layout parameters of DynamicPageGump; the last one is the page caption with page
 		/// number and page count.
@@ -58,35 +60,34 @@ namespace Server.ME.Engines.Help
 				case 3:
 					try
 					{
-						// Always 0, so the detail row is pages[partidx].
+						// Always 0, so the detail row is the row kept for partidx.
 						int result = 0;
+						object[] row = (object[])m_rows[partidx + result];
 
                         // Resends the list so it stays open after the button press.
                         sender.Mobile.SendGump(this);
-                        // Reads the shared static pages; if another staff member's list has
-                        // replaced it, partidx can point at a different call.
-                        object[][] dbResult = Database.Database.ExecuteQuery("SELECT visible FROM calls WHERE callid={0}", GMPageVerwaltung.pages[partidx + result][0].ToString());
+                        object[][] dbResult = Database.Database.ExecuteQuery("SELECT visible FROM calls WHERE callid={0}", row[0].ToString());
                         // visible is read as sbyte; only 1 counts as still open.
                         if (!Database.Database.IsEmptyResult(dbResult) && (sbyte)dbResult[0][0] == 1)
                         {
                             sender.Mobile.SendGump(new GMPageDetail(
                                 sender.Mobile,
-                                GMPageVerwaltung.pages[partidx + result][0].ToString(),
-                                GMPageVerwaltung.pages[partidx + result][1],
-                                GMPageVerwaltung.pages[partidx + result][2].ToString(),
-                                GMPageVerwaltung.pages[partidx + result][3],
-                                GMPageVerwaltung.pages[partidx + result][4].ToString())
+                                row[0].ToString(),
+                                row[1],
+                                row[2].ToString(),
+                                row[3],
+                                row[4].ToString())
                                 );
                         }
                         else
                         {
                             sender.Mobile.SendMessage("Der Ruf ist schon in Bearbeitung.");
                         }
-						CharLog.Log( LoggingService.support, CharLogType.BUSScallRead, sender.Mobile, GMPageVerwaltung.pages[partidx + result][0].ToString() );
+						CharLog.Log( LoggingService.support, CharLogType.BUSScallRead, sender.Mobile, row[0].ToString() );
 					}
 					catch
 					{
-						// Any exception here, including an index outside pages, is reported as an
+						// Any exception here, including an index outside the rows, is reported as an
 						// already deleted call.
 						sender.Mobile.SendMessage( "Der Ruf wurde bereits gelöscht." );
 					}

@@ -29,8 +29,7 @@ namespace Server.ME.Engines.Help
 
 		/// <summary>
 		/// Shared by every staff member: result holds the latest count query and pages holds the
-		/// latest list query, so a later list request overwrites what an open list gump indexes
-		/// into.
+		/// latest list query; an open list gump keeps its own rows.
 		/// </summary>
 		public static object[][] result = null;
 		public static object[][] pages = null;
@@ -206,6 +205,7 @@ namespace Server.ME.Engines.Help
 			try
 			{
 				ArrayList list = new ArrayList();
+				ArrayList rows = new ArrayList();
 				PlayerMobile mobile = ares.AsyncState as PlayerMobile;
 
 				if ( ares.IsCompleted )
@@ -226,7 +226,7 @@ namespace Server.ME.Engines.Help
 				
 
 				// Index i follows the ORDER BY call_time DESC order, newest first; GMPG later uses
-				// the part index to reach the same row in pages.
+				// the part index to reach the same row in the rows kept with it.
 				for ( int i = 0; i < pages.Length; i++ )
 				{
                     object[][] playerNameandSerResult = Database.Database.ExecuteQuery("SELECT name, serial FROM chars WHERE charid={0} AND aktiviert=1 AND testserver={1}", pages[i][4].ToString(), (int)Config.ServerType);
@@ -295,6 +295,7 @@ namespace Server.ME.Engines.Help
 						}
 
 						list.Add( new GMPageVerwaltung( mobile, pages[i][0].ToString(), pages[i][1].ToString(), pages[i][2].ToString(), pages[i][3].ToString(), pages[i][4].ToString(), netmob, playerName ) );
+						rows.Add( pages[i] );
 					}
 				}
 
@@ -302,7 +303,9 @@ namespace Server.ME.Engines.Help
 				// above.
 				if ( list.Count != 0 )
 				{
-					mobile.SendGump( new GMPG( list ) );
+					GMPG gump = new GMPG( list );
+					gump.m_rows = rows;
+					mobile.SendGump( gump );
 				}
 				else
 				{
