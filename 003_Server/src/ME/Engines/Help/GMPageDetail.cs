@@ -441,6 +441,10 @@ namespace Server.ME.Engines.Help
 
             switch (info.ButtonID)
             {
+                case 0:
+                    SecureClose();
+                    break;
+
                 #region "Teleport zum Spieler"
                 case (int)Buttons.Button_To_Player:
 
