@@ -154,7 +154,7 @@ namespace Server.Tests
 		[Fact]
 		public void VendorsArePlacedAtTheStartAndDroppedAtLoadWithoutTheirRowWhileNpcsAreReloaded()
 		{
-			string dir = NewFolder( "i10-vendors" );
+			string dir = NewFolder( "server-vendors" );
 			AddCharacter( 13020, "acct13020", "Marktgaenger", (int)PeopleID.Mensch, 0 );
 			AddNpcType( 13020, (int)KIType.Haendler, "Krämerin" );
 			Sql( "DELETE FROM vendoren WHERE id=13020" );

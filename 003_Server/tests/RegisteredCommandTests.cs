@@ -145,7 +145,7 @@ namespace Server.Tests
 			ConsoleClient player = Login( 11015, "Leser", AccessFlag.None );
 			Sql( "DELETE FROM rezepte WHERE rezeptid=11001" );
 			Sql( "INSERT INTO rezepte SET rezeptid=11001, name='Zwiebelkuchenrezept', text='Man nehme Zwiebeln', id_skill=10" );
-			AddProduct( 11001, "Zwiebelkuchen", "i8Zwiebelkuchen", 11001, 3873, 0 );
+			AddProduct( 11001, "Zwiebelkuchen", "ProbeZwiebelkuchen", 11001, 3873, 0 );
 			Sql( "DELETE FROM chars_rezepte WHERE charid=11015" );
 
 			Run( staff, "[AlleAnleitungen", Target( player.State.Mobile ) );
@@ -186,14 +186,14 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 11022, "Spielleiter", AccessFlag.QuestGM );
 			Sql( "DELETE FROM eventchartemplates WHERE id=11001" );
-			Sql( "INSERT INTO eventchartemplates SET id=11001, templatename='i8Ork', body=17, farbe=33, profession_1=2, professionsstufe_1=1, profession_2=0, professionsstufe_2=0, profession_3=0, professionsstufe_3=0, titel='der Ork', defaultname='Grischnakh', fix_profil='', dyn_profil='', geschlecht='m', volk=1" );
+			Sql( "INSERT INTO eventchartemplates SET id=11001, templatename='ProbeOrk', body=17, farbe=33, profession_1=2, professionsstufe_1=1, profession_2=0, professionsstufe_2=0, profession_3=0, professionsstufe_3=0, titel='der Ork', defaultname='Grischnakh', fix_profil='', dyn_profil='', geschlecht='m', volk=1" );
 			Sql( "DELETE FROM eventcharitems WHERE templateid=11001" );
 			Sql( "INSERT INTO eventcharitems SET templateid=11001, herstellungsid=11002, farbe=5, menge=1, equipped=0" );
 			Sql( "INSERT INTO eventcharitems SET templateid=11001, herstellungsid=11002, farbe=5, menge=2, equipped=0" );
 			Sql( "DELETE FROM endprodukte WHERE end_herstellungsid=11002" );
 			Sql( "INSERT INTO endprodukte SET end_herstellungsid=11002, klassenname='Item'" );
 
-			Assert.Contains( "Template wurde erfolgreich übertragen", Run( client, "[EventChar i8Ork" ) );
+			Assert.Contains( "Template wurde erfolgreich übertragen", Run( client, "[EventChar ProbeOrk" ) );
 
 			PlayerMobile pm = client.State.Mobile;
 			Assert.Equal( "Grischnakh", pm.Name );
@@ -226,7 +226,7 @@ namespace Server.Tests
 		public void BesitzerInfoNamesTheMasterOfTheNpc()
 		{
 			ConsoleClient staff = Login( 11025, "Hundefaenger", AccessFlag.EGM );
-			AddNpcType( 11001, 0, "i8Hund", "bodyid=217" );
+			AddNpcType( 11001, 0, "ProbeHund", "bodyid=217" );
 			BaseNPC dog = new BaseNPC( 11001 );
 			dog.MoveToWorld( staff.State.Mobile.Location, staff.State.Mobile.Map );
 			dog.ControlMaster = staff.State.Mobile;
@@ -275,11 +275,11 @@ namespace Server.Tests
 		public void MEAddPutsTheItemMarkedForTheTeamIntoThePack()
 		{
 			ConsoleClient staff = Login( 11031, "Requisiteur", AccessFlag.Admin );
-			AddProduct( 11003, "Tonne", "i8Tonne", 0, 4014, 0 );
+			AddProduct( 11003, "Tonne", "ProbeTonne", 0, 4014, 0 );
 
 			Run( staff, "[MEAddQ 11003" );
 			Item quest = staff.State.Mobile.Backpack.FindItemByType( typeof( Item ) );
-			Run( staff, "[MEAddT i8Tonn" );
+			Run( staff, "[MEAddT ProbeTonn" );
 			WaitFor( staff, "[gump MEAddCommandGump]" );
 			Run( staff, "/gump 10" );
 
@@ -293,9 +293,9 @@ namespace Server.Tests
 		public void AddNpcPlacesTheNpcAndKIChangeSwapsItsAi()
 		{
 			ConsoleClient staff = Login( 11032, "Zoowaerter", AccessFlag.TechAdmin );
-			AddNpcType( 11002, 0, "i8Kater", "bodyid=217" );
+			AddNpcType( 11002, 0, "ProbeKater", "bodyid=217" );
 
-			Run( staff, "[AddNPC i8Kater", "/target 3300 3300 0" );
+			Run( staff, "[AddNPC ProbeKater", "/target 3300 3300 0" );
 			BaseNPC npc = null;
 			foreach ( Mobile m in World.Mobiles.Values )
 				if ( m is BaseNPC && m.X == 3300 && m.Y == 3300 )
@@ -368,8 +368,8 @@ namespace Server.Tests
 			ConsoleClient staff = Login( 11039, "Restaurator", AccessFlag.Admin );
 			ConsoleClient player = Login( 11040, "Besitzer", AccessFlag.None );
 			staff.State.Mobile.AccessLevel = AccessLevel.GameMaster;
-			AddProduct( 11004, "Truhe", "i8Truhe", 0, 0x3A12, 1 );
-			AddProduct( 11005, "Saeule", "i8Saeule", 0, 0x3A11, 0 );
+			AddProduct( 11004, "Truhe", "ProbeTruhe", 0, 0x3A12, 1 );
+			AddProduct( 11005, "Saeule", "ProbeSaeule", 0, 0x3A11, 0 );
 			new Static( 0x3A11 ).MoveToWorld( new Point3D( 3330, 3330, 0 ), Map.Mittelerde );
 			TempContainer temp = new TempContainer( 0x3A12 );
 			temp.MoveToWorld( new Point3D( 3331, 3330, 0 ), Map.Mittelerde );
@@ -398,7 +398,7 @@ namespace Server.Tests
 		public void CachesAreReloadedAndVendorsSetAgain()
 		{
 			ConsoleClient staff = Login( 11042, "Verwalter", AccessFlag.Admin | AccessFlag.TechAdmin );
-			AddNpcType( 11003, 0, "i8Haendler", "bodyid=217" );
+			AddNpcType( 11003, 0, "ProbeHaendler", "bodyid=217" );
 			Sql( "DELETE FROM vendoren WHERE id=11001" );
 			Sql( "INSERT INTO vendoren SET id=11001, serial=0, name='Kraemer', titel='', profil='', startx=3340, starty=3340, startz=0, startmap=0, max_distanz_zu_start=5, npc_type_id=11003, kis_override_id=6" );
 
