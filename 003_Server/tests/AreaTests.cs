@@ -5,6 +5,7 @@ using Server.ME;
 using Server.ME.Items;
 using Server.ME.Items.Manufacture;
 using Server.ME.Items.Misc;
+using Server.ME.KI;
 using Server.ME.Mobiles;
 using Server.Mobiles;
 using Server.Network;
@@ -109,7 +110,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 9505, "Sparer" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 9505, 1, "Bankier" );
+			AddNpcType( 9505, (int)KIType.Banker, "Bankier" );
 			BaseNPC banker = NpcAt( pm, 9505 );
 			MEGold gold = new MEGold( 2 );
 			pm.AddToBackpack( gold );
@@ -127,7 +128,7 @@ namespace Server.Tests
 		{
 			ConsoleClient client = Login( 9506, "Kopist" );
 			PlayerMobile pm = client.State.Mobile;
-			AddNpcType( 9506, 3, "Gelehrter" );
+			AddNpcType( 9506, (int)KIType.Gelehrter, "Gelehrter" );
 			BaseNPC scholar = NpcAt( pm, 9506 );
 			Instruction instruction = new Instruction( 9503 );
 			pm.AddToBackpack( instruction );
@@ -213,7 +214,7 @@ namespace Server.Tests
 			ConsoleClient client = Login( 9509, "Sammler" );
 			PlayerMobile pm = client.State.Mobile;
 			AddProduct( 9509, "Knochen", 0, "" );
-			AddNpcType( 9509, 6, "Haendler" );
+			AddNpcType( 9509, (int)KIType.Haendler, "Haendler" );
 			Sql( "DELETE FROM vendoren WHERE id=9509" );
 			Sql( "INSERT INTO vendoren SET id=9509, serial=0, name='Knochenhaendler', titel='', profil='', startx={0}, starty={1}, startz={2}, startmap=0, max_distanz_zu_start=5, npc_type_id=9509, kis_override_id=6", pm.X + 1, pm.Y, pm.Z );
 			Sql( "DELETE FROM questbausteine WHERE id=9509" );

@@ -4,6 +4,7 @@ using Server.ME;
 using Server.ME.Items;
 using Server.ME.Items.Manufacture;
 using Server.ME.Items.Misc;
+using Server.ME.KI;
 using Server.ME.Logging;
 using Server.ME.Mobiles;
 using Server.Mobiles;
@@ -214,7 +215,7 @@ namespace Server.Tests
 		/// </summary>
 		private static MEVendor StorageWorker( PlayerMobile pm, int id )
 		{
-			AddNpcType( id, 4, "Lagerist" );
+			AddNpcType( id, (int)KIType.Lagerarbeiter, "Lagerist" );
 			Sql( "DELETE FROM vendoren WHERE id={0}", id );
 			Sql( "INSERT INTO vendoren SET id={0}, serial=0, name='Lagerist', titel='', profil='', startx={1}, starty={2}, startz={3}, startmap=0, max_distanz_zu_start=0, npc_type_id={0}, kis_override_id=4", id, pm.X, pm.Y + 1, pm.Z );
 			MEVendor worker = new MEVendor( (ushort)id );

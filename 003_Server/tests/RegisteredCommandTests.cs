@@ -198,7 +198,7 @@ namespace Server.Tests
 			PlayerMobile pm = client.State.Mobile;
 			Assert.Equal( "Grischnakh", pm.Name );
 			Assert.Equal( 17, (int)pm.Body );
-			Assert.Equal( (ProfessionID)2, pm.FirstProfession.ID );
+			Assert.Equal( ProfessionID.Holzfäller, pm.FirstProfession.ID );
 			Item given = null;
 			foreach ( Item item in World.Items.Values )
 				if ( item.ManufactureID == 11002 && !item.Deleted )
