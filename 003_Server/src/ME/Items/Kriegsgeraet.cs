@@ -450,7 +450,7 @@ namespace Server.ME.Items
 		public override void OnDoubleClick(Mobile from)
 		{
 			//Wenn man dazu berechtigt ist handle ab
-			if ((int)from.AccessLevel > 0 || from.InRange(GetWorldLocation(), 3))
+			if (from.AccessLevel > AccessLevel.Player || from.InRange(GetWorldLocation(), 3))
 			{
 				//Wenn man bereits eine Waffe in der entsprechenden Hand hat muss diese erst zurück in den Backpack
 				if (from.FindItemOnLayer(this.Layer) != null && from.Backpack != null)

@@ -35,9 +35,9 @@ namespace Server.ME.Engines.Help
 			AddImage(110, 88, 10600);
 			AddImage(184, 88, 10601);
 			AddImage(241, 88, 10602);
-		// AccessLevel 0 is a plain player, whose message is shown as a reply; staff messages are
+		// AccessLevel Player is a plain player, whose message is shown as a reply; staff messages are
 		// shown as new messages.
-		if( (int)from.AccessLevel == 0 )
+		if( from.AccessLevel == AccessLevel.Player )
 			{  AddLabel(140, 86, 1000, @"Antwort von "+from.Name);}
 		else
 		{

@@ -47,7 +47,7 @@ namespace Server.ME.Engines.Help
 			AddBackground(125, 95, 264, 178, 561);
 			AddBackground(148, 128, 219, 100, 9300);
 			AddTextEntry(155, 136, 204, 84, 0, (int)Buttons.TextEntry2, "");
-		if( (int)from.AccessLevel == 0 )
+		if( from.AccessLevel == AccessLevel.Player )
 			{  AddLabel(150, 109, 0, @"Antwort:"); }
 			else
 			{

@@ -24,8 +24,8 @@ namespace Server.ME.Engines.Help
       AddPage(0);
 			AddBackground(130, 148, 277, 219, 9380);
 			AddBackground(169, 228, 206, 106, 9350);
-		// Senders at AccessLevel 0 are players answering; others are named as staff.
-		if( (int)from.AccessLevel == 0 )
+		// Senders at AccessLevel Player are players answering; others are named as staff.
+		if( from.AccessLevel == AccessLevel.Player )
 			{  AddLabel(176, 151, 1000, @"Antwort von "+from.Name); }
 		else
 		{

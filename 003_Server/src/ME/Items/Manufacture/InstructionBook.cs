@@ -94,7 +94,7 @@ namespace Server.ME.Items.Manufacture
                 from.CloseGump(typeof(Server.ME.Gumps.InstructionBookGump)); 
 				from.SendGump( new Server.ME.Gumps.InstructionBookGump(from) );
 			}
-			else if ((int)from.AccessLevel >= 1)
+			else if (from.AccessLevel > AccessLevel.Player)
 			{
                 from.CloseGump(typeof(Server.ME.Gumps.InstructionBookGump)); 
 				from.SendGump( new Server.ME.Gumps.InstructionBookGump(m_Owner) );
