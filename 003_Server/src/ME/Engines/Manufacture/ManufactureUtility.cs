@@ -18,12 +18,10 @@ namespace Server.ME.Engines.Manufacture
     {
         public static IAsyncResult BeginGetCompleteManufactureDataFor(PlayerMobile mob, string _resources, ushort _tool, ushort _container, AsyncCallback cb)
         {
-            AsyncCallback cb1 = cb;
-
             // Only recipes that are unlocked, match the player's people and tool and container
             // types, and are within reach of one of the player's three professions up to its level
             // are returned.
-            return Database.Database.BeginExecuteQuery(cb1, null,
+            return Database.Database.BeginExecuteQuery(cb, null,
                 @"SELECT DISTINCT her_herstellungsid, ist_endprodukt, ist_werkzeug, ist_container, anzahl, maximale_anzahl, rezeptid, bildid_1, bildid_2, bildid_3, bildid_4, name, beschreibung, geschlecht, plural, farbe, gewicht, volumen, dauer, geldwert, sound_erfolg, sound_misserfolg, sound_dazwischen, skill_1, skill_1_hoehe, skill_1_gewichtung, skill_2, skill_2_hoehe, skill_2_gewichtung, skill_3, skill_3_hoehe, skill_3_gewichtung, stat_1, stat_1_hoehe, stat_1_gewichtung, stat_2, stat_2_hoehe, stat_2_gewichtung, min_xp, max_xp, einmalbonus_min, einmalbonus_max " +
                 "FROM herstellung INNER JOIN herstellung_voelker ON (herstellung.her_herstellungsid=herstellung_voelker.hv_herstellungsid) INNER JOIN herstellung_profession ON (herstellung.her_herstellungsid=herstellung_profession.herstellungsid) " +
                     "INNER JOIN xp_klassen ON (herstellung.xp_klasse=xp_klassen.id) WHERE werkzeug=(SELECT typ FROM werkzeuge WHERE wer_herstellungsid={0}) AND container=(SELECT container_typ FROM container WHERE container_herstellung_id={1}) " +
