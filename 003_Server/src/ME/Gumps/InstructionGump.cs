@@ -36,7 +36,7 @@ namespace Server.ME.Gumps
 				AddLabel( 55, 262, 0, "Lernen" );
 			}
 
-			if ( mob.Backpack != null && mob.Backpack.FindItemByManufactureID( (ushort)65015 ) != null )
+			if ( mob.Backpack != null && mob.Backpack.FindItemByManufactureID( 65015 ) != null )
 			{
 				AddButton( 180, 260, 4005, 4007, (int)Buttons.Kopieren, GumpButtonType.Reply, 0 );
 				AddLabel( 215, 262, 0, "Kopieren" );
@@ -63,7 +63,7 @@ namespace Server.ME.Gumps
 				}
 				case (int)Buttons.Kopieren:
 				{
-					if ( mob.Backpack != null && mob.Backpack.FindItemByManufactureID( (ushort)65015 ) != null )
+					if ( mob.Backpack != null && mob.Backpack.FindItemByManufactureID( 65015 ) != null )
 						m_Instruction.TryCopy( mob );
 					else
 						mob.SendMessage( "Ihr habt nichts, worauf ihr die Anleitung kopieren könntet" );

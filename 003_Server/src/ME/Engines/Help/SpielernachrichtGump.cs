@@ -34,7 +34,7 @@ namespace Server.ME.Engines.Help
 			AddLabel(194, 180, 0, @""+from.Name);
 		}
 			AddLabel(171, 211, 1000, @"Nachricht :");
-			AddHtml(175, 235, 201, 92, @""+msg, (bool)false, (bool)true);
+			AddHtml(175, 235, 201, 92, @""+msg, false, true);
 			AddLabel(150, 344, 1000, @""+date);
 			AddTextButton(322, 347, 20, 52, 1, @"Antworten", 1, 0, 154, 0, 9350, 9350, 9300, 0, 154, 0, GumpButtonType.Reply, 2);
 		}

@@ -534,7 +534,7 @@ namespace Server.ME.Items.Manufacture
                 return;
             }
             //consume primary copy item
-            Item primaryCopyItem = mob.Backpack.FindItemByManufactureID((ushort)65015);
+            Item primaryCopyItem = mob.Backpack.FindItemByManufactureID(65015);
             // The copy material with manufacture ID 65015 is consumed before the check, so it is
             // lost on failure too.
             primaryCopyItem.Consume();
