@@ -38,26 +38,26 @@ namespace LORVITRA.Collections
 		protected override void OnAfterNodeAdded(Node node)
 		{
 			base.OnAfterNodeAdded(node);
-			AVLNode node2 = (AVLNode)node;
+			AVLNode avlNode = (AVLNode)node;
 			// Depth is fixed up only after base has linked the node and counted it, so the parent
 			// chain is in place.
-			AdjustDepth(node2);
+			AdjustDepth(avlNode);
 		}
 		protected override void OnChildRemoved(Node node)
 		{
 			base.OnChildRemoved(node);
-			AVLNode aVLNode = (AVLNode)node;
+			AVLNode avlNode = (AVLNode)node;
 			// Clear the stored depth so AdjustDepth recomputes it and continues up the path.
-			aVLNode.Depth = 0;
-			AdjustDepth(aVLNode);
+			avlNode.Depth = 0;
+			AdjustDepth(avlNode);
 		}
 		protected override void OnAfterRepositioned(Node node)
 		{
 			base.OnAfterRepositioned(node);
-			AVLNode aVLNode = (AVLNode)node;
+			AVLNode avlNode = (AVLNode)node;
 			// Clear the stored depth so AdjustDepth recomputes it and continues up the path.
-			aVLNode.Depth = 0;
-			AdjustDepth(aVLNode);
+			avlNode.Depth = 0;
+			AdjustDepth(avlNode);
 		}
 		/// <summary>
 		/// Walks towards the root; it stops early once a node's stored depth already matches and
@@ -67,19 +67,19 @@ namespace LORVITRA.Collections
 		{
 			while (node != null)
 			{
-				int num = DepthOf((AVLNode)node.Left);
-				int num2 = DepthOf((AVLNode)node.Right);
-				int num3 = Math.Max(num, num2) + 1;
-				if (node.Depth == num3 && Math.Abs(num - num2) <= 1)
+				int leftDepth = DepthOf((AVLNode)node.Left);
+				int rightDepth = DepthOf((AVLNode)node.Right);
+				int depth = Math.Max(leftDepth, rightDepth) + 1;
+				if (node.Depth == depth && Math.Abs(leftDepth - rightDepth) <= 1)
 				{
 					break;
 				}
-				node.Depth = num3;
+				node.Depth = depth;
 				// A height difference of 2 triggers a rotation; the walk continues from the parent
 				// of the new subtree root the rotation returns.
-				if (Math.Abs(num - num2) > 1)
+				if (Math.Abs(leftDepth - rightDepth) > 1)
 				{
-					if (num > num2)
+					if (leftDepth > rightDepth)
 					{
 						node = RotateRight(node);
 					}
@@ -133,20 +133,19 @@ namespace LORVITRA.Collections
 			{
 				throw new ArgumentNullException("node");
 			}
-			Node node2 = node;
-			Node left = node2.Left;
-			Node right = node2.Right;
-			Node left2 = right.Left;
-			Node right2 = right.Right;
-			Node parent = node2.Parent;
+			Node left = node.Left;
+			Node right = node.Right;
+			Node rightLeft = right.Left;
+			Node rightRight = right.Right;
+			Node parent = node.Parent;
 			// Both nodes are unlinked first so that Attach finds an empty slot in the parent;
 			// Attach throws on an occupied one.
-			node2.Unlink();
+			node.Unlink();
 			right.Unlink();
-			node2.Left = left;
-			node2.Right = left2;
-			right.Left = node2;
-			right.Right = right2;
+			node.Left = left;
+			node.Right = rightLeft;
+			right.Left = node;
+			right.Right = rightRight;
 			if (parent != null)
 			{
 				parent.Attach(right, KeyComparer);
@@ -155,7 +154,7 @@ namespace LORVITRA.Collections
 			{
 				Root = right;
 			}
-			((AVLNode)node2).CalculateDepth();
+			node.CalculateDepth();
 			((AVLNode)right).CalculateDepth();
 			return (AVLNode)right;
 		}
@@ -165,35 +164,34 @@ namespace LORVITRA.Collections
 			{
 				throw new ArgumentNullException("node");
 			}
-			Node node2 = node;
-			Node left = node2.Left;
-			Node right = node2.Right;
-			Node left2 = right.Left;
-			Node right2 = right.Right;
-			Node left3 = left2.Left;
-			Node right3 = left2.Right;
-			Node parent = node2.Parent;
-			node2.Unlink();
+			Node left = node.Left;
+			Node right = node.Right;
+			Node rightLeft = right.Left;
+			Node rightRight = right.Right;
+			Node rightLeftLeft = rightLeft.Left;
+			Node rightLeftRight = rightLeft.Right;
+			Node parent = node.Parent;
+			node.Unlink();
 			right.Unlink();
-			left2.Unlink();
-			node2.Left = left;
-			node2.Right = left3;
-			right.Left = right3;
-			right.Right = right2;
-			left2.Left = node2;
-			left2.Right = right;
+			rightLeft.Unlink();
+			node.Left = left;
+			node.Right = rightLeftLeft;
+			right.Left = rightLeftRight;
+			right.Right = rightRight;
+			rightLeft.Left = node;
+			rightLeft.Right = right;
 			if (parent != null)
 			{
-				parent.Attach(left2, KeyComparer);
+				parent.Attach(rightLeft, KeyComparer);
 			}
 			else
 			{
-				Root = left2;
+				Root = rightLeft;
 			}
-			((AVLNode)node2).CalculateDepth();
+			node.CalculateDepth();
 			((AVLNode)right).CalculateDepth();
-			((AVLNode)left2).CalculateDepth();
-			return (AVLNode)left2;
+			((AVLNode)rightLeft).CalculateDepth();
+			return (AVLNode)rightLeft;
 		}
 		private AVLNode RotateRightLeft(AVLNode node)
 		{
@@ -201,35 +199,34 @@ namespace LORVITRA.Collections
 			{
 				throw new ArgumentNullException("node");
 			}
-			Node node2 = node;
-			Node left = node2.Left;
-			Node right = node2.Right;
-			Node left2 = left.Left;
-			Node right2 = left.Right;
-			Node left3 = right2.Left;
-			Node right3 = right2.Right;
-			Node parent = node2.Parent;
-			node2.Unlink();
+			Node left = node.Left;
+			Node right = node.Right;
+			Node leftLeft = left.Left;
+			Node leftRight = left.Right;
+			Node leftRightLeft = leftRight.Left;
+			Node leftRightRight = leftRight.Right;
+			Node parent = node.Parent;
+			node.Unlink();
 			left.Unlink();
-			right2.Unlink();
-			node2.Left = right3;
-			node2.Right = right;
-			left.Left = left2;
-			left.Right = left3;
-			right2.Left = left;
-			right2.Right = node2;
+			leftRight.Unlink();
+			node.Left = leftRightRight;
+			node.Right = right;
+			left.Left = leftLeft;
+			left.Right = leftRightLeft;
+			leftRight.Left = left;
+			leftRight.Right = node;
 			if (parent != null)
 			{
-				parent.Attach(right2, KeyComparer);
+				parent.Attach(leftRight, KeyComparer);
 			}
 			else
 			{
-				Root = right2;
+				Root = leftRight;
 			}
-			((AVLNode)node2).CalculateDepth();
+			node.CalculateDepth();
 			((AVLNode)left).CalculateDepth();
-			((AVLNode)right2).CalculateDepth();
-			return (AVLNode)right2;
+			((AVLNode)leftRight).CalculateDepth();
+			return (AVLNode)leftRight;
 		}
 		private AVLNode RotateRightRight(AVLNode node)
 		{
@@ -237,18 +234,17 @@ namespace LORVITRA.Collections
 			{
 				throw new ArgumentNullException("node");
 			}
-			Node node2 = node;
-			Node left = node2.Left;
-			Node right = node2.Right;
-			Node left2 = left.Left;
-			Node right2 = left.Right;
-			Node parent = node2.Parent;
-			node2.Unlink();
+			Node left = node.Left;
+			Node right = node.Right;
+			Node leftLeft = left.Left;
+			Node leftRight = left.Right;
+			Node parent = node.Parent;
+			node.Unlink();
 			left.Unlink();
-			node2.Left = right2;
-			node2.Right = right;
-			left.Left = left2;
-			left.Right = node2;
+			node.Left = leftRight;
+			node.Right = right;
+			left.Left = leftLeft;
+			left.Right = node;
 			if (parent != null)
 			{
 				parent.Attach(left, KeyComparer);
@@ -257,7 +253,7 @@ namespace LORVITRA.Collections
 			{
 				Root = left;
 			}
-			((AVLNode)node2).CalculateDepth();
+			node.CalculateDepth();
 			((AVLNode)left).CalculateDepth();
 			return (AVLNode)left;
 		}
@@ -347,9 +343,9 @@ namespace LORVITRA.Collections
 			{
 				get
 				{
-					int num = DepthOf((AVLNode)Left);
-					int num2 = DepthOf((AVLNode)Right);
-					return num2 - num;
+					int leftDepth = DepthOf((AVLNode)Left);
+					int rightDepth = DepthOf((AVLNode)Right);
+					return rightDepth - leftDepth;
 				}
 			}
 			public void CalculateDepth()
