@@ -146,10 +146,9 @@ namespace LORVITRA.Collections
 					nodes[j++] = node;
 				}
 				Root = null;
-				Node[] array = nodes;
-				foreach (Node node2 in array)
+				foreach (Node sorted in nodes)
 				{
-					node2.Unlink();
+					sorted.Unlink();
 				}
 				// Picking the midpoint of each sorted range builds a tree of minimal height, e.g.
 				// 7 nodes give height 3 with node 3 as root.
@@ -168,42 +167,42 @@ namespace LORVITRA.Collections
 				OnAfterNodeAdded(node);
 				return;
 			}
-			BinaryTree.Node node2 = Root;
+			BinaryTree.Node current = Root;
 			while (true)
 			{
-				int num = KeyComparer.Compare(key, node2.Key);
+				int comparison = KeyComparer.Compare(key, current.Key);
 				// Equal key: the value is overwritten in place and Count is unchanged, since
 				// OnAfterNodeAdded is not called.
-				if (num == 0)
+				if (comparison == 0)
 				{
-					OnBeforeAccessNode(node2);
-					node2.Data = data;
-					OnAfterAccessNode(node2);
+					OnBeforeAccessNode(current);
+					current.Data = data;
+					OnAfterAccessNode(current);
 					break;
 				}
-				if (num < 0)
+				if (comparison < 0)
 				{
-					if (node2.Left == null)
+					if (current.Left == null)
 					{
-						BinaryTree.Node node3 = CreateNode(key, data);
-						OnBeforeNodeAdded(node3);
-						node2.Left = node3;
-						OnAfterNodeAdded(node3);
+						BinaryTree.Node added = CreateNode(key, data);
+						OnBeforeNodeAdded(added);
+						current.Left = added;
+						OnAfterNodeAdded(added);
 						break;
 					}
-					node2 = node2.Left;
+					current = current.Left;
 				}
 				else
 				{
-					if (node2.Right == null)
+					if (current.Right == null)
 					{
-						BinaryTree.Node node4 = CreateNode(key, data);
-						OnBeforeNodeAdded(node4);
-						node2.Right = node4;
-						OnAfterNodeAdded(node4);
+						BinaryTree.Node added = CreateNode(key, data);
+						OnBeforeNodeAdded(added);
+						current.Right = added;
+						OnAfterNodeAdded(added);
 						break;
 					}
-					node2 = node2.Right;
+					current = current.Right;
 				}
 			}
 		}
@@ -462,15 +461,15 @@ namespace LORVITRA.Collections
 		/// </summary>
 		private Node BalanceTreeAdd(Node[] nodes, int lower, int upper)
 		{
-			int num = (lower + upper) / 2;
-			Node node = nodes[num];
-			if (num > lower)
+			int middle = (lower + upper) / 2;
+			Node node = nodes[middle];
+			if (middle > lower)
 			{
-				node.Left = BalanceTreeAdd(nodes, lower, num - 1);
+				node.Left = BalanceTreeAdd(nodes, lower, middle - 1);
 			}
-			if (num < upper)
+			if (middle < upper)
 			{
-				node.Right = BalanceTreeAdd(nodes, num + 1, upper);
+				node.Right = BalanceTreeAdd(nodes, middle + 1, upper);
 			}
 			return node;
 		}
@@ -673,12 +672,12 @@ namespace LORVITRA.Collections
 				}
 				// Attach only fills an empty slot chosen by key order; it never displaces an
 				// existing child.
-				int num = keyComparer.Compare(childNode.Key, this._Key);
-				if (num == 0)
+				int comparison = keyComparer.Compare(childNode.Key, this._Key);
+				if (comparison == 0)
 				{
 					throw new ArgumentException("childNode", "Child node has same key as parent");
 				}
-				if (num < 0)
+				if (comparison < 0)
 				{
 					if (Left != null)
 					{
@@ -734,9 +733,9 @@ namespace LORVITRA.Collections
 				if (_Right != null)
 				{
 					Node node = _Right;
-					for (BinaryTree.Node node2 = node.Left; node2 != null; node2 = node2.Left)
+					for (BinaryTree.Node child = node.Left; child != null; child = child.Left)
 					{
-						node = node2;
+						node = child;
 					}
 					return node;
 				}
@@ -748,14 +747,14 @@ namespace LORVITRA.Collections
 				{
 					return _Parent;
 				}
-				Node node3 = this;
-				while (node3.Parent != null && node3.Parent.Right == node3)
+				Node ancestor = this;
+				while (ancestor.Parent != null && ancestor.Parent.Right == ancestor)
 				{
-					node3 = node3.Parent;
+					ancestor = ancestor.Parent;
 				}
-				if (node3.Parent != null && node3.Parent.Left == node3)
+				if (ancestor.Parent != null && ancestor.Parent.Left == ancestor)
 				{
-					return node3.Parent;
+					return ancestor.Parent;
 				}
 				return null;
 			}
@@ -768,9 +767,9 @@ namespace LORVITRA.Collections
 				if (_Left != null)
 				{
 					Node node = _Left;
-					for (BinaryTree.Node node2 = node.Right; node2 != null; node2 = node2.Right)
+					for (BinaryTree.Node child = node.Right; child != null; child = child.Right)
 					{
-						node = node2;
+						node = child;
 					}
 					return node;
 				}
@@ -782,14 +781,14 @@ namespace LORVITRA.Collections
 				{
 					return _Parent;
 				}
-				Node node3 = this;
-				while (node3.Parent != null && node3.Parent.Left == node3)
+				Node ancestor = this;
+				while (ancestor.Parent != null && ancestor.Parent.Left == ancestor)
 				{
-					node3 = node3.Parent;
+					ancestor = ancestor.Parent;
 				}
-				if (node3.Parent != null && node3.Parent.Right == node3)
+				if (ancestor.Parent != null && ancestor.Parent.Right == ancestor)
 				{
-					return node3.Parent;
+					return ancestor.Parent;
 				}
 				return null;
 			}
@@ -806,12 +805,12 @@ namespace LORVITRA.Collections
 				Node node = this;
 				while (node != null)
 				{
-					int num = keyComparer.Compare(key, node.Key);
-					if (num == 0)
+					int comparison = keyComparer.Compare(key, node.Key);
+					if (comparison == 0)
 					{
 						return node;
 					}
-					if (num < 0)
+					if (comparison < 0)
 					{
 						node = node.Left;
 					}
