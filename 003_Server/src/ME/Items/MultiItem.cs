@@ -85,22 +85,17 @@ namespace Server.ME.Items
 					{
 						Item item = m_Items[i] as Item;
                         item.Quality = this.Quality;
+                        // The bundle amount multiplies the contents. At amount 3, a stackable
+                        // entry of 5 becomes 15, and a non-stackable entry gains 2 copies.
                         if (this.Amount > 1 && item.Stackable)
                             item.Amount *= Amount;
 						// The item drops at the bundle's location if the backpack refuses it.
 						if(!m.AddToBackpack(item))
 							item.MoveToWorld(Location, this.Map);
-                        // The bundle amount multiplies the contents. At amount 3, a stackable
-                        // entry of 5 becomes 15, and a non-stackable entry gains 2 copies.
                         if (this.Amount > 1 && !item.Stackable)
                         {
-                            if (item.Stackable)
-                                item.Amount *= Amount;
-                            else
-                            {
-                                for (int j = 1; j < this.Amount; j++)
-                                    item.Dupe(1);
-                            }
+                            for (int j = 1; j < this.Amount; j++)
+                                item.Dupe(1);
                         }
                     }
 					Delete();
