@@ -164,6 +164,11 @@ namespace LORVITRA.Tests
 			compression.Compress();
 			finalize.Invoke(compression, null);
 			finalize.Invoke(new ZlibDecompressionManager(), null);
+
+			// a manager disposed twice releases its buffers once
+			ZlibDecompressionManager twice = new ZlibDecompressionManager();
+			twice.Dispose();
+			twice.Dispose();
 		}
 	}
 }

@@ -111,9 +111,9 @@ namespace LORVITRA.IO.Compression.Zlib
 			lock (this)
 			{
 				_Disposed = true;
-				if (_InputBufferPin.Target != null)
+				if (_InputBufferPin.IsAllocated)
 					_InputBufferPin.Free();
-				if (_OutputBufferPin.Target != null)
+				if (_OutputBufferPin.IsAllocated)
 					_OutputBufferPin.Free();
 				if (_ZlibStreamPin.IsAllocated)
 					_ZlibStreamPin.Free();
