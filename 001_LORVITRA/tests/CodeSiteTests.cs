@@ -107,6 +107,22 @@ namespace LORVITRA.Tests
 				Assert.True(late.WaitFor("[Später #"), late.Output);
 				Assert.DoesNotContain("Info", late.Output);
 			}
+
+			// A dispatcher that goes away turns tracing off as well, and the program goes on.
+			CodeSite lost = new CodeSite("Verloren");
+			using (LocalServer gone = CodeSiteDispatcherServer.Start(LocalServer.FreePort()))
+			{
+				lost.Port = gone.Port;
+				lost.SendInfo("da");
+				Assert.True(gone.WaitFor("Info: da"), gone.Output);
+			}
+			for (int tries = 0; tries < 100 && lost.Enabled; tries++)
+			{
+				lost.SendInfo("weg");
+				System.Threading.Thread.Sleep(50);
+			}
+			Assert.False(lost.Enabled);
+			lost.Dispose();
 		}
 	}
 }

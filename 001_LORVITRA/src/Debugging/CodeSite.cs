@@ -190,13 +190,21 @@ namespace LORVITRA.Debugging
                     if (!_Connected)
                         continue;
                     message = (byte[]) messageData;
-                    using (TcpClient peer = new TcpClient(_HostName, _Port)) {
-                        using (System.IO.Stream stream = peer.GetStream()) {
-                            stream.Write(message, 0, message.Length);
-                            using (StreamReader reader = new StreamReader(stream, _Encoding)) {
-                                reader.ReadLine();
+                    try {
+                        using (TcpClient peer = new TcpClient(_HostName, _Port)) {
+                            using (System.IO.Stream stream = peer.GetStream()) {
+                                stream.Write(message, 0, message.Length);
+                                using (StreamReader reader = new StreamReader(stream, _Encoding)) {
+                                    reader.ReadLine();
+                                }
                             }
                         }
+                    } catch (SocketException) {
+                        // The dispatcher has gone away: the message is dropped, and the next one
+                        // registers again.
+                        _Connected = false;
+                    } catch (IOException) {
+                        _Connected = false;
                     }
                 }
             } finally {
@@ -323,7 +331,7 @@ namespace LORVITRA.Debugging
 		{
 			DateTime now = DateTime.Now;
 			time = now.TimeOfDay.Milliseconds + now.TimeOfDay.Seconds * 1000 + now.TimeOfDay.Minutes * 60 * 1000 + now.TimeOfDay.Hours * 60 * 60 * 1000;
-			date = Convert.ToInt32((now - new DateTime(1, 1, 1)).TotalDays);
+			date = (now - new DateTime(1, 1, 1)).Days;
 			DateTime utcNow = now.ToUniversalTime();
 			timeBias = Convert.ToInt32((utcNow - now).TotalMinutes);
 		}
