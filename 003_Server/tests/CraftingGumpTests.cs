@@ -115,9 +115,14 @@ namespace Server.Tests
 			Assert.Contains( "Die Herstellung ist vorbereitet", prepared );
 			Assert.Contains( "2/2 Ein Brett1/1 Etwas Leim | (btn 11) | (btn 12) | (entry 0 \"1\") | Starten", prepared );
 			Assert.Equal( 2, bench.GetContainerContentHashtable()[(ushort)13002] );
+			// what else lies in the bench is cleared with it when the work is done
+			Item[] spare = { new Item( 3873 ), new Item( 3873 ) };
+			foreach ( Item item in spare )
+				bench.DropItem( item );
 
 			RunUntil( client, "Die Herstellung verlief erfolgreich", "/gump 11 0=1" );
 			Assert.Contains( World.Items.Values.Cast<Item>(), i => i.ManufactureID == 13000 && !i.Deleted && i.Location == pm.Location );
+			Assert.All( spare, item => Assert.True( item.Deleted ) );
 			bench.Delete();
 
 			// a product without its row in the database still shows its gump

@@ -295,7 +295,8 @@ namespace Server.ME.Items.Manufacture
         /// </summary>
         public virtual void ClearAllItems()
         {
-            for (int i = 0; i < this.Items.Count; i++)
+            // Iterates backwards, because a deleted item leaves Items.
+            for (int i = this.Items.Count - 1; i >= 0; i--)
                 ((Item)this.Items[i]).Delete();
             this.Items.Clear();
             if (m_Resources != null)
