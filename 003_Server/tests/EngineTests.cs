@@ -332,8 +332,11 @@ namespace Server.Tests
 			long call = CallOf( 14075, "Ich stecke im Felsen fest" );
 			pm.MoveToWorld( new Point3D( 1400, 1400, 0 ), Map.Mittelerde );
 			Point3D place = pm.Location;
+			// a call without its map shows where the player is now
+			Sql( "UPDATE calls SET map=NULL WHERE callid={0}", call );
 
 			string detail = OpenRow( staff, "[rl", "[gump GMPG]", @"\| " + call + @" \| " );
+			Assert.Contains( "(1400/1400/Mittelerde), von Homepage", detail );
 			Assert.Contains( "| Technik |", detail );
 			Assert.Contains( "Ich stecke im Felsen fest", detail );
 			Assert.Equal( (sbyte)0, Value( "SELECT visible FROM calls WHERE callid={0}", call ) );

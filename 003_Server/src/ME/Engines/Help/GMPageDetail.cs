@@ -200,7 +200,7 @@ namespace Server.ME.Engines.Help
 				if (respstr != String.Empty) { m_call_y = (ushort)resp[0][3]; }
 				respstr = resp[0][4].ToString();
 				if (respstr != String.Empty) { m_call_z = (short)resp[0][4]; }
-				respstr = resp[0][4].ToString();
+				respstr = resp[0][5].ToString();
 				if (respstr != String.Empty)
 				{
 					respbyt = (byte)resp[0][5];
