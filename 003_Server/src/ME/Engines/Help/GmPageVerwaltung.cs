@@ -28,10 +28,12 @@ namespace Server.ME.Engines.Help
 		#region Variables
 
 		/// <summary>
-		/// Shared by every staff member: result holds the latest count query and pages holds the
-		/// latest list query; an open list gump keeps its own rows.
+		/// Each query's callback runs on its own thread, which has its own copy: result holds its
+		/// count query and pages its list query; an open list gump keeps its own rows.
 		/// </summary>
+		[ThreadStatic]
 		public static object[][] result = null;
+		[ThreadStatic]
 		public static object[][] pages = null;
 		/// <summary>
 		/// Static and never reset between rows, so a row whose character is not a PlayerMobile in
@@ -43,8 +45,9 @@ namespace Server.ME.Engines.Help
 		#endregion
 
 		/// <summary>
-		/// Row count from CountPages; it only decides whether the list query is run.
+		/// Row count from CountPages, on its thread; it only decides whether the list query is run.
 		/// </summary>
+		[ThreadStatic]
 		public static long pagecount = -1;
 
 		#region constructors
