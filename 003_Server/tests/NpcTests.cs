@@ -63,6 +63,11 @@ namespace Server.Tests
 			ServerFixture.Run( client, "bank" );
 			Assert.DoesNotContain( "angenehmen Tag", ServerFixture.Run( client, "/gump 0 4=5" ) );
 			Assert.Equal( 12145, pm.GetBankKupfer( banker.Region ) );
+			// a withdrawal counts what was paid in while its gump was open
+			ServerFixture.Run( client, "bank" );
+			ServerFixture.Run( client, "/drop " + Hex( pm.Backpack.FindItemByType( typeof( MESilber ) ) ) + " " + Hex( banker ) );
+			Assert.Contains( "angenehmen Tag", ServerFixture.Run( client, "/gump 1 4=5" ) );
+			Assert.Equal( 12340, pm.GetBankKupfer( banker.Region ) );
 			banker.Delete();
 		}
 

@@ -54,6 +54,8 @@ namespace Server.ME.Gumps
 					{
                         if ( !(from is PlayerMobile) )
                             return;
+						// the balance as it is now, not as the gump showed it
+						Max_Kupfer = ((PlayerMobile)from).GetBankKupfer(BankRegion);
 						if ( Kupfer < 0 || Silber < 0 || Gold < 0 )
 						{
 							Banker.SayTo( from, "Für sowas hab ich einfach keine Zeit!");
