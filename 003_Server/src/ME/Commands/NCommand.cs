@@ -70,10 +70,8 @@ namespace Server.ME.Commands
 					}
 					else
 					{//springe zu einem zufälligen Spieler neu
-						// Utility.Random(Count - 1) picks from 0 to Count - 2, so the last
-						// connection is never chosen here. The caller's own connection can be
-						// chosen.
-						NetState next = (NetState)NetState.Instances[Utility.Random(NetState.Instances.Count-1)];
+						// Any connection can be chosen here, the caller's own too.
+						NetState next = (NetState)NetState.Instances[Utility.Random(NetState.Instances.Count)];
 						m_Table[pm.Serial] = next;
 						
 						MoveToNetState(pm, next);
@@ -81,7 +79,7 @@ namespace Server.ME.Commands
 				}
 				else
 				{//springe zu einem zufälligen Spieler neu
-					NetState next = (NetState)NetState.Instances[Utility.Random(NetState.Instances.Count-1)];
+					NetState next = (NetState)NetState.Instances[Utility.Random(NetState.Instances.Count)];
 					m_Table.Add(pm.Serial, next);
 					
 					MoveToNetState(pm, next);
