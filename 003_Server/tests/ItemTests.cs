@@ -394,6 +394,14 @@ namespace Server.Tests
 			Assert.True( pm.Ausdauer >= ausdauer );
 			pm.FightingHandler.Opponent = null;
 			boar.Delete();
+
+			// an arrow that hits a player is not given back: the one taken for the shot is used up
+			Mobile target = Login( 12024, "Zielscheibe" ).State.Mobile;
+			pm.AddToBackpack( Make( 12024 ) );
+			Item[] before = World.Items.Values.Cast<Item>().ToArray();
+			Assert.True( bow.CanAttack( pm, target ) );
+			bow.OnHit( pm, target );
+			Assert.Empty( World.Items.Values.Cast<Item>().Except( before ).OfType<BasisPfeil>() );
 		}
 
 		[Fact]
@@ -635,6 +643,11 @@ namespace Server.Tests
 			Assert.Equal( 9.5, dice.Mittelwert );
 			Assert.DoesNotContain( "Würfel manipulieren", Run( client, "/menu " + Hex( dice ) ) );
 			Assert.Contains( "*Spieler würfelt 6*", Run( client, "/use " + Hex( dice ) ) );
+
+			// a count below one gives one die
+			Menu( client, dice, "Würfelanzahl (1) ändern" );
+			Run( client, "/gump 1 0=-3" );
+			Assert.Equal( 1, dice.Anzahl );
 		}
 
 		[Fact]
@@ -805,6 +818,10 @@ namespace Server.Tests
 			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
 
 			pm.AddToBackpack( mushroom );
+			Elapse( typeof( ItemSpawner ) );
+			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
+			// after a restart the item still lying there is the last one spawned
+			spawner = Reloaded( spawner );
 			Elapse( typeof( ItemSpawner ) );
 			Assert.Single( pm.Map.GetItemsInRange( spawner.Location, 0 ).Cast<Item>().Where( i => i.ManufactureID == 12054 ) );
 			WaitUntil( () => Value( "SELECT 1 FROM logdb.item_log WHERE item_serial_1={0}", mushroom.Serial.Value ) != null );

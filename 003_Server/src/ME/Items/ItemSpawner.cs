@@ -50,9 +50,10 @@ namespace Server.ME.Items
 		public override void Serialize( GenericWriter writer )
 		{
 			base.Serialize( writer );
-			writer.Write( (int) 0 );
+			writer.Write( (int) 1 );
 			writer.Write( m_SpawnedItemID );
 			writer.Write( m_SpawnIntervalMinutes );
+			writer.Write( m_LastSpawned );
 		}
 
 		public override void Deserialize( GenericReader reader )
@@ -61,8 +62,10 @@ namespace Server.ME.Items
 			int version = reader.ReadInt();
 			m_SpawnedItemID = reader.ReadUShort();
 			m_SpawnIntervalMinutes = reader.ReadInt();
-			// m_LastSpawned is not saved, so the first tick after a load always spawns a fresh
+			// Version 0 did not save m_LastSpawned, so its first tick after a load spawns a fresh
 			// item.
+			if ( version >= 1 )
+				m_LastSpawned = reader.ReadItem();
 			m_Timer = new InternalTimer(this);
 			m_Timer.Start();
 		}

@@ -403,10 +403,14 @@ namespace Server.ME.Items
 					if(0.4 >= Utility.RandomDouble())
 					{
 						defender.AddToBackpack(m_CachedAmmo);
+						this.m_CachedAmmo = null;
 					}
 				}
 			}
 			
+			// an arrow not given back is used up
+			if(this.m_CachedAmmo != null)
+				this.m_CachedAmmo.Delete();
 			this.m_CachedAmmo = null;
 		}
 		
@@ -420,9 +424,13 @@ namespace Server.ME.Items
 				if(0.8 >= Utility.RandomDouble())
 				{
 					this.m_CachedAmmo.MoveToWorld(new Point3D(defender.X + Utility.RandomMinMax(-1,1), defender.Y + Utility.RandomMinMax(-1,1),defender.Z), defender.Map);
+					this.m_CachedAmmo = null;
 				}
 			}
 			
+			// an arrow that does not land is used up
+			if(this.m_CachedAmmo != null)
+				this.m_CachedAmmo.Delete();
 			this.m_CachedAmmo = null;
 		}
 		

@@ -129,7 +129,7 @@ namespace Server.ME.Items.Misc
             int Anzahl = Utility.ToInt32(Text);
 
             if (Anzahl != 0)
-                w.m_Anzahl = Anzahl;
+                w.Anzahl = Anzahl;
 
         }
 		
