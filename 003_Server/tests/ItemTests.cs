@@ -801,6 +801,10 @@ namespace Server.Tests
 			plate = Reloaded( plate );
 			Elapse( typeof( Storyplatte ) );
 			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
+			// a cooldown changed while it rests starts the rest again
+			plate.cooldown = 1;
+			Elapse( typeof( Storyplatte ) );
+			Assert.Contains( "Ein kalter Wind weht", Run( player, "/move west", "/move east" ) );
 			plate.Delete();
 		}
 

@@ -30,14 +30,15 @@ namespace Server.ME.Items
 		{
 			get{ return m_cooldown;}
 			// A new timer is needed because StoryTimer reads the cooldown only when it is built; a
-			// pending wait is cancelled here, and the plate stays inactive until it is stepped on
-			// again.
+			// pending wait starts again with the new cooldown.
 			set{ 
 				if (m_timer.Running) {
 					m_timer.Stop();
 				}
 				m_cooldown = value;
 				m_timer = new StoryTimer(this);
+				if ( !m_aktiv )
+					m_timer.Start();
 			}
 		}
 
